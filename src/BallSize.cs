@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class BallSize : MonoBehaviour
+{
+
+  
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+     
+    }
+}

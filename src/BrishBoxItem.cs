@@ -1,0 +1,15 @@
+using UnityEngine;
+using HEditor;
+
+public class BrishBoxItem : BrishBallItem
+{
+
+    void Start()
+    {
+        
+    }
+
+	void Update()
+    {
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using HEditor;
+
+public class BrishTriangleItem : MonoBehaviour
+{
+
+    void Start()
+    {
+        
+    }
+
+	void Update()
+    {
+	}
+}

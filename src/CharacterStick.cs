@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CharacterStick : CharacterBase
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

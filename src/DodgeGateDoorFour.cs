@@ -1,0 +1,10 @@
+using HEditor;
+using UnityEngine;
+
+public class DodgeGateDoorFour : SceneItemBase
+{
+    public override bool OnDragCreate()
+    {
+        return base.OnDragCreate();
+    }
+}

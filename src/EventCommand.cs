@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EventCommand : MonoBehaviour
+{
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

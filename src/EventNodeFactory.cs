@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EventNodeFactory : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

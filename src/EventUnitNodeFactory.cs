@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EventUnitNodeFactory : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

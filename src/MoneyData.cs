@@ -1,0 +1,6 @@
+public class MoneyData
+{
+	public int id;
+
+	public int moneyNum;
+}

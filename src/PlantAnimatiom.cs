@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class PlantAnimatiom : MonoBehaviour
+{
+    public HSkeletonAnimation skeletonAnimation;
+    public float delayTime=0.7f;
+
+    private void Start()
+    {
+        skeletonAnimation.GotoAndPlayByFrame("idle");
+    }
+
+    private void Update()
+    {
+    }
+}

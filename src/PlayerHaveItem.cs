@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PlayerHaveItem : MonoBehaviour
+{
+    public KeyItem haveItem;
+    void Start()
+    {
+       
+    }
+
+    void Update()
+    {
+        
+    }
+}

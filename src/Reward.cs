@@ -1,0 +1,6 @@
+public class Reward
+{
+	public int key;
+
+	public int value;
+}

@@ -1,0 +1,6 @@
+public class SceneEventData
+{
+    public SceneEventData(){
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShowContextCommand : IEventCommand
+{
+    public void Execute(CommandBundle bundle){
+        HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanelExtension<TextTypewriterUIPanel>().BasePanel.Display( bundle );
+    }
+}

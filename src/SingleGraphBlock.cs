@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SingleGraphBlock : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

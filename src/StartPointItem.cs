@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class StartPointItem : SceneItemBase
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class TriangleItem : SceneItemBase
+{
+    private void Start()
+    {
+        
+    }
+
+    private void Update()
+    {
+     
+    }
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TriggerConditionType : MonoBehaviour
+{
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

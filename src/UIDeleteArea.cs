@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class UIDeleteArea : MonoBehaviour,IEndDragHandler, IEventSystemHandler,IPointerEnterHandler, IPointerUpHandler
+{
+    public bool isTouchEnter = false;
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        
+    }
+
+    private void OnEnable() {
+        isTouchEnter = false;
+    }
+
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+        
+        isTouchEnter = true;
+        if(GraphBlockController.Instance.currentSelectBlock != null){
+            Debug.Log("-------------------");
+        }
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+    }
+
+    
+}

@@ -1,0 +1,68 @@
+using IxleZa;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class XShopItem : MonoBehaviour
+{
+    [SerializeField]
+    private Image imageItem;
+
+    [SerializeField]
+    private UIText uITextNumber;
+
+    [SerializeField]
+    private UIText uITextMoney;
+
+    [SerializeField]
+    private Button buttonBuy;
+    [SerializeField]
+    private Text uITextBuy;
+    private ShopTables itemTables;
+
+
+
+    private void Start()
+    {
+        buttonBuy.onClick.AddListener(ButtonBuyListener);
+    }
+
+    /// <summary>
+    /// 购买界面弹出
+    /// </summary>
+    private void ButtonBuyListener()
+    {
+        XUIPanelShop.Instance.OpenButtonListener(0);
+        XUIPanelShop.Instance.DataAssignment(itemTables);
+    }
+
+
+    public void SetInfo(ShopTables itemTables, List<XShopItemID> xShopItemID)
+    {
+        this.itemTables = itemTables;
+        XShopItemID shopItemID = xShopItemID.Find((XShopItemID v) => { return v.id == itemTables.id; });
+        if (shopItemID != null)
+        {
+            buttonBuy.interactable = false;
+            uITextBuy.text = "已购买";
+        }
+        else
+        {
+
+            buttonBuy.interactable =true;
+            uITextBuy.text = "购买";
+
+        }
+        if (itemTables.Number == 1)
+        {
+            uITextNumber.text = "";
+        }
+        else
+        {
+            uITextNumber.text = itemTables.Number + ""; 
+        }
+
+        imageItem.sprite = XResourcesUtils.ResourcesImage(itemTables.ItemPicture);
+        uITextMoney.text = itemTables.ItemPrice + "";
+    }
+}
