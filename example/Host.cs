@@ -1,0 +1,153 @@
+// The host's typed commands and the screen it prints. Each command runs, then the frame loop runs a few frames.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public class Host
+{
+    private List<string> lastScreen = new List<string>();
+
+    /// <summary>Finds an active object by its hierarchy path from a root, e.g. "Canvas_UserLogin/panel_login/btn_login".</summary>
+    public static GameObject FindPath(string path)
+    {
+        string[] parts = path.Split(new[] { '/' }, 2);
+        foreach (GameObject root in Engine.RootObjects())
+        {
+            if (root.name == parts[0] && root.activeInHierarchy)
+            {
+                Transform found = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                if (found != null)
+                {
+                    return found.gameObject;
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>Runs one command line; returns what to print, or null on quit.</summary>
+    public string Run(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return "";
+        }
+        string command = words[0].ToLowerInvariant();
+        try
+        {
+            switch (command)
+            {
+                case "quit":
+                    return null;
+                case "screen":
+                    Engine.Tick();
+                    lastScreen = ScreenLines();
+                    return string.Join("\n", lastScreen);
+                case "wait":
+                    Engine.Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    return Changes();
+                case "key":
+                    Input.SetKey(ParseKey(words[1]), true);
+                    Engine.Tick();
+                    Input.SetKey(ParseKey(words[1]), false);
+                    return Settle();
+                case "hold":
+                    Input.SetKey(ParseKey(words[1]), true);
+                    return Settle();
+                case "release":
+                    Input.SetKey(ParseKey(words[1]), false);
+                    return Settle();
+                case "click":
+                case "type":
+                case "toggle":
+                case "tap":
+                    string error = Interact(command, words);
+                    return error ?? Settle();
+                default:
+                    return "unknown command: " + command;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        {
+            return "bad command: " + line + " (" + e.Message + ")";
+        }
+    }
+
+    /// <summary>The UI and pointer commands; filled in by the parts of the stand-in that have them. Null when done.</summary>
+    protected virtual string Interact(string command, string[] words)
+    {
+        return command + " is not available yet";
+    }
+
+    private static KeyCode ParseKey(string name)
+    {
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    private string Settle()
+    {
+        Engine.Tick(3);
+        return Changes();
+    }
+
+    /// <summary>The screen lines that are new since the last print.</summary>
+    private string Changes()
+    {
+        List<string> now = ScreenLines();
+        var previous = new HashSet<string>(lastScreen);
+        lastScreen = now;
+        return string.Join("\n", now.Where(l => !previous.Contains(l)));
+    }
+
+    /// <summary>The active root objects and what they show, one line each, indented by depth.</summary>
+    public static List<string> ScreenLines()
+    {
+        var lines = new List<string>();
+        foreach (GameObject root in Engine.RootObjects().Where(r => r.activeInHierarchy))
+        {
+            Describe(root.transform, 0, lines);
+        }
+        return lines;
+    }
+
+    private static void Describe(Transform t, int depth, List<string> lines)
+    {
+        if (!t.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        string shown = ScreenText.Describe(t.gameObject);
+        if (depth == 0 || shown != null)
+        {
+            lines.Add(new string(' ', depth * 2) + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
+        }
+        foreach (Transform child in t)
+        {
+            Describe(child, shown == null && depth > 0 ? depth : depth + 1, lines);
+        }
+    }
+}
+
+/// <summary>What one object shows on screen; the UI parts of the stand-in add their describers.</summary>
+public static class ScreenText
+{
+    public static readonly List<Func<GameObject, string>> Describers = new List<Func<GameObject, string>>();
+
+    public static string Describe(GameObject go)
+    {
+        string shown = null;
+        foreach (Func<GameObject, string> describer in Describers)
+        {
+            string part = describer(go);
+            if (part != null)
+            {
+                shown = shown == null ? part : shown + " " + part;
+            }
+        }
+        return shown;
+    }
+}

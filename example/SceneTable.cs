@@ -1,0 +1,35 @@
+// The host's part of what Unity's scene files would hold: for each scene name the code loads, the root objects
+// of that scene, as prefab descriptions under Resources/Scenes/<scene>/.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class SceneTable
+{
+    /// <summary>Each scene's root objects, by prefab path; a path whose description is not there yet is passed over.</summary>
+    public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+    {
+        { "Start", new string[0] },
+        { "Loading", new string[0] },
+        { "Main", new string[0] },
+        { "EditScene", new string[0] },
+    };
+
+    public static void Register()
+    {
+        foreach (KeyValuePair<string, string[]> scene in Scenes)
+        {
+            string[] roots = scene.Value;
+            SceneManager.RegisterScene(scene.Key, () =>
+            {
+                foreach (string path in roots)
+                {
+                    if (Resources.HasPrefab(path))
+                    {
+                        Prefabs.CreateSceneObject(path);
+                    }
+                }
+            });
+        }
+    }
+}
