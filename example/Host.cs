@@ -77,10 +77,10 @@ public class Host
         }
     }
 
-    /// <summary>The UI and pointer commands; filled in by the parts of the stand-in that have them. Null when done.</summary>
-    protected virtual string Interact(string command, string[] words)
+    /// <summary>The UI and pointer commands; null when done, else what went wrong.</summary>
+    private static string Interact(string command, string[] words)
     {
-        return command + " is not available yet";
+        return command == "tap" ? PointerCommands.Tap(words) : UiCommands.Run(command, words);
     }
 
     private static KeyCode ParseKey(string name)
