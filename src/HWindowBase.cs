@@ -409,7 +409,7 @@ public class HWindowBase : MonoBehaviour, IUISubject
         isAnimPlay = false;
         foreach (string key in childPanel.Keys)
         {
-            if (childPanel[key].displayType == DisplayMode.IMMEDIATE)//遍历Panel
+            if (childPanel[key].displayType == PanelDisplayType.DefaultDisplay)//遍历Panel
             {
                 childPanel[key].Display();
             }

@@ -1,0 +1,6 @@
+/// <summary>
+/// UI显示类型
+/// </summary>
+public enum DisplayMode
+{
+}

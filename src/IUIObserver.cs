@@ -1,0 +1,7 @@
+/// <summary>
+/// UI观察者
+/// </summary>
+public interface IUIObserver
+{
+    void Refresh();
+}
