@@ -10,6 +10,11 @@ public class Host
 {
     private List<string> lastScreen = new List<string>();
 
+    static Host()
+    {
+        UiCommands.Register();
+    }
+
     /// <summary>Finds an active object by its hierarchy path from a root, e.g. "Canvas_UserLogin/panel_login/btn_login".</summary>
     public static GameObject FindPath(string path)
     {
@@ -116,7 +121,7 @@ public class Host
 
     private static void Describe(Transform t, int depth, List<string> lines)
     {
-        if (!t.gameObject.activeInHierarchy)
+        if (!t.gameObject.activeInHierarchy || ScreenText.IsHidden(t.gameObject))
         {
             return;
         }
@@ -136,6 +141,14 @@ public class Host
 public static class ScreenText
 {
     public static readonly List<Func<GameObject, string>> Describers = new List<Func<GameObject, string>>();
+
+    /// <summary>Tests for an object that shows nothing of itself or its children (a disabled canvas, a faded-out group).</summary>
+    public static readonly List<Func<GameObject, bool>> Hiders = new List<Func<GameObject, bool>>();
+
+    public static bool IsHidden(GameObject go)
+    {
+        return Hiders.Any(hidden => hidden(go));
+    }
 
     public static string Describe(GameObject go)
     {

@@ -18,6 +18,7 @@ namespace UnityEngine
     public static class Prefabs
     {
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
+        private static bool referencesLoaded;
 
         /// <summary>Stand-in only: builds a scene object from Resources/path.prefab, named as in a scene (no "(Clone)").</summary>
         public static GameObject CreateSceneObject(string path)
@@ -37,7 +38,7 @@ namespace UnityEngine
                 return cached;
             }
             Type found = null;
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in Assemblies())
             {
                 found = assembly.GetType(name) ?? assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Object).IsAssignableFrom(t));
                 if (found != null)
@@ -47,6 +48,26 @@ namespace UnityEngine
             }
             typeCache[name] = found;
             return found;
+        }
+
+        /// <summary>The loaded assemblies, after loading once what they reference (the game's scripts may not be loaded yet).</summary>
+        private static Assembly[] Assemblies()
+        {
+            if (!referencesLoaded)
+            {
+                referencesLoaded = true;
+                foreach (AssemblyName reference in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetReferencedAssemblies()).ToList())
+                {
+                    try
+                    {
+                        Assembly.Load(reference);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+            return AppDomain.CurrentDomain.GetAssemblies();
         }
 
         internal static GameObject Build(string json, string defaultName, bool asAsset)
@@ -223,8 +244,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Gives every serialized field of a hierarchy's components that is still null what the inspector would have
-        /// set: a child GameObject named after the field carrying the component, a blank asset, an empty array or list,
+        /// Gives every serialized field of a hierarchy's components that is still null (and not hidden from the inspector)
+        /// what the inspector would have set: a child GameObject named after the field carrying the component, a blank asset, an empty array or list,
         /// an empty string, a new [Serializable] object. Game code's own AddComponent gets none of this.
         /// </summary>
         public static void FillPlaceholders(GameObject root)
@@ -248,7 +269,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in Serialization.SerializedFields(target.GetType()))
             {
-                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly)
+                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly || field.IsDefined(typeof(HideInInspector), true))
                 {
                     continue;
                 }

@@ -1,0 +1,247 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The window and panel framework, the tip dialog and the UI widgets, through windows built from prefab descriptions.</summary>
+    public class UiFrameworkTests : GameTest
+    {
+        private readonly Host host = new Host();
+
+        /// <summary>The "Start" scene as the host builds it (it holds Canvas_Tip), then a test window beside it.</summary>
+        private static HWindowBase StartWithTestWindow()
+        {
+            SceneTable.Register();
+            SceneManager.LoadScene("Start");
+            Prefabs.CreateSceneObject("Test/Canvas_Test");
+            Engine.Tick();
+            return HWindowManager.Instance.GetWindow("Canvas_Test");
+        }
+
+        private static T Part<T>(HWindowBase window, string path)
+        {
+            return window.transform.Find(path).GetComponent<T>();
+        }
+
+        private static string ShownPanels(HWindowBase window)
+        {
+            string[] names = { "Panel_Base", "Panel_A", "Panel_B", "Panel_Top", "Panel_Back" };
+            return string.Join(",", names.Where(n => window.GetChildPanel(n).panelStatus == PanelStatus.Show && Part<CanvasGroup>(window, n).alpha == 1f));
+        }
+
+        [Fact]
+        public void WindowsOpenAndCloseThroughTheManager()
+        {
+            HWindowBase main = StartWithTestWindow();
+            HWindowBase tip = HWindowManager.Instance.GetWindow("Canvas_Tip");
+            Assert.Same(main, HWindowManager.Instance.GetActiveSingleWindow());
+            Assert.DoesNotContain(Host.ScreenLines(), l => l.StartsWith("Canvas_Tip"));
+
+            main.StartUpWindow("Canvas_Tip");
+            Assert.True(tip.GetComponent<Canvas>().enabled);
+            Assert.Same(tip, HWindowManager.Instance.GetActiveSingleWindow());
+            Assert.Contains("Canvas_Tip: [window]", Host.ScreenLines());
+
+            tip.Shut();
+            Assert.False(tip.GetComponent<Canvas>().enabled);
+            Assert.Same(main, HWindowManager.Instance.GetActiveSingleWindow());
+            Assert.DoesNotContain(Host.ScreenLines(), l => l.StartsWith("Canvas_Tip"));
+
+            // closing shuts every panel; displaying again shows the panels displayed by default
+            main.Finish();
+            Assert.Equal("", ShownPanels(main));
+            Assert.DoesNotContain(Host.ScreenLines(), l => l.StartsWith("Canvas_Test"));
+            main.Display();
+            Assert.Equal("Panel_Base", ShownPanels(main));
+            Assert.Contains("  Panel_Base: [panel]", Host.ScreenLines());
+        }
+
+        [Fact]
+        public void ChildPanelsFollowEachBackStackRuleAndGoBack()
+        {
+            HWindowBase window = StartWithTestWindow();
+            Assert.Equal("Panel_Base", ShownPanels(window));
+            Assert.Null(window.PeekPanel());
+
+            // Default: stacked over each other, closed from anywhere in the stack
+            window.OpenPanel("Panel_A");
+            window.OpenPanel("Panel_B");
+            Assert.Equal("Panel_Base,Panel_A,Panel_B", ShownPanels(window));
+            window.ClosePanel("Panel_A");
+            Assert.Same(window.GetChildPanel("Panel_B"), window.PeekPanel());
+            window.OpenPanel("Panel_A");
+            Assert.Equal(2, window.GetActiveChildCount());
+
+            // SingleBack: hides the others and brings them back when it goes
+            window.OpenPanel("Panel_Back");
+            Assert.Equal("Panel_Base,Panel_Back", ShownPanels(window));
+            Assert.Equal(3, window.GetExistChildCount());
+            window.PeekPanel().Escape();
+            Assert.Equal("Panel_Base,Panel_A,Panel_B", ShownPanels(window));
+            Assert.Same(window.GetChildPanel("Panel_A"), window.PeekPanel());
+
+            // SingleTop: shuts the others for good
+            window.OpenPanel("Panel_Top");
+            Assert.Equal("Panel_Base,Panel_Top", ShownPanels(window));
+            window.PeekPanel().Escape();
+            Assert.Equal("Panel_Base", ShownPanels(window));
+            Assert.Equal(0, window.GetExistChildCount());
+        }
+
+        [Fact]
+        public void TipDialogShowsAMessageAndRunsTheAnsweredAction()
+        {
+            StartWithTestWindow();
+            bool ok = false, cancel = false;
+            UITipsWindow.Instance.ShowDialog("删除这个关卡？", () => ok = true, () => cancel = true);
+            string screen = host.Run("screen");
+            Assert.Contains("Canvas_Tip: [window]\n  text_content: 删除这个关卡？\n  btn_ok: <确定>\n  btn_cancel: <取消>", screen);
+
+            Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_Tip/dialog/btn_cancel" }));
+            Assert.True(cancel);
+            Assert.False(ok);
+            Assert.DoesNotContain("Canvas_Tip", host.Run("screen"));
+
+            // OK closes the dialog before its action, so the action may open the tip again
+            UITipsWindow.Instance.ShowDialog("是否上传此关卡?", () => UITipsWindow.Instance.ShowDialogLoading("正在上传请稍后"), () => { });
+            host.Run("click Canvas_Tip/dialog/btn_ok");
+            screen = host.Run("screen");
+            Assert.Contains("text_loading: 正在上传请稍后", screen);
+            Assert.DoesNotContain("btn_ok", screen);
+            UITipsWindow.Instance.CloseDialogLoading();
+            Assert.DoesNotContain("Canvas_Tip", host.Run("screen"));
+
+            // a message closed by its OK alone; it has no cancel button
+            UITipsWindow.Instance.ShowDialog("上传成功", true);
+            Assert.Equal("no active object Canvas_Tip/dialog/btn_cancel", host.Run("click Canvas_Tip/dialog/btn_cancel"));
+            host.Run("click Canvas_Tip/dialog/btn_ok");
+            Assert.False(UITipsWindow.Instance.GetComponent<Canvas>().enabled);
+            Assert.Equal("Canvas_Tip/dialog/btn_ok is not on screen", host.Run("click Canvas_Tip/dialog/btn_ok"));
+        }
+
+        [Fact]
+        public void TipInputDialogHandsTheTypedTextToItsOkAction()
+        {
+            StartWithTestWindow();
+            string got = null;
+            UITipsWindow.Instance.ShowDialog("", () => got = UITipsWindow.Instance.input.text, () => { }, TipWindowType.Input, "修改奖池？");
+            host.Run("type Canvas_Tip/dialog/input 300");
+            Assert.Contains("input: [300]", host.Run("screen"));
+            host.Run("click Canvas_Tip/dialog/btn_ok");
+            Assert.Equal("300", got);
+        }
+
+        [Fact]
+        public void PooledListIsFilledClearedAndRefilledReusingItsItems()
+        {
+            HWindowBase window = StartWithTestWindow();
+            UIListView list = Part<UIListView>(window, "list");
+            RectTransform content = list.contentRect;
+            list.Init();
+            List<GameObject> first = Enumerable.Range(0, 3).Select(i => { Text row = list.AddItem<Text>(); row.text = "row " + i; return row.gameObject; }).ToList();
+            Assert.Equal(3, list.GetLength());
+            Assert.Equal(120f, content.sizeDelta.y);
+            Assert.Contains("  ListItem(Clone): row 2", Host.ScreenLines());
+
+            list.ClearItems();
+            Assert.Equal(0, list.GetLength());
+            Assert.All(first, row => Assert.False(row.activeSelf));
+            Assert.Equal(100f, content.sizeDelta.y);
+
+            List<GameObject> second = Enumerable.Range(0, 4).Select(i => list.AddItem<Text>().gameObject).ToList();
+            Assert.Equal(3, second.Count(first.Contains));
+            Assert.All(second, row => Assert.True(row.activeSelf));
+            Assert.Equal(4, content.childCount);
+        }
+
+        [Fact]
+        public void ToggleRootSelectsOneTab()
+        {
+            HWindowBase window = StartWithTestWindow();
+            UIToggleRoot tabs = Part<UIToggleRoot>(window, "tabs");
+            int selected = -1;
+            tabs.SetToggleSelect(i => selected = i);
+            Assert.Equal(new[] { 0 }, tabs.GetSelectIndexs());
+
+            string changes = host.Run("toggle Canvas_Test/tabs/tab1");
+            Assert.Equal(1, selected);
+            Assert.Equal(new[] { 1 }, tabs.GetSelectIndexs());
+            Assert.Contains("tab0: [ ] tab 0", changes);
+            Assert.Contains("tab1: [x] tab 1", changes);
+
+            selected = -1;
+            host.Run("toggle Canvas_Test/tabs/tab1");
+            Assert.Equal(-1, selected);
+            Assert.Equal(new[] { 1 }, tabs.GetSelectIndexs());
+        }
+
+        [Fact]
+        public void HoldButtonRepeatsItsClickWhileHeld()
+        {
+            HWindowBase window = StartWithTestWindow();
+            HUIButton button = Part<HUIButton>(window, "hold");
+            int clicks = 0;
+            button.AddOnClickListener(() => clicks++);
+
+            host.Run("click Canvas_Test/hold");
+            Assert.Equal(1, clicks);
+
+            var pointer = new PointerEventData(EventSystem.current);
+            button.OnPointerDown(pointer);
+            Engine.Tick(5);
+            Assert.Equal(6, clicks);
+            button.OnPointerUp(pointer);
+            Engine.Tick(5);
+            Assert.Equal(6, clicks);
+        }
+
+        [Fact]
+        public void TypingPastTheCharacterLimitStopsAndTheCounterFollows()
+        {
+            StartWithTestWindow();
+            host.Run("type Canvas_Test/name 关卡名字太长了");
+            List<string> screen = Host.ScreenLines();
+            Assert.Contains("  name: [关卡名字太]", screen);
+            Assert.Contains("  count: 5", screen);
+        }
+
+        [Fact]
+        public void SwitchScrollbarSnapsToItsPositions()
+        {
+            HWindowBase window = StartWithTestWindow();
+            HScrollBar bar = Part<HScrollBar>(window, "switch");
+            var statuses = new List<int>();
+            bar.SetSelectChangeListener(statuses.Add);
+
+            bar.value = 0.8f;
+            Assert.Equal(1f, bar.value);
+            bar.value = 0.3f;
+            Assert.Equal(0f, bar.value);
+            bar.SetSelectStatus(1);
+            Assert.Equal(new[] { 1, 0, 1 }, statuses);
+            Assert.Equal(1, bar.GetSelectStatus());
+        }
+
+        [Fact]
+        public void ClearingASceneForgetsOnlyTheWindowsMadeInIt()
+        {
+            SceneTable.Register();
+            SceneManager.LoadScene("EditScene");
+            Prefabs.CreateSceneObject("Test/Canvas_Test");
+            Engine.Tick();
+            SceneManager.LoadScene("Main");
+            Engine.Tick();
+            Assert.NotNull((object)HWindowManager.Instance.GetWindow("Canvas_Test"));
+
+            HWindowManager.Instance.ClearAllWindow("EditScene");
+            Assert.Null((object)HWindowManager.Instance.GetWindow("Canvas_Test"));
+            Assert.True(HWindowManager.Instance.GetWindow("Canvas_Tip") != null);
+            Assert.Same(UITipsWindow.Instance, HWindowManager.Instance.GetWindow("Canvas_Tip"));
+        }
+    }
+}
