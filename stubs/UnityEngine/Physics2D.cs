@@ -183,6 +183,10 @@ namespace UnityEngine
             colliders.RemoveAll(c => c.destroyed);
             bodies.RemoveAll(b => b.destroyed);
             effectors.RemoveAll(e => e.destroyed);
+            if (touching.Count == 0 && !bodies.Any(b => b.bodyType != RigidbodyType2D.Static && b.gameObject.activeInHierarchy))
+            {
+                return;
+            }
             var bodyOf = new Dictionary<Collider2D, Rigidbody2D>();
             foreach (Rigidbody2D body in bodies.Where(b => b.gameObject.activeInHierarchy))
             {

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public virtual int width { get; protected set; }
+        public virtual int height { get; protected set; }
     }
 
     public class Sprite : Object
