@@ -1,0 +1,6 @@
+/// <summary>
+/// 排行榜
+/// </summary>
+public class RankList
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 用户
+/// </summary>
+public class User
+{
+}
