@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Networking;
 
 public class Host
 {
@@ -45,6 +46,7 @@ public class Host
                     return null;
                 case "screen":
                     Engine.Tick();
+                    FinishRequests();
                     lastScreen = ScreenLines();
                     return string.Join("\n", lastScreen);
                 case "wait":
@@ -91,7 +93,17 @@ public class Host
     private string Settle()
     {
         Engine.Tick(3);
+        FinishRequests();
         return Changes();
+    }
+
+    /// <summary>Lets the web requests in flight finish (real time, up to 10 s each round), running frames for what answers them.</summary>
+    private static void FinishRequests()
+    {
+        while (WebRequests.InFlight > 0 && WebRequests.WaitAll(10000))
+        {
+            Engine.Tick(3);
+        }
     }
 
     /// <summary>The screen lines that are new since the last print.</summary>

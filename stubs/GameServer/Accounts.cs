@@ -5,6 +5,11 @@ using System.Collections.Generic;
 
 public sealed partial class GameServer
 {
+    private sealed partial class State
+    {
+        public List<Account> accounts = new List<Account>();
+    }
+
     private sealed class Account
     {
         public XUserInfoData info;
@@ -15,8 +20,9 @@ public sealed partial class GameServer
         public bool verified;//the code was confirmed: the password may be changed
     }
 
-    private readonly List<Account> accounts = new List<Account>();
     private readonly Random random = new Random();
+
+    private List<Account> accounts => state.accounts;
 
     private Account NewAccount(string username)
     {

@@ -1,7 +1,7 @@
 // The game-server stand-in. The game's own server is not here: this plain HTTP server on 127.0.0.1 answers the
 // requests the client sends (HttpUrls.GetURL(name) and the HttpUrls constants), reading each body and writing each
 // reply with the game's own MessageData, in the field order of the classes the client reads them into. It keeps what
-// it is sent in memory. Each request is a method marked [Request("name")] in a part of this class (Accounts.cs, ...).
+// it is sent in memory, and in a state file if it is given one, so that what it keeps outlives a restart. Each request is a method marked [Request("name")] in a part of this class (Accounts.cs, ...).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +9,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 
 [AttributeUsage(AttributeTargets.Method)]
@@ -37,16 +38,27 @@ public sealed partial class GameServer : IDisposable
 {
     private readonly HttpListener listener = new HttpListener();
     private readonly Dictionary<string, MethodInfo> requests = new Dictionary<string, MethodInfo>();
+    private static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
     private readonly TextWriter console;
+    private readonly string stateFile;
+    private readonly State state;
     private readonly Thread loop;
+
+    /// <summary>All the server keeps; each part of the server adds its own fields.</summary>
+    private sealed partial class State
+    {
+    }
 
     /// <summary>The base address the game's "server_url" setting points at.</summary>
     public string Url { get; }
 
-    /// <summary>Starts on the given loopback port (0: a free one); what it has to tell goes to console (default stdout).</summary>
-    public GameServer(int port = 0, TextWriter console = null)
+    /// <summary>Starts on the given loopback port (0: a free one); what it has to tell goes to console (default stdout);
+    /// what it keeps is read from and written to stateFile, if given.</summary>
+    public GameServer(int port = 0, TextWriter console = null, string stateFile = null)
     {
         this.console = console ?? Console.Out;
+        this.stateFile = stateFile;
+        state = stateFile != null && File.Exists(stateFile) ? JsonSerializer.Deserialize<State>(File.ReadAllText(stateFile), json) : new State();
         foreach (MethodInfo method in typeof(GameServer).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
         {
             RequestAttribute request = method.GetCustomAttribute<RequestAttribute>();
@@ -99,6 +111,10 @@ public sealed partial class GameServer : IDisposable
                 throw new Refused(404, "Unknown request");
             }
             reply = (byte[])method.Invoke(this, new object[] { new MessageData(body.ToArray()) });
+            if (stateFile != null)
+            {
+                File.WriteAllText(stateFile, JsonSerializer.Serialize(state, json));
+            }
         }
         catch (Exception e)
         {
