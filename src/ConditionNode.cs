@@ -124,7 +124,7 @@ public class ConditionNode :AEventBranchNodeBase
     {
         if (CalcCondition())
         {
-            return ExecuteChildNode();
+            return childrenNode[0].Execute();
         }
         else
         {
@@ -141,6 +141,7 @@ public class ConditionNode :AEventBranchNodeBase
     
     private bool CalcCondition()
     {
+        if (scProcess == null && vcProcess == null) InitChildNode();
         if (condidtionType == 0)
         {
             return scProcess.Execute();
@@ -158,7 +159,7 @@ public class ConditionNode :AEventBranchNodeBase
             if (childrenNode.Count == 0)
             {
 
-				childrenNode.Add(new PaketNode());
+				base.AddChildNode(NodeFactory.CreateUnitNode(EventUnitType.Paket));
             }
             if (childrenNode.Count >1)
             {
@@ -169,12 +170,12 @@ public class ConditionNode :AEventBranchNodeBase
         {
             if (childrenNode.Count == 0)
             {
-				childrenNode.Add(new PaketNode());
-				childrenNode.Add(new PaketNode());
+				base.AddChildNode(NodeFactory.CreateUnitNode(EventUnitType.Paket));
+				base.AddChildNode(NodeFactory.CreateUnitNode(EventUnitType.Paket));
             }
             if (childrenNode.Count <= 1)
             {
-				childrenNode.Add(new PaketNode());
+				base.AddChildNode(NodeFactory.CreateUnitNode(EventUnitType.Paket));
             }
         }
         if (condidtionType == 1)
@@ -193,6 +194,7 @@ public class ConditionNode :AEventBranchNodeBase
 
     public override void AddChildNode(IEventUnitNode unitNode)
     {
+        if (unitNode.nodeType == EventUnitType.Paket && childrenNode.Count <= isHasElseNode) { base.AddChildNode(unitNode); return; }
         (childrenNode[0] as AEventBranchNodeBase).AddChildNode(unitNode);
     }
 
@@ -226,7 +228,7 @@ public class ConditionNode :AEventBranchNodeBase
 
         switchID = switchInfos[0]==""? 0:int.Parse(switchInfos[0]);
 
-        switchValue = switchInfos[1] == "" ? false : bool.Parse(switchInfos[1]);
+        switchValue = switchInfos.Length < 2 || switchInfos[1] == "" ? false : bool.Parse(switchInfos[1]);
 
         string constVariableinfo = nodeData.GetMetaData("variableID");
         variableID = constVariableinfo == "" ? 0 : int.Parse(constVariableinfo);

@@ -106,6 +106,7 @@ public class EventUnitNodeManager
         
     }
     public EventTreeInfo GetEventTreeInfo(){        
+        eventTreeInfo = new EventTreeInfo();
         GenerateEventTree(nodeRoot);
         return eventTreeInfo;
     }

@@ -99,7 +99,7 @@ public class OptionNode:AEventBranchNodeBase,ICommandListener
 	private void InitChildNode()
 	{
 		for (int i = 0; i < optionTags.Count; i++) {
-			AddChildNode (new PaketNode ());
+			AddChildNode (NodeFactory.CreateUnitNode (EventUnitType.Paket));
 		}
 	}
 

@@ -22,10 +22,10 @@ public class VariableInputNode:AEventAtomNodeBase,ICommandListener
 
 	public void OnCommandExecuted (Bundle bundle)
 	{
+		VariableAera.EventVariable.SetValue (variableID, bundle.GetInt ("result"));
 		WhatObj whatObj = new WhatObj ();
 		whatObj.what = 3;
 		SendMessageToParent (whatObj);
-		VariableAera.EventVariable.SetValue (variableID, bundle.GetInt ("result"));
 	}
 
     protected override bool DoExecute()
@@ -48,6 +48,7 @@ public class VariableInputNode:AEventAtomNodeBase,ICommandListener
 
 	public override void RecoverData (NodeData nodeData)
 	{
+		base.RecoverData (nodeData);
 		string value = nodeData.GetMetaData ("variableID");
 		variableID = value == "" ? 0 : int.Parse (value);
 	}

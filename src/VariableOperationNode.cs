@@ -65,7 +65,7 @@ public class VariableOperationNode : AEventAtomNodeBase
     public override void ConfigNode(NodeData nodeData)
     {
         base.ConfigNode(nodeData);
-        RecoverData(nodeData);
+        RecoverData(this.nodeData);
     }
 
     protected override bool DoExecute()
@@ -76,7 +76,7 @@ public class VariableOperationNode : AEventAtomNodeBase
         }
         else if (type == VARIABEL_OPERATION)
         {
-            VariableAera.EventVariable.SetValue(variableID, CalcOperation(VariableAera.EventVariable.GetValue(constVeriable)));
+            VariableAera.EventVariable.SetValue(variableID, CalcOperation(VariableAera.EventVariable.GetValue(variableOperationID)));
         }
         else if (type == RANDOM_OPERAION)
         {
@@ -123,6 +123,7 @@ public class VariableOperationNode : AEventAtomNodeBase
 
     public override void RecoverData(NodeData nodeData)
     {
+        base.RecoverData(nodeData);
         string variableinfo = nodeData.GetMetaData("variableID");
         variableID = variableinfo == "" ? 0 : int.Parse(variableinfo);
 

@@ -41,6 +41,7 @@ public class WaitNode:AEventAtomNodeBase
 
     public override void RecoverData(NodeData nodeData)
     {
+        base.RecoverData(nodeData);
         string ms = nodeData.GetMetaData("ms");
         this.ms = ms == ""? 0:int.Parse(ms);
     }

@@ -1,0 +1,4 @@
+public interface IEventCommand
+{
+    void Execute(CommandBundle bundle);
+}

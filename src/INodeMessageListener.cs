@@ -1,0 +1,4 @@
+public interface INodeMessageListener
+{
+    void ReceiveMessage(WhatObj whatObj);
+}

@@ -1,0 +1,4 @@
+public interface IProcess<T>
+{
+    T Execute();
+}
