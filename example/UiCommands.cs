@@ -62,14 +62,13 @@ public static class UiCommands
     /// <summary>A press held one frame and released, as the EventSystem delivers it; false when no handler takes it.</summary>
     public static bool Click(GameObject go)
     {
-        var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+        var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
         data.position = data.pressPosition = go.transform.position;
         GameObject pressed = Send<IPointerDownHandler>(go, h => h.OnPointerDown(data)) ?? Handler<IPointerClickHandler>(go);
         if (pressed == null)
         {
             return false;
         }
-        data.pointerPress = pressed;
         Engine.Tick();
         Send<IPointerUpHandler>(pressed, h => h.OnPointerUp(data), false);
         if (Handler<IPointerClickHandler>(go) == pressed)

@@ -57,12 +57,6 @@ namespace UnityEngine
             set { m_BlocksRaycasts = value; }
         }
 
-        public bool ignoreParentGroups
-        {
-            get { return m_IgnoreParentGroups; }
-            set { m_IgnoreParentGroups = value; }
-        }
-
         /// <summary>Stand-in only: whether the enabled groups from the object up (to one ignoring its parents) all allow a property.</summary>
         public static bool Allow(GameObject go, System.Func<CanvasGroup, bool> allows)
         {
@@ -74,7 +68,7 @@ namespace UnityEngine
                     {
                         return false;
                     }
-                    if (group.enabled && group.ignoreParentGroups)
+                    if (group.enabled && group.m_IgnoreParentGroups)
                     {
                         return true;
                     }

@@ -64,11 +64,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
         }
-
-        public GameObject selectedObject
-        {
-            get { return EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null; }
-        }
     }
 
     public class PointerEventData : BaseEventData
@@ -89,16 +84,12 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public Vector2 delta { get; set; }
         public InputButton button { get; set; }
-        public int clickCount { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public BaseRaycaster module;
         public int depth;
-        public Vector2 screenPosition;
     }
 
     public abstract class UIBehaviour : MonoBehaviour

@@ -30,11 +30,6 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        public int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
         protected Delegate[] Calls()
         {
             return listeners.ToArray();

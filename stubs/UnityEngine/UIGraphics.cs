@@ -132,7 +132,7 @@ namespace UnityEngine.UI
                 if (graphic.enabled && graphic.raycastTarget && graphic.canvas == canvas && Contains(graphic.rectTransform, eventData.position)
                     && CanvasGroup.Allow(graphic.gameObject, g => g.blocksRaycasts))
                 {
-                    resultAppendList.Add(new RaycastResult { gameObject = graphic.gameObject, module = this, depth = canvas.sortingOrder * 100000 + order, screenPosition = eventData.position });
+                    resultAppendList.Add(new RaycastResult { gameObject = graphic.gameObject, depth = canvas.sortingOrder * 100000 + order });
                 }
             }
         }

@@ -31,12 +31,6 @@ namespace UnityEngine.UI
         /// <summary>The content's gliding speed (units a second) after a drag; it slows down each frame.</summary>
         public Vector2 velocity { get; set; }
 
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
-
         public ScrollRectEvent onValueChanged
         {
             get { return m_OnValueChanged; }

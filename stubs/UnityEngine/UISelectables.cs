@@ -11,33 +11,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private bool m_Interactable = true;
-        [SerializeField]
-        private Graphic m_TargetGraphic;
 
         public bool interactable
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
-
-        public Image image
-        {
-            get { return m_TargetGraphic as Image; }
-            set { m_TargetGraphic = value; }
-        }
-
-        protected override void Awake()
-        {
-            if (m_TargetGraphic == null)
-            {
-                m_TargetGraphic = GetComponent<Graphic>();
-            }
         }
 
         /// <summary>Interactable, and no enclosing CanvasGroup locks it.</summary>
@@ -355,12 +333,6 @@ namespace UnityEngine.UI
             set { m_OnEndEdit = value; }
         }
 
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set { m_CharacterLimit = Math.Max(0, value); }
-        }
-
         public ContentType contentType
         {
             get { return m_ContentType; }
@@ -434,12 +406,6 @@ namespace UnityEngine.UI
         private int m_Value;
         [SerializeField]
         private DropdownEvent m_OnValueChanged = new DropdownEvent();
-
-        public List<OptionData> options
-        {
-            get { return m_Options; }
-            set { m_Options = value; }
-        }
 
         public DropdownEvent onValueChanged
         {
