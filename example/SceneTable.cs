@@ -9,10 +9,10 @@ public static class SceneTable
     /// <summary>Each scene's root objects, by prefab path; a path whose description is not there yet is passed over.</summary>
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
-        { "Start", new[] { "Windows/Canvas_Tip" } },
+        { "Start", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
         { "Loading", new string[0] },
-        { "Main", new[] { "Windows/Canvas_Tip" } },
-        { "EditScene", new[] { "Windows/Canvas_Tip" } },
+        { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
+        { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
     };
 
     public static void Register()
