@@ -138,13 +138,14 @@ public class Host
             return;
         }
         string shown = ScreenText.Describe(t.gameObject);
-        if (depth == 0 || shown != null)
-        {
-            lines.Add(new string(' ', depth * 2) + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
-        }
+        int start = lines.Count;
         foreach (Transform child in t)
         {
             Describe(child, shown == null && depth > 0 ? depth : depth + 1, lines);
+        }
+        if (shown != null || depth == 0 && lines.Count > start)
+        {
+            lines.Insert(start, new string(' ', depth * 2) + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
         }
     }
 }
