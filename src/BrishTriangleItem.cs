@@ -1,5 +1,4 @@
 using UnityEngine;
-using HEditor;
 
 public class BrishTriangleItem : MonoBehaviour
 {

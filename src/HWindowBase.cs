@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// 窗口基本类
 /// 继承MonoBehaviour可通过组件动态操作
 /// </summary>
-public class HWindowBase : MonoBehaviour, IUISubject
+public class HWindowBase : MonoBehaviour, IUISubject, IWindow
 {
     public WindowType windowType;//窗口类型
     public DisplayMode displayType;//UI显示类型

@@ -7,7 +7,7 @@ public class PlantAnimatiom : MonoBehaviour
 
     private void Start()
     {
-        skeletonAnimation.GotoAndPlayByFrame("idle");
+        skeletonAnimation.GotoAndPlayByFrame("idle", 0);
     }
 
     private void Update()
