@@ -69,6 +69,8 @@ public class Host
                     Input.SetKey(ParseKey(words[1]), false);
                     return Settle();
                 case "click":
+                case "press":
+                case "lift":
                 case "type":
                 case "toggle":
                 case "tap":

@@ -1,4 +1,4 @@
-// The host's UI commands: click, type and toggle on an object found by its hierarchy path, delivered as the
+// The host's UI commands: click, press and lift (a pointer held down on an object, then let go), type and toggle on an object found by its hierarchy path, delivered as the
 // EventSystem would (pointer down, a frame held, up, click, each to the nearest handler up the hierarchy); and
 // what the UI shows on screen: windows and panels, texts, input fields, toggles and buttons with their labels.
 using System.Linq;
@@ -41,6 +41,12 @@ public static class UiCommands
         if (!CanvasGroup.Allow(go, g => g.blocksRaycasts))
         {
             return words[1] + " does not take the pointer";
+        }
+        if (command == "press" || command == "lift")
+        {
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = go.transform.position };
+            GameObject target = command == "press" ? Send<IPointerDownHandler>(go, h => h.OnPointerDown(data)) : Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            return target != null ? null : "nothing at " + words[1] + " takes a " + command;
         }
         if (command == "click")
         {

@@ -104,6 +104,7 @@ public class CharacterManager : MonoBehaviour
         currentPlayer = character;
         CameraController.Instacne.character = currentPlayer.gameObject;
         character.mSkillUseCount = 999;
+        HWindowManager.Instance.GetWindow<UIControlWindow>().AddToggleItem(null);
     }
 
     public int GetPlayerIndex(CharacterBase character)
@@ -152,6 +153,7 @@ public class CharacterManager : MonoBehaviour
             AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(23).Audiopath));
             deadPlayers.Add(role.UID);
         }
+        HWindowManager.Instance.GetWindow<UIControlWindow>().toggles_Content.m_Toggles[index].interactable = false;
         int newindex = HWindowManager.Instance.GetWindow<UIControlWindow>().toggles_Content.GetFreeToggleIndex();
         if (newindex != -1)
         {

@@ -65,6 +65,7 @@ public class UIControlWindow : HWindowBase {
         button_right.AddOnUpListener(OnButtonRightUp);
         button_jump.AddOnUpListener(OnButtonJumpUp);
         button_skill.AddOnUpListener(OnButtonSkillUp);
+        toggles_Content.SetToggleSelect(OnToggleSelect);
         Refresh_text_skillCount();
     }
 
@@ -164,6 +165,7 @@ public class UIControlWindow : HWindowBase {
         var ss = Instantiate(toggleItem).GetComponent<UISelectPlayerItem>();
 
         ss.GetComponent<UISelectPlayerItem>().SetImage(info);
+        toggles_Content.AddToggleItem(ss.GetComponent<HUIToggle>());
 
         Refresh_text_skillCount();
     }
@@ -171,6 +173,8 @@ public class UIControlWindow : HWindowBase {
     /// 清除 人物切换的按钮
     /// </summary>
     public void ClearToggleItems() {
+        toggles_Content.m_Toggles.ForEach(t => Destroy(t.gameObject));
+        toggles_Content.m_Toggles.Clear();
     }
 
     /// <summary>
