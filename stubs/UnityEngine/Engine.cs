@@ -409,7 +409,7 @@ namespace UnityEngine
             switch (co.waitingOn)
             {
                 case WaitForSeconds _:
-                    return Time.time < co.resumeTime - 0.0001f;
+                    return co.resumeFrame >= Time.frameCount || Time.time < co.resumeTime - 0.0001f;
                 case Coroutine inner:
                     return !inner.done;
                 case AsyncOperation op:

@@ -5,7 +5,8 @@
 //   "position": [x, y, z], "rotation": [x, y, z], "scale": [x, y, z], "size": [w, h],
 //   "components": [ { "type": "ClassName", "field": value, ... } ], "children": [ { ... } ] }
 // A field that holds an engine object takes a path inside the prefab ("panel/btn_ok", "." for the root) or
-// "res:path" for an asset under Resources/; vectors and colours take arrays; enums take their names.
+// "res:path" for an asset under Resources/; vectors and colours take arrays; enums take their names; null leaves the
+// field empty (None in the inspector: no placeholder).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +19,8 @@ namespace UnityEngine
     public static class Prefabs
     {
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
+        // The fields a description set to null, kept empty (a description may load others while it is built).
+        private static readonly HashSet<(object, FieldInfo)> noneFields = new HashSet<(object, FieldInfo)>();
         private static bool referencesLoaded;
 
         /// <summary>Stand-in only: builds a scene object from Resources/path.prefab, named as in a scene (no "(Clone)").</summary>
@@ -160,6 +163,10 @@ namespace UnityEngine
                 FieldInfo field = Serialization.FindField(component.GetType(), property.Name);
                 if (field != null)
                 {
+                    if (property.Value.ValueKind == JsonValueKind.Null)
+                    {
+                        noneFields.Add((component, field));
+                    }
                     field.SetValue(component, Convert(property.Value, field.FieldType, root));
                     continue;
                 }
@@ -255,11 +262,13 @@ namespace UnityEngine
 
         private static void FillPlaceholders(GameObject go, int depth)
         {
+            // the children there before: a placeholder child made below is filled as it is made, one level deeper
+            List<Transform> children = go.transform.children.ToList();
             foreach (Component component in go.components.ToList())
             {
                 FillObject(component, component.transform, depth);
             }
-            foreach (Transform child in go.transform.children.ToList())
+            foreach (Transform child in children)
             {
                 FillPlaceholders(child.gameObject, depth);
             }
@@ -269,7 +278,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in Serialization.SerializedFields(target.GetType()))
             {
-                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly || field.IsDefined(typeof(HideInInspector), true))
+                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly || field.IsDefined(typeof(HideInInspector), true) || noneFields.Contains((target, field)))
                 {
                     continue;
                 }
