@@ -9,8 +9,8 @@ public static class SceneTable
     /// <summary>Each scene's root objects, by prefab path; a path whose description is not there yet is passed over.</summary>
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
-        { "Start", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
-        { "Loading", new string[0] },
+        { "Start", new[] { "Scenes/Start/GameCenter", "Scenes/Start/AudioManager", "Scenes/EventSystem", "Windows/Canvas_Tip" } },
+        { "Loading", new[] { "Scenes/EventSystem", "Scenes/Loading/Canvas_Loading" } },
         { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
         { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
     };

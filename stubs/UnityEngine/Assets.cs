@@ -24,7 +24,7 @@ namespace UnityEngine
         public virtual int height { get; protected set; }
     }
 
-    public class Texture2D : Texture
+    public partial class Texture2D : Texture
     {
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
