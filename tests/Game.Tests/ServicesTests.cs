@@ -133,6 +133,8 @@ namespace Game.Tests
             Engine.Tick();
             Assert.Equal("Loading", SceneManager.GetActiveScene().name);
             Assert.Contains("  Text_loading: 正在加载……", Host.ScreenLines());
+            Engine.Tick();
+            Assert.True(Host.FindPath("Canvas_Loading/Slider_loading").GetComponent<Slider>().value > 0f);
 
             Engine.Wait(1f);
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
