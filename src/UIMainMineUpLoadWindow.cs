@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using HEngine;
-using BerryNet;
 public class UIMainMineUpLoadWindow : HWindowBase
 {
     public UIListView uiList;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using HEngine;
 using UnityEngine.UI;
-using BerryNet;
 using Slider = UnityEngine.UI.Slider;
 
 public class UIMineLevelWindow : HWindowBase
