@@ -12,7 +12,7 @@ public static class SceneTable
         { "Start", new string[0] },
         { "Loading", new string[0] },
         { "Main", new string[0] },
-        { "EditScene", new string[0] },
+        { "EditScene", new[] { "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow" } },
     };
 
     public static void Register()

@@ -39,7 +39,7 @@ public class OptionGraph : BranchGraphBlock
         //判断是选项，直接将预览悬挂再选项节点下
 
         BranchGraphBlock branchGraphBlock = parent;
-        if(UnitType == EventUnitType.OPTION){
+        if(UnitType == EventUnitType.Option){
             branchGraphBlock = this;
         }
 

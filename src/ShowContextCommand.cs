@@ -3,6 +3,6 @@ using UnityEngine;
 public class ShowContextCommand : IEventCommand
 {
     public void Execute(CommandBundle bundle){
-        HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanelExtension<TextTypewriterUIPanel>().BasePanel.Display( bundle );
+        HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanelExtension<UIPanelShowText>().BasePanel.Display( bundle );
     }
 }

@@ -14,7 +14,7 @@ public class UIPanelShowText : UIPanelExtension
     {
         base.OnPanelDisplay( data );
         commandBundle = (CommandBundle)data;
-        text.text = commandBundle.GetString("context");
+        text.text = commandBundle.GetNodeData("data").GetMetaData("context");
     }
 
     public override void OnPanelShut()

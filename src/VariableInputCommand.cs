@@ -4,6 +4,6 @@ public class VariableInputCommand : IEventCommand
 {
     public void Execute(CommandBundle bundle )
     {
-        HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanelExtension<PlayerDataInputUIPanel>().BasePanel.Display( bundle );
+        HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanelExtension<UIPanelVariableInput>().BasePanel.Display( bundle );
     }
 }

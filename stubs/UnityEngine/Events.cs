@@ -15,6 +15,10 @@ namespace UnityEngine.Events
         [NonSerialized]
         private List<Delegate> listeners = new List<Delegate>();
 
+        // The listeners set in the inspector (a prefab's "m_PersistentCalls"), called before those added from code.
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         protected void Add(Delegate call)
         {
             listeners.Add(call);
@@ -35,8 +39,12 @@ namespace UnityEngine.Events
             return listeners.Count;
         }
 
-        protected Delegate[] Calls()
+        protected Delegate[] Calls(params object[] args)
         {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                call.Invoke(args);
+            }
             return listeners.ToArray();
         }
     }
@@ -78,7 +86,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> call in Calls())
+            foreach (UnityAction<T0> call in Calls(arg0))
             {
                 call(arg0);
             }

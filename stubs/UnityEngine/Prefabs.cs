@@ -5,7 +5,8 @@
 //   "position": [x, y, z], "rotation": [x, y, z], "scale": [x, y, z], "size": [w, h],
 //   "components": [ { "type": "ClassName", "field": value, ... } ], "children": [ { ... } ] }
 // A field that holds an engine object takes a path inside the prefab ("panel/btn_ok", "." for the root) or
-// "res:path" for an asset under Resources/; vectors and colours take arrays; enums take their names.
+// "res:path" for an asset under Resources/; vectors and colours take arrays; enums take their names; null leaves
+// the field empty (no placeholder), as a reference left empty in the inspector.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +19,7 @@ namespace UnityEngine
     public static class Prefabs
     {
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
+        private static readonly HashSet<(object, FieldInfo)> leftEmpty = new HashSet<(object, FieldInfo)>();
 
         /// <summary>Stand-in only: builds a scene object from Resources/path.prefab, named as in a scene (no "(Clone)").</summary>
         public static GameObject CreateSceneObject(string path)
@@ -60,6 +62,7 @@ namespace UnityEngine
                     SetFields(pair.Key, pair.Value, root);
                 }
                 FillPlaceholders(root);
+                leftEmpty.Clear();
                 return root;
             }
         }
@@ -139,6 +142,10 @@ namespace UnityEngine
                 FieldInfo field = Serialization.FindField(component.GetType(), property.Name);
                 if (field != null)
                 {
+                    if (property.Value.ValueKind == JsonValueKind.Null)
+                    {
+                        leftEmpty.Add((component, field));
+                    }
                     field.SetValue(component, Convert(property.Value, field.FieldType, root));
                     continue;
                 }
@@ -248,7 +255,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in Serialization.SerializedFields(target.GetType()))
             {
-                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly)
+                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly || leftEmpty.Contains((target, field)))
                 {
                     continue;
                 }

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// 有子块的编辑器块（循环、判断、选项、根）：预览和放下的块成为它的子物体，节点成为它节点的子节点
+/// </summary>
+public class BranchGraphBlock : GraphBlock
+{
+    protected GraphBlock previewGraphBlock;
+
+    public AEventBranchNodeBase branchNodeBase;
+
+    public override void InitNodeInfo(IEventUnitNode eventUnitNode)
+    {
+        base.InitNodeInfo(eventUnitNode);
+        branchNodeBase = eventUnitNode as AEventBranchNodeBase;
+    }
+
+    public virtual void InsertTempBlock(int index, GraphBlock graphBlock)
+    {
+        graphBlock.parent = this;
+        graphBlock.transform.SetParent(transform);
+        graphBlock.transform.SetSiblingIndex(index);
+        if (graphBlock.GraphBlockStatus == GraphBlockStatus.Preview)
+        {
+            previewGraphBlock = graphBlock;
+        }
+        UIPanelVCMain.Instacne.previewGraphBlock = previewGraphBlock;
+    }
+
+    public virtual void RemovePreview()
+    {
+        if (previewGraphBlock != null)
+        {
+            previewGraphBlock.transform.SetParent(null);
+            Destroy(previewGraphBlock.gameObject);
+            previewGraphBlock = null;
+        }
+    }
+
+    public virtual void InsertRealBlock(int index, GraphBlock graphBlock)
+    {
+        branchNodeBase.AddChildNode(graphBlock.eventUnitNode);
+        graphBlock.transform.SetParent(transform);
+        graphBlock.transform.SetSiblingIndex(index);
+        graphBlock.graphBlockStatus = GraphBlockStatus.Fixed;
+        graphBlock.parent = this;
+    }
+}

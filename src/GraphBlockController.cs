@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// 编辑器块的创建，以及正在拖动的块
+/// </summary>
+public class GraphBlockController
+{
+    public static readonly GraphBlockController Instance = new GraphBlockController();
+
+    public GraphBlock currentSelectBlock;
+
+    public GraphBlock CreateGraphBlock(string path)
+    {
+        return (Object.Instantiate(Resources.Load(path)) as GameObject).GetComponent<GraphBlock>();
+    }
+}
