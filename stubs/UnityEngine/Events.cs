@@ -34,11 +34,6 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        public int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
         protected Delegate[] Calls(params object[] args)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
