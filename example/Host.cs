@@ -72,6 +72,7 @@ public class Host
                 case "type":
                 case "toggle":
                 case "tap":
+                case "drag":
                     string error = Interact(command, words);
                     return error ?? Settle();
                 default:
@@ -87,7 +88,7 @@ public class Host
     /// <summary>The UI and pointer commands; null when done, else what went wrong.</summary>
     private static string Interact(string command, string[] words)
     {
-        return command == "tap" ? PointerCommands.Tap(words) : UiCommands.Run(command, words);
+        return command == "tap" ? PointerCommands.Tap(words) : command == "drag" ? DragCommand.Run(words) : UiCommands.Run(command, words);
     }
 
     private static KeyCode ParseKey(string name)

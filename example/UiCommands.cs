@@ -95,7 +95,7 @@ public static class UiCommands
         field.onEndEdit.Invoke(field.text);
     }
 
-    private static GameObject Handler<T>(GameObject go)
+    internal static GameObject Handler<T>(GameObject go)
     {
         for (Transform t = go.transform; t != null; t = t.parent)
         {
@@ -107,7 +107,7 @@ public static class UiCommands
         return null;
     }
 
-    private static GameObject Send<T>(GameObject go, System.Action<T> call, bool upHierarchy = true)
+    internal static GameObject Send<T>(GameObject go, System.Action<T> call, bool upHierarchy = true)
     {
         GameObject target = upHierarchy ? Handler<T>(go) : go;
         if (target != null)

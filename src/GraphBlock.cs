@@ -103,6 +103,7 @@ public class GraphBlock : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         {
             //面板里的块：复制一个新块
             block = Instantiate(gameObject).GetComponent<GraphBlock>();
+            block.name = name;
             block.OnCreate();
         }
         else
@@ -131,8 +132,10 @@ public class GraphBlock : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         GraphBlock block = GraphBlockController.Instance.currentSelectBlock;
         GraphBlock preview = UIPanelVCMain.Instacne.previewGraphBlock;
+        bool delete = UIPanelVCMain.Instacne.deteleArea.isTouchEnter;
         GraphBlockController.Instance.currentSelectBlock = null;
         UIPanelVCMain.Instacne.previewGraphBlock = null;
+        UIPanelVCMain.Instacne.deteleArea.isTouchEnter = false;
         if (block == null)
         {
             return;
@@ -142,7 +145,7 @@ public class GraphBlock : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             BranchGraphBlock target = preview.parent;
             int index = preview.transform.GetSiblingIndex();
             target.RemovePreview();
-            if (!UIPanelVCMain.Instacne.deteleArea.isTouchEnter)
+            if (!delete)
             {
                 target.InsertRealBlock(index, block);
                 return;

@@ -11,6 +11,9 @@ public class GraphBlockController
 
     public GraphBlock CreateGraphBlock(string path)
     {
-        return (Object.Instantiate(Resources.Load(path)) as GameObject).GetComponent<GraphBlock>();
+        GameObject prefab = Resources.Load(path) as GameObject;
+        GameObject block = Object.Instantiate(prefab);
+        block.name = prefab.name;
+        return block.GetComponent<GraphBlock>();
     }
 }
