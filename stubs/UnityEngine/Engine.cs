@@ -117,6 +117,7 @@ namespace UnityEngine
                 }
             }
             Broadcast("LateUpdate");
+            Event.SendGUI();
             ResumeCoroutines(c => c.waitingOn is WaitForEndOfFrame);
             EndOfFrame?.Invoke();
             ProcessDestroys();

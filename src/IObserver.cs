@@ -1,0 +1,6 @@
+/// <summary>
+/// 观察者
+/// </summary>
+public interface IObserver
+{
+}
