@@ -11,6 +11,11 @@ public class Host
 {
     private List<string> lastScreen = new List<string>();
 
+    static Host()
+    {
+        UiCommands.Register();
+    }
+
     /// <summary>Finds an active object by its hierarchy path from a root, e.g. "Canvas_UserLogin/panel_login/btn_login".</summary>
     public static GameObject FindPath(string path)
     {
@@ -128,18 +133,19 @@ public class Host
 
     private static void Describe(Transform t, int depth, List<string> lines)
     {
-        if (!t.gameObject.activeInHierarchy)
+        if (!t.gameObject.activeInHierarchy || ScreenText.IsHidden(t.gameObject))
         {
             return;
         }
         string shown = ScreenText.Describe(t.gameObject);
-        if (depth == 0 || shown != null)
-        {
-            lines.Add(new string(' ', depth * 2) + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
-        }
+        int start = lines.Count;
         foreach (Transform child in t)
         {
             Describe(child, shown == null && depth > 0 ? depth : depth + 1, lines);
+        }
+        if (shown != null || depth == 0 && lines.Count > start)
+        {
+            lines.Insert(start, new string(' ', depth * 2) + t.name + (string.IsNullOrEmpty(shown) ? "" : ": " + shown));
         }
     }
 }
@@ -148,6 +154,14 @@ public class Host
 public static class ScreenText
 {
     public static readonly List<Func<GameObject, string>> Describers = new List<Func<GameObject, string>>();
+
+    /// <summary>Tests for an object that shows nothing of itself or its children (a disabled canvas, a faded-out group).</summary>
+    public static readonly List<Func<GameObject, bool>> Hiders = new List<Func<GameObject, bool>>();
+
+    public static bool IsHidden(GameObject go)
+    {
+        return Hiders.Any(hidden => hidden(go));
+    }
 
     public static string Describe(GameObject go)
     {
