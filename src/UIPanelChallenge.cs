@@ -200,7 +200,7 @@ public class UIPanelChallenge : UIPanelExtension
                 listChallengeItems[i].SetItemInfo(levels[i].isPassed, levels[i].levelName, levels[i].userName, levels[i].head);
                 LoadLevelsData(levels[i].levelUrl, i);
                 OnLevelItemClick(listChallengeItems[i].GetComponent<Button>(), i, levels[i]);
-                OnPlayerHeadClick(listChallengeItems[i].imgAvatar.GetComponent<Button>(), levels[i].levelId);
+                OnPlayerHeadClick(listChallengeItems[i].imgAvatar.GetComponent<Button>(), levels[i].uid);
             }
             UITipsWindow.Instance.Shut();
         }, (err) =>
@@ -230,7 +230,7 @@ public class UIPanelChallenge : UIPanelExtension
                 listChallengeItems2[i].SetItemInfo(levels[i].isPassed, levels[i].levelName, levels[i].userName, levels[i].head);
                 LoadLevelsData(levels[i].levelUrl, i, 1);
                 OnLevelItemClick(listChallengeItems2[i].GetComponent<Button>(), i, levels[i]);
-                OnPlayerHeadClick(listChallengeItems2[i].imgAvatar.GetComponent<Button>(), levels[i].levelId);
+                OnPlayerHeadClick(listChallengeItems2[i].imgAvatar.GetComponent<Button>(), levels[i].uid);
             }
             UITipsWindow.Instance.Shut();
         }, (err) =>
@@ -291,7 +291,7 @@ public class UIPanelChallenge : UIPanelExtension
             listChallengeItems[i].SetItemInfo(challengeLevels[i].isPassed, challengeLevels[i].levelName, challengeLevels[i].userName, challengeLevels[i].head);
             LoadLevelsData(challengeLevels[i].levelUrl, i);
             OnLevelItemClick(listChallengeItems[i].GetComponent<Button>(), i, challengeLevels[i]);
-            OnPlayerHeadClick(listChallengeItems[i].imgAvatar.GetComponent<Button>(), challengeLevels[i].levelId);
+            OnPlayerHeadClick(listChallengeItems[i].imgAvatar.GetComponent<Button>(), challengeLevels[i].uid);
 
         }
     }
@@ -352,7 +352,7 @@ public class UIPanelChallenge : UIPanelExtension
                 textLevelJiangchi.text = jackpot + "";
                 imgAvatar.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(userLevelVo.head)], "Texture/2019/UI/" + avatars[int.Parse(userLevelVo.head)]);
                 paneLevelDescription.SetActive(true);
-                OnPlayerHeadClick(imgAvatar.GetComponent<Button>(), userLevelVo.levelId);
+                OnPlayerHeadClick(imgAvatar.GetComponent<Button>(), userLevelVo.uid);
                 UITipsWindow.Instance.Shut();
             }, (err) =>
             {

@@ -53,7 +53,7 @@ public class UIPanelLevelFinish : UIPanelExtension
 
             if (GameCenter.Instance.GameStatus == GameStatus.Gaming)
             {
-                BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("play_level_before"), (b) =>
+                BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("play_level_after"), (b) =>
                 {
                     UITipsWindow.Instance.CloseDialogLoading();
                     List<XLevelPlayVo> list = new List<XLevelPlayVo>();

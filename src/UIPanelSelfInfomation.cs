@@ -44,7 +44,7 @@ public class UIPanelSelfInfomation : UIPanelExtension
 
         btnMyLevel.onClick.AddListener(() => {
             listView.ClearItems();
-            LoadLevelList(userId);
+            LoadLevelList(userHomeInfo.userId);
         });
 
         btnMyCollection.onClick.AddListener(() => {

@@ -58,7 +58,7 @@ public class UIUnLoadItem : MonoBehaviour
         UITipsWindow.Instance.ShowDialog("是否删除 "+sceneMaplist.mapName+" 这个关卡？", () =>
         {
             ChartManager.Instance.ChangeMapListUpLoad(sceneMaplist.mapID);
-            HWindowManager.Instance.GetWindow("Canvas_Main").GetChildPanelExtension<XUIPanelEdit>().RemoveUnLoadItem(gameObject);
+            HWindowManager.Instance.GetWindow("Canvas_Main").GetChildPanelExtension<UIPanelEdit>().RemoveUnLoadItem(gameObject);
         },()=> {
             
         });
@@ -106,7 +106,7 @@ public class UIUnLoadItem : MonoBehaviour
                         UITipsWindow.Instance.ShowDialog(ChartManager.Instance.GetTextInfoByID("300403").content,true);
                         ChartManager.Instance.ChangeMapListUpLoad(uploadLevel.LUUID);
                         buttonUpLoad.gameObject.SetActive(false);
-                        HWindowManager.Instance.GetWindow("Canvas_Main").GetChildPanelExtension<XUIPanelEdit>().RemoveUnLoadItem(gameObject);
+                        HWindowManager.Instance.GetWindow("Canvas_Main").GetChildPanelExtension<UIPanelEdit>().RemoveUnLoadItem(gameObject);
 
                         
                     }, error =>

@@ -39,6 +39,7 @@ public class UIUpLoadItem:MonoBehaviour
                 LevelDetail level = new LevelDetail();
                 MessageData ms = MessageData.CreateMessage(b);
                 ms.Pakcet2Object(level);
+                GetComponentInParent<HWindowBase>().GetChildPanelExtension<UIPanelCommnet>().BasePanel.Display(new UploadItemData(new UserLevelVo { levelId = userLevel.levelId, levelName = userLevel.levelName }, level));
 
 
             }, (string e) =>

@@ -43,7 +43,7 @@ public sealed partial class GameServer : IDisposable
     private readonly string stateFile;
     private readonly State state;
     private readonly Thread loop;
-    private string query;//the query of the request being answered ("?id=3")
+    private string query = "";//the query of the request being answered ("?12")
 
     /// <summary>All the server keeps; each part of the server adds its own fields.</summary>
     private sealed partial class State
@@ -107,11 +107,11 @@ public sealed partial class GameServer : IDisposable
         {
             var body = new MemoryStream();
             context.Request.InputStream.CopyTo(body);
+            query = context.Request.Url.Query;
             if (!requests.TryGetValue(context.Request.Url.AbsolutePath.Trim('/'), out MethodInfo method))
             {
                 throw new Refused(404, "Unknown request");
             }
-            query = context.Request.Url.Query;
             reply = (byte[])method.Invoke(this, new object[] { new MessageData(body.ToArray()) });
             if (stateFile != null)
             {

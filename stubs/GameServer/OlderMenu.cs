@@ -1,5 +1,5 @@
 // The game-server stand-in's part for the older main-menu screens: the levels players upload (kept with their file,
-// likes, plays, jackpot and comments; the file is served at level_file?id=N), the all-levels list, the rank boards,
+// likes, plays, jackpot and comments; the file is served at level_file?N), the all-levels list, the rank boards,
 // the advanced challenge mode and its fees, the social feed (follows, posts and their replies, collected levels),
 // player profiles, name and avatar, feedback, after-level comments.
 using System;
@@ -91,7 +91,7 @@ public sealed partial class GameServer
         return new XUserLevelVo
         {
             uid = level.uid, head = Avatar(author), userName = author.info.username, levelId = level.id, levelName = level.name,
-            levelScreenshotUrl = "", levelLabel = "", levelUrl = Url + "level_file?id=" + level.id, levelPraiseNum = level.praise,
+            levelScreenshotUrl = "", levelLabel = "", levelUrl = Url + "level_file?" + level.id, levelPraiseNum = level.praise,
             levelCommentNum = level.comments.Count, levelMoneyoneNum = level.jackpot, levelChanllengeNum = PlayCount(level),
             levelPassedNum = 0, isPassed = 0, isPraise = 0, isComment = level.comments.Exists(c => c.uid == viewer) ? 1 : 0,
             updateTime = Time(level.time)
@@ -111,7 +111,7 @@ public sealed partial class GameServer
         return new LevelDynamicsVo
         {
             isIndex = post.id, lid = post.lid, headid = Avatar(author), name = author.info.username,
-            levelName = level?.name ?? post.text, levelurl = level == null ? "" : Url + "level_file?id=" + level.id,
+            levelName = level?.name ?? post.text, levelurl = level == null ? "" : Url + "level_file?" + level.id,
             jackpot = level?.jackpot ?? 0, playedcount = level == null ? 0 : PlayCount(level), praise = level?.praise ?? 0,
             textNum = post.replies.Count, createTime = Time(post.time)
         };
@@ -134,7 +134,7 @@ public sealed partial class GameServer
     [Request("level_file")]
     private byte[] LevelFile(MessageData body)
     {
-        return LevelWithId(int.Parse(query.Split('=').Last())).file;
+        return LevelWithId(int.Parse(query.TrimStart('?'))).file;
     }
 
     /// <summary>UpLoadLevle → "2101" when the player uploaded that level already, "2102" when the gold does not cover
@@ -326,7 +326,7 @@ public sealed partial class GameServer
         int uid = body.GetInt();
         return Reply(state.levels.Where(l => l.uid == uid).Select(l => new RankUserLevel
         {
-            gameName = l.name, praiseNum = l.praise, treatNum = l.tread, url = Url + "level_file?id=" + l.id
+            gameName = l.name, praiseNum = l.praise, treatNum = l.tread, url = Url + "level_file?" + l.id
         }).ToList());
     }
 
