@@ -1,4 +1,3 @@
-using kernel.message;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

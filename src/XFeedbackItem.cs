@@ -1,5 +1,3 @@
-using IxleZa;
-using IxleZa.Lgg;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using kernel.message;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;

@@ -1,4 +1,3 @@
-using IxleZa;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

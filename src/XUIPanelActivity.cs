@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;

@@ -1,7 +1,6 @@
 using UnityEngine.Networking;
 using UnityEngine;
 using UnityEngine.UI;
-using MiniJSON;
 
 public class XUIPanelRanking : UIPanelExtension
 {

@@ -65,6 +65,10 @@ public sealed partial class GameServer : IDisposable
             RequestAttribute request = method.GetCustomAttribute<RequestAttribute>();
             if (request != null)
             {
+                if (requests.ContainsKey(request.Name))
+                {
+                    throw new InvalidOperationException("two parts answer the request " + request.Name);
+                }
                 requests[request.Name] = method;
             }
         }
