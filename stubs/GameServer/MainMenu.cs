@@ -204,7 +204,8 @@ public sealed partial class GameServer
     {
         int uid = body.GetInt();
         bool official = body.GetString() == "0";
-        Level level = official ? OfficialLevel(body.GetInt()) : state.onlineLevels.Find(l => l.id == body.GetInt());
+        int id = body.GetInt();
+        Level level = official ? OfficialLevel(id) : state.onlineLevels.Find(l => l.id == id && l.uid != Official);
         if (level == null || official && level.id > WithId(uid).info.officialNum + 1)
         {
             return Status(1);

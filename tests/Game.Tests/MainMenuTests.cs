@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -13,7 +14,6 @@ namespace Game.Tests
     /// <summary>The main menu ("Canvas_newMain") and its online screens, against the game-server stand-in in-process.</summary>
     public class MainMenuTests : GameTest
     {
-        private const string Main = "Canvas_newMain/";
         private static readonly StringWriter errors = new StringWriter();
         private readonly TextWriter consoleError = Console.Error;
         private readonly GameServer server;
@@ -34,22 +34,26 @@ namespace Game.Tests
             base.Dispose();
         }
 
+        /// <summary>Runs frames until five pass with no request in flight; nothing may have thrown.</summary>
         private static void Settle()
         {
-            do
+            for (int quiet = 0; quiet < 5; quiet++)
             {
-                Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
-                Engine.Tick(3);
+                Engine.Tick();
+                if (WebRequests.InFlight > 0)
+                {
+                    Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
+                    quiet = 0;
+                }
             }
-            while (WebRequests.InFlight > 0);
             Assert.True(!errors.ToString().Contains("Exception:"), errors.ToString());
         }
 
-        /// <summary>Sends a request as the game does and returns the reply's first int.</summary>
+        /// <summary>Sends a request as the game does; the reply's first int.</summary>
         private static int Send(string name, params object[] values)
         {
             int status = int.MinValue;
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), b => status = b.Length >= 4 ? MessageData.CreateMessage(b).GetInt() : 0, e => Assert.Fail(e), () =>
+            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), b => status = MessageData.CreateMessage(b).GetInt(), e => Assert.Fail(e), () =>
             {
                 var data = new MessageData();
                 foreach (object v in values)
@@ -62,8 +66,8 @@ namespace Game.Tests
             return status;
         }
 
-        /// <summary>A guest signs in (the login's "register") on its own device; the player goes into the store the login fills.</summary>
-        private XUserInfoData Guest(string device)
+        /// <summary>A guest signs in on its own device (the login's "register").</summary>
+        private static XUserInfoData Guest(string device)
         {
             var player = new XUserInfoData();
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("register"), b => HttpUtils.PacketBytes2Object(b, player), e => Assert.Fail(e), () =>
@@ -77,41 +81,89 @@ namespace Game.Tests
             return player;
         }
 
-        /// <summary>Signs in as a guest who has played the first official level, and loads the "Main" scene as the host does.</summary>
+        /// <summary>A level as the editor saves it: its settings and its screenshot.</summary>
+        private static EditSceneInfo Level(string name, string difficulty, string type)
+        {
+            var level = new EditSceneInfo { meshInfo = new List<Position2>(), SceneInfo = new List<SceneItemInfo>(), setInfo = new List<MetaValue>() };
+            level.PutMetaValue("set_LevelName", name);
+            level.PutMetaValue("set_describe", name + "的简介");
+            level.PutMetaValue("set_levelDifficulty", difficulty);
+            level.PutMetaValue("set_levelType", type);
+            level.PutMetaValue("set_jiangchi", "1");
+            level.AddExtraSceneData(new ExtraSceneData(1, new Texture2D(75, 50).EncodeToPNG()));
+            return level;
+        }
+
+        /// <summary>Another player uploads a level, as the workshop does.</summary>
+        private static void Upload(XUserInfoData owner, string name, string label)
+        {
+            var map = new MessageData();
+            map.AddObject(Level(name, "1", "1"));
+            Assert.Equal(0, Send("upload_level", new XUploadMapData { uid = owner.id, LUUID = name, levelName = name, description = name + "的简介", levelLabel = label, mapbytes = map.ToDataBytes().ToList() }));
+        }
+
+        /// <summary>Signs in as a guest and goes from "Start" to "Main" as the game does.</summary>
         private void OpenMain(bool newUser = false)
         {
+            SceneTable.Register();
+            SceneManager.LoadScene("Start");
             me = Guest("me");
             XUserInfoManager.XUserInfo = me;
-            if (!newUser)
+            XMainScenes.Instance.isNewUser = newUser;
+            XMainScenes.Instance.show = false;
+            Settle();
+            if (GameCenter.Instance.asyLoadSceneName != "Main")
             {
-                XMainScenes.Instance.isNewUser = false;
-                XMainScenes.Instance.show = false;
+                GameCenter.Instance.LoadSceneAsync("Main");
             }
-            SceneTable.Register();
-            SceneManager.LoadScene("Main");
+            for (int i = 0; i < 500 && SceneManager.GetActiveScene().name != "Main"; i++)
+            {
+                Engine.Tick();
+            }
             Settle();
         }
 
         private static GameObject Find(string path)
         {
-            return Host.FindPath(Main + path) ?? throw new ArgumentException("nothing at " + path);
+            return Host.FindPath("Canvas_newMain/" + path) ?? throw new ArgumentException("nothing at " + path);
         }
 
+        /// <summary>Clicks (a button or a toggle) as the host does; the object must be on screen.</summary>
         private static void Click(string path)
         {
-            Find(path).GetComponent<Button>().onClick.Invoke();
+            Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_newMain/" + path }));
             Settle();
         }
 
-        private static void Tab(string path)
+        /// <summary>Clicks a part of a list item.</summary>
+        private static void Click(Component item, string child)
         {
-            Find(path).GetComponent<HUIToggle>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(UiCommands.Click(item.transform.Find(child).gameObject));
             Settle();
+        }
+
+        private static void Type(string path, string text)
+        {
+            Assert.Null(UiCommands.Run("type", new[] { "type", "Canvas_newMain/" + path, text }));
         }
 
         private static string Text(string path)
         {
             return Find(path).GetComponent<Text>().text;
+        }
+
+        /// <summary>The tip dialog's message, closed by its OK button; "" when no message shows.</summary>
+        private static string Tip()
+        {
+            UITipsWindow tip = UITipsWindow.Instance;
+            if (tip.windowStatus != WindowStatus.Display || !tip.dialog.activeSelf)
+            {
+                return "";
+            }
+            string message = tip.textContent.text;
+            Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_Tip/dialog/btn_ok" }));
+            Settle();
+            return message;
         }
 
         private static T Panel<T>() where T : UIPanelExtension
@@ -124,6 +176,24 @@ namespace Game.Tests
             return Panel<T>().BasePanel.panelStatus == PanelStatus.Show;
         }
 
+        /// <summary>Drags a list's content up (a pull past its end loads the next page).</summary>
+        private static void Drag(string list, float up)
+        {
+            GameObject go = Find(list);
+            var data = new PointerEventData(EventSystem.current) { delta = new Vector2(0, up) };
+            Array.ForEach(go.GetComponents<IBeginDragHandler>(), h => h.OnBeginDrag(data));
+            Array.ForEach(go.GetComponents<IDragHandler>(), h => h.OnDrag(data));
+            Array.ForEach(go.GetComponents<IEndDragHandler>(), h => h.OnEndDrag(data));
+            Settle();
+        }
+
+        /// <summary>The list's items of one kind, in order.</summary>
+        private static List<T> Items<T>(string list)
+        {
+            UIListView view = Find(list).GetComponent<UIListView>();
+            return Enumerable.Range(0, view.GetLength()).Select(i => view.GetItem(i).GetComponent<T>()).ToList();
+        }
+
         [Fact]
         public void TheHubShowsThePlayerAndOpensEveryScreen()
         {
@@ -133,25 +203,53 @@ namespace Game.Tests
             Click("XUIPanelBackground/buttonHead");
             Assert.True(Shown<XUIPanelUserInfomation>());
             Assert.Equal("我的ID:" + me.id, Text("XUIPanelUserInfomation/textID"));
+            var screens = new Dictionary<string, Func<bool>>
+            {
+                { "buttonChallengeMode", Shown<XUIPanelChallengeMode> }, { "buttonAchievement", Shown<XUIPanelAchievement> }, { "buttonEditMode", Shown<XUIPanelEdit> },
+                { "buttonRanking", Shown<XUIPanelRanking> }, { "buttonMall", Shown<XUIPanelMail> }, { "buttonShop", Shown<XUIPanelShop> }, { "buttonCabin", Shown<XUIPanelUserCabin> },
+                { "buttonAdventureMode", Shown<XUIPanelAdventure> }, { "buttonSetting", Shown<UIPanelSetting> },
+            };
+            foreach (KeyValuePair<string, Func<bool>> screen in screens)
+            {
+                Click("XUIPanelBackground/" + screen.Key);
+                Assert.True(screen.Value(), screen.Key);
+            }
+            Assert.Equal(me.money_one.ToString(), Text("UIPanelSetting/uIText"));
+        }
+    
+        [Fact]
+        public void ChallengeModeListsOthersLevelsFiltersPagesExpandsPlaysAndOpensTheAuthor()
+        {
+            XUserInfoData other = Guest("other");
+            string[] names = { "星空", "海底", "森林", "沙漠" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                Upload(other, names[i], (1001 + i % 3) + ",1004");
+            }
+            OpenMain();
             Click("XUIPanelBackground/buttonChallengeMode");
-            Assert.True(Shown<XUIPanelChallengeMode>());
-            Click("XUIPanelBackground/buttonAchievement");
-            Assert.True(Shown<XUIPanelAchievement>());
-            Click("XUIPanelBackground/buttonEditMode");
-            Assert.True(Shown<XUIPanelEdit>());
-            Click("XUIPanelBackground/buttonRanking");
-            Assert.True(Shown<XUIPanelRanking>());
-            Click("XUIPanelBackground/buttonMall");
-            Assert.True(Shown<XUIPanelMail>());
-            Click("XUIPanelBackground/buttonShop");
-            Assert.True(Shown<XUIPanelShop>());
-            Assert.Equal(me.money_one.ToString(), Text("XUIPanelShop/uITextCurrency"));
-            Click("XUIPanelBackground/buttonCabin");
-            Assert.True(Shown<XUIPanelUserCabin>());
-            Click("XUIPanelBackground/buttonAdventureMode");
-            Assert.True(Shown<XUIPanelAdventure>());
-            Click("XUIPanelBackground/buttonSetting");
-            Assert.True(Shown<UIPanelSetting>());
+            Assert.Equal(names.Reverse(), Items<XUIChallengeItem>("XUIPanelChallengeMode/goRecommendedLevels/uIListView_Recommend").Select(v => v.uITextLevelName.text));
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle5");
+            const string all = "XUIPanelChallengeMode/goAllList/uIListView_All";
+            Assert.Equal(new[] { "沙漠", "森林", "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
+            Drag(all, 300);
+            Assert.Equal(new[] { "沙漠", "森林", "海底", "星空" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
+            Panel<XUIPanelChallengeMode>().dropdown.value = 3;
+            Settle();
+            Assert.Equal(new[] { "森林" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
+            Assert.Equal("困难", Items<XUILoadItem>(all)[0].uITextLabelOne.text);
+
+            XUILoadItem forest = Items<XUILoadItem>(all)[0];
+            Click(forest, "buttonExtend");
+            Assert.True(forest.goExtend.activeSelf);
+            Assert.Equal("1003", forest.uITextExtendLeveID.text);
+            Click(forest, "buttonUserHead");
+            Assert.True(Shown<XUIPanelUserInfomation>());
+            Assert.Equal("玩家ID:" + other.id, Text("XUIPanelUserInfomation/textID"));
+            Click(forest, "buttonExtendStart");
+            Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
+            Assert.Equal("森林", GameCenter.Instance.userLevelVo.levelName);
+            Assert.Equal("森林的简介", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_describe"));
         }
     }
 }
