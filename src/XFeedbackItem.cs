@@ -22,7 +22,7 @@ public class XFeedbackItem : MonoBehaviour
         iTextContent.text = str;
         iTextUserName.text = XUserInfoManager.XUserInfo.username;
         string[] text = XUserInfoManager.XUserInfo.head.Split(',');
-        imageFrame.sprite = XResourcesUtils.ResourcesImage(text[1]);
+        imageFrame.sprite = XResourcesUtils.ResourcesImage(text.Length > 1 ? text[1] : "");
         imageHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(text[0])], "Texture/2019/UI/" + avatars[int.Parse(text[0])]);
         iTextTime.text = "";
     }
@@ -45,7 +45,7 @@ public class XFeedbackItem : MonoBehaviour
         iTextContent.text = xFeedback.playerText;
         iTextUserName.text = XUserInfoManager.XUserInfo.username;
         string[] text = XUserInfoManager.XUserInfo.head.Split(',');
-        imageFrame.sprite = XResourcesUtils.ResourcesImage(text[1]);
+        imageFrame.sprite = XResourcesUtils.ResourcesImage(text.Length > 1 ? text[1] : "");
         imageHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(text[0])], "Texture/2019/UI/" + avatars[int.Parse(text[0])]);
         iTextTime.text = xFeedback.createTime;
     }

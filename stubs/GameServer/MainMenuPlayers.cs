@@ -313,7 +313,8 @@ public sealed partial class GameServer
     private byte[] BuyGoods(MessageData body)
     {
         XUserInfoData info = WithId(body.GetInt()).info;
-        ShopTables item = Table<ShopTables>().Find(v => v.id == body.GetInt()) ?? throw new Refused(404, "No such goods");
+        int id = body.GetInt();
+        ShopTables item = Table<ShopTables>().Find(v => v.id == id) ?? throw new Refused(404, "No such goods");
         if (state.ownedGoods.Exists(g => g.uid == info.id && g.gid == item.id))
         {
             return Status(1);

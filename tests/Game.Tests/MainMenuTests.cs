@@ -251,5 +251,191 @@ namespace Game.Tests
             Assert.Equal("森林", GameCenter.Instance.userLevelVo.levelName);
             Assert.Equal("森林的简介", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_describe"));
         }
+    
+        [Fact]
+        public void LevelDetailsShowTheLevelTakeACommentALikeCollectsTagsAndPlay()
+        {
+            XUserInfoData other = Guest("other"), third = Guest("third");
+            Upload(other, "星空", "1001,1004");
+            Assert.Equal(0, Send("play_level_before", third.id, "1", 1001));
+            Assert.Equal(0, Send("play_level_after", third.id, 1001, 1, 42, 0));
+            OpenMain();
+            Click("XUIPanelBackground/buttonChallengeMode");
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle1");
+            Click(Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share")[0], "buttonExtendParticulars");
+            const string d = "XUIPanelLevelDetails/";
+            Assert.True(Shown<XUIPanelLevelDetails>());
+            Assert.Equal("星空", Text(d + "uITextLeveName"));
+            Assert.Equal("挑战数： 1", Text(d + "uITextChallenge"));
+            Assert.Equal(third.username, Text(d + "uITextFirstPassUser"));
+            Click(d + "uIToggleRootClassify/Toggle2");
+            Assert.Equal("00:42", Items<XRecordItem>(d + "goRecord/uIListViewRecord").Single().uITextTime.text);
+
+            Click(d + "uIToggleRootClassify/Toggle1");
+            Click(d + "buttonPublish");
+            Assert.Equal("你什么都没有写，不能评论", Tip());
+            Type(d + "inputField", "好玩");
+            Click(d + "buttonPublish");
+            Assert.Equal("好玩", Items<XEvaluateItem>(d + "goEvaluate/uIListViewEvaluate").Single().uITextContent.text);
+            Assert.False(Find(d + "inputField").activeSelf);
+
+            Click(d + "buttonLike");
+            Assert.Equal("已点赞", Text(d + "textLikeButton"));
+            Click(d + "buttonCollect");
+            Assert.Equal("已收藏", Text(d + "textCollectButton"));
+            Click(d + "buttonCollect");
+            Assert.Equal("收藏", Text(d + "textCollectButton"));
+            Click(d + "buttonAddTags");
+            Click(d + "tagSelection/uIToggleRootDifficulty/Toggle2");
+            Click(d + "buttonConfirm");
+            Assert.Equal("已添加标签", Text(d + "textLabelButton"));
+            Click(d + "buttonChallenge");
+            Assert.Equal(1001, GameCenter.Instance.xLevelDetailsVo.levelId);
+            Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
+        }
+    
+        [Fact]
+        public void SearchFindsALevelByNameAndById()
+        {
+            XUserInfoData other = Guest("other");
+            Upload(other, "星空", "1001,1004");
+            Upload(other, "海底", "1002,1005");
+            OpenMain();
+            Click("XUIPanelBackground/buttonChallengeMode");
+            const string search = "XUIPanelChallengeMode/searchFunction/", all = "XUIPanelChallengeMode/goAllList/uIListView_All";
+            Click("XUIPanelChallengeMode/buttonSeek");
+            Click(search + "buttonConfirm");
+            Assert.Equal("请输入关卡名字", Tip());
+            Type(search + "inputFieldContent", "海");
+            Click(search + "buttonConfirm");
+            Assert.False(Find("XUIPanelChallengeMode/searchFunction").activeSelf);
+            Assert.Equal(new[] { "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
+            Click("XUIPanelChallengeMode/buttonSeek");
+            Click(search + "uIToggleRoot/Toggle1");
+            Type(search + "inputFieldContent", "1001");
+            Click(search + "buttonConfirm");
+            Assert.Equal(new[] { "星空" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
+            Click("XUIPanelChallengeMode/buttonSeek");
+            Type(search + "inputFieldContent", "9999");
+            Click(search + "buttonConfirm");
+            Assert.Equal("没有查询到此关卡", Tip());
+        }
+
+        /// <summary>The player's welcome mail (100 crystals) claimed, as the mail screen does.</summary>
+        private static void ClaimWelcomeMail(XUserInfoData player)
+        {
+            Send("get_player_email", player.id);
+            Assert.Equal(0, Send("read_receive_del_email_prize", player.id, 1, 1));
+        }
+
+        [Fact]
+        public void TheWorkshopListsLocalLevelsUploadsDeletesAndCreates()
+        {
+            ClaimWelcomeMail(Guest("me"));
+            OpenMain();
+            ChartManager.Instance.SaveScene("map-1", Level("我的关卡", "1", "2"), true);
+            ChartManager.Instance.SaveScene("map-2", Level("草稿", "0", "0"), false);
+            Click("XUIPanelBackground/buttonEditMode");
+            const string list = "XUIPanelEdit/unLoadList";
+            List<XUIUnloadItem> items = Items<XUIUnloadItem>(list);
+            Assert.Equal(new[] { "我的关卡", "草稿" }, items.Select(v => v.levelNameText.text));
+            Assert.Equal(new[] { "简单", "冒险" }, new[] { items[0].uITextLabelOne.text, items[0].uITextLabelTwo.text });
+            Assert.False(items[1].buttonUpLoad.gameObject.activeSelf);
+            Click(items[0], "buttonUpLoad");
+            Assert.Equal("是否上传此关卡?", Tip());
+            Assert.Equal("关卡上传成功", Tip());
+            Assert.Equal(new[] { "草稿" }, Items<XUIUnloadItem>(list).Select(v => v.levelNameText.text));
+            Assert.Equal(1, Send("get_design_level", me.id));
+            Click(Items<XUIUnloadItem>(list)[0], "buttonRemove");
+            Assert.Equal("是否删除 草稿 这个关卡？", Tip());
+            Assert.Empty(Items<XUIUnloadItem>(list));
+            Assert.Empty(ChartManager.Instance.ReadMapList());
+            Click("XUIPanelEdit/buttonEstablish");
+            Assert.Equal(GameStatus.Edit, GameCenter.Instance.GameStatus);
+            Assert.Equal("", ChartManager.selectEditMap);
+        }
+
+        [Fact]
+        public void AchievementsShowProgressAndAreClaimedOneAndAll()
+        {
+            XUserInfoData other = Guest("other");
+            Upload(other, "星空", "1001,1004");
+            OpenMain();
+            Send("play_level_before", me.id, "1", 1001);
+            Send("play_level_after", me.id, 1001, 1, 30, 0);
+            Send("player_thumbs_up", me.id, 1001);
+            Send("level_comment", me.id, 1001, "好玩");
+            Click("XUIPanelBackground/buttonAchievement");
+            const string list = "XUIPanelAchievement/uIListViewItem";
+            Assert.Equal(new[] { 1, 0, 0, 0, 1, 1 }, Items<XAchievementItem>(list).Select(v => v.AchievementNum));
+            Assert.Equal("1/3", Items<XAchievementItem>(list)[1].uITextSlider.text);
+            Click(Items<XAchievementItem>(list)[0], "buttonGet");
+            Assert.True(Shown<XUIPanelReceiveAward>());
+            Assert.Equal("X20", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
+            Click("XUIPanelReceiveAward/buttonClose");
+            Assert.Equal(new[] { 2, 0, 0, 0, 1, 1 }, Items<XAchievementItem>(list).Select(v => v.AchievementNum));
+            Click("XUIPanelAchievement/buttonAllGetAward");
+            Click("XUIPanelReceiveAward/buttonClose");
+            Click("XUIPanelReceiveAward/buttonClose");
+            Assert.Equal("领取完成", Tip());
+            Assert.Equal(new[] { 2, 0, 0, 0, 2, 2 }, Items<XAchievementItem>(list).Select(v => v.AchievementNum));
+            Assert.Equal("3/6", Text("XUIPanelAchievement/uITextPointNum"));
+        }
+
+        [Fact]
+        public void MailIsListedOpenedClaimedAndDeletedAndFeedbackIsSent()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonMall");
+            const string list = "XUIPanelMail/goMall/uIListViewMall";
+            XMallItem mail = Items<XMallItem>(list).Single();
+            Assert.Equal("欢迎来到幻境制造", mail.uITextContent.text);
+            Click(mail, "buttonOpenMall");
+            Assert.True(Shown<XUIPanelMallOpen>());
+            Assert.Equal("100", Text("XUIPanelMallOpen/uITextAward"));
+            Click("XUIPanelMallOpen/buttonAward");
+            Assert.Equal("X100", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
+            Assert.Equal(100, Guest("me").money_one);
+            Click("XUIPanelReceiveAward/buttonClose");
+            Click(mail, "buttonOpenMall");
+            Click("XUIPanelMallOpen/buttonAwardDel");
+            Assert.False(Shown<XUIPanelMallOpen>());
+            Assert.Empty(Items<XMallItem>(list));
+
+            Click("XUIPanelMail/uIToggleRootMall/Toggle1");
+            const string feedback = "XUIPanelMail/goFeedback/uIListViewFeedback";
+            Assert.Equal("官方", Items<XFeedbackItem>(feedback).Single().iTextUserName.text);
+            Click("XUIPanelMail/buttonConversion");
+            Assert.Equal("请输入要反馈的内容", Tip());
+            Type("XUIPanelMail/inputField", "关卡打不开");
+            Click("XUIPanelMail/buttonConversion");
+            Assert.Equal("关卡打不开", Items<XFeedbackItem>(feedback)[1].iTextContent.text);
+            Click("XUIPanelMail/uIToggleRootMall/Toggle0");
+            Click("XUIPanelMail/uIToggleRootMall/Toggle1");
+            Assert.Equal(new[] { me.username, "官方" }, Items<XFeedbackItem>(feedback).Select(v => v.iTextUserName.text));
+        }
+
+        [Fact]
+        public void TheShopSellsForCrystalsRefusesTooFewAndMarksOwnedGoods()
+        {
+            ClaimWelcomeMail(Guest("me"));
+            OpenMain();
+            Click("XUIPanelBackground/buttonShop");
+            const string list = "XUIPanelShop/uIListViewShop";
+            Assert.Equal(new[] { "60", "80" }, Items<XShopItem>(list).Select(v => v.transform.Find("uITextMoney").GetComponent<Text>().text));
+            Click(Items<XShopItem>(list)[0], "buttonBuy");
+            Assert.True(Find("XUIPanelShop/goBuyItem").activeSelf);
+            Click("XUIPanelShop/buttonBuyOne");
+            Assert.True(Shown<XUIPanelReceiveAward>());
+            Click("XUIPanelReceiveAward/buttonClose");
+            Assert.Equal(40, XUserInfoManager.XUserInfo.money_one);
+            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("uITextBuy").GetComponent<Text>().text);
+            Click(Items<XShopItem>(list)[1], "buttonBuy");
+            Assert.False(Find("XUIPanelShop/buttonBuyOne").GetComponent<Button>().interactable);
+            Assert.Equal(2, Send("buy_goods", me.id, 202));
+            Click("XUIPanelShop/uIToggleRootShop/Toggle1");
+            Click("XUIPanelShop/uIToggleRootShop/Toggle0");
+            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("uITextBuy").GetComponent<Text>().text);
+        }
     }
 }
