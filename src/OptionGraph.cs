@@ -55,10 +55,10 @@ public class OptionGraph : BranchGraphBlock
         if(Mathf.Abs(graphBlock.transform.position.y - transform.position.y) < 6){
             //插入到上方和中间
             if(graphBlock.transform.position.y > center.position.y){
-                InsertTempBlock(0, graphBlock);
+                InsertTempBlock(0, copyBlock);
             }
             else{
-                InsertTempBlock(center.GetSiblingIndex()+1, graphBlock);
+                InsertTempBlock(center.GetSiblingIndex()+1, copyBlock);
             }
         }else{
             branchGraphBlock.InsertTempBlock(targetIndex ,copyBlock);
