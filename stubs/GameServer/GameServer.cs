@@ -117,6 +117,7 @@ public sealed partial class GameServer : IDisposable
                 throw new Refused(404, "Unknown request");
             }
             reply = (byte[])method.Invoke(this, new object[] { new MessageData(body.ToArray()) });
+            Answered(context.Request.Url.AbsolutePath.Trim('/'));
             if (stateFile != null)
             {
                 File.WriteAllText(stateFile, JsonSerializer.Serialize(state, json));
@@ -143,6 +144,9 @@ public sealed partial class GameServer : IDisposable
         {
         }
     }
+
+    /// <summary>Runs after a request is answered: a part that acts on what another part records implements it.</summary>
+    partial void Answered(string request);
 
     /// <summary>A reply: the object written as MessageData bytes (a bean field by field, a list with its count).</summary>
     private static byte[] Reply(object value)

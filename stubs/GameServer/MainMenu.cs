@@ -27,7 +27,7 @@ public sealed partial class GameServer
         public byte[] map;
         public List<int> praises = new List<int>(), collects = new List<int>(), labelled = new List<int>();
         public List<XLevelCommentVo> comments = new List<XLevelCommentVo>();
-        public List<int[]> plays = new List<int[]>();//[uid, 0 started / 1 passed, seconds, the play's number on the server]
+        public List<int[]> plays = new List<int[]>();//[uid, the play's number on the server]: the plays started
     }
 
     private sealed class Owned
@@ -123,9 +123,10 @@ public sealed partial class GameServer
         return uid == Official ? new XUserInfoData { id = Official, head = "0", username = "官方", playSynopais = "" } : WithId(uid).info;
     }
 
-    private static bool Passed(Level l, int uid) => l.plays.Exists(p => p[0] == uid && p[1] == 1);
+    private bool Passed(Level l, int uid) => Passes(l).Any(p => p[0] == uid);
 
-    private static IEnumerable<int[]> Passes(Level l) => l.plays.Where(p => p[1] == 1);
+    /// <summary>The level's passes (play_level_after) as [uid, seconds], first first.</summary>
+    private IEnumerable<int[]> Passes(Level l) => state.playRecords.Where(r => r.levelId == l.id && (r.type == 0) == (l.uid == Official)).Select(r => new[] { r.uid, r.playTime });
 
     private XUserLevelVo LevelVo(Level l, int viewer)
     {
@@ -134,7 +135,7 @@ public sealed partial class GameServer
         {
             uid = l.uid, head = owner.head, userName = owner.username, levelId = l.id, levelName = l.name, levelScreenshotUrl = "",
             levelLabel = l.label, levelUrl = Url + "level_data?" + l.id, levelPraiseNum = l.praises.Count, levelCommentNum = l.comments.Count,
-            levelMoneyoneNum = l.jackpot, levelChanllengeNum = l.plays.Count(p => p[1] == 0), levelPassedNum = Passes(l).Select(p => p[0]).Distinct().Count(),
+            levelMoneyoneNum = l.jackpot, levelChanllengeNum = l.plays.Count, levelPassedNum = Passes(l).Select(p => p[0]).Distinct().Count(),
             isPassed = Passed(l, viewer) ? 1 : 0, isPraise = l.praises.Contains(viewer) ? 1 : 0, isComment = l.comments.Exists(c => c.uid == viewer) ? 1 : 0, updateTime = l.time,
         };
     }
@@ -146,10 +147,10 @@ public sealed partial class GameServer
 
     private IEnumerable<Level> PlayerLevels => state.onlineLevels.Where(l => l.uid != Official);
 
-    /// <summary>The best time of each player who passed, fastest first.</summary>
-    private static List<int[]> Records(Level l)
+    /// <summary>The best time of each player who passed, as [uid, seconds], fastest first.</summary>
+    private List<int[]> Records(Level l)
     {
-        return Passes(l).GroupBy(p => p[0]).Select(g => g.OrderBy(p => p[2]).First()).OrderBy(p => p[2]).ToList();
+        return Passes(l).GroupBy(p => p[0]).Select(g => g.OrderBy(p => p[1]).First()).OrderBy(p => p[1]).ToList();
     }
 
     /// <summary>XUploadMapData → 0, or 1 when the prize pool is more than the player's crystals.</summary>
@@ -210,27 +211,22 @@ public sealed partial class GameServer
         {
             return Status(1);
         }
-        level.plays.Add(new[] { uid, 0, 0, ++state.playCount });
+        level.plays.Add(new[] { uid, ++state.playCount });
         RecordOf(uid).challenges++;
         return Status(0);
     }
 
-    /// <summary>[uid, level id, 0 story / 1 player level, seconds, platform] → 0: a pass; the next official level opens.</summary>
-    [Request("play_level_after")]
-    private byte[] PlayLevelAfter(MessageData body)
+    /// <summary>A pass of the next official level (play_level_after, story) opens the one after it and gives its reward.</summary>
+    partial void Answered(string request)
     {
-        int uid = body.GetInt();
-        Level level = OnlineLevel(body.GetInt());
-        bool story = body.GetInt() == 0;
-        level.plays.Add(new[] { uid, 1, body.GetInt(), ++state.playCount });
-        XUserInfoData player = WithId(uid).info;
-        if (story && level.uid == Official && level.id == player.officialNum + 1)
+        PlayRecord pass = request == "play_level_after" ? state.playRecords[state.playRecords.Count - 1] : null;
+        XUserInfoData player = pass == null || pass.type != 0 ? null : WithId(pass.uid).info;
+        if (player != null && pass.levelId == player.officialNum + 1)
         {
             player.officialNum++;
-            AdventureTables row = Table<AdventureTables>().Find(v => v.id == level.id);
-            Give(uid, 1, row == null ? 0 : LuaUtils.StringToInt(row.reward));
+            AdventureTables row = Table<AdventureTables>().Find(v => v.id == pass.levelId);
+            Give(pass.uid, 1, row == null ? 0 : LuaUtils.StringToInt(row.reward));
         }
-        return Status(0);
     }
 
     /// <summary>[uid, page] → the others' levels, most liked first, 12 a page.</summary>
@@ -246,7 +242,7 @@ public sealed partial class GameServer
     private byte[] GetHotLevelList(MessageData body)
     {
         int uid = body.GetInt();
-        return LevelList(PlayerLevels.OrderByDescending(l => l.plays.Count(p => p[1] == 0)).ThenByDescending(l => l.id), uid, body.GetInt(), 10);
+        return LevelList(PlayerLevels.OrderByDescending(l => l.plays.Count).ThenByDescending(l => l.id), uid, body.GetInt(), 10);
     }
 
     /// <summary>[uid, page] → the levels the player last played, 10 a page.</summary>
@@ -254,7 +250,7 @@ public sealed partial class GameServer
     private byte[] GetRecentlyPlayLevel(MessageData body)
     {
         int uid = body.GetInt();
-        return LevelList(PlayerLevels.Where(l => l.plays.Exists(p => p[0] == uid)).OrderByDescending(l => l.plays.Last(p => p[0] == uid)[3]), uid, body.GetInt(), 10);
+        return LevelList(PlayerLevels.Where(l => l.plays.Exists(p => p[0] == uid)).OrderByDescending(l => l.plays.Last(p => p[0] == uid)[1]), uid, body.GetInt(), 10);
     }
 
     /// <summary>[uid, page, filter (1 newest, 2 most liked, 3 most played, 4 with the label), label] → 3 a page.</summary>
@@ -322,7 +318,7 @@ public sealed partial class GameServer
         return Reply(new XLevelSynopsisVo
         {
             lid = l.id, money = l.jackpot, ChallageNum = vo.levelChanllengeNum, passedNum = vo.levelPassedNum,
-            lpv = best == null ? new XLevelPlayedVo { lid = -1 } : new XLevelPlayedVo { lid = l.id, head = fastest.head, username = fastest.username, playTime = best[2] },
+            lpv = best == null ? new XLevelPlayedVo { lid = -1 } : new XLevelPlayedVo { lid = l.id, head = fastest.head, username = fastest.username, playTime = best[1] },
         });
     }
 
@@ -341,7 +337,7 @@ public sealed partial class GameServer
             uid = l.uid, head = vo.head, userName = vo.userName, levelId = l.id, levelName = l.name, levelUrl = vo.levelUrl, Leveldescribe = l.describe, levelLabel = l.label,
             levelPraiseNum = vo.levelPraiseNum, levelMoneyoneNum = l.jackpot, levelChanllengeNum = vo.levelChanllengeNum, levelPassedNum = vo.levelPassedNum,
             isPassed = vo.isPassed, isPraise = vo.isPraise, isCollect = l.collects.Contains(uid) ? 1 : 0, isLabel0 = l.labelled.Contains(uid) ? 1 : 0, updateTime = l.time,
-            myTime = mine == null ? 0 : mine[2],
+            myTime = mine == null ? 0 : mine[1],
             playerVo = first == null ? new PlayerVo() : new PlayerVo { uid = first[0], head = firstPlayer.head, username = firstPlayer.username },
         });
     }
@@ -373,7 +369,7 @@ public sealed partial class GameServer
     [Request("get_level_records")]
     private byte[] GetLevelRecords(MessageData body)
     {
-        return Reply(Records(OnlineLevel(body.GetInt())).Select(p => { XUserInfoData o = Owner(p[0]); return new XLevelRecordVo { uid = o.id, head = o.head, username = o.username, playTime = p[2] }; }).ToList());
+        return Reply(Records(OnlineLevel(body.GetInt())).Select(p => { XUserInfoData o = Owner(p[0]); return new XLevelRecordVo { uid = o.id, head = o.head, username = o.username, playTime = p[1] }; }).ToList());
     }
 
     /// <summary>[uid, level id]: adds or removes the player in one of the level's lists → 0, or 1 when it was so already or

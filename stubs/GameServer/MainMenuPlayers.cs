@@ -14,7 +14,7 @@ public sealed partial class GameServer
         info.subscribeNum = state.following.Count(f => f[0] == uid);
         info.fanNum = state.following.Count(f => f[1] == uid);
         info.praiseNum = PlayerLevels.Where(l => l.uid == uid).Sum(l => l.praises.Count);
-        info.chanllangeNUm = state.onlineLevels.Sum(l => l.plays.Count(p => p[0] == uid && p[1] == 0));
+        info.chanllangeNUm = state.onlineLevels.Sum(l => l.plays.Count(p => p[0] == uid));
         info.levelPassed = state.onlineLevels.Count(l => Passed(l, uid));
         info.uploadNum = PlayerLevels.Count(l => l.uid == uid);
         info.chanllageGrade = info.levelPassed;
