@@ -395,7 +395,7 @@ public class XUIPanelChallengeMode : UIPanelExtension
                 UITipsWindow.Instance.ShowDialog("没有关卡了", true);
                 return;
             }
-            if (MessageData.CreateMessage(by).GetInt() == 1)
+            if (MessageData.CreateMessage(by).GetInt() == -1)
             {
                 UITipsWindow.Instance.ShowDialog("快去关注你喜欢的人吧", true);
                 return;

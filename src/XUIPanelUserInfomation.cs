@@ -183,6 +183,10 @@ public class XUIPanelUserInfomation : UIPanelExtension
     public override void OnPanelRefersh()
     {
         base.OnPanelRefersh();
+        if (xUserInfoData != null && xUserInfoData.id != XUserInfoManager.XUserInfo.id)
+        {
+            return;
+        }
         uIText_Introduction.text = "";
         //渲染数据
         //渲染头像
@@ -353,7 +357,7 @@ public class XUIPanelUserInfomation : UIPanelExtension
         }, () =>
         {
             var messageData = new MessageData();
-            messageData.AddInt(XUserInfoManager.XUserInfo.id);
+            messageData.AddInt(xUserInfoData.id);
             messageData.AddInt(1);
             return messageData;
         });

@@ -229,6 +229,13 @@ namespace Game.Tests
             OpenMain();
             Click("XUIPanelBackground/buttonChallengeMode");
             Assert.Equal(names.Reverse(), Items<XUIChallengeItem>("XUIPanelChallengeMode/goRecommendedLevels/uIListView_Recommend").Select(v => v.uITextLevelName.text));
+            Send("subscribe_player", me.id, other.id);
+            Send("collect_level", me.id, 1002);
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle2");
+            Assert.Equal(other.username, Items<XFriendItem>("XUIPanelChallengeMode/goAttentionList/uIListView_Friend").Single().uITextUserName.text);
+            Assert.Equal(4, Items<XUILoadItem>("XUIPanelChallengeMode/goAttentionList/uIListView_Attention").Count);
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle3");
+            Assert.Equal("海底", Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share").Single().uITextLeveName.text);
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle5");
             const string all = "XUIPanelChallengeMode/goAllList/uIListView_All";
             Assert.Equal(new[] { "沙漠", "森林", "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
@@ -436,6 +443,36 @@ namespace Game.Tests
             Click("XUIPanelShop/uIToggleRootShop/Toggle1");
             Click("XUIPanelShop/uIToggleRootShop/Toggle0");
             Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("uITextBuy").GetComponent<Text>().text);
+        }
+    
+        [Fact]
+        public void ProfilesShowOwnAndOthersFollowAndListUploadedAndLikedLevels()
+        {
+            XUserInfoData other = Guest("other");
+            Upload(other, "星空", "1001,1004");
+            Upload(Guest("third"), "海底", "1002,1005");
+            Send("player_thumbs_up", other.id, 1002);
+            OpenMain();
+            const string p = "XUIPanelUserInfomation/";
+            Click("XUIPanelBackground/buttonHead");
+            Assert.False(Find(p + "uIToggleRoot/Toggle2").activeSelf);
+            Click("XUIPanelBackground/buttonChallengeMode");
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle1");
+            Click(Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share").Single(v => v.uITextLeveName.text == "星空"), "buttonUserHead");
+            Assert.Equal(other.username, Text(p + "uIText_Name"));
+            Assert.Equal("1", Text(p + "uIText_Creation"));
+            Click(p + "button_Attention");
+            Assert.Equal("已关注", Text(p + "textAttention"));
+            Click(p + "uIToggleRoot/Toggle1");
+            Assert.Equal(new[] { "星空" }, Items<XUILoadItem>(p + "goLevel/UIListView_UploadingLevel").Select(v => v.uITextLeveName.text));
+            Click(p + "uIToggleRoot/Toggle2");
+            Assert.Equal(new[] { "海底" }, Items<XUILoadItem>(p + "goLevel/UIListView_UploadingLevel").Select(v => v.uITextLeveName.text));
+            Click(p + "button_Attention");
+            Assert.Equal("关注", Text(p + "textAttention"));
+            Assert.Equal(other.username, Text(p + "uIText_Name"));
+            Click(p + "button_Close");
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle2");
+            Assert.Equal("快去关注你喜欢的人吧", Tip());
         }
     }
 }
