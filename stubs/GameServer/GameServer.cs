@@ -43,6 +43,7 @@ public sealed partial class GameServer : IDisposable
     private readonly string stateFile;
     private readonly State state;
     private readonly Thread loop;
+    private string query = "";//the query of the request being answered ("?12")
 
     /// <summary>All the server keeps; each part of the server adds its own fields.</summary>
     private sealed partial class State
@@ -64,6 +65,10 @@ public sealed partial class GameServer : IDisposable
             RequestAttribute request = method.GetCustomAttribute<RequestAttribute>();
             if (request != null)
             {
+                if (requests.ContainsKey(request.Name))
+                {
+                    throw new InvalidOperationException("two parts answer the request " + request.Name);
+                }
                 requests[request.Name] = method;
             }
         }
@@ -106,11 +111,13 @@ public sealed partial class GameServer : IDisposable
         {
             var body = new MemoryStream();
             context.Request.InputStream.CopyTo(body);
+            query = context.Request.Url.Query;
             if (!requests.TryGetValue(context.Request.Url.AbsolutePath.Trim('/'), out MethodInfo method))
             {
                 throw new Refused(404, "Unknown request");
             }
             reply = (byte[])method.Invoke(this, new object[] { new MessageData(body.ToArray()) });
+            Answered(context.Request.Url.AbsolutePath.Trim('/'));
             if (stateFile != null)
             {
                 File.WriteAllText(stateFile, JsonSerializer.Serialize(state, json));
@@ -137,6 +144,9 @@ public sealed partial class GameServer : IDisposable
         {
         }
     }
+
+    /// <summary>Runs after a request is answered: a part that acts on what another part records implements it.</summary>
+    partial void Answered(string request);
 
     /// <summary>A reply: the object written as MessageData bytes (a bean field by field, a list with its count).</summary>
     private static byte[] Reply(object value)

@@ -5,8 +5,8 @@
 //   "position": [x, y, z], "rotation": [x, y, z], "scale": [x, y, z], "size": [w, h],
 //   "components": [ { "type": "ClassName", "field": value, ... } ], "children": [ { ... } ] }
 // A field that holds an engine object takes a path inside the prefab ("panel/btn_ok", "." for the root) or
-// "res:path" for an asset under Resources/; vectors and colours take arrays; enums take their names; null leaves the
-// field empty (None in the inspector: no placeholder).
+// "res:path" for an asset under Resources/; vectors and colours take arrays; enums take their names; null leaves
+// the field empty (no placeholder), as a reference left empty in the inspector.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,8 +19,8 @@ namespace UnityEngine
     public static class Prefabs
     {
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
-        // The fields a description set to null, kept empty (a description may load others while it is built).
-        private static readonly HashSet<(object, FieldInfo)> noneFields = new HashSet<(object, FieldInfo)>();
+        // The fields a description left empty; kept (a description may load others while it is built).
+        private static readonly HashSet<(object, FieldInfo)> leftEmpty = new HashSet<(object, FieldInfo)>();
         private static bool referencesLoaded;
 
         /// <summary>Stand-in only: builds a scene object from Resources/path.prefab, named as in a scene (no "(Clone)").</summary>
@@ -165,7 +165,7 @@ namespace UnityEngine
                 {
                     if (property.Value.ValueKind == JsonValueKind.Null)
                     {
-                        noneFields.Add((component, field));
+                        leftEmpty.Add((component, field));
                     }
                     field.SetValue(component, Convert(property.Value, field.FieldType, root));
                     continue;
@@ -278,7 +278,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in Serialization.SerializedFields(target.GetType()))
             {
-                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly || field.IsDefined(typeof(HideInInspector), true) || noneFields.Contains((target, field)))
+                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly || field.IsDefined(typeof(HideInInspector), true) || leftEmpty.Contains((target, field)))
                 {
                     continue;
                 }
