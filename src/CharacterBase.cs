@@ -76,7 +76,7 @@ public class CharacterBase : MonoBehaviour
     {
         if (skillStatus == SkillStatus.SwitchON)
         {
-            if (mHContoller.isCrtl)
+            if (!mHContoller.isHold)
             {
 
                 if (isCastOn == true && isCastOff == true)
