@@ -9,7 +9,7 @@ public static class SceneTable
     /// <summary>Each scene's root objects, by prefab path; a path whose description is not there yet is passed over.</summary>
     public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
-        { "Start", new[] { "Scenes/Start/GameCenter", "Scenes/Start/AudioManager", "Scenes/EventSystem", "Windows/Canvas_Tip" } },
+        { "Start", new[] { "Scenes/Start/GameCenter", "Scenes/Start/AudioManager", "Scenes/EventSystem", "Windows/Canvas_UserLogin", "Windows/Canvas_Tip" } },
         { "Loading", new[] { "Scenes/EventSystem", "Scenes/Loading/Canvas_Loading" } },
         { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
         { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow" } },

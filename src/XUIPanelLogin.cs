@@ -1,5 +1,3 @@
-using IxleZa;
-using kernel.message;
 using UnityEngine;
 using UnityEngine.UI;
 

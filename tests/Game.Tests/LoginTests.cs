@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -34,6 +35,58 @@ namespace Game.Tests
                 Engine.Tick(frames);
             }
             while (WebRequests.InFlight > 0);
+        }
+
+        private readonly Host host = new Host();
+
+        /// <summary>Starts the game as the host does: the "Start" scene, with what it asks of the server answered.</summary>
+        private void StartGame()
+        {
+            SceneTable.Register();
+            SceneManager.LoadScene("Start");
+            host.Run("screen");
+        }
+
+        /// <summary>Runs host commands; each must be taken.</summary>
+        private void Do(params string[] lines)
+        {
+            foreach (string line in lines)
+            {
+                string output = host.Run(line);
+                Assert.False(output.StartsWith("no ") || output.Contains(" is not ") || output.StartsWith("bad "), line + ": " + output);
+            }
+        }
+
+        /// <summary>The loading screen has passed and "Main" runs, with the signed-in player's name for its screens.</summary>
+        private void AssertInMainAs(string name)
+        {
+            Do("wait 3");
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            Assert.Equal(name, XUserInfoManager.XUserInfo.username);
+        }
+
+        private const string Login = "Canvas_UserLogin/UIPanel_Login/";
+
+        [Fact]
+        public void AGuestSignsInByTheDeviceId()
+        {
+            StartGame();
+            Do("click " + Login + "buttonVisitorLogin");
+            AssertInMainAs("游客10001");
+        }
+
+        [Fact]
+        public void TheNextStartSignsInFromTheSavedId()
+        {
+            StartGame();
+            Do("click " + Login + "buttonVisitorLogin");
+            AssertInMainAs("游客10001");
+            XUserInfoData before = XUserInfoManager.XUserInfo;
+
+            Engine.Reset();
+            StartGame();
+            AssertInMainAs("游客10001");
+            Assert.NotSame(before, XUserInfoManager.XUserInfo);
         }
 
         private static Func<object> Body(params object[] values)
