@@ -50,7 +50,6 @@ public class BerryNetObj : MonoBehaviour
         }
         else
         {
-            Debug.Log(www.error + url);
             onErrorResponse("请求错误！\n" + www.error);
         }
     }
