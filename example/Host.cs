@@ -50,8 +50,9 @@ public class Host
                 case "quit":
                     return null;
                 case "screen":
+                    int answered = WebRequests.Finished;
                     Engine.Tick();
-                    FinishRequests();
+                    FinishRequests(answered);
                     lastScreen = ScreenLines();
                     return string.Join("\n", lastScreen);
                 case "wait":
@@ -100,16 +101,23 @@ public class Host
 
     private string Settle()
     {
+        int answered = WebRequests.Finished;
         Engine.Tick(3);
-        FinishRequests();
+        FinishRequests(answered);
         return Changes();
     }
 
-    /// <summary>Lets the web requests in flight finish (real time, up to 10 s each round), running frames for what answers them.</summary>
-    private static void FinishRequests()
+    /// <summary>Lets the web requests in flight finish (real time, up to 10 s each round), running frames for what
+    /// answers them, until none is in flight and none was answered since the count given without frames after it.</summary>
+    public static void FinishRequests(int answered)
     {
-        while (WebRequests.InFlight > 0 && WebRequests.WaitAll(10000))
+        while (WebRequests.InFlight > 0 || WebRequests.Finished != answered)
         {
+            answered = WebRequests.Finished;
+            if (!WebRequests.WaitAll(10000))
+            {
+                break;
+            }
             Engine.Tick(3);
         }
     }

@@ -11,7 +11,7 @@ public static class SceneTable
     {
         { "Start", new[] { "Scenes/Start/GameCenter", "Scenes/Start/AudioManager", "Scenes/EventSystem", "Windows/Canvas_UserLogin", "Windows/Canvas_Tip" } },
         { "Loading", new[] { "Scenes/EventSystem", "Scenes/Loading/Canvas_Loading" } },
-        { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Scenes/Main/Canvas_newMain" } },
+        { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Scenes/Main/Canvas_newMain", "Windows/Canvas_MainSet" } },
         { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow" } },
     };
 

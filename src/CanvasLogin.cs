@@ -225,6 +225,8 @@ public class CanvasLogin : HWindowBase
             {
                 MessageData data = new MessageData();
                 data.AddString(SystemInfo.deviceUniqueIdentifier);
+                data.AddString(username);
+                data.AddString(password);
 
                 return data;
             }

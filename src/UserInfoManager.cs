@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Game.Basic.Tools;
 using UnityEngine;
 using XLua;
 

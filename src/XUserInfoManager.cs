@@ -2,6 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 玩家数据：当前登录的玩家，和本机保存的用户数据（"userID"：下次启动据此自动登录）
+/// 账号登录填的是UserInfoManager.userinfo，游客登录填的是XUserInfo，两边互相补上
 /// </summary>
 public static class XUserInfoManager
 {
@@ -10,17 +11,31 @@ public static class XUserInfoManager
     private static XUserInfoData xUserInfo;
 
     /// <summary>
-    /// 当前玩家，设置时保存其id
+    /// 当前玩家，设置时保存其id；账号登录后取自UserInfoManager.userinfo
     /// </summary>
     public static XUserInfoData XUserInfo
     {
         get
         {
+            UserInfo account = UserInfoManager.userinfo;
+            if (account.id != 0 && (xUserInfo == null || xUserInfo.id != account.id || xUserInfo.username != account.username))
+            {
+                XUserInfoData data = xUserInfo != null && xUserInfo.id == account.id ? xUserInfo : new XUserInfoData { head = account.heard, playSynopais = "", money_one = account.gold, officialNum = account.officialNum };
+                data.id = account.id;
+                data.username = account.username;
+                XUserInfo = data;
+            }
             return xUserInfo;
         }
         set
         {
             xUserInfo = value;
+            UserInfo account = UserInfoManager.userinfo;
+            account.id = value.id;
+            account.username = value.username;
+            account.heard = value.head.Split(',')[0];
+            account.gold = value.money_one;
+            account.officialNum = value.officialNum;
             PlayerPrefs.SetString("userID", value.id.ToString());
             PlayerPrefs.Save();
         }
@@ -32,5 +47,13 @@ public static class XUserInfoManager
     public static string GetUserData(string key)
     {
         return PlayerPrefs.GetString(key, "");
+    }
+
+    /// <summary>
+    /// 本地挑战进度
+    /// </summary>
+    public static ChallengeData LoadChallengeData()
+    {
+        return UserInfoManager.LoadChallengeData();
     }
 }

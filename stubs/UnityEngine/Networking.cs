@@ -86,8 +86,12 @@ namespace UnityEngine.Networking
     {
         private static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
         private static int inFlight;
+        private static int finished;
 
         public static int InFlight => Volatile.Read(ref inFlight);
+
+        /// <summary>How many requests have been answered (or failed) so far.</summary>
+        public static int Finished => Volatile.Read(ref finished);
 
         internal static void Run(Func<HttpClient, Task> request)
         {
@@ -100,6 +104,7 @@ namespace UnityEngine.Networking
                 }
                 finally
                 {
+                    Interlocked.Increment(ref finished);
                     Interlocked.Decrement(ref inFlight);
                 }
             });

@@ -17,6 +17,7 @@ namespace Game.Tests
         public LoginTests()
         {
             server = new GameServer(0, serverConsole);
+            UserInfoManager.userinfo = new UserInfo();
             PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
         }
 
@@ -27,23 +28,22 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames until no request is in flight and what answered them has run.</summary>
-        private static void Settle(int frames = 3)
+        private static void Settle()
         {
-            do
-            {
-                Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
-                Engine.Tick(frames);
-            }
-            while (WebRequests.InFlight > 0);
+            int answered = WebRequests.Finished;
+            Engine.Tick(3);
+            Host.FinishRequests(answered);
+            Assert.Equal(0, WebRequests.InFlight);
         }
 
         private readonly Host host = new Host();
 
-        /// <summary>Starts the game as the host does: the "Start" scene, with what it asks of the server answered.</summary>
+        /// <summary>Starts the game as the example's Program does: the "Start" scene, with what it asks of the server answered.</summary>
         private void StartGame()
         {
             SceneTable.Register();
             SceneManager.LoadScene("Start");
+            Engine.Tick();
             host.Run("screen");
         }
 
@@ -63,9 +63,64 @@ namespace Game.Tests
             Do("wait 3");
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Assert.Equal(name, XUserInfoManager.XUserInfo.username);
+            Assert.Equal(name, UserInfoManager.userinfo.username);
+        }
+
+        /// <summary>The tip dialog shows the text of that id (the dialog is then closed).</summary>
+        private void AssertDialog(string textId)
+        {
+            Assert.Equal(ChartManager.Instance.GetTextInfoByID(textId).content, UITipsWindow.Instance.textContent.text);
+            Do("click Canvas_Tip/dialog/btn_ok");
+        }
+
+        /// <summary>An account made on the server beforehand, as another device would.</summary>
+        private void Registered(string name, string password)
+        {
+            BerryNetObj.Instance.HttpPostBytes(HttpUrls.RegistUrl, b => { }, e => Assert.Fail(e), Body(name, password, "another device"));
+            Settle();
         }
 
         private const string Login = "Canvas_UserLogin/UIPanel_Login/";
+        private const string Account = "Canvas_UserLogin/UIPanel_UserRegistration/";
+
+        [Fact]
+        public void RegisteringChecksTheFieldsThenSignsInTheNewAccount()
+        {
+            StartGame();
+            string regist = Account + "panel_regist/";
+            Do("click " + Account + "btn_toggle_regist", "type " + regist + "input_registUsername abc", "click " + regist + "btn_Regist");
+            AssertDialog("100404");
+            Do("type " + regist + "input_registUsername abcd", "type " + regist + "input_registPassword 12345", "click " + regist + "btn_Regist");
+            AssertDialog("100405");
+            Do("type " + regist + "input_registPassword 123456", "type " + regist + "input_registNickName 123465", "click " + regist + "btn_Regist");
+            AssertDialog("100504");
+            Do("type " + regist + "input_registNickName 123456", "click " + regist + "btn_Regist");
+            AssertInMainAs("abcd");
+        }
+
+        [Fact]
+        public void AnAccountSignsInWithItsNameAndPassword()
+        {
+            Registered("abcd", "secret1");
+            StartGame();
+            string login = Account + "panel_login/";
+            Do("type " + login + "input_loginUsername abcd", "type " + login + "input_loginPassword secret1", "click " + login + "btn_login");
+            AssertInMainAs("abcd");
+        }
+
+        [Fact]
+        public void AWrongPasswordOrATakenNameIsRefused()
+        {
+            Registered("abcd", "secret1");
+            StartGame();
+            string login = Account + "panel_login/", regist = Account + "panel_regist/";
+            Do("type " + login + "input_loginUsername abcd", "type " + login + "input_loginPassword secret2", "click " + login + "btn_login");
+            Assert.Contains("401", UITipsWindow.Instance.textContent.text);
+            Do("click Canvas_Tip/dialog/btn_ok", "click " + Account + "btn_toggle_regist");
+            Do("type " + regist + "input_registUsername abcd", "type " + regist + "input_registPassword secret2", "type " + regist + "input_registNickName secret2", "click " + regist + "btn_Regist");
+            Assert.Contains("409", UITipsWindow.Instance.textContent.text);
+            Assert.Equal("Start", SceneManager.GetActiveScene().name);
+        }
 
         [Fact]
         public void AGuestSignsInByTheDeviceId()
@@ -89,6 +144,55 @@ namespace Game.Tests
             Assert.NotSame(before, XUserInfoManager.XUserInfo);
         }
 
+        [Fact]
+        public void AVerificationCodeFromTheServerSetsANewPassword()
+        {
+            Registered("abcd", "secret1");
+            StartGame();
+            string last = Account + "panel_lastpassword/", change = Account + "panel_changepassword/", login = Account + "panel_login/";
+            Do("click " + login + "btn_lastPassword", "type " + last + "input_lastUsername abcd", "click " + last + "btn_getVerify");
+            string code = serverConsole.ToString().Split(": ")[1].Trim();
+            Do("type " + last + "input_verifyCode 000000", "click " + last + "btn_lastbtn");
+            Assert.Contains("403", UITipsWindow.Instance.textContent.text);
+            Assert.DoesNotContain(Host.ScreenLines(), l => l.Contains("panel_changepassword"));
+            Do("click Canvas_Tip/dialog/btn_ok", "type " + last + "input_verifyCode " + code, "click " + last + "btn_lastbtn");
+            Do("type " + change + "input_newPassword secret2", "type " + change + "input_newPasswrod2 secret2", "click " + change + "btn_changePassword");
+            AssertDialog("100510");
+
+            Do("click " + Account + "btn_toggle_login", "type " + login + "input_loginUsername abcd", "type " + login + "input_loginPassword secret2", "click " + login + "btn_login");
+            AssertInMainAs("abcd");
+        }
+
+        [Fact]
+        public void AGuestAccountIsBoundToANameAndPassword()
+        {
+            StartGame();
+            Do("click " + Login + "buttonVisitorLogin");
+            AssertInMainAs("游客10001");
+            Do("click Canvas_newMain/XUIPanelBackground/buttonSetting", "click Canvas_newMain/UIPanelSetting/buttonBindAccount");
+            string bind = "Canvas_MainSet/UIPanelMainSetBindAccount/";
+            Do("type " + bind + "input_username abcd", "type " + bind + "input_password secret1", "click " + bind + "btn_bind");
+            AssertDialog("1200102");
+            Assert.Equal("abcd", XUserInfoManager.XUserInfo.username);
+            Assert.Equal(10001, UserInfoManager.userinfo.id);
+
+            Engine.Reset();
+            PlayerPrefs.DeleteKey("userID");
+            StartGame();
+            string login = Account + "panel_login/";
+            Do("type " + login + "input_loginUsername abcd", "type " + login + "input_loginPassword secret1", "click " + login + "btn_login");
+            AssertInMainAs("abcd");
+        }
+
+        [Fact]
+        public void WeChatSignInTellsThePlayerItIsUnavailable()
+        {
+            StartGame();
+            Do("click " + Login + "buttonWeChatLogin");
+            Assert.Contains("WXLoginToast: " + YZADHandler.SignInUnavailable, Host.ScreenLines());
+            Assert.Equal("Start", SceneManager.GetActiveScene().name);
+        }
+
         private static Func<object> Body(params object[] values)
         {
             return () =>
@@ -103,26 +207,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAnswerRunsOnTheFrameLoopAndARefusalReachesTheErrorCallback()
+        public void AnAnswerIsHandledOnTheFrameLoopAFrameAfterItArrives()
         {
             int loopThread = Thread.CurrentThread.ManagedThreadId, answeredOn = 0;
             UserInfo registered = new UserInfo();
-            string refusal = null;
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.RegistUrl, b =>
             {
                 answeredOn = Thread.CurrentThread.ManagedThreadId;
                 HttpUtils.PacketBytes2Object(b, registered);
-            }, e => refusal = e, Body("abcd", "secret1", "device-1"));
+            }, e => Assert.Fail(e), Body("abcd", "secret1", "device-1"));
+            Assert.True(WebRequests.WaitAll(10000));
             Assert.Equal(0, answeredOn);
-            Settle();
+            Engine.Tick();
             Assert.Equal(loopThread, answeredOn);
             Assert.Equal("abcd", registered.username);
-            Assert.True(registered.id > 0);
-
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("login"), b => Assert.Fail("wrong password accepted"),
-                e => refusal = e, Body("device-1", "abcd", "wrong"));
-            Settle();
-            Assert.Contains("401", refusal);
         }
     }
 }

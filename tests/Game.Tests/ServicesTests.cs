@@ -53,12 +53,9 @@ namespace Game.Tests
             AudioManager.audioStauts = true;
             Launch();
             Assert.NotSame(before, ChartManager.Instance);
-            Assert.Equal(1f, AudioManager.Instance.asource.volume);
 
-            // what the login window does when it is created (CanvasLogin.OnCreate)
-            string saved = ChartManager.Instance.GetSetingValue("audio_set");
-            AudioManager.Instance.SetAudioStatus(bool.Parse(saved));
-            Assert.Equal("False", saved);
+            // the login window of "Start" applies the saved setting when it is created (CanvasLogin.OnCreate)
+            Assert.Equal("False", ChartManager.Instance.GetSetingValue("audio_set"));
             Assert.Equal(0f, AudioManager.Instance.asource.volume);
             Assert.False(AudioManager.audioStauts);
         }
