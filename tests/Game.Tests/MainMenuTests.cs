@@ -474,5 +474,60 @@ namespace Game.Tests
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle2");
             Assert.Equal("快去关注你喜欢的人吧", Tip());
         }
+    
+        [Fact]
+        public void TheProfileEditChangesNameIntroAndAvatarAndRefusesABannedWord()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonHead");
+            Click("XUIPanelUserInfomation/button_Edit");
+            const string c = "XUIPanelChangeInfo/";
+            Assert.Equal(me.username, Find(c + "inputField").GetComponent<InputField>().text);
+            Type(c + "inputField", "草泥马");
+            Click(c + "btnSubmint");
+            Assert.Equal("输入内容不合法", Tip());
+            Type(c + "inputField", "小明");
+            Type(c + "InputFieldIntroduction", "爱做梦");
+            Click(c + "toggleGroup/Toggle3");
+            Click(c + "btnSubmint");
+            Assert.Equal("修改成功！", Tip());
+            Assert.False(Shown<XUIPanelChangeInfo>());
+            Assert.Equal("小明", Text("XUIPanelBackground/textName"));
+            Assert.Equal("ui_avatar4", Find("XUIPanelBackground/avatar").GetComponent<Image>().sprite.name);
+            Assert.Equal("爱做梦", Text("XUIPanelUserInfomation/uIText_Introduction"));
+            XUserInfoData saved = Guest("me");
+            Assert.Equal(new[] { "小明", "3,", "爱做梦" }, new[] { saved.username, saved.head, saved.playSynopais });
+        }
+
+        [Fact]
+        public void AnOwnedPictureFrameIsChosen()
+        {
+            XUserInfoData player = Guest("me");
+            ClaimWelcomeMail(player);
+            Assert.Equal(0, Send("buy_goods", player.id, 301));
+            OpenMain();
+            Click("XUIPanelBackground/buttonHead");
+            Click("XUIPanelUserInfomation/button_PictureFrame");
+            Assert.Equal("默认头像框", Text("XUIPictureFrame/uITextName"));
+            Click(Items<XPictureFrameItem>("XUIPictureFrame/uIListView_PictureFrame").Single(), "buttonItem");
+            Assert.Equal("金色头像框", Text("XUIPictureFrame/uITextName"));
+            Click("XUIPictureFrame/buttonUse");
+            Assert.Equal("0,ui-touxiangkuang-jin", Guest("me").head);
+            Assert.Equal("ui-touxiangkuang-jin", Find("XUIPanelBackground/imageUserHeadFrame").GetComponent<Image>().sprite.name);
+        }
+
+        [Fact]
+        public void ACabinSkinIsChangedAndKept()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonCabin");
+            Assert.Equal("默认装扮", Text("XUIPanelUserCabin/uITextSkin"));
+            Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[0], "buttonItem");
+            Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[2], "buttonItem");
+            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+            Click("XUIPanelUserCabin/buttonReturn");
+            Click("XUIPanelBackground/buttonCabinOne");
+            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+        }
     }
 }
