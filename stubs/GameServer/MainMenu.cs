@@ -4,7 +4,6 @@
 // tables (TableFileReader), read once.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 public sealed partial class GameServer
@@ -186,15 +185,22 @@ public sealed partial class GameServer
         return level == null ? Reply(new XUserLevelVo { head = "", userName = "", levelName = "", levelScreenshotUrl = "", levelLabel = "", levelUrl = "", updateTime = "" }) : Reply(LevelVo(level, uid));
     }
 
-    /// <summary>The official level of an adventure level, read from OfficialLevels/<id>.bytes beside the server.</summary>
+    /// <summary>The official level of an adventure level (AdventureTables): one screen, the end point a few cells on.</summary>
     private Level OfficialLevel(int id)
     {
         Level level = state.onlineLevels.Find(l => l.uid == Official && l.id == id);
-        string file = Path.Combine(AppContext.BaseDirectory, "OfficialLevels", id + ".bytes");
-        if (level == null && File.Exists(file))
+        AdventureTables row = Table<AdventureTables>().Find(v => v.id == id);
+        if (level == null && row != null)
         {
-            AdventureTables row = Table<AdventureTables>().Find(v => v.id == id);
-            state.onlineLevels.Add(level = new Level { id = id, uid = Official, name = row == null ? "" : row.name, describe = "", label = "-1,-1", luuid = "", time = "", map = File.ReadAllBytes(file) });
+            var map = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, SceneInfo = new List<SceneItemInfo>(), setInfo = new List<MetaValue>() };
+            map.SceneInfo.Add(new SceneItemInfo { id = "1025", pos = new Position2(2 + id, 0), metas = new List<MetaValue>() });
+            foreach (string[] meta in new[] { new[] { "set_Roles", "[0,1,2]" }, new[] { "set_jiangchi", "0" }, new[] { "set_zhuti", "0" }, new[] { "set_LevelName", row.name }, new[] { "set_describe", "" }, new[] { "set_levelDifficulty", "0" }, new[] { "set_levelType", "0" } })
+            {
+                map.PutMetaValue(meta[0], meta[1]);
+            }
+            var bytes = new MessageData();
+            bytes.AddObject(map);
+            state.onlineLevels.Add(level = new Level { id = id, uid = Official, name = row.name, describe = "", label = "-1,-1", luuid = "", time = "", map = bytes.ToDataBytes() });
         }
         return level;
     }

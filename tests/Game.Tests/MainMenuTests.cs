@@ -103,14 +103,14 @@ namespace Game.Tests
         }
 
         /// <summary>Signs in as a guest and goes from "Start" to "Main" as the game does.</summary>
-        private void OpenMain(bool newUser = false)
+        private void OpenMain(bool newUser = false, bool show = false)
         {
             SceneTable.Register();
             SceneManager.LoadScene("Start");
             me = Guest("me");
             XUserInfoManager.XUserInfo = me;
             XMainScenes.Instance.isNewUser = newUser;
-            XMainScenes.Instance.show = false;
+            XMainScenes.Instance.show = show;
             Settle();
             if (GameCenter.Instance.asyLoadSceneName != "Main")
             {
@@ -528,6 +528,92 @@ namespace Game.Tests
             Click("XUIPanelUserCabin/buttonReturn");
             Click("XUIPanelBackground/buttonCabinOne");
             Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+        }
+    
+        [Fact]
+        public void ActivitiesOpenOnTheFirstVisitAndTakeTheSignInAndADailyTask()
+        {
+            XUserInfoData other = Guest("other");
+            Upload(other, "星空", "1001,1004");
+            OpenMain(show: true);
+            Assert.True(Shown<XUIPanelActivity>());
+            const string list = "XUIPanelActivity/uIListViewActivity";
+            List<XActivityItem> days = Items<XActivityItem>(list);
+            Assert.Equal(7, days.Count);
+            Assert.Equal(new[] { true, false }, days.Take(2).Select(v => v.transform.Find("ButtonGetAward").GetComponent<Button>().interactable));
+            Click(days[0], "ButtonGetAward");
+            Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
+            Click("XUIPanelReceiveAward/buttonClose");
+            Assert.Equal(10, Guest("me").money_one);
+            Assert.Equal(-1, Send("get_seven_signIn_status", me.id));
+
+            Send("level_comment", me.id, 1001, "好玩");
+            Click("XUIPanelActivity/uIToggleRootActivity/Toggle1");
+            List<XActivityItem> tasks = Items<XActivityItem>(list);
+            Assert.Equal(new[] { "未达成", "未达成", "未达成", "领取" }, tasks.Select(v => v.transform.Find("textButtonAward").GetComponent<Text>().text));
+            Click(tasks[3], "buttonAward");
+            Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
+            Assert.Equal("已领取", tasks[3].transform.Find("textButtonAward").GetComponent<Text>().text);
+            Assert.Equal(20, Guest("me").money_one);
+        }
+
+        [Fact]
+        public void FourLeaderboardsListTheTopWithThePlayersOwnRow()
+        {
+            XUserInfoData other = Guest("other");
+            Upload(other, "星空", "1001,1004");
+            OpenMain();
+            Send("player_thumbs_up", me.id, 1001);
+            Send("play_level_before", me.id, "1", 1001);
+            Click("XUIPanelBackground/buttonRanking");
+            const string list = "XUIPanelRanking/uIListView";
+            List<XRankingItem> likes = Items<XRankingItem>(list);
+            Assert.Equal(new[] { other.username, me.username }, likes.Select(v => v.uITextUserName.text));
+            Assert.Equal(new[] { "1", "- -" }, likes.Select(v => v.uITextLikeNumber.text));
+            Assert.Equal("你还没有数据。快去挑战吧", likes[1].uIText.text);
+            Click("XUIPanelRanking/uIToggleRoot/Toggle1");
+            XRankingItem played = Items<XRankingItem>(list).Single();
+            Assert.Equal(new[] { me.username, "1", "挑战关卡数" }, new[] { played.uITextUserName.text, played.uITextLikeNumber.text, played.uIText.text });
+            Click("XUIPanelRanking/uIToggleRoot/Toggle3");
+            Assert.Equal("你还没有数据。快去挑战吧", Items<XRankingItem>(list).Single().uIText.text);
+        }
+    
+        [Fact]
+        public void TheNewUserGuideLeadsIntoAdventureMode()
+        {
+            OpenMain(newUser: true);
+            Assert.True(Shown<XUIPanelNoviceGuide>());
+            Assert.Equal("造梦师你好，欢迎来到幻境制造。", Text("XUIPanelNoviceGuide/uITextNPC"));
+            for (int step = 1; step < 7; step++)
+            {
+                Click("XUIPanelNoviceGuide/buttonNPC");
+            }
+            Assert.Equal("我都等不及了！", Text("XUIPanelNoviceGuide/uITextPlayer"));
+            Click("XUIPanelNoviceGuide/buttonPlayer");
+            Assert.False(Shown<XUIPanelNoviceGuide>());
+            Assert.True(Shown<XUIPanelAdventure>());
+            Assert.False(XMainScenes.Instance.isNewUser);
+        }
+
+        [Fact]
+        public void AdventureModeListsTheChaptersOfficialLevelsAndPlaysOne()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonAdventureMode");
+            UIListView list = Find("XUIPanelAdventure/uIListView").GetComponent<UIListView>();
+            Assert.Equal(7, list.GetLength());
+            Assert.Equal("二", list.GetItem(3).transform.Find("UIText_Flag").GetComponent<Text>().text);
+            List<XUIAdventureItem> levels = Items<XUIAdventureItem>("XUIPanelAdventure/uIListView").Where(v => v != null).ToList();
+            Assert.Equal(new[] { "初入梦境", "跳跃练习" }, levels.Take(2).Select(v => v.textLevelName.text));
+            Assert.Equal(new[] { true, false }, levels.Take(2).Select(v => v.buttonEnterLevel.interactable));
+            Click(levels[0], "buttonEnterLevel");
+            Assert.Equal(GameStatus.Story, GameCenter.Instance.GameStatus);
+            Assert.Equal(1, GameCenter.Instance.userLevelVo.levelId);
+            Assert.Equal("初入梦境", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
+            Assert.Equal(1, XMainScenes.Instance.locationNumber);
+            Assert.Equal(0, Send("play_level_after", me.id, 1, 0, 50, 0));
+            XUserInfoData after = Guest("me");
+            Assert.Equal(new[] { 1, 20 }, new[] { after.officialNum, after.money_one });
         }
     }
 }
