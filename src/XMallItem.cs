@@ -10,7 +10,7 @@ public class XMallItem : MonoBehaviour
 
     public Button buttonOpenMall;
 
-    private XLevelEmail xLevelEmail;
+    public XLevelEmail xLevelEmail;
 
     private UIListView uIListView;
 

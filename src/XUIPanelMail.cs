@@ -156,7 +156,7 @@ public class XUIPanelMail : UIPanelExtension
 
 		for (int i = 0; i < uIListViewMall.GetLength(); i++)
 		{
-			XLevelEmail xLevelEmail = uIListViewMall.GetItem(i).GetComponent<XLevelEmail>();
+			XLevelEmail xLevelEmail = uIListViewMall.GetItem(i).GetComponent<XMallItem>().xLevelEmail;
 
 			if (xLevelEmail.isReceive == 1)
 			{

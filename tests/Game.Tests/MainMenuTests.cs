@@ -236,6 +236,9 @@ namespace Game.Tests
             Assert.Equal(4, Items<XUILoadItem>("XUIPanelChallengeMode/goAttentionList/uIListView_Attention").Count);
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle3");
             Assert.Equal("海底", Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share").Single().uITextLeveName.text);
+            Send("play_level_before", me.id, "1", 1003);
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle4");
+            Assert.Equal("森林", Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share").Single().uITextLeveName.text);
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle5");
             const string all = "XUIPanelChallengeMode/goAllList/uIListView_All";
             Assert.Equal(new[] { "沙漠", "森林", "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
@@ -397,6 +400,7 @@ namespace Game.Tests
             const string list = "XUIPanelMail/goMall/uIListViewMall";
             XMallItem mail = Items<XMallItem>(list).Single();
             Assert.Equal("欢迎来到幻境制造", mail.uITextContent.text);
+            Click("XUIPanelMail/buttonGet");
             Click(mail, "buttonOpenMall");
             Assert.True(Shown<XUIPanelMallOpen>());
             Assert.Equal("100", Text("XUIPanelMallOpen/uITextAward"));
