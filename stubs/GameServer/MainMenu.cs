@@ -405,7 +405,10 @@ public sealed partial class GameServer
     {
         byte[] reply = Mark(body, l => l.praises, true);
         body.InitCursor();
-        RecordOf(body.GetInt()).praises++;
+        if (reply.SequenceEqual(Status(0)))
+        {
+            RecordOf(body.GetInt()).praises++;
+        }
         return reply;
     }
 
