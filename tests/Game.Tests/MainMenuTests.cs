@@ -290,15 +290,15 @@ namespace Game.Tests
             Assert.False(Find(d + "inputField").activeSelf);
 
             Click(d + "buttonLike");
-            Assert.Equal("已点赞", Text(d + "textLikeButton"));
+            Assert.Equal("已点赞", Text(d + "buttonLike/textLikeButton"));
             Click(d + "buttonCollect");
-            Assert.Equal("已收藏", Text(d + "textCollectButton"));
+            Assert.Equal("已收藏", Text(d + "buttonCollect/textCollectButton"));
             Click(d + "buttonCollect");
-            Assert.Equal("收藏", Text(d + "textCollectButton"));
+            Assert.Equal("收藏", Text(d + "buttonCollect/textCollectButton"));
             Click(d + "buttonAddTags");
             Click(d + "tagSelection/uIToggleRootDifficulty/Toggle2");
-            Click(d + "buttonConfirm");
-            Assert.Equal("已添加标签", Text(d + "textLabelButton"));
+            Click(d + "tagSelection/buttonConfirm");
+            Assert.Equal("已添加标签", Text(d + "buttonAddTags/textLabelButton"));
             Click(d + "buttonChallenge");
             Assert.Equal(1001, GameCenter.Instance.xLevelDetailsVo.levelId);
             Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
@@ -436,17 +436,17 @@ namespace Game.Tests
             Assert.Equal(new[] { "60", "80" }, Items<XShopItem>(list).Select(v => v.transform.Find("uITextMoney").GetComponent<Text>().text));
             Click(Items<XShopItem>(list)[0], "buttonBuy");
             Assert.True(Find("XUIPanelShop/goBuyItem").activeSelf);
-            Click("XUIPanelShop/buttonBuyOne");
+            Click("XUIPanelShop/goBuyItem/buttonBuyOne");
             Assert.True(Shown<XUIPanelReceiveAward>());
             Click("XUIPanelReceiveAward/buttonClose");
             Assert.Equal(40, XUserInfoManager.XUserInfo.money_one);
-            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("uITextBuy").GetComponent<Text>().text);
+            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("buttonBuy/uITextBuy").GetComponent<Text>().text);
             Click(Items<XShopItem>(list)[1], "buttonBuy");
-            Assert.False(Find("XUIPanelShop/buttonBuyOne").GetComponent<Button>().interactable);
+            Assert.False(Find("XUIPanelShop/goBuyItem/buttonBuyOne").GetComponent<Button>().interactable);
             Assert.Equal(2, Send("buy_goods", me.id, 202));
             Click("XUIPanelShop/uIToggleRootShop/Toggle1");
             Click("XUIPanelShop/uIToggleRootShop/Toggle0");
-            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("uITextBuy").GetComponent<Text>().text);
+            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("buttonBuy/uITextBuy").GetComponent<Text>().text);
         }
     
         [Fact]
@@ -466,13 +466,13 @@ namespace Game.Tests
             Assert.Equal(other.username, Text(p + "uIText_Name"));
             Assert.Equal("1", Text(p + "uIText_Creation"));
             Click(p + "button_Attention");
-            Assert.Equal("已关注", Text(p + "textAttention"));
+            Assert.Equal("已关注", Text(p + "button_Attention/textAttention"));
             Click(p + "uIToggleRoot/Toggle1");
             Assert.Equal(new[] { "星空" }, Items<XUILoadItem>(p + "goLevel/UIListView_UploadingLevel").Select(v => v.uITextLeveName.text));
             Click(p + "uIToggleRoot/Toggle2");
             Assert.Equal(new[] { "海底" }, Items<XUILoadItem>(p + "goLevel/UIListView_UploadingLevel").Select(v => v.uITextLeveName.text));
             Click(p + "button_Attention");
-            Assert.Equal("关注", Text(p + "textAttention"));
+            Assert.Equal("关注", Text(p + "button_Attention/textAttention"));
             Assert.Equal(other.username, Text(p + "uIText_Name"));
             Click(p + "button_Close");
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle2");
@@ -554,10 +554,10 @@ namespace Game.Tests
             Send("level_comment", me.id, 1001, "好玩");
             Click("XUIPanelActivity/uIToggleRootActivity/Toggle1");
             List<XActivityItem> tasks = Items<XActivityItem>(list);
-            Assert.Equal(new[] { "未达成", "未达成", "未达成", "领取" }, tasks.Select(v => v.transform.Find("textButtonAward").GetComponent<Text>().text));
+            Assert.Equal(new[] { "未达成", "未达成", "未达成", "领取" }, tasks.Select(v => v.transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text));
             Click(tasks[3], "buttonAward");
             Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
-            Assert.Equal("已领取", tasks[3].transform.Find("textButtonAward").GetComponent<Text>().text);
+            Assert.Equal("已领取", tasks[3].transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text);
             Assert.Equal(20, Guest("me").money_one);
         }
 
