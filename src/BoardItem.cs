@@ -1,5 +1,4 @@
 using UnityEngine;
-using HEditor;
 using System.Collections.Generic;
 
 public class BoardItem : SceneItemBase

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HEditor;
 using UnityEngine;
 
 public class DisappearPlatformItem : SceneItemBase

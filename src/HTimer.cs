@@ -59,9 +59,9 @@ public static class HTimer
     /// <summary>
     /// 倒数：每interval秒执行一次，参数从count数到1，结束后执行onEnd
     /// </summary>
-    public static IEnumerator IntervalTiming(int count, float interval, Action<int> onTick, Action onEnd)
+    public static IEnumerator IntervalTiming(float count, float interval, Action<float> onTick, Action onEnd)
     {
-        for (int i = count; i > 0; i--)
+        for (float i = count; i > 0; i--)
         {
             onTick(i);
             yield return new WaitForSeconds(interval);

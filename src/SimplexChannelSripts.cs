@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Playables;
 
 public class SimplexChannelSripts : SceneItemBase
 {
