@@ -1,4 +1,3 @@
-using IxleZa;
 using UnityEngine;
 using UnityEngine.UI;
 
