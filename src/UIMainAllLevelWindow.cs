@@ -33,6 +33,8 @@ public class UIMainAllLevelWindow : HWindowBase
                 next.gameObject.SetActive(false);
             }
         });
+        front.onClick.RemoveAllListeners();
+        next.onClick.RemoveAllListeners();
         front.onClick.AddListener(() =>
         {
             LoadLevelInfo(selectIndex, Mathf.Clamp(--currentPage, 1, 10000));
@@ -65,6 +67,7 @@ public class UIMainAllLevelWindow : HWindowBase
                  foreach (var v in xds)
                  {
                      uilist.AddItem<UIMineUploadItem>().SetLevelInfo(v);
+                     uilist.GetItem(uilist.GetLength() - 1).GetComponent<UIAllLevelItem>().SetLevel(new UserLevel { levelName = v.levelName, levelUser = v.userName, levelURL = v.levelUrl });
                  }
              }, (error =>
              {
