@@ -66,9 +66,10 @@ namespace Game.Tests
             return status;
         }
 
-        /// <summary>A guest signs in on its own device (the login's "register").</summary>
-        private static XUserInfoData Guest(string device)
+        /// <summary>A guest signs in on a device (the login's "register"), by default this one.</summary>
+        private static XUserInfoData Guest(string device = null)
         {
+            device = device ?? SystemInfo.deviceUniqueIdentifier;
             var player = new XUserInfoData();
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("register"), b => HttpUtils.PacketBytes2Object(b, player), e => Assert.Fail(e), () =>
             {
@@ -102,25 +103,21 @@ namespace Game.Tests
             Assert.Equal(0, Send("upload_level", new XUploadMapData { uid = owner.id, LUUID = name, levelName = name, description = name + "的简介", levelLabel = label, mapbytes = map.ToDataBytes().ToList() }));
         }
 
-        /// <summary>Signs in as a guest and goes from "Start" to "Main" as the game does.</summary>
+        /// <summary>Starts the game, signs in as a guest on the login screen and goes on to "Main".</summary>
         private void OpenMain(bool newUser = false, bool show = false)
         {
             SceneTable.Register();
             SceneManager.LoadScene("Start");
-            me = Guest("me");
-            XUserInfoManager.XUserInfo = me;
             XMainScenes.Instance.isNewUser = newUser;
             XMainScenes.Instance.show = show;
             Settle();
-            if (GameCenter.Instance.asyLoadSceneName != "Main")
-            {
-                GameCenter.Instance.LoadSceneAsync("Main");
-            }
+            Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin" }));
             for (int i = 0; i < 500 && SceneManager.GetActiveScene().name != "Main"; i++)
             {
                 Engine.Tick();
             }
             Settle();
+            me = XUserInfoManager.XUserInfo;
         }
 
         private static GameObject Find(string path)
@@ -341,7 +338,7 @@ namespace Game.Tests
         [Fact]
         public void TheWorkshopListsLocalLevelsUploadsDeletesAndCreates()
         {
-            ClaimWelcomeMail(Guest("me"));
+            ClaimWelcomeMail(Guest());
             OpenMain();
             ChartManager.Instance.SaveScene("map-1", Level("我的关卡", "1", "2"), true);
             ChartManager.Instance.SaveScene("map-2", Level("草稿", "0", "0"), false);
@@ -406,7 +403,7 @@ namespace Game.Tests
             Assert.Equal("100", Text("XUIPanelMallOpen/uITextAward"));
             Click("XUIPanelMallOpen/buttonAward");
             Assert.Equal("X100", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
-            Assert.Equal(100, Guest("me").money_one);
+            Assert.Equal(100, Guest().money_one);
             Click("XUIPanelReceiveAward/buttonClose");
             Click(mail, "buttonOpenMall");
             Click("XUIPanelMallOpen/buttonAwardDel");
@@ -429,7 +426,7 @@ namespace Game.Tests
         [Fact]
         public void TheShopSellsForCrystalsRefusesTooFewAndMarksOwnedGoods()
         {
-            ClaimWelcomeMail(Guest("me"));
+            ClaimWelcomeMail(Guest());
             OpenMain();
             Click("XUIPanelBackground/buttonShop");
             const string list = "XUIPanelShop/uIListViewShop";
@@ -499,14 +496,14 @@ namespace Game.Tests
             Assert.Equal("小明", Text("XUIPanelBackground/textName"));
             Assert.Equal("ui_avatar4", Find("XUIPanelBackground/avatar").GetComponent<Image>().sprite.name);
             Assert.Equal("爱做梦", Text("XUIPanelUserInfomation/uIText_Introduction"));
-            XUserInfoData saved = Guest("me");
+            XUserInfoData saved = Guest();
             Assert.Equal(new[] { "小明", "3,", "爱做梦" }, new[] { saved.username, saved.head, saved.playSynopais });
         }
 
         [Fact]
         public void AnOwnedPictureFrameIsChosen()
         {
-            XUserInfoData player = Guest("me");
+            XUserInfoData player = Guest();
             ClaimWelcomeMail(player);
             Assert.Equal(0, Send("buy_goods", player.id, 301));
             OpenMain();
@@ -516,7 +513,7 @@ namespace Game.Tests
             Click(Items<XPictureFrameItem>("XUIPictureFrame/uIListView_PictureFrame").Single(), "buttonItem");
             Assert.Equal("金色头像框", Text("XUIPictureFrame/uITextName"));
             Click("XUIPictureFrame/buttonUse");
-            Assert.Equal("0,ui-touxiangkuang-jin", Guest("me").head);
+            Assert.Equal("0,ui-touxiangkuang-jin", Guest().head);
             Assert.Equal("ui-touxiangkuang-jin", Find("XUIPanelBackground/imageUserHeadFrame").GetComponent<Image>().sprite.name);
         }
 
@@ -548,7 +545,7 @@ namespace Game.Tests
             Click(days[0], "ButtonGetAward");
             Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
             Click("XUIPanelReceiveAward/buttonClose");
-            Assert.Equal(10, Guest("me").money_one);
+            Assert.Equal(10, Guest().money_one);
             Assert.Equal(-1, Send("get_seven_signIn_status", me.id));
 
             Send("level_comment", me.id, 1001, "好玩");
@@ -558,7 +555,7 @@ namespace Game.Tests
             Click(tasks[3], "buttonAward");
             Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
             Assert.Equal("已领取", tasks[3].transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text);
-            Assert.Equal(20, Guest("me").money_one);
+            Assert.Equal(20, Guest().money_one);
         }
 
         [Fact]
@@ -616,14 +613,14 @@ namespace Game.Tests
             Assert.Equal("初入梦境", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
             Assert.Equal(1, XMainScenes.Instance.locationNumber);
             Assert.Equal(0, Send("play_level_after", me.id, 1, 0, 50, 0));
-            XUserInfoData after = Guest("me");
+            XUserInfoData after = Guest();
             Assert.Equal(new[] { 1, 20 }, new[] { after.officialNum, after.money_one });
         }
     
         [Fact]
         public void TheServerRefusesRewardsNotDueAndAPrizePoolBeyondTheCrystals()
         {
-            XUserInfoData player = Guest("me");
+            XUserInfoData player = Guest();
             Assert.Equal(1, Send("receive_achievement_reward", player.id, 1));
             ClaimWelcomeMail(player);
             Assert.Equal(1, Send("read_receive_del_email_prize", player.id, 1, 1));
@@ -635,7 +632,7 @@ namespace Game.Tests
             Assert.Equal(1, Send("upload_level", upload));
             upload.jackpot = 100;
             Assert.Equal(0, Send("upload_level", upload));
-            Assert.Equal(10, Guest("me").money_one);
+            Assert.Equal(10, Guest().money_one);
         }
     }
 }
