@@ -9,6 +9,8 @@ public static class XUserInfoManager
     public static string[] avatars = { "ui_avatar1", "ui_avatar2", "ui_avatar3", "ui_avatar4", "ui_avatar5", "ui_avatar6" };
 
     private static XUserInfoData xUserInfo;
+    private static int syncedId;//两边最后一次对齐时的id和名字
+    private static string syncedName;
 
     /// <summary>
     /// 当前玩家，设置时保存其id；账号登录后取自UserInfoManager.userinfo
@@ -18,8 +20,9 @@ public static class XUserInfoManager
         get
         {
             UserInfo account = UserInfoManager.userinfo;
-            if (account.id != 0 && (xUserInfo == null || xUserInfo.id != account.id || xUserInfo.username != account.username))
+            if (account.id != 0 && (account.id != syncedId || account.username != syncedName))
             {
+                //账号登录、注册或绑定后，以账号信息为准
                 XUserInfoData data = xUserInfo != null && xUserInfo.id == account.id ? xUserInfo : new XUserInfoData { head = account.heard, playSynopais = "", money_one = account.gold, officialNum = account.officialNum };
                 data.id = account.id;
                 data.username = account.username;
@@ -36,6 +39,8 @@ public static class XUserInfoManager
             account.heard = value.head.Split(',')[0];
             account.gold = value.money_one;
             account.officialNum = value.officialNum;
+            syncedId = value.id;
+            syncedName = value.username;
             PlayerPrefs.SetString("userID", value.id.ToString());
             PlayerPrefs.Save();
         }
