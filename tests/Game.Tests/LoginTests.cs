@@ -64,6 +64,7 @@ namespace Game.Tests
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Assert.Equal(name, XUserInfoManager.XUserInfo.username);
             Assert.Equal(name, UserInfoManager.userinfo.username);
+            Assert.Contains("    textName: " + name, Host.ScreenLines());
         }
 
         /// <summary>The tip dialog shows the text of that id (the dialog is then closed).</summary>
