@@ -66,9 +66,10 @@ namespace Game.Tests
             return status;
         }
 
-        /// <summary>A guest signs in on its own device (the login's "register").</summary>
-        private static XUserInfoData Guest(string device)
+        /// <summary>A guest signs in on a device (the login's "register"), by default this one.</summary>
+        private static XUserInfoData Guest(string device = null)
         {
+            device = device ?? SystemInfo.deviceUniqueIdentifier;
             var player = new XUserInfoData();
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("register"), b => HttpUtils.PacketBytes2Object(b, player), e => Assert.Fail(e), () =>
             {
@@ -102,25 +103,21 @@ namespace Game.Tests
             Assert.Equal(0, Send("upload_level", new XUploadMapData { uid = owner.id, LUUID = name, levelName = name, description = name + "的简介", levelLabel = label, mapbytes = map.ToDataBytes().ToList() }));
         }
 
-        /// <summary>Signs in as a guest and goes from "Start" to "Main" as the game does.</summary>
-        private void OpenMain(bool newUser = false)
+        /// <summary>Starts the game, signs in as a guest on the login screen and goes on to "Main".</summary>
+        private void OpenMain(bool newUser = false, bool show = false)
         {
             SceneTable.Register();
             SceneManager.LoadScene("Start");
-            me = Guest("me");
-            XUserInfoManager.XUserInfo = me;
             XMainScenes.Instance.isNewUser = newUser;
-            XMainScenes.Instance.show = false;
+            XMainScenes.Instance.show = show;
             Settle();
-            if (GameCenter.Instance.asyLoadSceneName != "Main")
-            {
-                GameCenter.Instance.LoadSceneAsync("Main");
-            }
+            Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin" }));
             for (int i = 0; i < 500 && SceneManager.GetActiveScene().name != "Main"; i++)
             {
                 Engine.Tick();
             }
             Settle();
+            me = XUserInfoManager.XUserInfo;
         }
 
         private static GameObject Find(string path)
@@ -236,6 +233,9 @@ namespace Game.Tests
             Assert.Equal(4, Items<XUILoadItem>("XUIPanelChallengeMode/goAttentionList/uIListView_Attention").Count);
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle3");
             Assert.Equal("海底", Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share").Single().uITextLeveName.text);
+            Send("play_level_before", me.id, "1", 1003);
+            Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle4");
+            Assert.Equal("森林", Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share").Single().uITextLeveName.text);
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle5");
             const string all = "XUIPanelChallengeMode/goAllList/uIListView_All";
             Assert.Equal(new[] { "沙漠", "森林", "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
@@ -287,15 +287,15 @@ namespace Game.Tests
             Assert.False(Find(d + "inputField").activeSelf);
 
             Click(d + "buttonLike");
-            Assert.Equal("已点赞", Text(d + "textLikeButton"));
+            Assert.Equal("已点赞", Text(d + "buttonLike/textLikeButton"));
             Click(d + "buttonCollect");
-            Assert.Equal("已收藏", Text(d + "textCollectButton"));
+            Assert.Equal("已收藏", Text(d + "buttonCollect/textCollectButton"));
             Click(d + "buttonCollect");
-            Assert.Equal("收藏", Text(d + "textCollectButton"));
+            Assert.Equal("收藏", Text(d + "buttonCollect/textCollectButton"));
             Click(d + "buttonAddTags");
             Click(d + "tagSelection/uIToggleRootDifficulty/Toggle2");
-            Click(d + "buttonConfirm");
-            Assert.Equal("已添加标签", Text(d + "textLabelButton"));
+            Click(d + "tagSelection/buttonConfirm");
+            Assert.Equal("已添加标签", Text(d + "buttonAddTags/textLabelButton"));
             Click(d + "buttonChallenge");
             Assert.Equal(1001, GameCenter.Instance.xLevelDetailsVo.levelId);
             Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
@@ -338,7 +338,7 @@ namespace Game.Tests
         [Fact]
         public void TheWorkshopListsLocalLevelsUploadsDeletesAndCreates()
         {
-            ClaimWelcomeMail(Guest("me"));
+            ClaimWelcomeMail(Guest());
             OpenMain();
             ChartManager.Instance.SaveScene("map-1", Level("我的关卡", "1", "2"), true);
             ChartManager.Instance.SaveScene("map-2", Level("草稿", "0", "0"), false);
@@ -397,12 +397,13 @@ namespace Game.Tests
             const string list = "XUIPanelMail/goMall/uIListViewMall";
             XMallItem mail = Items<XMallItem>(list).Single();
             Assert.Equal("欢迎来到幻境制造", mail.uITextContent.text);
+            Click("XUIPanelMail/buttonGet");
             Click(mail, "buttonOpenMall");
             Assert.True(Shown<XUIPanelMallOpen>());
             Assert.Equal("100", Text("XUIPanelMallOpen/uITextAward"));
             Click("XUIPanelMallOpen/buttonAward");
             Assert.Equal("X100", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
-            Assert.Equal(100, Guest("me").money_one);
+            Assert.Equal(100, Guest().money_one);
             Click("XUIPanelReceiveAward/buttonClose");
             Click(mail, "buttonOpenMall");
             Click("XUIPanelMallOpen/buttonAwardDel");
@@ -425,24 +426,24 @@ namespace Game.Tests
         [Fact]
         public void TheShopSellsForCrystalsRefusesTooFewAndMarksOwnedGoods()
         {
-            ClaimWelcomeMail(Guest("me"));
+            ClaimWelcomeMail(Guest());
             OpenMain();
             Click("XUIPanelBackground/buttonShop");
             const string list = "XUIPanelShop/uIListViewShop";
             Assert.Equal(new[] { "60", "80" }, Items<XShopItem>(list).Select(v => v.transform.Find("uITextMoney").GetComponent<Text>().text));
             Click(Items<XShopItem>(list)[0], "buttonBuy");
             Assert.True(Find("XUIPanelShop/goBuyItem").activeSelf);
-            Click("XUIPanelShop/buttonBuyOne");
+            Click("XUIPanelShop/goBuyItem/buttonBuyOne");
             Assert.True(Shown<XUIPanelReceiveAward>());
             Click("XUIPanelReceiveAward/buttonClose");
             Assert.Equal(40, XUserInfoManager.XUserInfo.money_one);
-            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("uITextBuy").GetComponent<Text>().text);
+            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("buttonBuy/uITextBuy").GetComponent<Text>().text);
             Click(Items<XShopItem>(list)[1], "buttonBuy");
-            Assert.False(Find("XUIPanelShop/buttonBuyOne").GetComponent<Button>().interactable);
+            Assert.False(Find("XUIPanelShop/goBuyItem/buttonBuyOne").GetComponent<Button>().interactable);
             Assert.Equal(2, Send("buy_goods", me.id, 202));
             Click("XUIPanelShop/uIToggleRootShop/Toggle1");
             Click("XUIPanelShop/uIToggleRootShop/Toggle0");
-            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("uITextBuy").GetComponent<Text>().text);
+            Assert.Equal("已购买", Items<XShopItem>(list)[0].transform.Find("buttonBuy/uITextBuy").GetComponent<Text>().text);
         }
     
         [Fact]
@@ -462,17 +463,176 @@ namespace Game.Tests
             Assert.Equal(other.username, Text(p + "uIText_Name"));
             Assert.Equal("1", Text(p + "uIText_Creation"));
             Click(p + "button_Attention");
-            Assert.Equal("已关注", Text(p + "textAttention"));
+            Assert.Equal("已关注", Text(p + "button_Attention/textAttention"));
             Click(p + "uIToggleRoot/Toggle1");
             Assert.Equal(new[] { "星空" }, Items<XUILoadItem>(p + "goLevel/UIListView_UploadingLevel").Select(v => v.uITextLeveName.text));
             Click(p + "uIToggleRoot/Toggle2");
             Assert.Equal(new[] { "海底" }, Items<XUILoadItem>(p + "goLevel/UIListView_UploadingLevel").Select(v => v.uITextLeveName.text));
             Click(p + "button_Attention");
-            Assert.Equal("关注", Text(p + "textAttention"));
+            Assert.Equal("关注", Text(p + "button_Attention/textAttention"));
             Assert.Equal(other.username, Text(p + "uIText_Name"));
             Click(p + "button_Close");
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle2");
             Assert.Equal("快去关注你喜欢的人吧", Tip());
+        }
+    
+        [Fact]
+        public void TheProfileEditChangesNameIntroAndAvatarAndRefusesABannedWord()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonHead");
+            Click("XUIPanelUserInfomation/button_Edit");
+            const string c = "XUIPanelChangeInfo/";
+            Assert.Equal(me.username, Find(c + "inputField").GetComponent<InputField>().text);
+            Type(c + "inputField", "草泥马");
+            Click(c + "btnSubmint");
+            Assert.Equal("输入内容不合法", Tip());
+            Type(c + "inputField", "小明");
+            Type(c + "InputFieldIntroduction", "爱做梦");
+            Click(c + "toggleGroup/Toggle3");
+            Click(c + "btnSubmint");
+            Assert.Equal("修改成功！", Tip());
+            Assert.False(Shown<XUIPanelChangeInfo>());
+            Assert.Equal("小明", Text("XUIPanelBackground/textName"));
+            Assert.Equal("ui_avatar4", Find("XUIPanelBackground/avatar").GetComponent<Image>().sprite.name);
+            Assert.Equal("爱做梦", Text("XUIPanelUserInfomation/uIText_Introduction"));
+            XUserInfoData saved = Guest();
+            Assert.Equal(new[] { "小明", "3,", "爱做梦" }, new[] { saved.username, saved.head, saved.playSynopais });
+        }
+
+        [Fact]
+        public void AnOwnedPictureFrameIsChosen()
+        {
+            XUserInfoData player = Guest();
+            ClaimWelcomeMail(player);
+            Assert.Equal(0, Send("buy_goods", player.id, 301));
+            OpenMain();
+            Click("XUIPanelBackground/buttonHead");
+            Click("XUIPanelUserInfomation/button_PictureFrame");
+            Assert.Equal("默认头像框", Text("XUIPictureFrame/uITextName"));
+            Click(Items<XPictureFrameItem>("XUIPictureFrame/uIListView_PictureFrame").Single(), "buttonItem");
+            Assert.Equal("金色头像框", Text("XUIPictureFrame/uITextName"));
+            Click("XUIPictureFrame/buttonUse");
+            Assert.Equal("0,ui-touxiangkuang-jin", Guest().head);
+            Assert.Equal("ui-touxiangkuang-jin", Find("XUIPanelBackground/imageUserHeadFrame").GetComponent<Image>().sprite.name);
+        }
+
+        [Fact]
+        public void ACabinSkinIsChangedAndKept()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonCabin");
+            Assert.Equal("默认装扮", Text("XUIPanelUserCabin/uITextSkin"));
+            Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[0], "buttonItem");
+            Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[2], "buttonItem");
+            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+            Click("XUIPanelUserCabin/buttonReturn");
+            Click("XUIPanelBackground/buttonCabinOne");
+            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+        }
+    
+        [Fact]
+        public void ActivitiesOpenOnTheFirstVisitAndTakeTheSignInAndADailyTask()
+        {
+            XUserInfoData other = Guest("other");
+            Upload(other, "星空", "1001,1004");
+            OpenMain(show: true);
+            Assert.True(Shown<XUIPanelActivity>());
+            const string list = "XUIPanelActivity/uIListViewActivity";
+            List<XActivityItem> days = Items<XActivityItem>(list);
+            Assert.Equal(7, days.Count);
+            Assert.Equal(new[] { true, false }, days.Take(2).Select(v => v.transform.Find("ButtonGetAward").GetComponent<Button>().interactable));
+            Click(days[0], "ButtonGetAward");
+            Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
+            Click("XUIPanelReceiveAward/buttonClose");
+            Assert.Equal(10, Guest().money_one);
+            Assert.Equal(-1, Send("get_seven_signIn_status", me.id));
+
+            Send("level_comment", me.id, 1001, "好玩");
+            Click("XUIPanelActivity/uIToggleRootActivity/Toggle1");
+            List<XActivityItem> tasks = Items<XActivityItem>(list);
+            Assert.Equal(new[] { "未达成", "未达成", "未达成", "领取" }, tasks.Select(v => v.transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text));
+            Click(tasks[3], "buttonAward");
+            Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
+            Assert.Equal("已领取", tasks[3].transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text);
+            Assert.Equal(20, Guest().money_one);
+        }
+
+        [Fact]
+        public void FourLeaderboardsListTheTopWithThePlayersOwnRow()
+        {
+            XUserInfoData other = Guest("other");
+            Upload(other, "星空", "1001,1004");
+            OpenMain();
+            Send("player_thumbs_up", me.id, 1001);
+            Send("play_level_before", me.id, "1", 1001);
+            Click("XUIPanelBackground/buttonRanking");
+            const string list = "XUIPanelRanking/uIListView";
+            List<XRankingItem> likes = Items<XRankingItem>(list);
+            Assert.Equal(new[] { other.username, me.username }, likes.Select(v => v.uITextUserName.text));
+            Assert.Equal(new[] { "1", "- -" }, likes.Select(v => v.uITextLikeNumber.text));
+            Assert.Equal("你还没有数据。快去挑战吧", likes[1].uIText.text);
+            Click("XUIPanelRanking/uIToggleRoot/Toggle1");
+            XRankingItem played = Items<XRankingItem>(list).Single();
+            Assert.Equal(new[] { me.username, "1", "挑战关卡数" }, new[] { played.uITextUserName.text, played.uITextLikeNumber.text, played.uIText.text });
+            Click("XUIPanelRanking/uIToggleRoot/Toggle3");
+            Assert.Equal("你还没有数据。快去挑战吧", Items<XRankingItem>(list).Single().uIText.text);
+        }
+    
+        [Fact]
+        public void TheNewUserGuideLeadsIntoAdventureMode()
+        {
+            OpenMain(newUser: true);
+            Assert.True(Shown<XUIPanelNoviceGuide>());
+            Assert.Equal("造梦师你好，欢迎来到幻境制造。", Text("XUIPanelNoviceGuide/uITextNPC"));
+            for (int step = 1; step < 7; step++)
+            {
+                Click("XUIPanelNoviceGuide/buttonNPC");
+            }
+            Assert.Equal("我都等不及了！", Text("XUIPanelNoviceGuide/uITextPlayer"));
+            Click("XUIPanelNoviceGuide/buttonPlayer");
+            Assert.False(Shown<XUIPanelNoviceGuide>());
+            Assert.True(Shown<XUIPanelAdventure>());
+            Assert.False(XMainScenes.Instance.isNewUser);
+        }
+
+        [Fact]
+        public void AdventureModeListsTheChaptersOfficialLevelsAndPlaysOne()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonAdventureMode");
+            UIListView list = Find("XUIPanelAdventure/uIListView").GetComponent<UIListView>();
+            Assert.Equal(7, list.GetLength());
+            Assert.Equal("二", list.GetItem(3).transform.Find("UIText_Flag").GetComponent<Text>().text);
+            List<XUIAdventureItem> levels = Items<XUIAdventureItem>("XUIPanelAdventure/uIListView").Where(v => v != null).ToList();
+            Assert.Equal(new[] { "初入梦境", "跳跃练习" }, levels.Take(2).Select(v => v.textLevelName.text));
+            Assert.Equal(new[] { true, false }, levels.Take(2).Select(v => v.buttonEnterLevel.interactable));
+            Click(levels[0], "buttonEnterLevel");
+            Assert.Equal(GameStatus.Story, GameCenter.Instance.GameStatus);
+            Assert.Equal(1, GameCenter.Instance.userLevelVo.levelId);
+            Assert.Equal("初入梦境", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
+            Assert.Equal(1, XMainScenes.Instance.locationNumber);
+            Assert.Equal(0, Send("play_level_after", me.id, 1, 0, 50, 0));
+            XUserInfoData after = Guest();
+            Assert.Equal(new[] { 1, 20 }, new[] { after.officialNum, after.money_one });
+        }
+    
+        [Fact]
+        public void TheServerRefusesRewardsNotDueAndAPrizePoolBeyondTheCrystals()
+        {
+            XUserInfoData player = Guest();
+            Assert.Equal(1, Send("receive_achievement_reward", player.id, 1));
+            ClaimWelcomeMail(player);
+            Assert.Equal(1, Send("read_receive_del_email_prize", player.id, 1, 1));
+            Assert.Equal(0, Send("recive_seven_sign_goods", player.id));
+            Assert.Equal(1, Send("recive_seven_sign_goods", player.id));
+            var map = new MessageData();
+            map.AddObject(Level("大奖", "1", "1"));
+            var upload = new XUploadMapData { uid = player.id, LUUID = "大奖", levelLabel = "1001,1004", jackpot = 500, mapbytes = map.ToDataBytes().ToList() };
+            Assert.Equal(1, Send("upload_level", upload));
+            upload.jackpot = 100;
+            Assert.Equal(0, Send("upload_level", upload));
+            Assert.Equal(10, Guest().money_one);
         }
     }
 }
