@@ -12,8 +12,9 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        // Unity's built-in layers and the project's named layer "laser" (its number inferred: 8 and 10-13 are taken).
-        private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, null, "laser" };
+        // Unity's built-in layers and the project's named layer "laser", 8: the solid ground's layer (BrickItem puts a
+        // solid brick on "laser"; the characters jump off layers 2, 8, 10 and 12, the fan's ray stops at layer 8).
+        private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "laser" };
 
         public static int NameToLayer(string layerName)
         {
