@@ -75,6 +75,7 @@ public class Host
                 case "toggle":
                 case "tap":
                 case "drag":
+                case "swipe":
                     string error = Interact(command, words);
                     return error ?? Settle();
                 default:
@@ -90,7 +91,7 @@ public class Host
     /// <summary>The UI and pointer commands; null when done, else what went wrong.</summary>
     private static string Interact(string command, string[] words)
     {
-        return command == "tap" ? PointerCommands.Tap(words) : command == "drag" ? DragCommand.Run(words) : UiCommands.Run(command, words);
+        return command == "tap" ? PointerCommands.Tap(words) : command == "swipe" ? PointerCommands.Swipe(words) : command == "drag" ? DragCommand.Run(words) : UiCommands.Run(command, words);
     }
 
     private static KeyCode ParseKey(string name)

@@ -1,6 +1,7 @@
 // The host's part of what Unity's scene files would hold: for each scene name the code loads, the root objects
 // of that scene, as prefab descriptions under Resources/Scenes/<scene>/.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -12,7 +13,7 @@ public static class SceneTable
         { "Start", new[] { "Scenes/Start/GameCenter", "Scenes/Start/AudioManager", "Scenes/EventSystem", "Windows/Canvas_Tip" } },
         { "Loading", new[] { "Scenes/EventSystem", "Scenes/Loading/Canvas_Loading" } },
         { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip" } },
-        { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow" } },
+        { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow", "Scenes/EditScene" } },
     };
 
     public static void Register()
@@ -26,10 +27,24 @@ public static class SceneTable
                 {
                     if (Resources.HasPrefab(path))
                     {
-                        Prefabs.CreateSceneObject(path);
+                        Unpack(Prefabs.CreateSceneObject(path));
                     }
                 }
             });
         }
+    }
+
+    /// <summary>A description named "Scene" holds several root objects that refer to each other: its children become the roots.</summary>
+    private static void Unpack(GameObject root)
+    {
+        if (root.name != "Scene")
+        {
+            return;
+        }
+        foreach (Transform child in root.transform.Cast<Transform>().ToList())
+        {
+            child.SetParent(null);
+        }
+        Object.Destroy(root);
     }
 }

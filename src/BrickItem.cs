@@ -1,5 +1,4 @@
 using UnityEngine;
-using HEditor;
 using LitJson;
 using System.Collections.Generic;
 using System;

@@ -1,4 +1,3 @@
-using HEditor;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -17,6 +17,8 @@ public enum EditStatus
 
     //移动模式
     Change = 2,
+    SelectWindow = 4,//物品栏打开
+    LevelSet = 5,//关卡设置
     Drag = 3
 }
 

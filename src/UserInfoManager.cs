@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using XLua;
+using Game.Basic.Tools;
 
 [LuaCallCSharp]
 public class UserInfoManager

@@ -1,5 +1,4 @@
 using HotFix_Project;
-using HotFix_Project.ScriptsExtend.UI.Panel;
 using LitJson;
 using System;
 using System.Collections.Generic;

@@ -21,6 +21,7 @@ public static class XUserInfoManager
         set
         {
             xUserInfo = value;
+            UserInfoManager.userinfo.username = value.username;//旧界面（如编辑器的默认关卡名）读账号登录的用户信息
             PlayerPrefs.SetString("userID", value.id.ToString());
             PlayerPrefs.Save();
         }
@@ -32,5 +33,13 @@ public static class XUserInfoManager
     public static string GetUserData(string key)
     {
         return PlayerPrefs.GetString(key, "");
+    }
+
+    /// <summary>
+    /// 本机保存的挑战进度，没有时为null
+    /// </summary>
+    public static ChallengeData LoadChallengeData()
+    {
+        return UserInfoManager.LoadChallengeData();
     }
 }

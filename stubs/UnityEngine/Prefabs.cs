@@ -20,6 +20,7 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
         private static readonly HashSet<(object, FieldInfo)> leftEmpty = new HashSet<(object, FieldInfo)>();
+        private static int buildDepth;
         private static bool referencesLoaded;
 
         /// <summary>Stand-in only: builds a scene object from Resources/path.prefab, named as in a scene (no "(Clone)").</summary>
@@ -77,13 +78,17 @@ namespace UnityEngine
             using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
             {
                 var pending = new List<KeyValuePair<Component, JsonElement>>();
+                buildDepth++;
                 GameObject root = BuildObject(doc.RootElement, defaultName, null, pending);
                 foreach (var pair in pending)
                 {
                     SetFields(pair.Key, pair.Value, root);
                 }
                 FillPlaceholders(root);
-                leftEmpty.Clear();
+                if (--buildDepth == 0)
+                {
+                    leftEmpty.Clear(); // not before: a "res:" prefab built while setting the fields builds inside this one
+                }
                 return root;
             }
         }
@@ -262,11 +267,12 @@ namespace UnityEngine
 
         private static void FillPlaceholders(GameObject go, int depth)
         {
+            List<Transform> children = go.transform.children.ToList(); // placeholders made below are filled where made, a level deeper
             foreach (Component component in go.components.ToList())
             {
                 FillObject(component, component.transform, depth);
             }
-            foreach (Transform child in go.transform.children.ToList())
+            foreach (Transform child in children)
             {
                 FillPlaceholders(child.gameObject, depth);
             }
