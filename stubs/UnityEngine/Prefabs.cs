@@ -19,8 +19,8 @@ namespace UnityEngine
     public static class Prefabs
     {
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
-        // The fields a description left empty; kept (a description may load others while it is built).
         private static readonly HashSet<(object, FieldInfo)> leftEmpty = new HashSet<(object, FieldInfo)>();
+        private static int buildDepth;
         private static bool referencesLoaded;
 
         /// <summary>Stand-in only: builds a scene object from Resources/path.prefab, named as in a scene (no "(Clone)").</summary>
@@ -78,12 +78,17 @@ namespace UnityEngine
             using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
             {
                 var pending = new List<KeyValuePair<Component, JsonElement>>();
+                buildDepth++;
                 GameObject root = BuildObject(doc.RootElement, defaultName, null, pending);
                 foreach (var pair in pending)
                 {
                     SetFields(pair.Key, pair.Value, root);
                 }
                 FillPlaceholders(root);
+                if (--buildDepth == 0)
+                {
+                    leftEmpty.Clear(); // not before: a "res:" prefab built while setting the fields builds inside this one
+                }
                 return root;
             }
         }
@@ -262,8 +267,7 @@ namespace UnityEngine
 
         private static void FillPlaceholders(GameObject go, int depth)
         {
-            // the children there before: a placeholder child made below is filled as it is made, one level deeper
-            List<Transform> children = go.transform.children.ToList();
+            List<Transform> children = go.transform.children.ToList(); // placeholders made below are filled where made, a level deeper
             foreach (Component component in go.components.ToList())
             {
                 FillObject(component, component.transform, depth);
