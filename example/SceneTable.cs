@@ -13,7 +13,7 @@ public static class SceneTable
         { "Start", new[] { "Scenes/Start/GameCenter", "Scenes/Start/AudioManager", "Scenes/EventSystem", "Windows/Canvas_UserLogin", "Windows/Canvas_Tip" } },
         { "Loading", new[] { "Scenes/EventSystem", "Scenes/Loading/Canvas_Loading" } },
         { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Scenes/Main/Canvas_newMain", "Windows/Canvas_MainSet" } },
-        { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow", "Scenes/EditScene", "Windows/Canvas_Control" } },
+        { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow", "Scenes/EditScene", "Windows/Canvas_Control", "Windows/Canvas_LevelFinish", "Windows/Canvas_EditSet" } },
     };
 
     public static void Register()
