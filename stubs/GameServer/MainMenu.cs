@@ -185,7 +185,7 @@ public sealed partial class GameServer
         return level == null ? Reply(new XUserLevelVo { head = "", userName = "", levelName = "", levelScreenshotUrl = "", levelLabel = "", levelUrl = "", updateTime = "" }) : Reply(LevelVo(level, uid));
     }
 
-    /// <summary>The official level of an adventure level (AdventureTables): one screen, the end point a few cells on.</summary>
+    /// <summary>The official level of an adventure level (AdventureTables): one screen, the birth point, the end point a few cells on.</summary>
     private Level OfficialLevel(int id)
     {
         Level level = state.onlineLevels.Find(l => l.uid == Official && l.id == id);
@@ -193,6 +193,7 @@ public sealed partial class GameServer
         if (level == null && row != null)
         {
             var map = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, SceneInfo = new List<SceneItemInfo>(), setInfo = new List<MetaValue>() };
+            map.SceneInfo.Add(new SceneItemInfo { id = "1024", pos = new Position2(1, 0), metas = new List<MetaValue>() });
             map.SceneInfo.Add(new SceneItemInfo { id = "1025", pos = new Position2(2 + id, 0), metas = new List<MetaValue>() });
             foreach (string[] meta in new[] { new[] { "set_Roles", "[0,1,2]" }, new[] { "set_jiangchi", "0" }, new[] { "set_zhuti", "0" }, new[] { "set_LevelName", row.name }, new[] { "set_describe", "" }, new[] { "set_levelDifficulty", "0" }, new[] { "set_levelType", "0" } })
             {

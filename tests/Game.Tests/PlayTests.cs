@@ -35,17 +35,24 @@ namespace Game.Tests
             Engine.Tick();
             ChartManager.Instance.PutSetingValue("Role", role);
             ChartManager.selectEditMap = "";
+            picked = null;
             GameCenter.Instance.GameStatus = GameStatus.Edit;
             SceneManager.LoadScene("EditScene");
             Engine.Tick(3);
         }
 
-        /// <summary>Picks an item from the editor's palette by its label and taps it onto a cell.</summary>
+        private static string picked;
+
+        /// <summary>Picks an item from the editor's palette by its label (it stays picked) and taps it onto a cell.</summary>
         private static void Place(string item, int x, int y)
         {
             GameObject button = Host.FindPath("Canvas_EditMain").GetComponentsInChildren<UISceneItem>().Select(i => i.gameObject)
                 .First(g => g.GetComponentInChildren<Text>().text == item);
-            Assert.True(UiCommands.Click(button));
+            if (picked != item)
+            {
+                Assert.True(UiCommands.Click(button));
+                picked = item;
+            }
             Assert.Null(PointerCommands.Tap(new[] { "tap", x + "", y + "" }));
             Engine.Tick();
         }
@@ -95,6 +102,36 @@ namespace Game.Tests
             Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
         }
 
+        /// <summary>A test fixture put into the level at a cell: "Spikes" (a kill zone) or "Crate" (the wooden box, 1013).</summary>
+        private static GameObject Put(string fixture, float x, float y)
+        {
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Test/" + fixture));
+            go.transform.position = new Vector3(x, y);
+            return go;
+        }
+
+        private static GameObject Root(string name)
+        {
+            return Engine.RootObjects().FirstOrDefault(r => r.name == name);
+        }
+
+        /// <summary>The highest the character in play gets within a number of frames.</summary>
+        private static float Peak(int frames)
+        {
+            float top = float.MinValue;
+            for (int i = 0; i < frames; i++)
+            {
+                Engine.Tick();
+                top = Math.Max(top, Player.transform.position.y);
+            }
+            return top;
+        }
+
+        private static bool Shown(string panel)
+        {
+            return Host.FindPath("Canvas_LevelFinish").GetComponent<Canvas>().enabled && Host.FindPath("Canvas_LevelFinish/" + panel).GetComponent<UIPanel>().panelStatus == PanelStatus.Show;
+        }
+
         [Fact]
         public void APlayStartsFromTheEditorAtTheBirthPointAndTheClockRuns()
         {
@@ -113,6 +150,200 @@ namespace Game.Tests
             Assert.Contains("Canvas_Control: [window]", Host.ScreenLines());
             Assert.DoesNotContain("Canvas_EditMain: [window]", Host.ScreenLines());
             Assert.Equal("00:02", Text("Canvas_Control/text_time"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheButtonsMoveLeftAndRightJumpAndJumpAgainInTheAir()
+        {
+            PlayLevel();
+            Hold("btn_right", 0.5f);
+            float x = Player.transform.position.x;
+            Assert.True(x > 3.5f, At());
+            Hold("btn_left", 0.3f);
+            Engine.Wait(0.5f);
+            Assert.True(Player.transform.position.x < x - 1f, At());
+
+            Click("Canvas_Control/btn_jump");
+            float single = Peak(40);
+            Assert.InRange(single, 1f, 1.6f);
+            Assert.Equal("0", At().Split(',')[1]);
+            Click("Canvas_Control/btn_jump");
+            Engine.Tick(8);
+            Click("Canvas_Control/btn_jump");
+            Assert.True(Peak(40) > single + 1f);
+            Engine.Wait(1);
+            Assert.True(Player.mHContoller.isGround);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheBallTurnsIntoAHeavyRockAndBack()
+        {
+            PlayLevel("2");
+            Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
+            Click("Canvas_Control/btn_skill");
+            Assert.Equal(SkillStatus.SwitchON, Player.skillStatus);
+            Assert.Equal(100, body.mass);
+            Assert.Equal("Untagged", Player.tag);
+            Hold("btn_right", 0.5f);
+            Assert.Equal("2,0", At());
+
+            Engine.Wait(0.6f);
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(0.6f);
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
+            Assert.Equal(1, body.mass);
+            Assert.Equal("Player", Player.tag);
+            Hold("btn_right", 0.5f);
+            Assert.True(Player.transform.position.x > 3.5f, At());
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheBoxPicksUpACrateAndPutsItDownOrSaysThereIsNone()
+        {
+            PlayLevel("3");
+            Click("Canvas_Control/btn_skill");
+            Assert.Equal("技能释放失败！当前位置没有目标。。", Text("Canvas_Control/txt_tips"));
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
+
+            GameObject crate = Put("Crate", 3.1f, 0);
+            Engine.Wait(1.2f);
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            Assert.False(crate.activeSelf);
+            Hold("btn_right", 0.3f);
+            Engine.Wait(1f);
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            Assert.True(crate.activeSelf);
+            Assert.InRange(crate.transform.position.x - Player.transform.position.x, 0.9f, 1.1f);
+            Assert.True(Player.transform.position.x > 3f, At());
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheGirlThrowsABombAndDetonatesIt()
+        {
+            PlayLevel("0");
+            GameObject crate = Put("Crate", 5, 0);
+            Engine.Wait(0.5f);
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(0.3f);
+            GameObject bomb = Root("Bomb(Clone)");
+            Assert.True(bomb.transform.position.x > 2.5f);
+            Engine.Wait(1f);
+            Assert.True(bomb.transform.position.x > 3f);
+            Click("Canvas_Control/btn_skill");
+            Engine.Tick();
+            Assert.True(bomb == null);
+            Assert.NotNull(Root("E_Fish(Clone)"));
+            Engine.Wait(0.3f);
+            Assert.True(crate.transform.position.x > 5.3f);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheTriangleBecomesASpringboardForTheOthers()
+        {
+            OpenEditor("4");
+            Place("起点", 2, 0);
+            Place("起点", 5, 0);
+            Place("终点", 14, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            CharacterBase board = Player;
+            Assert.Equal("5,0", At());
+            Click("Canvas_Control/btn_skill");
+            Assert.Equal(RigidbodyType2D.Kinematic, board.GetComponent<Rigidbody2D>().bodyType);
+            Assert.True(board.transform.Find("board").gameObject.activeSelf);
+
+            Assert.Null(UiCommands.Run("toggle", new[] { "toggle", "Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)" }));
+            Assert.NotSame(board, Player);
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
+            Assert.True(Peak(60) > 1.6f);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheTogglesSwitchTheCharacterInPlay()
+        {
+            OpenEditor();
+            Place("起点", 2, 0);
+            Place("起点", 6, 0);
+            Place("终点", 14, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            Assert.Equal(2, Host.FindPath("Canvas_Control/toggles_Content").transform.childCount);
+            CharacterBase second = Player;
+            Assert.Equal("6,0", At());
+
+            Assert.Null(UiCommands.Run("toggle", new[] { "toggle", "Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)" }));
+            Assert.NotSame(second, Player);
+            Assert.True(second.mHContoller.isHold);
+            Hold("btn_left", 0.3f);
+            Engine.Wait(0.3f);
+            Assert.True(Player.transform.position.x < 1.5f, At());
+            Assert.Equal("6,0", At(second));
+            NoErrors();
+        }
+
+        [Fact]
+        public void AHazardKillsTheCharacterWhichComesBackAtTheBirthPointUntilTheChancesRunOut()
+        {
+            PlayLevel();
+            Put("Spikes", 5, 0);
+            for (int chances = 2; chances > 0; chances--)
+            {
+                Hold("btn_right", 1f);
+                Engine.Wait(2f);
+                Assert.InRange(Player.transform.position.x, 1.5f, 2.5f);
+                Assert.Equal("你还有<color=#CF6946>" + chances + "</color>次机会", Text("Canvas_Control/guide/tips/text"));
+            }
+            Hold("btn_right", 1f);
+            Engine.Wait(2f);
+            Assert.True(Shown("panel_failed"));
+            Assert.Contains("  panel_failed: [panel]", Host.ScreenLines());
+            NoErrors();
+        }
+
+        [Fact]
+        public void PauseTurnsTheAudioOffAndGoesBackToTheEditor()
+        {
+            PlayLevel();
+            Click("Canvas_Control/btn_pause");
+            Assert.Contains("Canvas_EditSet: [window]", Host.ScreenLines());
+            Engine.Wait(0.5f);
+            Assert.Equal(0, Time.timeScale);
+            Click("Canvas_EditSet/panel/btn_audio");
+            Assert.False(AudioManager.audioStauts);
+            Assert.Equal("False", ChartManager.Instance.GetSetingValue("audio_set"));
+            Assert.Equal("返回编辑", Text("Canvas_EditSet/panel/btn_exit/Text"));
+            Click("Canvas_EditSet/panel/btn_exit");
+            Assert.Equal(1, Time.timeScale);
+            Assert.Contains("Canvas_EditMain: [window]", Host.ScreenLines());
+            Assert.DoesNotContain("Canvas_Control: [window]", Host.ScreenLines());
+            Assert.Equal(0, CharacterManager.Instance.GetPlayerCount());
+            Assert.Equal(GameStatus.Edit, InitGame.status);
+            NoErrors();
+        }
+
+        [Fact]
+        public void RestartPutsTheCharacterBackAtTheBirthPointAndTheClockAtZero()
+        {
+            PlayLevel();
+            Hold("btn_right", 0.6f);
+            Engine.Wait(2f);
+            CharacterBase before = Player;
+            Click("Canvas_Control/btn_restart");
+            Engine.Wait(1.5f);
+            Assert.True(before == null);
+            Assert.Equal("2,0", At());
+            Assert.Equal("00:00", Text("Canvas_Control/text_time"));
+            Engine.Wait(1f);
+            Assert.Equal("00:01", Text("Canvas_Control/text_time"));
             NoErrors();
         }
     }
