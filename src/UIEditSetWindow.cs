@@ -69,6 +69,7 @@ public class UIEditSetWindow : HWindowBase
         ///游戏状态是通关试玩，或者正常游戏则进入主界面  否则进入地图编辑界面
         if (GameCenter.Instance.GameStatus == GameStatus.Gaming || GameCenter.Instance.GameStatus == GameStatus.Test || GameCenter.Instance.GameStatus == GameStatus.Story )
         {
+            Time.timeScale = 1;
             GameCenter.Instance.LoadSceneAsync("Main");
         }
         else
