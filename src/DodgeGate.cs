@@ -1,4 +1,3 @@
-using HEditor;
 using UnityEngine;
 
 public class DodgeGate : TwinItem
