@@ -140,6 +140,7 @@ public class PortalItem : TwinItem
             otherTwinItem = twinItem;
             twinItem.otherTwinItem = this;
             sceneItemBase.SetPos((Vector2) originPos);
+            sceneItemBase.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(ID);
             UIEditController.Instance.editMesh.PutSceneItem(sceneItemBase);
             PutItemMeta(metaKey, originPos.x + "-" + originPos.y);
         }

@@ -2,16 +2,13 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+    /// <summary>The scene items, placed from the editor's palette on the grid and played with the start button.</summary>
     public class SceneItemTests : GameTest
     {
         private readonly Host host = new Host();
-        private readonly ITestOutputHelper output;
-
-        public SceneItemTests(ITestOutputHelper output) { this.output = output; }
 
         private static EditMesh OpenNewLevel()
         {
@@ -25,29 +22,30 @@ namespace Game.Tests
             return EditMesh.Instance;
         }
 
-        private SceneItemBase Place(string id, int x, int y)
+        /// <summary>Picks the item from its palette tab, taps the cell, then sets its parameters as the item window does.</summary>
+        private SceneItemBase Place(string id, int x, int y, params string[] metas)
         {
-            SceneItemChart chart = ChartManager.Instance.FindSceneItemChart(id);
-            host.Run("click Canvas_EditMain/typeBar/tabs/tog" + (chart.type - 1));
+            host.Run("click Canvas_EditMain/typeBar/tabs/tog" + (ChartManager.Instance.FindSceneItemChart(id).type - 1));
             UISceneItem entry = Object.FindObjectsOfType<UISceneItem>().First(i => i.sceneItemInfo.id == id);
             if (!entry.isClick)
             {
                 entry.button.onClick.Invoke();
             }
             host.Run("tap " + x + " " + y);
-            return EditMesh.Instance.GetSceneItemOne(new Vector2(x, y));
-        }
-
-        private SceneItemBase Place(string id, int x, int y, params string[] metas)
-        {
-            SceneItemBase item = Place(id, x, y);
-            for (int i = 0; i < metas.Length; i += 2)
+            SceneItemBase item = EditMesh.Instance.GetSceneItemOne(new Vector2(x, y));
+            for (int i = 0; item != null && i < metas.Length; i += 2)
             {
                 item.PutItemMeta(metas[i], metas[i + 1]);
             }
             return item;
         }
 
+        private static Transform Box(int x, int y)
+        {
+            return EditMesh.Instance.GetSceneItemOne(new Vector2(x, y)).transform;
+        }
+
+        /// <summary>The start and end points, then the start button.</summary>
         private void Play()
         {
             Place("1024", 0, 0);
@@ -55,22 +53,122 @@ namespace Game.Tests
             host.Run("click Canvas_EditMain/typeBar/btn_start");
         }
 
-        [Fact]
-        public void Explore()
+        private static bool Opened(SceneItemBase door)
         {
-            EditMesh mesh = OpenNewLevel();
-            Place("1201", 2, 0, "select_triggerid", "1");
-            Place("1201", 4, 0, "select_triggerid", "1");
-            Place("1013", 2, 1);
-            Place("1013", 4, 9);
-            string[] rules = { "0", "1", "2", "3", "4", "5" };
-            SceneItemBase[] doors = rules.Select((r, i) => Place("1203", 6 + 2 * i, 0, "select_receiveid", "1", "choice_receivestatus", r)).ToArray();
+            return door.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(door is SceneItemIronDoor ? "ironDoorOpen" : "shimenOpen");
+        }
+
+        [Fact]
+        public void PedalsAndLeversOpenDoorsAndReceiversFollowTheirRule()
+        {
+            OpenNewLevel();
+            SceneItemBase gate = Place("1010", 3, 0), leverGate = Place("1120", 6, 0);
+            Place("1013", 2, 2);
+            Place("1013", 5, 3);
+            Place("1201", 8, 0, "select_triggerid", "1");
+            Place("1201", 9, 0, "select_triggerid", "1");
+            Place("1013", 8, 1);
+            Place("1013", 9, 9);
+            SceneItemBase[] doors = Enumerable.Range(0, 6).Select(rule => Place("1203", 11 + rule, 0, "select_receiveid", "1", "choice_receivestatus", rule + "")).ToArray();
+            Assert.IsType<SwitchItem>(EditMesh.Instance.GetSceneItemOne(new Vector2(2, 0)));
+            Assert.IsType<SwitchOneItem>(EditMesh.Instance.GetSceneItemOne(new Vector2(5, 0)));
             Play();
             Engine.Wait(0.6f);
-            output.WriteLine(string.Join(" ", doors.Select(d => d.isTrigger)));
+            Assert.True(Opened(gate) && Opened(leverGate));
+            // one pad of two pressed: all, any, single, single inactive, all inactive, any inactive
+            Assert.Equal(new[] { false, true, true, true, false, true }, doors.Select(Opened));
             Engine.Wait(2f);
-            output.WriteLine(string.Join(" ", doors.Select(d => d.isTrigger)));
-            output.WriteLine(string.Join(",", mesh.GetAllSceneItem().Select(i => i.ID + "@" + i.transform.position)));
+            Assert.Equal(new[] { true, true, false, false, false, false }, doors.Select(Opened));
+        }
+
+        /// <summary>Taps a placed item and deletes it from its bar.</summary>
+        private void Delete(int x, int y)
+        {
+            host.Run("tap " + x + " " + y);
+            host.Run("click Canvas_SelectItemBar/buttons/Button_Rem(Clone)");
+        }
+
+        [Fact]
+        public void PairedItemsPlaceTheirPartnersAndAreDeletedWithThem()
+        {
+            EditMesh mesh = OpenNewLevel();
+            var portal = (TwinItem)Place("1015", 4, 3);
+            SceneItemBase doorSwitch = Place("1209", 8, 3), socket = Place("1210", 13, 3);
+            string At(int x, int y) => mesh.GetSceneItemOne(new Vector2(x, y))?.ID;
+            Assert.Equal(new[] { "1015", "1207", "1208", "1204", "1205", "1206" }, new[] { At(3, 3), At(7, 3), At(9, 3), At(13, 4), At(11, 3), At(15, 3) });
+            Assert.Same(portal, portal.otherTwinItem.otherTwinItem);
+            Assert.Equal("1015", portal.otherTwinItem.SceneItemInfo.id);
+            Assert.Null(Place("1015", 5, 3));
+            Delete(3, 3);
+            Delete(7, 3);
+            Delete(13, 4);
+            Engine.Tick();
+            Assert.Equal(new[] { "1024" }, mesh.GetAllSceneItem().Select(i => i.ID).Concat(new[] { "1024" }).Distinct());
+        }
+
+        [Fact]
+        public void CarriersMoveWhatStandsOnThem()
+        {
+            OpenNewLevel();
+            Place("1104", 2, 0, "toggle_direction", "1");
+            Place("1104", 3, 0, "toggle_direction", "1");
+            Place("1013", 2, 1);
+            Place("1105", 14, 0);
+            Place("1013", 15, 0);
+            SceneItemBase beam = Place("1108", 8, 3);
+            Place("1013", 6, 4);
+            Place("1107", 12, 5, "select_number", "1");
+            Place("1013", 12, 8);
+            SceneItemBase platform = Place("1101", 2, 4, "toggle_direction", "3", "toggle_speed", "1", "slider_move", "3");
+            Place("1013", 2, 5);
+            Transform belt = Box(2, 1), wind = Box(15, 0), tray = Box(6, 4), plank = Box(12, 8), ride = Box(2, 5);
+            Play();
+            Engine.Wait(2f);
+            Assert.True(belt.position.x > 4f, "conveyor " + belt.position);
+            Assert.True(wind.position.x > 16f, "fan " + wind.position);
+            Assert.True(beam.transform.Find("left").localPosition.y < -1.8f && tray.position.y < 2.2f, "balance beam " + tray.position);
+            Assert.True(plank.position.x > 12.5f, "windmill " + plank.position);
+            Assert.True(ride.position.x > 3.5f && ride.parent == platform.transform, "platform " + ride.position);
+        }
+
+        [Fact]
+        public void SpringsBounceWhatFallsOnThem()
+        {
+            OpenNewLevel();
+            Place("1109", 3, 0);
+            Place("1110", 8, 0);
+            Place("1013", 3, 2);
+            Place("1013", 8, 2);
+            Transform a = Box(3, 2), b = Box(8, 2);
+            Play();
+            float aTop = 0f, bTop = 0f;
+            for (int i = 0; i < 100; i++)
+            {
+                Engine.Tick();
+                aTop = i > 30 ? Mathf.Max(aTop, a.position.y) : 0f;
+                bTop = i > 30 ? Mathf.Max(bTop, b.position.y) : 0f;
+            }
+            Assert.True(aTop > 2f && bTop > 3f, aTop + " " + bTop);
+        }
+
+        [Fact]
+        public void OneWayChannelLetsThroughOneWayOnly()
+        {
+            OpenNewLevel();
+            Place("1111", 4, 3);
+            Place("1013", 4, 6);
+            Place("1111", 9, 3);
+            Place("1110", 9, 0, "slider_height", "5");
+            Place("1013", 9, 1);
+            Transform above = Box(4, 6), below = Box(9, 1);
+            Play();
+            float top = 0f;
+            for (int i = 0; i < 100; i++)
+            {
+                Engine.Tick();
+                top = Mathf.Max(top, below.position.y);
+            }
+            Assert.True(above.position.y > 3f && top > 3.5f, above.position + " " + top);
         }
     }
 }
