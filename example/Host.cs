@@ -14,17 +14,26 @@ public class Host
     static Host()
     {
         UiCommands.Register();
+        EditorScreen.Register();
     }
 
-    /// <summary>Finds an active object by its hierarchy path from a root, e.g. "Canvas_UserLogin/panel_login/btn_login".</summary>
+    /// <summary>Finds an active object by its hierarchy path from a root, e.g. "Canvas_UserLogin/panel_login/btn_login";
+    /// a part "name#n" is the n-th active child of that name (from 1), for lists of like items.</summary>
     public static GameObject FindPath(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
+        string[] parts = path.Split('/');
         foreach (GameObject root in Engine.RootObjects())
         {
             if (root.name == parts[0] && root.activeInHierarchy)
             {
-                Transform found = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                Transform found = root.transform;
+                for (int i = 1; i < parts.Length && found != null; i++)
+                {
+                    int hash = parts[i].LastIndexOf('#');
+                    found = hash < 0 ? found.Find(parts[i]) : found.Cast<Transform>()
+                        .Where(c => c.name == parts[i].Substring(0, hash) && c.gameObject.activeSelf)
+                        .Skip(int.Parse(parts[i].Substring(hash + 1)) - 1).FirstOrDefault();
+                }
                 if (found != null)
                 {
                     return found.gameObject;

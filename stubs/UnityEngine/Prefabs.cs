@@ -282,7 +282,12 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in Serialization.SerializedFields(target.GetType()))
             {
-                if (field.GetValue(target) != null || field.DeclaringType.Assembly == typeof(Object).Assembly || field.IsDefined(typeof(HideInInspector), true) || leftEmpty.Contains((target, field)))
+                object current = field.GetValue(target);
+                if (current != null && !(current is Object) && !(current is string) && Serialization.IsSerializableClass(field.FieldType) && depth < 4)
+                {
+                    FillObject(current, owner, depth + 1); // a [Serializable] object the script made: its own null fields are filled as Unity's serializer fills them
+                }
+                if (current != null || field.DeclaringType.Assembly == typeof(Object).Assembly || field.IsDefined(typeof(HideInInspector), true) || leftEmpty.Contains((target, field)))
                 {
                     continue;
                 }
