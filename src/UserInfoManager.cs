@@ -1,7 +1,7 @@
 using System.Collections.Generic;
+using Game.Basic.Tools;
 using UnityEngine;
 using XLua;
-using Game.Basic.Tools;
 
 [LuaCallCSharp]
 public class UserInfoManager

@@ -1,4 +1,3 @@
-using kernel.message;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,7 +10,7 @@ public class XMallItem : MonoBehaviour
 
     public Button buttonOpenMall;
 
-    private XLevelEmail xLevelEmail;
+    public XLevelEmail xLevelEmail;
 
     private UIListView uIListView;
 

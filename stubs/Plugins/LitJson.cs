@@ -1,7 +1,7 @@
-// Stand-in for LitJson (JSON for .NET): the scripts name its namespace (using LitJson;) and call nothing from it.
+// Stand-in for LitJson: the game's files import its namespace (using LitJson;) but call none of its members, so its
+// mapper is here with nothing in it.
 namespace LitJson
 {
-    /// <summary>LitJson's entry point; none of its members is called.</summary>
     public static class JsonMapper
     {
     }
