@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 编辑器主窗口 Canvas_EditMain：物品栏（子面板Canvas_SceneItemBar）、开始/设置/保存按钮、移动镜头模式、
-/// 提示文字和成对物品头上的编号
+/// 返回主界面、提示文字和成对物品头上的编号
 /// </summary>
 public class UIEditMainWindow : HWindowBase
 {
@@ -15,6 +15,7 @@ public class UIEditMainWindow : HWindowBase
     public UISceneItemTypeBar typeBar;
     public UILevelSetBar levelSetBar;
     public Button btn_move;
+    public Button btn_back;
     public Text text_tips;
     public Transform codeRoot;//成对物品编号的父节点
 
@@ -29,6 +30,7 @@ public class UIEditMainWindow : HWindowBase
         typeBar.btn_Edit.onClick.AddListener(() => levelSetBar.gameObject.SetActive(true));
         typeBar.btn_Save.onClick.AddListener(() => EditMesh.Instance.SaveMap());
         btn_move.onClick.AddListener(() => moveModeCount++);
+        btn_back.onClick.AddListener(() => GameCenter.Instance.LoadSceneAsync("Main"));
     }
 
     /// <summary>

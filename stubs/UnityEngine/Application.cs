@@ -32,7 +32,8 @@ namespace UnityEngine
             }
         }
 
-        public static string streamingAssetsPath => AppContext.BaseDirectory + "StreamingAssets";
+        // The StreamingAssets folder beside the build, created if missing (the game writes its capture there).
+        public static string streamingAssetsPath => Directory.CreateDirectory(AppContext.BaseDirectory + "StreamingAssets").FullName;
 
         public static void Quit()
         {
