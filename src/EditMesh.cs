@@ -657,7 +657,7 @@ public class EditMesh : MonoBehaviour {
 
                                     xUploadMapData.levelName = "";
                                     xUploadMapData.LUUID =
-                                        GameCenter.Instance.currentNetlevelItem.head;
+                                        GameCenter.Instance.currentNetlevelItem.levelId + "";
                                     xUploadMapData.uid = XUserInfoManager.XUserInfo.id;
                                     xUploadMapData.description = "";
                                     xUploadMapData.jackpot = 0;

@@ -516,7 +516,7 @@ public class XUploadMapData
     public string description = "";
     public int playTime;
     public int jackpot;
-    public string levelLabel;
+    public string levelLabel = "";
     public List<Byte> mapbytes = new List<byte>();
 }
 
