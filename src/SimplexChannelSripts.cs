@@ -130,6 +130,7 @@ dictionary.Add(a.gameObject, a.layer);
     /// <param name="values">格式参数</param>
     protected override void UpdateParameter(List<MetaValue> values)
     {
+        SimplexChannel();
         base.UpdateParameter(values);
         MetaValue metaValue = values.Find(v1 => v1.tag == "choice_bricktype");
         if (metaValue != null)

@@ -170,5 +170,37 @@ namespace Game.Tests
             }
             Assert.True(above.position.y > 3f && top > 3.5f, above.position + " " + top);
         }
+
+        [Fact]
+        public void ItemsSurviveASaveAndReloadWithTheirParameters()
+        {
+            EditMesh mesh = OpenNewLevel();
+            Place("1015", 2, 1);
+            Place("1209", 6, 1);
+            Place("1210", 12, 1);
+            Place("1111", 4, 5, "choice_bricktype", "0");
+            Place("1101", 8, 5, "toggle_direction", "3", "toggle_speed", "2", "slider_move", "4");
+            Place("1203", 11, 5, "select_receiveid", "3", "choice_receivestatus", "4");
+            Place("1309", 14, 5, "toggle_direction", "0", "slider_count", "2");
+            string Dump() => string.Join(";", mesh.GetAllSceneItem().OrderBy(i => i.mScenePos.x * 100 + i.mScenePos.y)
+                .Select(i => i.ID + "@" + i.mScenePos + ":" + string.Join(",", i.sceneItemInfos.metas.Select(m => m.tag + "=" + m.value))));
+            string before = Dump();
+            host.Run("click Canvas_EditMain/typeBar/btn_save");
+            Engine.Tick(3);
+            ChartManager.selectEditMap = mesh.MapUUID;
+            SceneManager.LoadScene("EditScene");
+            Engine.Tick(3);
+            mesh = EditMesh.Instance;
+            Assert.Equal(before, Dump());
+            var portal = (TwinItem)mesh.GetSceneItemOne(new Vector2(2, 1));
+            Assert.Same(portal, portal.otherTwinItem.otherTwinItem);
+            Assert.Equal(new[] { "1207", "1208" }, ((GroupSceneItem)mesh.GetSceneItemOne(new Vector2(6, 1))).groupOtherTwinItems.Select(t => t.ID));
+            Assert.Equal(new[] { "1204", "1205", "1206" }, ((GroupSceneItem)mesh.GetSceneItemOne(new Vector2(12, 1))).groupOtherTwinItems.Select(t => t.ID));
+            Place("1013", 4, 8);
+            Transform box = Box(4, 8);
+            Play();
+            Engine.Wait(1.5f);
+            Assert.True(box.position.y > 5f, "one-way channel after reload " + box.position);
+        }
     }
 }
