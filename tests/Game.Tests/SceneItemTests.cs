@@ -202,5 +202,36 @@ namespace Game.Tests
             Engine.Wait(1.5f);
             Assert.True(box.position.y > 5f, "one-way channel after reload " + box.position);
         }
+
+        private static void Walk(string button, float seconds)
+        {
+            Transform b = Host.FindPath("Canvas_Control").GetComponentsInChildren<Transform>().First(t => t.name == button);
+            string path = b.name;
+            for (Transform t = b.parent; t != null; t = t.parent)
+            {
+                path = t.name + "/" + path;
+            }
+            Assert.Null(UiCommands.Run("press", new[] { "press", path }));
+            Engine.Wait(seconds);
+            Assert.Null(UiCommands.Run("lift", new[] { "lift", path }));
+        }
+
+        [Fact]
+        public void PickupsChangeSkillUsesAndTimeAndThornsKill()
+        {
+            OpenNewLevel();
+            SceneItemBase potion = Place("1217", 2, 0), clock = Place("1216", 4, 0);
+            Place("1301", 7, 0);
+            Play();
+            Engine.Wait(1.5f);
+            CharacterBase player = CharacterManager.Instance.currentPlayer;
+            int uses = player.mSkillUseCount;
+            Walk("btn_right", 2.5f);
+            Assert.False(potion.gameObject.activeSelf || clock.gameObject.activeSelf);
+            Assert.Equal(uses + 1, player.mSkillUseCount);
+            Assert.True(InitGame.Instance.gameTime < 3f, "level time " + InitGame.Instance.gameTime);
+            Engine.Wait(2f);
+            Assert.True(player.transform.position.x < 1f, "killed by the thorns, reborn at the start: " + player.transform.position);
+        }
     }
 }
