@@ -559,6 +559,7 @@ namespace UnityEngine
                 mainThreadActions.Clear();
             }
             Input.EndFrame();
+            Time.timeScale = 1f;
             InFrame = wasInFrame;
         }
     }

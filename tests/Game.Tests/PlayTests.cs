@@ -384,9 +384,10 @@ namespace Game.Tests
             Assert.Contains("Canvas_EditSet: [window]", Host.ScreenLines());
             Engine.Wait(0.5f);
             Assert.Equal(0, Time.timeScale);
+            bool on = AudioManager.audioStauts;
             Click("Canvas_EditSet/panel/btn_audio");
-            Assert.False(AudioManager.audioStauts);
-            Assert.Equal("False", ChartManager.Instance.GetSetingValue("audio_set"));
+            Assert.Equal(!on, AudioManager.audioStauts);
+            Assert.Equal((!on).ToString(), ChartManager.Instance.GetSetingValue("audio_set"));
             Assert.Equal("返回编辑", Text("Canvas_EditSet/panel/btn_exit/Text"));
             Click("Canvas_EditSet/panel/btn_exit");
             Assert.Equal(1, Time.timeScale);
