@@ -36,23 +36,19 @@ namespace Game.Tests
             Engine.Tick();
             ChartManager.Instance.PutSetingValue("Role", role);
             ChartManager.selectEditMap = "";
-            picked = null;
             GameCenter.Instance.GameStatus = GameStatus.Edit;
             SceneManager.LoadScene("EditScene");
             Engine.Tick(3);
         }
 
-        private static string picked;
-
-        /// <summary>Picks an item from the editor's palette by its label (it stays picked) and taps it onto a cell.</summary>
-        private static void Place(string item, int x, int y)
+        /// <summary>Picks an item from the editor's palette (its tab, then the item, unless picked already) and taps it onto a cell.</summary>
+        private static void Place(string id, int x, int y)
         {
-            GameObject button = Host.FindPath("Canvas_EditMain").GetComponentsInChildren<UISceneItem>().Select(i => i.gameObject)
-                .First(g => g.GetComponentInChildren<Text>().text == item);
-            if (picked != item)
+            Click("Canvas_EditMain/typeBar/tabs/tog" + (ChartManager.Instance.FindSceneItemChart(id).type - 1));
+            UISceneItem entry = UnityEngine.Object.FindObjectsOfType<UISceneItem>().First(i => i.sceneItemInfo.id == id);
+            if (!entry.isClick)
             {
-                Assert.True(UiCommands.Click(button));
-                picked = item;
+                Assert.True(UiCommands.Click(entry.gameObject));
             }
             Assert.Null(PointerCommands.Tap(new[] { "tap", x + "", y + "" }));
             Engine.Tick();
@@ -92,8 +88,8 @@ namespace Game.Tests
         private static void PlayLevel(string role = "0", int end = 12)
         {
             OpenEditor(role);
-            Place("起点", 2, 0);
-            Place("终点", end, 0);
+            Place("1024", 2, 0);
+            Place("1025", end, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
         }
@@ -101,14 +97,6 @@ namespace Game.Tests
         private static void NoErrors()
         {
             Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
-        }
-
-        /// <summary>A test fixture put into the level at a cell: "Spikes" (a kill zone) or "Crate" (the wooden box, 1013).</summary>
-        private static GameObject Put(string fixture, float x, float y)
-        {
-            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Test/" + fixture));
-            go.transform.position = new Vector3(x, y);
-            return go;
         }
 
         private static GameObject Root(string name)
@@ -139,12 +127,12 @@ namespace Game.Tests
             OpenEditor();
             Click("Canvas_EditMain/typeBar/btn_start");
             Assert.Equal("关卡中还没有终点", Text("Canvas_EditMain/text_tips"));
-            Place("终点", 12, 0);
+            Place("1025", 12, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Assert.Equal("关卡中还没有出生点", Text("Canvas_EditMain/text_tips"));
             Assert.Null(Player);
 
-            Place("起点", 2, 0);
+            Place("1024", 2, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(2.1f);
             Assert.Equal("2,0", At());
@@ -202,25 +190,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBoxPicksUpACrateAndPutsItDownOrSaysThereIsNone()
+        public void TheBoxPicksUpAWoodenBoxAndPutsItDownOrSaysThereIsNothing()
         {
-            PlayLevel("3");
-            Click("Canvas_Control/btn_skill");
-            Assert.Equal("技能释放失败！当前位置没有目标。。", Text("Canvas_Control/txt_tips"));
-            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
-
-            GameObject crate = Put("Crate", 3.1f, 0);
-            Engine.Wait(1.2f);
+            OpenEditor("3");
+            Place("1024", 2, 0);
+            Place("1013", 3, 0);
+            Place("1025", 12, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            GameObject crate = EditMesh.Instance.GetSceneItemOne(new Vector2(3, 0)).gameObject;
             Click("Canvas_Control/btn_skill");
             Engine.Wait(1.2f);
             Assert.False(crate.activeSelf);
-            Hold("btn_right", 0.3f);
-            Engine.Wait(1f);
+            Assert.Equal(SkillStatus.SwitchON, Player.skillStatus);
             Click("Canvas_Control/btn_skill");
             Engine.Wait(1.2f);
             Assert.True(crate.activeSelf);
             Assert.InRange(crate.transform.position.x - Player.transform.position.x, 0.9f, 1.1f);
-            Assert.True(Player.transform.position.x > 3f, At());
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
+
+            Hold("btn_left", 0.1f);
+            Engine.Wait(1f);
+            Click("Canvas_Control/btn_skill");
+            Assert.Equal("技能释放失败！当前位置没有目标。。", Text("Canvas_Control/txt_tips"));
             Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
             NoErrors();
         }
@@ -228,9 +220,13 @@ namespace Game.Tests
         [Fact]
         public void TheGirlThrowsABombAndDetonatesIt()
         {
-            PlayLevel("0");
-            GameObject crate = Put("Crate", 5, 0);
-            Engine.Wait(0.5f);
+            OpenEditor("0");
+            Place("1024", 2, 0);
+            Place("1013", 5, 0);
+            Place("1025", 12, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            GameObject crate = EditMesh.Instance.GetSceneItemOne(new Vector2(5, 0)).gameObject;
             Click("Canvas_Control/btn_skill");
             Engine.Wait(0.3f);
             GameObject bomb = Root("Bomb(Clone)");
@@ -250,9 +246,9 @@ namespace Game.Tests
         public void TheTriangleBecomesASpringboardForTheOthers()
         {
             OpenEditor("4");
-            Place("起点", 2, 0);
-            Place("起点", 5, 0);
-            Place("终点", 14, 0);
+            Place("1024", 2, 0);
+            Place("1024", 5, 0);
+            Place("1025", 14, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
             CharacterBase board = Player;
@@ -272,9 +268,9 @@ namespace Game.Tests
         public void TheTogglesSwitchTheCharacterInPlay()
         {
             OpenEditor();
-            Place("起点", 2, 0);
-            Place("起点", 6, 0);
-            Place("终点", 14, 0);
+            Place("1024", 2, 0);
+            Place("1024", 6, 0);
+            Place("1025", 14, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
             Assert.Equal(2, Host.FindPath("Canvas_Control/toggles_Content").transform.childCount);
@@ -294,8 +290,12 @@ namespace Game.Tests
         [Fact]
         public void AHazardKillsTheCharacterWhichComesBackAtTheBirthPointUntilTheChancesRunOut()
         {
-            PlayLevel();
-            Put("Spikes", 5, 0);
+            OpenEditor();
+            Place("1024", 2, 0);
+            Place("1301", 5, 0);
+            Place("1025", 12, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
             for (int chances = 2; chances > 0; chances--)
             {
                 Hold("btn_right", 1f);
