@@ -15,6 +15,7 @@ public class Host
     {
         UiCommands.Register();
         EditorScreen.Register();
+        PlayScreen.Register();
     }
 
     /// <summary>Finds an active object by its hierarchy path from a root, e.g. "Canvas_UserLogin/panel_login/btn_login";

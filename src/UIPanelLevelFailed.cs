@@ -20,6 +20,7 @@ public class UIPanelLevelFailed : UIPanelExtension
     public override void OnPanelDisplay()
     {
         base.OnPanelDisplay();
+        InitGame.Instance.GameOver();
         uITextTiem.text = GameUtils.IntToTiemrStr((int)InitGame.Instance.gameTime);
 
 

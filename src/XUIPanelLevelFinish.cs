@@ -33,6 +33,7 @@ public class XUIPanelLevelFinish : UIPanelExtension
     public override void OnPanelDisplay()
     {
         base.OnPanelDisplay();
+        InitGame.Instance.GameOver();
         if (XMainScenes.Instance.number == "0")
         {
             if (XMainScenes.Instance.locationNumber == XUserInfoManager.XUserInfo.officialNum + 1)

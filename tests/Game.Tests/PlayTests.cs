@@ -306,6 +306,9 @@ namespace Game.Tests
             Hold("btn_right", 1f);
             Engine.Wait(2f);
             Assert.True(Shown("panel_failed"));
+            string clock = Text("Canvas_Control/text_time");
+            Engine.Wait(1.5f);
+            Assert.Equal(clock, Text("Canvas_Control/text_time"));
             Assert.Contains("  panel_failed: [panel]", Host.ScreenLines());
             NoErrors();
         }
@@ -351,6 +354,9 @@ namespace Game.Tests
                 Hold("btn_right", 1f);
                 Until(() => Shown("panel_finish") && Text("Canvas_LevelFinish/panel_finish/textTime") != "");
                 Assert.Equal("00:03", Text("Canvas_LevelFinish/panel_finish/textTime"));
+                string clock = Text("Canvas_Control/text_time");
+                Engine.Wait(1.5f);
+                Assert.Equal(clock, Text("Canvas_Control/text_time"));
                 var records = new System.Collections.Generic.List<XLevelRecordVo>();
                 BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_level_records"), b => MessageData.CreateMessage(b).Pakcet2Object(records), e => Assert.Fail(e), () => 1);
                 Until(() => records.Count > 0);
