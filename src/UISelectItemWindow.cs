@@ -97,7 +97,7 @@ public class UISelectItemWindow : HWindowBase
                 }
                 else
                 {
-                    int tempOffsetZ = 0;
+                    int tempOffsetZ = 1;
                     while (true)
                     {
                         SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x - tempOffsetZ + "-" + currentItem.mScenePos.y);
@@ -135,7 +135,7 @@ public class UISelectItemWindow : HWindowBase
                 else
                 {
               
-                    int tempOffsetZ4 = 0;
+                    int tempOffsetZ4 = 1;
                     while (true)
                     {
                         SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x + "-" + (currentItem.mScenePos.y - tempOffsetZ4));

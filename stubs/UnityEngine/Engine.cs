@@ -294,13 +294,10 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, the object goes at the end of the frame (code run between ticks, such as the host's input, is the
+        // next frame's): until then it stays active, and what it starts in its last moments starts.
         internal static void ScheduleDestroy(Object obj, float delay)
         {
-            if (delay <= 0f && !InFrame)
-            {
-                DestroyNow(obj);
-                return;
-            }
             pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
         }
 

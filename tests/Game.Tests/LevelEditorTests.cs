@@ -17,16 +17,19 @@ namespace Game.Tests
         private const string Settings = "Canvas_EditMain/levelSetBar/content/";
         private readonly Host host = new Host();
         private readonly StringWriter errors = new StringWriter();
-        private readonly TextWriter consoleError = System.Console.Error;
+        private readonly StringWriter log = new StringWriter();
+        private readonly TextWriter consoleError = System.Console.Error, consoleOut = System.Console.Out;
 
         public LevelEditorTests()
         {
             System.Console.SetError(errors);
+            System.Console.SetOut(log);
         }
 
         public override void Dispose()
         {
             System.Console.SetError(consoleError);
+            System.Console.SetOut(consoleOut);
             base.Dispose();
         }
 
@@ -160,6 +163,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 2, 3, 4, 5 }, Enumerable.Range(0, 7).Where(x => mesh.FindMeshItem(new Vector2(x, 0)).SelectStatus == SelectStatus.Select));
             Do("click " + Bar + "Button_Rem(Clone)");
             Assert.Equal("1001@3,1 1001@3,2 1001@3,3", Items(mesh));
+            Assert.Equal(4, log.ToString().Split("删除：1001").Length - 1); // each brick of the run deleted once
             Do("tap 3 2", "click " + Bar + "Button_Ver(Clone)", "click " + Bar + "Button_Rem(Clone)");
             Assert.Equal("", Items(mesh));
         }
