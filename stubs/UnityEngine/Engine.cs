@@ -555,7 +555,8 @@ namespace UnityEngine
             {
                 mainThreadActions.Clear();
             }
-            Input.EndFrame();
+            Input.Clear();
+            Time.timeScale = 1f;
             InFrame = wasInFrame;
         }
     }
