@@ -11,7 +11,9 @@ public static class SceneTable
     {
         { "Start", new[] { "Scenes/Start/GameCenter", "Scenes/Start/AudioManager", "Scenes/EventSystem", "Windows/Canvas_UserLogin", "Windows/Canvas_Tip" } },
         { "Loading", new[] { "Scenes/EventSystem", "Scenes/Loading/Canvas_Loading" } },
-        { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Scenes/Main/Canvas_newMain", "Windows/Canvas_MainSet" } },
+        { "Main", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Scenes/Main/Canvas_newMain", "Windows/Canvas_MainSet", "Windows/Canvas_Main",
+            "Windows/Canvas_AllLevel", "Windows/Canvas_MineLevel", "Windows/Canvas_MineUpLoad", "Windows/Canvas_Rank", "Windows/Canvas_Achievement",
+            "Windows/Canvas_Email", "Windows/Canvas_Store", "Windows/Canvas_Character" } },
         { "EditScene", new[] { "Scenes/EventSystem", "Windows/Canvas_Tip", "Windows/CanvasMain", "Windows/CanvasOptionEditingWindow" } },
     };
 

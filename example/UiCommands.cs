@@ -1,4 +1,4 @@
-// The host's UI commands: click, press and lift (a pointer held down on an object, then let go), type and toggle on an object found by its hierarchy path, delivered as the
+// The host's UI commands: click, press and lift (a pointer held down on an object, then let go), type (into an input field, or a slider's value) and toggle on an object found by its hierarchy path, delivered as the
 // EventSystem would (pointer down, a frame held, up, click, each to the nearest handler up the hierarchy); and
 // what the UI shows on screen: windows and panels, texts, input fields, toggles and buttons with their labels.
 using System.Linq;
@@ -55,6 +55,11 @@ public static class UiCommands
         if (command == "toggle")
         {
             return go.GetComponent<Toggle>() == null ? "no Toggle at " + words[1] : Click(go) ? null : "the toggle does not take a click";
+        }
+        if (go.GetComponent<Slider>() is Slider slider && slider.IsInteractable())
+        {
+            slider.value = float.Parse(words.Length > 2 ? words[2] : "", System.Globalization.CultureInfo.InvariantCulture);
+            return null;
         }
         InputField field = go.GetComponent<InputField>();
         if (field == null || !field.IsActive() || !field.IsInteractable())

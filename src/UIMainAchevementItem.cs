@@ -52,6 +52,12 @@ public class UIMainAchevementItem : MonoBehaviour {
             btn_gou.SetActive(true);
             GetComponent<Image>().color = Color.gray;
         }
+        else
+        {
+            btn.gameObject.SetActive(true);
+            btn_gou.SetActive(false);
+            GetComponent<Image>().color = Color.white;
+        }
     }
 
     void GetRewardClick() {

@@ -47,11 +47,11 @@ public class UIMainRankWindow : HWindowBase
                 UITipsWindow.Instance.CloseDialogLoading();
                 List<UserPriseVO> ranks = new List<UserPriseVO>();
                 MessageData.CreateMessage(data).Pakcet2Object(ranks);
-                if (toggle_week_designer.isOn)
+                if (weekRoot.activeSelf && toggle_week_designer.isOn)
                 {
                     RefirshWeekDesigner(true, ranks);
                 }
-                else if (toggle_week_level.isOn)
+                else if (weekRoot.activeSelf && toggle_week_level.isOn)
                 {
                     RefirshWeekLevel(true, ranks);
                 }
@@ -80,11 +80,11 @@ public class UIMainRankWindow : HWindowBase
     private int GetSelectIndex()
     {
         int type = 0;
-        if (toggle_week_designer.isOn)
+        if (weekRoot.activeSelf && toggle_week_designer.isOn)
         {
             type = 1;
         }
-        else if (toggle_week_level.isOn)
+        else if (weekRoot.activeSelf && toggle_week_level.isOn)
         {
             type = 2;
         }

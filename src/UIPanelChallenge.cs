@@ -263,7 +263,8 @@ public class UIPanelChallenge : UIPanelExtension
                  UserInfoManager.SaveChallengeData(new ChallengeData(challengeLevels));
                  UITipsWindow.Instance.Shut();
              }
-             LoadUILevels();
+             if (currentRightSideIndex == 2)
+                 LoadUILevels();
          }, (err) =>
          {
              UITipsWindow.Instance.ShowDialog(err, true);
@@ -406,6 +407,7 @@ public class UIPanelChallenge : UIPanelExtension
         {
             UITipsWindow.Instance.CloseDialogLoading();
             GameCenter.Instance.PutSceneInfo(data);
+            GameCenter.Instance.PutPalyerLevel(currentUserLevel);
             GameCenter.Instance.GameStatus = GameStatus.Gaming;
             GameCenter.Instance.LoadSceneAsync("EditScene");
         }, (err) =>

@@ -56,14 +56,14 @@ public class UIPanelFinishComment : UIPanelExtension
                     btnComment.interactable = true;
                     btnUp.interactable = false;
                     btnDown.interactable = false;
-                    textComment.text = "您已经评论过";
+                    textCompliment.text = "您已经评价过";
                     break;
                 case 2:
                     inputField.interactable = false;
                     btnComment.interactable = false;
                     btnUp.interactable = true;
                     btnDown.interactable = true;
-                    textCompliment.text = "您已经评价过";
+                    textComment.text = "您已经评论过";
                     break;
                 case 3:
                     inputField.interactable = false;

@@ -73,7 +73,7 @@ public class UIPanelSelfInfomation : UIPanelExtension
             textPass.text = userHomeInfo.levelpassNum + "";
 
             image.sprite = AssetManager.Instance.LoadSprite(UserInfoManager.avatars[int.Parse(userHomeInfo.headid)], "Texture/2019/UI/" + UserInfoManager.avatars[int.Parse(userHomeInfo.headid)]);
-            btnSubScript.GetComponentInChildren<Text>().text = userHomeInfo.isDynamics == 0 ? "取消关注" : "关注";
+            btnSubScript.GetComponentInChildren<Text>(true).text = userHomeInfo.isDynamics == 0 ? "取消关注" : "关注";
 
             LoadLevelList(userHomeInfo.userId);
 

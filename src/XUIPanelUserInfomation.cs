@@ -710,6 +710,7 @@ public class XFeedback {
     public string officalText;
     public int bugId;
     public string createTime;
+    public string updateTime;
 }
 
 public class ActivityTable

@@ -11,6 +11,7 @@ public static class XUserInfoManager
     private static XUserInfoData xUserInfo;
     private static int syncedId;//两边最后一次对齐时的id和名字
     private static string syncedName;
+    private static string syncedHead;
 
     /// <summary>
     /// 当前玩家，设置时保存其id；账号登录后取自UserInfoManager.userinfo
@@ -20,12 +21,13 @@ public static class XUserInfoManager
         get
         {
             UserInfo account = UserInfoManager.userinfo;
-            if (account.id != 0 && (account.id != syncedId || account.username != syncedName))
+            if (account.id != 0 && (account.id != syncedId || account.username != syncedName || account.heard != syncedHead))
             {
                 //账号登录、注册或绑定后，以账号信息为准
                 XUserInfoData data = xUserInfo != null && xUserInfo.id == account.id ? xUserInfo : new XUserInfoData { head = account.heard, playSynopais = "", money_one = account.gold, officialNum = account.officialNum };
                 data.id = account.id;
                 data.username = account.username;
+                data.head = account.heard + data.head.Substring(data.head.Split(',')[0].Length);//头像框保留
                 XUserInfo = data;
             }
             return xUserInfo;
@@ -41,6 +43,7 @@ public static class XUserInfoManager
             account.officialNum = value.officialNum;
             syncedId = value.id;
             syncedName = value.username;
+            syncedHead = account.heard;
             PlayerPrefs.SetString("userID", value.id.ToString());
             PlayerPrefs.Save();
         }

@@ -156,6 +156,11 @@ public sealed partial class GameServer
     [Request("upload_level")]
     private byte[] UploadOnlineLevel(MessageData body)
     {
+        byte[] older = OlderUpload(body);
+        if (older != null)
+        {
+            return older;
+        }
         var upload = new XUploadMapData();
         body.Pakcet2Object(upload);
         XUserInfoData player = WithId(upload.uid).info;
@@ -164,7 +169,7 @@ public sealed partial class GameServer
             return Status(1);
         }
         player.money_one -= upload.jackpot;
-        state.onlineLevels.Add(new Level { id = 1001 + PlayerLevels.Count(), uid = upload.uid, jackpot = upload.jackpot, name = upload.levelName, describe = upload.description, label = upload.levelLabel, luuid = upload.LUUID, time = Today, map = upload.mapbytes.ToArray() });
+        state.onlineLevels.Add(new Level { id = NextLevelId(), uid = upload.uid, jackpot = upload.jackpot, name = upload.levelName, describe = upload.description, label = upload.levelLabel, luuid = upload.LUUID, time = Today, map = upload.mapbytes.ToArray() });
         RecordOf(upload.uid).uploads++;
         return Status(0);
     }
@@ -415,6 +420,10 @@ public sealed partial class GameServer
     [Request("collect_level")]
     private byte[] CollectOnlineLevel(MessageData body)
     {
+        if (body.ToDataBytes().Length == 12)
+        {
+            return CollectOrGiveBack(body);
+        }
         return Mark(body, l => l.collects, true);
     }
 

@@ -277,7 +277,7 @@ public sealed partial class GameServer
     private byte[] GetPalyerBugText(MessageData body)
     {
         int uid = body.GetInt();
-        var thread = new List<XFeedback> { new XFeedback { userId = 1, bugId = 1, playerText = "你好，遇到问题请在这里反馈给我们。", officalText = "", createTime = "" } };
+        var thread = new List<XFeedback> { new XFeedback { userId = 1, bugId = 1, playerText = "你好，遇到问题请在这里反馈给我们。", officalText = "", createTime = "", updateTime = "" } };
         thread.AddRange(state.feedbackThread.Where(f => f.userId == uid));
         return Reply(thread);
     }
@@ -294,7 +294,7 @@ public sealed partial class GameServer
             return Status(1);
         }
         WithId(uid);
-        state.feedbackThread.Add(new XFeedback { id = state.feedbackThread.Count + 1, userId = uid, playerText = text, officalText = "", createTime = Today });
+        state.feedbackThread.Add(new XFeedback { id = state.feedbackThread.Count + 1, userId = uid, playerText = text, officalText = "", createTime = Today, updateTime = Today });
         return Status(0);
     }
 

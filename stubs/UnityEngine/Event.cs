@@ -1,5 +1,6 @@
-// Engine stand-in: UnityEngine.Event, the GUI event OnGUI reads. Each frame, after LateUpdate, OnGUI runs once for
-// each key pressed that frame (Event.current is that key event) and once more with a plain (repaint) event.
+// Engine stand-in: UnityEngine.Event, the GUI event OnGUI reads. In a frame where keys were pressed, after LateUpdate,
+// OnGUI runs once for each of those keys (Event.current is that key event); the layout and repaint events, which
+// nothing here draws, are not sent.
 using System;
 
 namespace UnityEngine
@@ -16,6 +17,10 @@ namespace UnityEngine
 
         internal static void SendGUI()
         {
+            if (!Input.anyKeyDown)
+            {
+                return;
+            }
             foreach (KeyCode key in keys)
             {
                 if (key != KeyCode.None && (key < KeyCode.Mouse0 || key > KeyCode.Mouse6) && Input.GetKeyDown(key))
@@ -25,7 +30,6 @@ namespace UnityEngine
                 }
             }
             current = new Event();
-            Engine.Broadcast("OnGUI");
         }
     }
 }
