@@ -20,7 +20,7 @@ public static class EditorScreen
         if (go.GetComponent<EditMesh>() is EditMesh mesh && mesh.meshRoot.activeInHierarchy)
         {
             Vector2[] cells = mesh.meshRoot.GetComponentsInChildren<MeshItem>().Select(c => c.index).ToArray();
-            return "[grid] cells (" + cells.Min(c => c.x) + "," + cells.Min(c => c.y) + ")-(" + cells.Max(c => c.x) + "," + cells.Max(c => c.y) + ")";
+            return cells.Length == 0 ? "[grid]" : "[grid] cells (" + cells.Min(c => c.x) + "," + cells.Min(c => c.y) + ")-(" + cells.Max(c => c.x) + "," + cells.Max(c => c.y) + ")";
         }
         if (go.GetComponent<SpriteButton>() != null)
         {
