@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// 游戏中心：在Start场景创建，常驻各场景；保存场景之间传递的数据，切换场景时先进入Loading场景
 /// </summary>
-public partial class GameCenter : MonoBehaviour
+public class GameCenter : MonoBehaviour
 {
     public static GameCenter Instance;
 
@@ -17,6 +17,14 @@ public partial class GameCenter : MonoBehaviour
     //要编辑或游玩的关卡
     public EditSceneInfo mEditSceneInfo = new EditSceneInfo();
     public bool lastIsVectory;
+    //上一局的输入记录（FrameRecord在InputController.cs中）
+    public List<FrameRecord> frameRecords = new List<FrameRecord>();
+    //正在编辑或游玩的网络关卡（XUserLevelVo、XLevelDetailsVo在XUIPanelUserInfomation.cs中）
+    public XUserLevelVo currentNetlevelItem;
+    public XUserLevelVo userLevelVo;
+    public XLevelDetailsVo xLevelDetailsVo;
+    //从排行榜试玩的关卡
+    public RankUserLevel testGameRank;
 
     void Awake()
     {
@@ -45,5 +53,19 @@ public partial class GameCenter : MonoBehaviour
     {
         mEditSceneInfo = new EditSceneInfo();
         MessageData.CreateMessage(bytes).Pakcet2Object(mEditSceneInfo);
+    }
+
+    public void PutPalyerLevel(XUserLevelVo level)
+    {
+        userLevelVo = level;
+    }
+
+    /// <summary>
+    /// 从关卡详情进入的关卡：没有userLevelVo，结算时用关卡详情的ID
+    /// </summary>
+    public void PutPalyerLevelID(XLevelDetailsVo levelDetails)
+    {
+        xLevelDetailsVo = levelDetails;
+        userLevelVo = null;
     }
 }
