@@ -294,13 +294,10 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, the object goes at the end of the frame (code run between ticks, such as the host's input, is the
+        // next frame's): until then it stays active, and what it starts in its last moments starts.
         internal static void ScheduleDestroy(Object obj, float delay)
         {
-            if (delay <= 0f && !InFrame)
-            {
-                DestroyNow(obj);
-                return;
-            }
             pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
         }
 
@@ -410,7 +407,7 @@ namespace UnityEngine
             switch (co.waitingOn)
             {
                 case WaitForSeconds _:
-                    return Time.time < co.resumeTime - 0.0001f;
+                    return co.resumeFrame >= Time.frameCount || Time.time < co.resumeTime - 0.0001f;
                 case Coroutine inner:
                     return !inner.done;
                 case AsyncOperation op:

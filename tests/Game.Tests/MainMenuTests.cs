@@ -359,7 +359,7 @@ namespace Game.Tests
             Assert.Empty(ChartManager.Instance.ReadMapList());
             Click("XUIPanelEdit/buttonEstablish");
             Assert.Equal(GameStatus.Edit, GameCenter.Instance.GameStatus);
-            Assert.Equal("", ChartManager.selectEditMap);
+            Assert.Equal("EditScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         [Fact]
