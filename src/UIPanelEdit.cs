@@ -107,6 +107,7 @@ public class UIPanelEdit : UIPanelExtension
     public void RemoveUnLoadItem(GameObject item)
     {
         unLoadList.RemoveItem(item);
+        Destroy(item);
     }
 
 

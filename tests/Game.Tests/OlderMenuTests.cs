@@ -276,6 +276,9 @@ namespace Game.Tests
             Assert.Equal("d1", string.Join(",", ChartManager.Instance.ReadMapList().Select(m => m.mapID)));
             Assert.StartsWith("dear ", Rows(list));
             Assert.Equal(1, Host.FindPath(list).GetComponent<UIListView>().GetLength());
+            Run("toggle " + M + "UIPanelEdit/levels/tabs/tab1");
+            Assert.Equal("fair 领取 试玩 详情", Rows(list));
+            Run("toggle " + M + "UIPanelEdit/levels/tabs/tab0");
 
             ClickRow(list, 0, "btn_edit");
             Engine.Wait(1f);
