@@ -107,6 +107,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Stand-in only: nothing held, for a clean start.</summary>
+        internal static void Clear()
+        {
+            held.Clear();
+            currentTouches.Clear();
+            EndFrame();
+        }
+
         private static KeyCode MouseKey(int button) => KeyCode.Mouse0 + button;
     }
 }

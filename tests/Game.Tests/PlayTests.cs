@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -40,12 +41,15 @@ namespace Game.Tests
             Engine.Tick(3);
         }
 
-        /// <summary>Picks an item from the editor's palette by its label and taps it onto a cell.</summary>
-        private static void Place(string item, int x, int y)
+        /// <summary>Picks an item from the editor's palette (its tab, then the item, unless picked already) and taps it onto a cell.</summary>
+        private static void Place(string id, int x, int y)
         {
-            GameObject button = Host.FindPath("Canvas_EditMain").GetComponentsInChildren<UISceneItem>().Select(i => i.gameObject)
-                .First(g => g.GetComponentInChildren<Text>().text == item);
-            Assert.True(UiCommands.Click(button));
+            Click("Canvas_EditMain/typeBar/tabs/tog" + (ChartManager.Instance.FindSceneItemChart(id).type - 1));
+            UISceneItem entry = UnityEngine.Object.FindObjectsOfType<UISceneItem>().First(i => i.sceneItemInfo.id == id);
+            if (!entry.isClick)
+            {
+                Assert.True(UiCommands.Click(entry.gameObject));
+            }
             Assert.Null(PointerCommands.Tap(new[] { "tap", x + "", y + "" }));
             Engine.Tick();
         }
@@ -84,8 +88,8 @@ namespace Game.Tests
         private static void PlayLevel(string role = "0", int end = 12)
         {
             OpenEditor(role);
-            Place("起点", 2, 0);
-            Place("终点", end, 0);
+            Place("1024", 2, 0);
+            Place("1025", end, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
         }
@@ -95,24 +99,325 @@ namespace Game.Tests
             Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
         }
 
+        private static GameObject Root(string name)
+        {
+            return Engine.RootObjects().FirstOrDefault(r => r.name == name);
+        }
+
+        /// <summary>The highest the character in play gets within a number of frames.</summary>
+        private static float Peak(int frames)
+        {
+            float top = float.MinValue;
+            for (int i = 0; i < frames; i++)
+            {
+                Engine.Tick();
+                top = Math.Max(top, Player.transform.position.y);
+            }
+            return top;
+        }
+
+        private static bool Shown(string panel)
+        {
+            return Host.FindPath("Canvas_LevelFinish").GetComponent<Canvas>().enabled && Host.FindPath("Canvas_LevelFinish/" + panel).GetComponent<UIPanel>().panelStatus == PanelStatus.Show;
+        }
+
         [Fact]
         public void APlayStartsFromTheEditorAtTheBirthPointAndTheClockRuns()
         {
             OpenEditor();
             Click("Canvas_EditMain/typeBar/btn_start");
             Assert.Equal("关卡中还没有终点", Text("Canvas_EditMain/text_tips"));
-            Place("终点", 12, 0);
+            Place("1025", 12, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Assert.Equal("关卡中还没有出生点", Text("Canvas_EditMain/text_tips"));
             Assert.Null(Player);
 
-            Place("起点", 2, 0);
+            Place("1024", 2, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(2.1f);
             Assert.Equal("2,0", At());
             Assert.Contains("Canvas_Control: [window]", Host.ScreenLines());
             Assert.DoesNotContain("Canvas_EditMain: [window]", Host.ScreenLines());
             Assert.Equal("00:02", Text("Canvas_Control/text_time"));
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheButtonsMoveLeftAndRightJumpAndJumpAgainInTheAir()
+        {
+            PlayLevel();
+            Hold("btn_right", 0.5f);
+            float x = Player.transform.position.x;
+            Assert.True(x > 3.5f, At());
+            Hold("btn_left", 0.3f);
+            Engine.Wait(0.5f);
+            Assert.True(Player.transform.position.x < x - 1f, At());
+
+            Click("Canvas_Control/btn_jump");
+            float single = Peak(40);
+            Assert.InRange(single, 1f, 1.6f);
+            Assert.Equal("0", At().Split(',')[1]);
+            Click("Canvas_Control/btn_jump");
+            Engine.Tick(8);
+            Click("Canvas_Control/btn_jump");
+            Assert.True(Peak(40) > single + 1f);
+            Engine.Wait(1);
+            Assert.True(Player.mHContoller.isGround);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheBallTurnsIntoAHeavyRockAndBack()
+        {
+            PlayLevel("2");
+            Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
+            Click("Canvas_Control/btn_skill");
+            Assert.Equal(SkillStatus.SwitchON, Player.skillStatus);
+            Assert.Equal(100, body.mass);
+            Assert.Equal("Untagged", Player.tag);
+            Hold("btn_right", 0.5f);
+            Assert.Equal("2,0", At());
+
+            Engine.Wait(0.6f);
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(0.6f);
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
+            Assert.Equal(1, body.mass);
+            Assert.Equal("Player", Player.tag);
+            Hold("btn_right", 0.5f);
+            Assert.True(Player.transform.position.x > 3.5f, At());
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheBoxPicksUpAWoodenBoxAndPutsItDownOrSaysThereIsNothing()
+        {
+            OpenEditor("3");
+            Place("1024", 2, 0);
+            Place("1013", 3, 0);
+            Place("1025", 12, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            GameObject crate = EditMesh.Instance.GetSceneItemOne(new Vector2(3, 0)).gameObject;
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            Assert.False(crate.activeSelf);
+            Assert.Equal(SkillStatus.SwitchON, Player.skillStatus);
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            Assert.True(crate.activeSelf);
+            Assert.InRange(crate.transform.position.x - Player.transform.position.x, 0.9f, 1.1f);
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
+
+            Hold("btn_left", 0.1f);
+            Engine.Wait(1f);
+            Click("Canvas_Control/btn_skill");
+            Assert.Equal("技能释放失败！当前位置没有目标。。", Text("Canvas_Control/txt_tips"));
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheGirlThrowsABombAndDetonatesIt()
+        {
+            OpenEditor("0");
+            Place("1024", 2, 0);
+            Place("1013", 5, 0);
+            Place("1025", 12, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            GameObject crate = EditMesh.Instance.GetSceneItemOne(new Vector2(5, 0)).gameObject;
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(0.3f);
+            GameObject bomb = Root("Bomb(Clone)");
+            Assert.True(bomb.transform.position.x > 2.5f);
+            Engine.Wait(1f);
+            Assert.True(bomb.transform.position.x > 3f);
+            Click("Canvas_Control/btn_skill");
+            Engine.Tick();
+            Assert.True(bomb == null);
+            Assert.NotNull(Root("E_Fish(Clone)"));
+            Engine.Wait(0.3f);
+            Assert.True(crate.transform.position.x > 5.3f);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheTriangleBecomesASpringboardForTheOthers()
+        {
+            OpenEditor("4");
+            Place("1024", 2, 0);
+            Place("1024", 5, 0);
+            Place("1025", 14, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            CharacterBase board = Player;
+            Assert.Equal("5,0", At());
+            Click("Canvas_Control/btn_skill");
+            Assert.Equal(RigidbodyType2D.Kinematic, board.GetComponent<Rigidbody2D>().bodyType);
+            Assert.True(board.transform.Find("board").gameObject.activeSelf);
+
+            Assert.Null(UiCommands.Run("toggle", new[] { "toggle", "Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)" }));
+            Assert.NotSame(board, Player);
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
+            Assert.True(Peak(60) > 1.6f);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TheTogglesSwitchTheCharacterInPlay()
+        {
+            OpenEditor();
+            Place("1024", 2, 0);
+            Place("1024", 6, 0);
+            Place("1025", 14, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            Assert.Equal(2, Host.FindPath("Canvas_Control/toggles_Content").transform.childCount);
+            CharacterBase second = Player;
+            Assert.Equal("6,0", At());
+
+            Assert.Null(UiCommands.Run("toggle", new[] { "toggle", "Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)" }));
+            Assert.NotSame(second, Player);
+            Assert.True(second.mHContoller.isHold);
+            Hold("btn_left", 0.3f);
+            Engine.Wait(0.3f);
+            Assert.True(Player.transform.position.x < 1.5f, At());
+            Assert.Equal("6,0", At(second));
+            NoErrors();
+        }
+
+        [Fact]
+        public void AHazardKillsTheCharacterWhichComesBackAtTheBirthPointUntilTheChancesRunOut()
+        {
+            OpenEditor();
+            Place("1024", 2, 0);
+            Place("1301", 5, 0);
+            Place("1025", 12, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            for (int chances = 2; chances > 0; chances--)
+            {
+                Hold("btn_right", 1f);
+                Engine.Wait(2f);
+                Assert.InRange(Player.transform.position.x, 1.5f, 2.5f);
+                Assert.Equal("你还有<color=#CF6946>" + chances + "</color>次机会", Text("Canvas_Control/guide/tips/text"));
+            }
+            Hold("btn_right", 1f);
+            Engine.Wait(2f);
+            Assert.True(Shown("panel_failed"));
+            string clock = Text("Canvas_Control/text_time");
+            Engine.Wait(1.5f);
+            Assert.Equal(clock, Text("Canvas_Control/text_time"));
+            Assert.Contains("  panel_failed: [panel]", Host.ScreenLines());
+            NoErrors();
+        }
+
+        /// <summary>Runs frames until the condition holds, letting the requests in flight be answered.</summary>
+        private static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 1000 && !done(); i++)
+            {
+                Engine.Tick();
+                if (WebRequests.InFlight > 0)
+                {
+                    Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
+                }
+            }
+            Assert.True(done());
+        }
+
+        /// <summary>A guest signs in, goes to the adventure and enters its first level, downloaded from the server.</summary>
+        private static void PlayFirstAdventureLevel(GameServer server)
+        {
+            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+            SceneTable.Register();
+            SceneManager.LoadScene("Start");
+            Engine.Tick();
+            Click("Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin");
+            Until(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonAdventureMode") != null);
+            Click("Canvas_newMain/XUIPanelBackground/buttonAdventureMode");
+            Until(() => UnityEngine.Object.FindObjectOfType<XUIAdventureItem>() != null);
+            Assert.True(UiCommands.Click(UnityEngine.Object.FindObjectOfType<XUIAdventureItem>().buttonEnterLevel.gameObject));
+            Until(() => SceneManager.GetActiveScene().name == "EditScene" && Player != null);
+        }
+
+        [Fact]
+        public void TheEndOfALevelFromTheServerShowsTheFinishWindowWithTheTimeSentToTheServer()
+        {
+            using (var server = new GameServer(0, new StringWriter()))
+            {
+                PlayFirstAdventureLevel(server);
+                Assert.Equal(GameStatus.Story, GameCenter.Instance.GameStatus);
+                Assert.Equal("1,0", At());
+                Engine.Wait(2f);
+                Hold("btn_right", 1f);
+                Until(() => Shown("panel_finish") && Text("Canvas_LevelFinish/panel_finish/textTime") != "");
+                Assert.Equal("00:03", Text("Canvas_LevelFinish/panel_finish/textTime"));
+                string clock = Text("Canvas_Control/text_time");
+                Engine.Wait(1.5f);
+                Assert.Equal(clock, Text("Canvas_Control/text_time"));
+                var records = new System.Collections.Generic.List<XLevelRecordVo>();
+                BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_level_records"), b => MessageData.CreateMessage(b).Pakcet2Object(records), e => Assert.Fail(e), () => 1);
+                Until(() => records.Count > 0);
+                Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
+                Assert.Equal(3, records[0].playTime);
+                NoErrors();
+            }
+        }
+
+        [Fact]
+        public void GivingUpALevelFromTheServerLeavesToMain()
+        {
+            using (var server = new GameServer(0, new StringWriter()))
+            {
+                PlayFirstAdventureLevel(server);
+                Click("Canvas_Control/btn_pause");
+                Engine.Wait(0.5f);
+                Assert.Equal("放弃本关", Text("Canvas_EditSet/panel/btn_exit/Text"));
+                Click("Canvas_EditSet/panel/btn_exit");
+                Until(() => SceneManager.GetActiveScene().name == "Main");
+                Assert.Equal(1, Time.timeScale);
+                NoErrors();
+            }
+        }
+
+        [Fact]
+        public void PauseTurnsTheAudioOffAndGoesBackToTheEditor()
+        {
+            PlayLevel();
+            Click("Canvas_Control/btn_pause");
+            Assert.Contains("Canvas_EditSet: [window]", Host.ScreenLines());
+            Engine.Wait(0.5f);
+            Assert.Equal(0, Time.timeScale);
+            bool on = AudioManager.audioStauts;
+            Click("Canvas_EditSet/panel/btn_audio");
+            Assert.Equal(!on, AudioManager.audioStauts);
+            Assert.Equal((!on).ToString(), ChartManager.Instance.GetSetingValue("audio_set"));
+            Assert.Equal("返回编辑", Text("Canvas_EditSet/panel/btn_exit/Text"));
+            Click("Canvas_EditSet/panel/btn_exit");
+            Assert.Equal(1, Time.timeScale);
+            Assert.Contains("Canvas_EditMain: [window]", Host.ScreenLines());
+            Assert.DoesNotContain("Canvas_Control: [window]", Host.ScreenLines());
+            Assert.Equal(0, CharacterManager.Instance.GetPlayerCount());
+            Assert.Equal(GameStatus.Edit, InitGame.status);
+            NoErrors();
+        }
+
+        [Fact]
+        public void RestartPutsTheCharacterBackAtTheBirthPointAndTheClockAtZero()
+        {
+            PlayLevel();
+            Hold("btn_right", 0.6f);
+            Engine.Wait(2f);
+            CharacterBase before = Player;
+            Click("Canvas_Control/btn_restart");
+            Engine.Wait(1.5f);
+            Assert.True(before == null);
+            Assert.Equal("2,0", At());
+            Assert.Equal("00:00", Text("Canvas_Control/text_time"));
+            Engine.Wait(1f);
+            Assert.Equal("00:01", Text("Canvas_Control/text_time"));
             NoErrors();
         }
     }
