@@ -112,10 +112,7 @@ namespace Game.Tests
             XMainScenes.Instance.show = show;
             Settle();
             Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin" }));
-            for (int i = 0; i < 500 && SceneManager.GetActiveScene().name != "Main"; i++)
-            {
-                Engine.Tick();
-            }
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main");
             Settle();
             me = XUserInfoManager.XUserInfo;
         }

@@ -140,10 +140,7 @@ namespace Game.Tests
                 Run("type " + login + "input_loginPassword secret1");
                 Run("click " + login + "btn_login");
             }
-            for (int i = 0; i < 500 && SceneManager.GetActiveScene().name != "Main"; i++)
-            {
-                Engine.Tick();
-            }
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main");
             Settle();
             return UserInfoManager.userinfo;
         }

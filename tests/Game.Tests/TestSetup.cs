@@ -21,6 +21,17 @@ namespace Game.Tests
             Application.persistentDataPathOverride = DataFolder;
         }
 
+        /// <summary>Runs frames until the condition holds; the server answers on other threads, so this waits in real time.</summary>
+        protected static void TickUntil(Func<bool> done)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 20000)
+            {
+                Engine.Tick();
+                System.Threading.Thread.Sleep(1);
+            }
+        }
+
         public virtual void Dispose()
         {
             Engine.Reset();
