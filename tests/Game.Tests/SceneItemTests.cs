@@ -233,5 +233,80 @@ namespace Game.Tests
             Engine.Wait(2f);
             Assert.True(player.transform.position.x < 1f, "killed by the thorns, reborn at the start: " + player.transform.position);
         }
+    
+
+        [Fact]
+        public void APortalTakesThePlayerToItsPartner()
+        {
+            OpenNewLevel();
+            Place("1015", 3, 0);
+            host.Run("swipe 3 0 12 0");
+            Assert.IsType<PortalItem>(EditMesh.Instance.GetSceneItemOne(new Vector2(12, 0)));
+            Play();
+            Engine.Wait(1.5f);
+            Walk("btn_right", 1f);
+            Engine.Wait(1f);
+            Vector3 p = CharacterManager.Instance.currentPlayer.transform.position;
+            Assert.True(p.x > 11.5f, "portal " + p);
+        }
+
+        [Fact]
+        public void ACrumblingPlatformBreaksUnderThePlayerAndComesBack()
+        {
+            OpenNewLevel();
+            GameObject body = Place("1103", 2, 2, "slider_disapeartime", "0.5", "toggle_spacetime", "3").transform.Find("body").gameObject;
+            Place("1024", 2, 3);
+            Place("1025", 17, 0);
+            host.Run("click Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(2.5f);
+            Transform player = CharacterManager.Instance.currentPlayer.transform;
+            Assert.True(!body.activeSelf && player.position.y < 0.5f, "broken " + player.position);
+            Engine.Wait(3f);
+            Assert.True(body.activeSelf);
+        }
+
+        [Fact]
+        public void TimersSignalOnTheirClockAndClocksZeroTheLevelTime()
+        {
+            OpenNewLevel();
+            Place("1212", 2, 4, "select_triggerid", "1", "select_starttime", "1", "select_endtime", "2");
+            Place("1211", 4, 4, "select_receiveid", "1", "choice_receivestatus", "1", "select_triggerid", "2", "select_time", "1");
+            SceneItemBase[] doors = { Place("1203", 8, 0, "select_receiveid", "1", "choice_receivestatus", "1"), Place("1203", 10, 0, "select_receiveid", "2", "choice_receivestatus", "1") };
+            SceneItemBase[] clocks = { Place("1216", 3, 0), Place("1216", 4, 0) };
+            Play();
+            Engine.Wait(0.5f);
+            Assert.Equal(new[] { false, false }, doors.Select(Opened));
+            Engine.Wait(2f);
+            Assert.Equal(new[] { true, true }, doors.Select(Opened));
+            Engine.Wait(0.8f);
+            Assert.Equal(new[] { false, true }, doors.Select(Opened));
+            // the second clock, picked up while the first one's offset stands, still brings the time to zero
+            Walk("btn_right", 1.5f);
+            Assert.False(clocks[0].gameObject.activeSelf || clocks[1].gameObject.activeSelf);
+            Assert.True(InitGame.Instance.gameTime < 1.5f, "level time " + InitGame.Instance.gameTime);
+        }
+
+        [Fact]
+        public void AWaterColumnLiftsWhatEntersIt()
+        {
+            OpenNewLevel();
+            SceneItemBase water = Place("1106", 3, 0, "slider_height", "4");
+            Play();
+            Engine.Wait(1.5f);
+            host.Run("click Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            host.Run("click Canvas_Control/btn_skill");
+            Engine.Wait(0.5f);
+            Assert.True(water.transform.Find("water").gameObject.activeSelf, "water on");
+            Transform player = CharacterManager.Instance.currentPlayer.transform;
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
+            float top = 0f;
+            for (int i = 0; i < 100; i++)
+            {
+                Engine.Tick();
+                top = Mathf.Max(top, player.position.y);
+            }
+            Assert.True(top > 2f, "water " + top + " " + player.position);
+        }
     }
 }
