@@ -115,7 +115,7 @@ dictionary.Add(a.gameObject, a.layer);
     /// </summary>
     private void CollisonSimplexChannel()
     {
-        simplexChannelCollison.SetCollisonExitEvent((a) =>
+        simplexChannelTrigger.SetTriggerExitEvent((a) =>
         {
             if (dictionary.ContainsKey(a))
             {

@@ -308,5 +308,19 @@ namespace Game.Tests
             }
             Assert.True(top > 2f, "water " + top + " " + player.position);
         }
+    
+
+        [Fact]
+        public void WhatWentUpThroughAOneWayChannelThenStandsOnIt()
+        {
+            OpenNewLevel();
+            Place("1111", 9, 3);
+            Place("1110", 9, 0, "slider_height", "5");
+            Place("1013", 9, 1);
+            Transform box = Box(9, 1);
+            Play();
+            Engine.Wait(2.5f);
+            Assert.True(box.position.y > 3.5f && box.gameObject.layer == 12, box.position + " layer " + box.gameObject.layer);
+        }
     }
 }
