@@ -233,5 +233,43 @@ namespace Game.Tests
             Engine.Wait(2f);
             Assert.True(player.transform.position.x < 1f, "killed by the thorns, reborn at the start: " + player.transform.position);
         }
+
+        [Fact]
+        public void BombsBreakStonesStunFlowersAndSetOffTheirNeighbours()
+        {
+            OpenNewLevel();
+            SceneItemBase stone = Place("1214", 3, 0), flower = Place("1302", 4, 0);
+            SceneItemBase[] chain = { Place("1215", 8, 0), Place("1215", 9, 0), Place("1215", 10, 0) };
+            Place("1013", 8, 2);
+            Transform box = Box(8, 2);
+            Play();
+            Engine.Wait(1.5f);
+            host.Run("click Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            host.Run("click Canvas_Control/btn_skill");
+            Assert.False(stone.gameObject.activeSelf, "the girl's bomb breaks the stone");
+            Assert.Equal(SceneItemCorpseFlower.CorpseFlowerState.Muddle, ((SceneItemCorpseFlower)flower).CorpseFlowerState1);
+            bool Open(SceneItemBase b) => b.GetComponent<Collider2D>().isTrigger && b.gameObject.layer == 0;
+            Assert.True(box.position.y < 0.5f && chain.All(Open), "the box set off the chain bomb under it, and that its neighbours " + box.position);
+            Engine.Wait(4f);
+            Assert.Equal(new[] { true, false, false }, chain.Select(Open));
+        }
+
+        [Fact]
+        public void HazardsKill()
+        {
+            foreach ((string id, int x, int y) in new[] { ("1302", 5, 0), ("1303", 8, 0), ("1309", 9, 0), ("1304", 5, 1), ("1102", 5, 0) })
+            {
+                OpenNewLevel();
+                Place(id, x, y);
+                Play();
+                Engine.Wait(1f);
+                CharacterBase player = CharacterManager.Instance.currentPlayer;
+                Walk("btn_right", 2.5f);
+                Assert.False(player.mHContoller.isCrtl, id + " killed the player at " + player.transform.position);
+                Engine.Wait(2f);
+                Assert.True(player.transform.position.x < 1f, id + " reborn at the start: " + player.transform.position);
+            }
+        }
     }
 }
