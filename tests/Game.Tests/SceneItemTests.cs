@@ -162,13 +162,9 @@ namespace Game.Tests
             Place("1013", 9, 1);
             Transform above = Box(4, 6), below = Box(9, 1);
             Play();
-            float top = 0f;
-            for (int i = 0; i < 100; i++)
-            {
-                Engine.Tick();
-                top = Mathf.Max(top, below.position.y);
-            }
-            Assert.True(above.position.y > 3f && top > 3.5f, above.position + " " + top);
+            Engine.Wait(2.5f);
+            // what went up through the channel then stands on it, on its own layer again
+            Assert.True(above.position.y > 3f && below.position.y > 3.5f && below.gameObject.layer == 12, above.position + " " + below.position + " layer " + below.gameObject.layer);
         }
 
         [Fact]
@@ -362,20 +358,6 @@ namespace Game.Tests
                 top = Mathf.Max(top, player.position.y);
             }
             Assert.True(top > 2f, "water " + top + " " + player.position);
-        }
-    
-
-        [Fact]
-        public void WhatWentUpThroughAOneWayChannelThenStandsOnIt()
-        {
-            OpenNewLevel();
-            Place("1111", 9, 3);
-            Place("1110", 9, 0, "slider_height", "5");
-            Place("1013", 9, 1);
-            Transform box = Box(9, 1);
-            Play();
-            Engine.Wait(2.5f);
-            Assert.True(box.position.y > 3.5f && box.gameObject.layer == 12, box.position + " layer " + box.gameObject.layer);
         }
     }
 }
