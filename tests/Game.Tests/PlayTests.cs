@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     /// <summary>Playing a level: from the editor's start button (or a level from the server) to the finish or failed window,
     /// driven through the on-screen buttons as the player drives them.</summary>
-    public class PlayTests : GameTest
+    public class PlayTests : EditorTest
     {
         private static readonly StringWriter errors = new StringWriter();
         private readonly TextWriter consoleError = Console.Error;
@@ -26,45 +26,6 @@ namespace Game.Tests
         {
             Console.SetError(consoleError);
             base.Dispose();
-        }
-
-        /// <summary>The game started as the host starts it, the player's role chosen, then the editor on a new level.</summary>
-        private static void OpenEditor(string role = "0")
-        {
-            SceneTable.Register();
-            SceneManager.LoadScene("Start");
-            Engine.Tick();
-            ChartManager.Instance.PutSetingValue("Role", role);
-            ChartManager.selectEditMap = "";
-            GameCenter.Instance.GameStatus = GameStatus.Edit;
-            SceneManager.LoadScene("EditScene");
-            Engine.Tick(3);
-        }
-
-        /// <summary>Picks an item from the editor's palette (its tab, then the item, unless picked already) and taps it onto a cell.</summary>
-        private static void Place(string id, int x, int y)
-        {
-            Click("Canvas_EditMain/typeBar/tabs/tog" + (ChartManager.Instance.FindSceneItemChart(id).type - 1));
-            UISceneItem entry = UnityEngine.Object.FindObjectsOfType<UISceneItem>().First(i => i.sceneItemInfo.id == id);
-            if (!entry.isClick)
-            {
-                Assert.True(UiCommands.Click(entry.gameObject));
-            }
-            Assert.Null(PointerCommands.Tap(new[] { "tap", x + "", y + "" }));
-            Engine.Tick();
-        }
-
-        private static void Click(string path)
-        {
-            Assert.Null(UiCommands.Run("click", new[] { "click", path }));
-            Engine.Tick();
-        }
-
-        private static void Hold(string button, float seconds)
-        {
-            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/" + button }));
-            Engine.Wait(seconds);
-            Assert.Null(UiCommands.Run("lift", new[] { "lift", "Canvas_Control/" + button }));
         }
 
         private static string Text(string path)

@@ -6,39 +6,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The scene items, placed from the editor's palette on the grid and played with the start button.</summary>
-    public class SceneItemTests : GameTest
+    public class SceneItemTests : EditorTest
     {
         private readonly Host host = new Host();
-
-        private static EditMesh OpenNewLevel()
-        {
-            SceneTable.Register();
-            SceneManager.LoadScene("Start");
-            Engine.Tick();
-            ChartManager.selectEditMap = "";
-            GameCenter.Instance.GameStatus = GameStatus.Edit;
-            SceneManager.LoadScene("EditScene");
-            Engine.Tick(3);
-            return EditMesh.Instance;
-        }
-
-        /// <summary>Picks the item from its palette tab, taps the cell, then sets its parameters as the item window does.</summary>
-        private SceneItemBase Place(string id, int x, int y, params string[] metas)
-        {
-            host.Run("click Canvas_EditMain/typeBar/tabs/tog" + (ChartManager.Instance.FindSceneItemChart(id).type - 1));
-            UISceneItem entry = Object.FindObjectsOfType<UISceneItem>().First(i => i.sceneItemInfo.id == id);
-            if (!entry.isClick)
-            {
-                entry.button.onClick.Invoke();
-            }
-            host.Run("tap " + x + " " + y);
-            SceneItemBase item = EditMesh.Instance.GetSceneItemOne(new Vector2(x, y));
-            for (int i = 0; item != null && i < metas.Length; i += 2)
-            {
-                item.PutItemMeta(metas[i], metas[i + 1]);
-            }
-            return item;
-        }
 
         private static Transform Box(int x, int y)
         {
@@ -61,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void PedalsAndLeversOpenDoorsAndReceiversFollowTheirRule()
         {
-            OpenNewLevel();
+            OpenEditor();
             SceneItemBase gate = Place("1010", 3, 0), leverGate = Place("1120", 6, 0);
             Place("1013", 2, 2);
             Place("1013", 5, 3);
@@ -91,7 +61,7 @@ namespace Game.Tests
         [Fact]
         public void PairedItemsPlaceTheirPartnersAndAreDeletedWithThem()
         {
-            EditMesh mesh = OpenNewLevel();
+            EditMesh mesh = OpenEditor();
             var portal = (TwinItem)Place("1015", 4, 3);
             SceneItemBase doorSwitch = Place("1209", 8, 3), socket = Place("1210", 13, 3);
             string At(int x, int y) => mesh.GetSceneItemOne(new Vector2(x, y))?.ID;
@@ -109,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void CarriersMoveWhatStandsOnThem()
         {
-            OpenNewLevel();
+            OpenEditor();
             Place("1104", 2, 0, "toggle_direction", "1");
             Place("1104", 3, 0, "toggle_direction", "1");
             Place("1013", 2, 1);
@@ -134,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void SpringsBounceWhatFallsOnThem()
         {
-            OpenNewLevel();
+            OpenEditor();
             Place("1109", 3, 0);
             Place("1110", 8, 0);
             Place("1013", 3, 2);
@@ -154,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void OneWayChannelLetsThroughOneWayOnly()
         {
-            OpenNewLevel();
+            OpenEditor();
             Place("1111", 4, 3);
             Place("1013", 4, 6);
             Place("1111", 9, 3);
@@ -170,7 +140,7 @@ namespace Game.Tests
         [Fact]
         public void ItemsSurviveASaveAndReloadWithTheirParameters()
         {
-            EditMesh mesh = OpenNewLevel();
+            EditMesh mesh = OpenEditor();
             Place("1015", 2, 1);
             Place("1209", 6, 1);
             Place("1210", 12, 1);
@@ -202,7 +172,7 @@ namespace Game.Tests
             Engine.Wait(1.5f);
             Assert.True(box.position.y > 5f, "one-way channel after reload " + box.position);
             // every other item of the palette, each parameter at its second choice, in a level of their own
-            mesh = OpenNewLevel();
+            mesh = OpenEditor();
             var metas = TableFileReader.Instance.LoadToBean<SceneItemMeta>(typeof(SceneItemMeta));
             int cell = 0;
             foreach (SceneItemChart chart in ChartManager.Instance.GetSceneItemChart().Where(c => c.type > 0 && "1015 1024 1025 1101 1111 1203 1209 1210 1309".IndexOf(c.id) < 0))
@@ -217,30 +187,17 @@ namespace Game.Tests
             SaveAndReload();
         }
 
-        private static void Walk(string button, float seconds)
-        {
-            Transform b = Host.FindPath("Canvas_Control").GetComponentsInChildren<Transform>().First(t => t.name == button);
-            string path = b.name;
-            for (Transform t = b.parent; t != null; t = t.parent)
-            {
-                path = t.name + "/" + path;
-            }
-            Assert.Null(UiCommands.Run("press", new[] { "press", path }));
-            Engine.Wait(seconds);
-            Assert.Null(UiCommands.Run("lift", new[] { "lift", path }));
-        }
-
         [Fact]
         public void PickupsChangeSkillUsesAndTimeAndThornsKill()
         {
-            OpenNewLevel();
+            OpenEditor();
             SceneItemBase potion = Place("1217", 2, 0), clock = Place("1216", 4, 0);
             Place("1301", 7, 0);
             Play();
             Engine.Wait(1.5f);
             CharacterBase player = CharacterManager.Instance.currentPlayer;
             int uses = player.mSkillUseCount;
-            Walk("btn_right", 2.5f);
+            Hold("btn_right", 2.5f);
             Assert.False(potion.gameObject.activeSelf || clock.gameObject.activeSelf);
             Assert.Equal(uses + 1, player.mSkillUseCount);
             Assert.True(InitGame.Instance.gameTime < 3f, "level time " + InitGame.Instance.gameTime);
@@ -251,7 +208,7 @@ namespace Game.Tests
         [Fact]
         public void BombsBreakStonesStunFlowersAndSetOffTheirNeighbours()
         {
-            OpenNewLevel();
+            OpenEditor();
             SceneItemBase stone = Place("1214", 3, 0), flower = Place("1302", 4, 0);
             SceneItemBase[] chain = { Place("1215", 8, 0), Place("1215", 9, 0), Place("1215", 10, 0) };
             Place("1013", 8, 2);
@@ -274,12 +231,12 @@ namespace Game.Tests
         {
             foreach ((string id, int x, int y) in new[] { ("1302", 5, 0), ("1303", 8, 0), ("1309", 9, 0), ("1304", 5, 1), ("1102", 5, 0) })
             {
-                OpenNewLevel();
+                OpenEditor();
                 Place(id, x, y);
                 Play();
                 Engine.Wait(1f);
                 CharacterBase player = CharacterManager.Instance.currentPlayer;
-                Walk("btn_right", 2.5f);
+                Hold("btn_right", 2.5f);
                 Assert.False(player.mHContoller.isCrtl, id + " killed the player at " + player.transform.position);
                 Engine.Wait(2f);
                 Assert.True(player.transform.position.x < 1f, id + " reborn at the start: " + player.transform.position);
@@ -289,13 +246,13 @@ namespace Game.Tests
         [Fact]
         public void APortalTakesThePlayerToItsPartner()
         {
-            OpenNewLevel();
+            OpenEditor();
             Place("1015", 3, 0);
             host.Run("swipe 3 0 12 0");
             Assert.IsType<PortalItem>(EditMesh.Instance.GetSceneItemOne(new Vector2(12, 0)));
             Play();
             Engine.Wait(1.5f);
-            Walk("btn_right", 1f);
+            Hold("btn_right", 1f);
             Engine.Wait(1f);
             Vector3 p = CharacterManager.Instance.currentPlayer.transform.position;
             Assert.True(p.x > 11.5f, "portal " + p);
@@ -304,7 +261,7 @@ namespace Game.Tests
         [Fact]
         public void ACrumblingPlatformBreaksUnderThePlayerAndComesBack()
         {
-            OpenNewLevel();
+            OpenEditor();
             GameObject body = Place("1103", 2, 2, "slider_disapeartime", "0.5", "toggle_spacetime", "3").transform.Find("body").gameObject;
             Place("1024", 2, 3);
             Place("1025", 17, 0);
@@ -319,7 +276,7 @@ namespace Game.Tests
         [Fact]
         public void TimersSignalOnTheirClockAndClocksZeroTheLevelTime()
         {
-            OpenNewLevel();
+            OpenEditor();
             Place("1212", 2, 4, "select_triggerid", "1", "select_starttime", "1", "select_endtime", "2");
             Place("1211", 4, 4, "select_receiveid", "1", "choice_receivestatus", "1", "select_triggerid", "2", "select_time", "1");
             SceneItemBase[] doors = { Place("1203", 8, 0, "select_receiveid", "1", "choice_receivestatus", "1"), Place("1203", 10, 0, "select_receiveid", "2", "choice_receivestatus", "1") };
@@ -332,7 +289,7 @@ namespace Game.Tests
             Engine.Wait(0.8f);
             Assert.Equal(new[] { false, true }, doors.Select(Opened));
             // the second clock, picked up while the first one's offset stands, still brings the time to zero
-            Walk("btn_right", 1.5f);
+            Hold("btn_right", 1.5f);
             Assert.False(clocks[0].gameObject.activeSelf || clocks[1].gameObject.activeSelf);
             Assert.True(InitGame.Instance.gameTime < 1.5f, "level time " + InitGame.Instance.gameTime);
         }
@@ -340,7 +297,7 @@ namespace Game.Tests
         [Fact]
         public void AWaterColumnLiftsWhatEntersIt()
         {
-            OpenNewLevel();
+            OpenEditor();
             SceneItemBase water = Place("1106", 3, 0, "slider_height", "4");
             Play();
             Engine.Wait(1.5f);

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in is one global frame loop: tests run one at a time.
@@ -42,6 +44,58 @@ namespace Game.Tests
             catch (IOException)
             {
             }
+        }
+    }
+
+    /// <summary>Base of tests that build a level in the editor and play it, driving the host's commands.</summary>
+    public abstract class EditorTest : GameTest
+    {
+        /// <summary>The game started as the host starts it, the player's role chosen, then the editor on a new level.</summary>
+        protected static EditMesh OpenEditor(string role = "0")
+        {
+            SceneTable.Register();
+            SceneManager.LoadScene("Start");
+            Engine.Tick();
+            ChartManager.Instance.PutSetingValue("Role", role);
+            ChartManager.selectEditMap = "";
+            GameCenter.Instance.GameStatus = GameStatus.Edit;
+            SceneManager.LoadScene("EditScene");
+            Engine.Tick(3);
+            return EditMesh.Instance;
+        }
+
+        /// <summary>Picks an item from the editor's palette (its tab, then the item, unless picked already), taps it onto a
+        /// cell, then sets its parameters as the item window does; the item placed there, or null.</summary>
+        protected static SceneItemBase Place(string id, int x, int y, params string[] metas)
+        {
+            Click("Canvas_EditMain/typeBar/tabs/tog" + (ChartManager.Instance.FindSceneItemChart(id).type - 1));
+            UISceneItem entry = UnityEngine.Object.FindObjectsOfType<UISceneItem>().First(i => i.sceneItemInfo.id == id);
+            if (!entry.isClick)
+            {
+                Assert.True(UiCommands.Click(entry.gameObject));
+            }
+            Assert.Null(PointerCommands.Tap(new[] { "tap", x + "", y + "" }));
+            Engine.Tick();
+            SceneItemBase item = EditMesh.Instance.GetSceneItemOne(new Vector2(x, y));
+            for (int i = 0; item != null && i < metas.Length; i += 2)
+            {
+                item.PutItemMeta(metas[i], metas[i + 1]);
+            }
+            return item;
+        }
+
+        protected static void Click(string path)
+        {
+            Assert.Null(UiCommands.Run("click", new[] { "click", path }));
+            Engine.Tick();
+        }
+
+        /// <summary>Holds a button of the control window down for a time.</summary>
+        protected static void Hold(string button, float seconds)
+        {
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/" + button }));
+            Engine.Wait(seconds);
+            Assert.Null(UiCommands.Run("lift", new[] { "lift", "Canvas_Control/" + button }));
         }
     }
 }
