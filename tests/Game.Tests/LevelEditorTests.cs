@@ -263,17 +263,6 @@ namespace Game.Tests
             Assert.Equal("bg_desert", BackGroundEffect.instance.GetCurrentGround().name);
         }
    
-        /// <summary>Runs frames until no request is in flight.</summary>
-        private static void Settle()
-        {
-            do
-            {
-                Engine.Tick();
-            }
-            while (WebRequests.InFlight > 0 && WebRequests.WaitAll(10000));
-            Engine.Tick(2);
-        }
-
         /// <summary>Sends a request as the game does and waits for its answer.</summary>
         private static void Send(string name, System.Action<byte[]> reply, params object[] values)
         {

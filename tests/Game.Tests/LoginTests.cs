@@ -27,15 +27,6 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        /// <summary>Runs frames until no request is in flight and what answered them has run.</summary>
-        private static void Settle()
-        {
-            int answered = WebRequests.Finished;
-            Engine.Tick(3);
-            Host.FinishRequests(answered);
-            Assert.Equal(0, WebRequests.InFlight);
-        }
-
         private readonly Host host = new Host();
 
         /// <summary>Starts the game as the example's Program does: the "Start" scene, with what it asks of the server answered.</summary>

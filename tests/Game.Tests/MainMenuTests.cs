@@ -35,7 +35,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs frames until five pass with no request in flight; nothing may have thrown.</summary>
-        private static void Settle()
+        private static new void Settle()
         {
             for (int quiet = 0; quiet < 5; quiet++)
             {

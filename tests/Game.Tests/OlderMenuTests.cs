@@ -45,14 +45,9 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        private static void Settle()
+        private static new void Settle()
         {
-            do
-            {
-                Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
-                Engine.Tick(3);
-            }
-            while (WebRequests.InFlight > 0);
+            GameTest.Settle();
             Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
         }
 

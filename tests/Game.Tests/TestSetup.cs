@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -32,6 +33,16 @@ namespace Game.Tests
                 Engine.Tick();
                 System.Threading.Thread.Sleep(1);
             }
+        }
+
+        /// <summary>Runs frames until the web requests they send are answered and the answers handled, as the host does after
+        /// each command.</summary>
+        protected static void Settle()
+        {
+            int answered = WebRequests.Finished;
+            Engine.Tick(3);
+            Host.FinishRequests(answered);
+            Assert.Equal(0, WebRequests.InFlight);
         }
 
         public virtual void Dispose()
