@@ -11,4 +11,8 @@ public class EmailReward
         this.iconId = iconId;
         this.num = num;
     }
+
+    public EmailReward()//读回包时用
+    {
+    }
 }

@@ -1,8 +1,8 @@
 // The game-server stand-in's part for the older main-menu screens, on the levels, follows, feedback and goods the
 // main menu's parts keep (MainMenu.cs, MainMenuPlayers.cs): the all-levels list, an uploaded level's jackpot and its
 // claim, the rank boards, the advanced challenge mode and its fees, the social feed (the players' levels and their
-// text posts, with replies), collected levels, profiles, name and avatar, feedback, after-level comments and the
-// older achievements (their rewards go to the mailbox).
+// text posts, with replies), collected levels, profiles, name and avatar, feedback, after-level comments, the
+// older achievements (their rewards go to the mailbox) and the older mail window's list.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -471,6 +471,19 @@ public sealed partial class GameServer
             Mail(uid, "成就奖励", a.description, int.Parse(r.itemID), r.num);
         }
         return Status(1);
+    }
+
+    /// <summary>uid → Email list: the player's mail (the same the newer mail panel lists), faId the mail's number, its
+    /// rewards those not claimed yet.</summary>
+    [Request("get_email")]
+    private byte[] GetEmail(MessageData body)
+    {
+        int uid = body.GetInt();
+        return Reply(state.mails.Where(m => m.reciveId == uid && m.idDel == 0).Select(m => new Email
+        {
+            faId = m.id, shouId = uid, faTime = m.sendTime, message = m.emailText, zhutiName = m.emailTitle, stateRead = m.isRead, stateIcon = m.isReceive,
+            rewards = m.isReceive == 0 && m.goodsNum > 0 ? new List<EmailReward> { new EmailReward(m.goodsId, m.goodsNum) } : new List<EmailReward>()
+        }).ToList());
     }
 
     /// <summary>The id of the next level uploaded.</summary>

@@ -385,30 +385,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AMailAndItsContent()
+        public void TheMailListedOpenedClaimedAndDeleted()
         {
-            Launch(Account("alice"));
+            // ten levels passed: the achievement's two rewards come as two mails
+            UserInfo bob = Account("bob"), me = Account("alice");
+            for (int i = 1; i <= 10; i++)
+            {
+                Send("play_level_after", me.id, Upload(bob, "bob" + i), 1, 30, 0);
+            }
+            Assert.Equal(1, Send("get_achevement_reward", me.id, 2).GetInt());
+            int gold = Gold(me);
+            Launch(me);
             Run("click " + M + "menu/btn_mail");
-            var window = (UIMainEmailWindow)HWindowManager.Instance.GetWindow("Canvas_Email");
-            var mail = new Email { zhutiName = "成就奖励", faTime = "2026-01-01", message = "恭喜", stateRead = 0, rewards = new List<EmailReward> { new EmailReward(1, 100), new EmailReward(2, 5) } };
-            UIMailItem row = window.list_email.AddItem<UIMailItem>();
-            row.SetMailTile(mail.zhutiName);
-            row.SetMailDate(mail.faTime);
-            row.SetMailStatus(mail.stateRead == 1);
-            Assert.Equal("mail_unread", row.img_mail.sprite.name);
-            row.SetRead();
-            Assert.Equal("成就奖励 2026-01-01 已读", Rows("Canvas_Email/list"));
+            string list = "Canvas_Email/list", mail = "成就奖励 " + DateTime.Now.ToString("yyyy-MM-dd"), c = "Canvas_Email/content/panel/";
+            string[] rows = Rows(list).Split(';');
+            Assert.Equal(new[] { mail, mail }, rows.Skip(rows.Length - 2));
+            ClickRow(list, rows.Length - 2, ".");
+            Assert.Equal(mail + " 已读", Rows(list).Split(';')[rows.Length - 2]);
+            Assert.Equal("成就奖励 通关10个关卡 200", string.Join(" ", new[] { "title", "text", "rewards" }.Select(t => string.Join(" ", Host.FindPath(c + t).GetComponentsInChildren<Text>().Select(x => x.text)))));
 
-            UIEmailContentPanel content = window.uimainemailwindow;
-            content.ShowContentPanel();
-            content.SetEmailTitle(mail.zhutiName);
-            content.SetInDate(mail.faTime);
-            content.SetEmailContent(mail.message);
-            content.AddReward(mail.rewards);
-            Assert.Contains("  title: 成就奖励", Screen());
-            Assert.Equal("100 5", string.Join(" ", content.rewardRoot.GetComponentsInChildren<Text>().Select(t => t.text)));
-            content.AddReward(new List<EmailReward>());
-            Assert.False(content.reward_panel.activeSelf);
+            Run("click " + c + "btn_draw");
+            Engine.Wait(0.2f);
+            Assert.Contains("  back: <获得物品>", Screen());
+            Assert.Equal("ui_gold 200", UIGainItemWindow.Instance.img_item.sprite.name + " " + UIGainItemWindow.Instance.txt_itemnum.text);
+            Assert.Equal(gold + 200, Gold(me));
+            ClickRow(list, rows.Length - 2, ".");
+            Assert.Contains("  btn_draw: <领取> (off)", Screen());
+            Run("click " + c + "btn_delete");
+            Assert.Equal(rows.Length - 1, Host.FindPath(list).GetComponent<UIListView>().GetLength());
+            Assert.False(Host.FindPath("Canvas_Email/content").transform.Find("panel").gameObject.activeSelf);
         }
 
         [Fact]
