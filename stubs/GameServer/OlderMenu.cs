@@ -486,6 +486,19 @@ public sealed partial class GameServer
         }).ToList());
     }
 
+    /// <summary>uid → StoreGoods list: the shop's goods (ShopTables) for crystals, hot (rexiao) the number of players who
+    /// own it.</summary>
+    [Request("get_store_goods")]
+    private byte[] GetStoreGoods(MessageData body)
+    {
+        WithId(body.GetInt());
+        return Reply(Table<ShopTables>().Select(g => new StoreGoods
+        {
+            classId = 1, overtime = "0", rexiao = state.ownedGoods.Count(o => o.gid == g.id),
+            listgoods = new List<Reward> { new Reward { key = g.id, value = g.Number } }, listprice = new List<Reward> { new Reward { key = 1, value = g.ItemPrice } }
+        }).ToList());
+    }
+
     /// <summary>The id of the next level uploaded.</summary>
     private int NextLevelId() => PlayerLevels.Select(l => l.id).DefaultIfEmpty(1000).Max() + 1;
 

@@ -371,17 +371,16 @@ namespace Game.Tests
             Run("toggle Canvas_Character/tabs/tab1");
             Assert.Equal("Mr.Explorer 一个盗取了黑暗魔法师宝石的探险家", Shown("Canvas_Character/description/Text_Name") + " " + Shown("Canvas_Character/description/Text_Discrib"));
 
-            // a store tile: a discounted good with a gift, then one the player owns
+            // the store: its gold and diamond tiles, then the shop's goods
             Run("click Canvas_Character/btn_close");
             Run("click " + M + "menu/btn_store");
-            var tile = Host.FindPath("Canvas_Store/list").GetComponent<UIListView>().AddItem<UIMainCollectItem>();
-            var goods = new StoreGoods { classId = 1, overtime = "0", zhekou = 80, song = new List<Reward> { new Reward { key = 1, value = 5 } },
-                listgoods = new List<Reward> { new Reward { key = 1013, value = 1 } }, listprice = new List<Reward> { new Reward { key = 1, value = 100 } } };
-            tile.SetInfo(goods);
-            Assert.Equal("80 100 -20% 5", string.Join(" ", new[] { tile.text_goodprice, tile.text_goodprice1, tile.text_border }.Select(t => t.text)) + " " + tile.zengsongobj.transform.Find("Text_num").GetComponent<Text>().text);
-            UserInfoManager.userHasItem.Add(1013);
-            tile.SetInfo(goods);
-            Assert.False(tile.text_goodprice.gameObject.activeSelf || tile.img_border.gameObject.activeSelf);
+            Assert.Contains("  gold: <金币>", Screen());
+            Run("toggle Canvas_Store/tabs/tab1");
+            Assert.DoesNotContain("  gold: <金币>", Screen());
+            Assert.Equal("60;80;100;150;80;120;60", Rows("Canvas_Store/list"));
+            Assert.Equal("ui-touxiangkuang-jin", Host.FindPath("Canvas_Store/list").GetComponent<UIListView>().GetItem(2).GetComponent<UIMainCollectItem>().itemimg.sprite.name);
+            Run("toggle Canvas_Store/tabs/tab0");
+            Assert.Contains("  diamond: <钻石>", Screen());
         }
 
         [Fact]
