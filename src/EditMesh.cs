@@ -650,6 +650,7 @@ public class EditMesh : MonoBehaviour {
                                 () => {
                                     XUploadMapData xUploadMapData = new XUploadMapData ();
                                     MessageData messageData = new MessageData ();
+                                    editSceneInfo.AddExtraSceneData (new ExtraSceneData (1, textureInfo));
                                     messageData.AddObject (editSceneInfo);
                                     xUploadMapData.mapbytes = messageData.ToDataBytes ().ToList ();
 

@@ -24,6 +24,7 @@ public class UIAllLevelItem : MonoBehaviour {
             GameCenter.Instance.GameStatus = GameStatus.Gaming;
             MessageData network = new MessageData(textes2);
             network.Pakcet2Object(GameCenter.Instance.mEditSceneInfo);
+            GameCenter.Instance.PutPalyerLevel(level.levelVo);
             GameCenter.Instance.LoadSceneAsync("EditScene");
         }, (string error) => {
             UITipsWindow.Instance.ShowDialog(error, () => UITipsWindow.Instance.Shut(), "");

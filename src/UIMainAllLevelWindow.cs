@@ -67,7 +67,7 @@ public class UIMainAllLevelWindow : HWindowBase
                  foreach (var v in xds)
                  {
                      uilist.AddItem<UIMineUploadItem>().SetLevelInfo(v);
-                     uilist.GetItem(uilist.GetLength() - 1).GetComponent<UIAllLevelItem>().SetLevel(new UserLevel { levelName = v.levelName, levelUser = v.userName, levelURL = v.levelUrl });
+                     uilist.GetItem(uilist.GetLength() - 1).GetComponent<UIAllLevelItem>().SetLevel(new UserLevel { levelName = v.levelName, levelUser = v.userName, levelURL = v.levelUrl, levelVo = v });
                  }
              }, (error =>
              {

@@ -105,7 +105,9 @@ namespace Game.Tests
 
         private static EditSceneInfo Level(string name, string jackpot)
         {
-            var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, SceneInfo = new List<SceneItemInfo>() };
+            // a birth point and, a cell on, the end point
+            var items = new List<SceneItemInfo> { new SceneItemInfo { id = "1024", pos = new Position2(1, 0), metas = new List<MetaValue>() }, new SceneItemInfo { id = "1025", pos = new Position2(2, 0), metas = new List<MetaValue>() } };
+            var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, SceneInfo = items };
             string capture = Convert.ToBase64String(new Texture2D(150, 100, TextureFormat.RGB24, false).EncodeToPNG());
             level.setInfo = new List<MetaValue> { new MetaValue("set_LevelName", name), new MetaValue("set_jiangchi", jackpot), new MetaValue("capture", capture) };
             level.AddExtraSceneData(new ExtraSceneData(1, new Texture2D(75, 50, TextureFormat.RGB24, false).EncodeToPNG()));
@@ -205,6 +207,19 @@ namespace Game.Tests
             Assert.Equal("EditScene", SceneManager.GetActiveScene().name);
             Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
             Assert.Equal("bob9", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
+
+            // played to its end: the time shown, the pass recorded
+            Engine.Wait(2f);
+            Run("press Canvas_Control/btn_right");
+            Engine.Wait(1f);
+            Run("lift Canvas_Control/btn_right");
+            TickUntil(() => Host.FindPath("Canvas_LevelFinish/panel_finish/textTime").GetComponent<Text>().text != "");
+            Settle();
+            Assert.Equal("00:03", Shown("Canvas_LevelFinish/panel_finish/textTime"));
+            Assert.DoesNotContain(Screen(), l => l.Contains("正在计算结果中"));
+            var levels = new List<XUserLevelVo>();
+            Send("get_allevel", UserInfoManager.userinfo.id, 1, 1).Pakcet2Object(levels);
+            Assert.Equal(1, levels.Find(l => l.levelName == "bob9").isPassed);
         }
 
         [Fact]
@@ -235,6 +250,19 @@ namespace Game.Tests
             Assert.Equal("first", GameCenter.Instance.currentNetlevelItem.levelName);
             Assert.Equal(500, GameCenter.Instance.currentNetlevelItem.levelMoneyoneNum);
             Assert.Equal("first", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
+
+            // saved back to the server with its capture: the uploaded tab shows it
+            Run("click Canvas_EditMain/typeBar/btn_save");
+            Run("click Canvas_Tip/dialog/btn_ok");
+            Assert.Equal("保存成功！", UITipsWindow.Instance.textContent.text);
+            Run("click Canvas_Tip/dialog/btn_ok");
+            Run("click Canvas_EditMain/btn_back");
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main");
+            Settle();
+            Run("click " + M + "menu/btn_mylevels");
+            Run("toggle " + M + "UIPanelEdit/levels/tabs/tab1");
+            Assert.Equal("first 领取 试玩 详情", Rows(M + "UIPanelEdit/levels/list"));
+            Assert.Equal(75, ((Texture2D)Host.FindPath(M + "UIPanelEdit/levels/list").GetComponent<UIListView>().GetItem(0).GetComponent<UIUpLoadItem>().previewimage.texture).width);
         }
 
         [Fact]
