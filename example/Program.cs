@@ -2,6 +2,7 @@
 // commands from standard input, one a line, printing what changed on screen.
 using System;
 using System.IO;
+using System.Net;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -9,8 +10,18 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        // The game-server stand-in on a free loopback port, keeping what it is sent beside the game's saved data.
-        var server = new GameServer(0, null, Path.Combine(Application.persistentDataPath, "GameServer.json"));
+        // The game-server stand-in, keeping what it is sent beside the game's saved data, on the loopback port of the last
+        // start when it is free (the level addresses the game keeps name it), else on a free one.
+        string state = Path.Combine(Application.persistentDataPath, "GameServer.json");
+        GameServer server;
+        try
+        {
+            server = new GameServer(new Uri(PlayerPrefs.GetString(HttpUrls.ServerSetting, "http://127.0.0.1:0/")).Port, null, state);
+        }
+        catch (HttpListenerException)
+        {
+            server = new GameServer(0, null, state);
+        }
         PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
         SceneTable.Register();
         SceneManager.LoadScene("Start");

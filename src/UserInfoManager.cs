@@ -32,7 +32,7 @@ public class UserInfoManager
     public static void ModifyChallengeStatus(int levelID)
     {
         localchallengeData = LoadChallengeData();
-        XUserLevelVo level = localchallengeData.challengeLevels.Find(v1 => v1.levelId == levelID);
+        XUserLevelVo level = localchallengeData?.challengeLevels.Find(v1 => v1.levelId == levelID);
         if(level != null)
         {
             level.isPassed = 1;

@@ -89,6 +89,8 @@ public class XUIPanelLevelFinish : UIPanelExtension
                 {
                     fanxinLevelID = GameCenter.Instance.userLevelVo.levelId;
                 }
+                //进阶挑战中的关卡记为已通过
+                UserInfoManager.ModifyChallengeStatus(fanxinLevelID);
                    
                 MessageData message = new MessageData();
                 message.AddInt(XUserInfoManager.XUserInfo.id);

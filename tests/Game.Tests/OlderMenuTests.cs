@@ -159,6 +159,19 @@ namespace Game.Tests
             Settle();
         }
 
+        /// <summary>Plays the level started (its end a cell right of its birth point) to its end; the time the finish shows.</summary>
+        private string PlayToTheEnd()
+        {
+            TickUntil(() => Host.FindPath("Canvas_Control/btn_right") != null);
+            Engine.Wait(2f);
+            Run("press Canvas_Control/btn_right");
+            Engine.Wait(1f);
+            Run("lift Canvas_Control/btn_right");
+            TickUntil(() => Host.FindPath("Canvas_LevelFinish/panel_finish/textTime").GetComponent<Text>().text != "");
+            Settle();
+            return Shown("Canvas_LevelFinish/panel_finish/textTime");
+        }
+
         private static string Shown(string path)
         {
             return Host.FindPath(path).GetComponent<Text>().text;
@@ -209,13 +222,7 @@ namespace Game.Tests
             Assert.Equal("bob9", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
 
             // played to its end: the time shown, the pass recorded
-            Engine.Wait(2f);
-            Run("press Canvas_Control/btn_right");
-            Engine.Wait(1f);
-            Run("lift Canvas_Control/btn_right");
-            TickUntil(() => Host.FindPath("Canvas_LevelFinish/panel_finish/textTime").GetComponent<Text>().text != "");
-            Settle();
-            Assert.Equal("00:03", Shown("Canvas_LevelFinish/panel_finish/textTime"));
+            Assert.Equal("00:03", PlayToTheEnd());
             Assert.DoesNotContain(Screen(), l => l.Contains("正在计算结果中"));
             var levels = new List<XUserLevelVo>();
             Send("get_allevel", UserInfoManager.userinfo.id, 1, 1).Pakcet2Object(levels);
@@ -484,6 +491,30 @@ namespace Game.Tests
             Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
             Assert.Equal("bob2", GameCenter.Instance.userLevelVo.levelName);
             Assert.Equal("bob2", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
+        }
+
+        [Fact]
+        public void AChallengeLevelPassedIsMarkedInTheChallengeSet()
+        {
+            UserInfo bob = Account("bob"), me = Account("alice");
+            Upload(bob, "hop");
+            Send("play_level_after", me.id, 1, 0, 30, 0);
+            Send("play_level_after", me.id, 2, 0, 30, 0);
+            Launch(me);
+            string p = M + "UIPanelChallenge/";
+            Run("click " + M + "Panel_Top/btn_challenge");
+            Run("toggle " + p + "sides/tab2");
+            Run("click " + p + "recommend/item0");
+            Run("click " + p + "desc/card/btn_start");
+            PlayToTheEnd();
+            Assert.Equal(1, UserInfoManager.LoadChallengeData().challengeLevels.Single().isPassed);
+
+            Run("click Canvas_LevelFinish/panel_finish/buttonConfirm");
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main");
+            Settle();
+            Run("click " + M + "Panel_Top/btn_challenge");
+            Run("toggle " + p + "sides/tab2");
+            Assert.True(Host.FindPath(p + "recommend/item0").GetComponent<UIChallengeItem>().isPassObj.activeSelf);
         }
 
         [Fact]
