@@ -158,15 +158,57 @@ public class XUIPanelMail : UIPanelExtension
 		{
 			XLevelEmail xLevelEmail = uIListViewMall.GetItem(i).GetComponent<XMallItem>().xLevelEmail;
 
-			if (xLevelEmail.isReceive == 1)
+			if (xLevelEmail.isReceive == 0)
 			{
 				XLE.Add(xLevelEmail);
 			}
 		}
+		AKeyToSend(0);
 	}
 
 	void AKeyToDel()
 	{
+		XLE.Clear();
+		isGet = false;
+
+		for (int i = 0; i < uIListViewMall.GetLength(); i++)
+		{
+			XLE.Add(uIListViewMall.GetItem(i).GetComponent<XMallItem>().xLevelEmail);
+		}
+		AKeyToSend(0);
+	}
+
+	/// <summary>
+	/// 逐封领取（isGet）或删除XLE里的邮件，领到的显示出来，完成后刷新邮件
+	/// </summary>
+	void AKeyToSend(int index)
+	{
+		if (index >= XLE.Count)
+		{
+			MallDisplay();
+			return;
+		}
+
+		BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("read_receive_del_email_prize"), (b) =>
+		{
+			if (isGet && MessageData.CreateMessage(b).GetInt() == 0)
+			{
+				AwardItem awardItem = new AwardItem { id = XLE[index].goodsId, number = XLE[index].goodsNum };
+				HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelReceiveAward>().BasePanel.Display(awardItem);
+			}
+			AKeyToSend(index + 1);
+
+		}, (e) =>
+		{
+			UITipsWindow.Instance.ShowDialog(e, true);
+		}, () =>
+		{
+			MessageData messageData = new MessageData();
+			messageData.AddInt(XUserInfoManager.XUserInfo.id);
+			messageData.AddInt(XLE[index].id);
+			messageData.AddInt(isGet ? 1 : 2);
+			return messageData;
+		});
 	}
 
 	/// <summary>

@@ -80,6 +80,7 @@ public class XUIPanelMallOpen : UIPanelExtension
 				HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelReceiveAward>().BasePanel.Display(awardItem);
 				BasePanel.Shut();
 				xMallItem.AlreadyReceived(1);
+				xLevelEmail.isReceive = 1;
 			}
 			else
 			{

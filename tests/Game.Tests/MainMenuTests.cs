@@ -394,7 +394,6 @@ namespace Game.Tests
             const string list = "XUIPanelMail/goMall/uIListViewMall";
             XMallItem mail = Items<XMallItem>(list).Single();
             Assert.Equal("欢迎来到幻境制造", mail.uITextContent.text);
-            Click("XUIPanelMail/buttonGet");
             Click(mail, "buttonOpenMall");
             Assert.True(Shown<XUIPanelMallOpen>());
             Assert.Equal("100", Text("XUIPanelMallOpen/uITextAward"));
@@ -418,6 +417,40 @@ namespace Game.Tests
             Click("XUIPanelMail/uIToggleRootMall/Toggle0");
             Click("XUIPanelMail/uIToggleRootMall/Toggle1");
             Assert.Equal(new[] { me.username, "官方" }, Items<XFeedbackItem>(feedback).Select(v => v.iTextUserName.text));
+        }
+
+        [Fact]
+        public void MailIsClaimedAllAtOnceAndDeletedAllAtOnce()
+        {
+            // ten levels passed: the older achievement's two rewards come as two mails
+            XUserInfoData other = Guest("other"), player = Guest();
+            for (int i = 1; i <= 10; i++)
+            {
+                Upload(other, "星空" + i, "1001");
+                Send("play_level_after", player.id, 1000 + i, 1, 30, 0);
+            }
+            Assert.Equal(1, Send("get_achevement_reward", player.id, 2));
+            int crystals = Guest().money_one;
+            OpenMain();
+            Click("XUIPanelBackground/buttonMall");
+            const string list = "XUIPanelMail/goMall/uIListViewMall";
+            XMallItem mail = Items<XMallItem>(list).Find(m => m.xLevelEmail.goodsNum == 5);
+            Click(mail, "buttonOpenMall");
+            Click("XUIPanelMallOpen/buttonAward");
+            Click("XUIPanelReceiveAward/buttonClose");
+            Click(mail, "buttonOpenMall");
+            Assert.False(Find("XUIPanelMallOpen/buttonAward").GetComponent<Button>().interactable);
+            Click("XUIPanelMallOpen/buttonRetrun");
+
+            int mails = Items<XMallItem>(list).Count;
+            Click("XUIPanelMail/buttonGet");
+            Assert.Contains("X200", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Select(v => v.uITextAward.text));
+            Assert.All(Items<XMallItem>(list), m => Assert.Equal(1, m.xLevelEmail.isReceive));
+            Assert.Equal(mails, Items<XMallItem>(list).Count);
+            Assert.True(Guest().money_one >= crystals + 200);
+            Click("XUIPanelReceiveAward/buttonClose");
+            Click("XUIPanelMail/buttonDel");
+            Assert.Empty(Items<XMallItem>(list));
         }
 
         [Fact]
