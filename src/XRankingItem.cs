@@ -223,11 +223,23 @@ public class XRankingItem : MonoBehaviour {
     }
     private void ButtonAward()
     {
-        AwardItem awardItem = new AwardItem();
-        awardItem.id = 0;
-        awardItem.number = 0;
+        BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("receive_ranking_reward"), (b) =>
+        {
+            AwardItem awardItem = new AwardItem();
+            MessageData.CreateMessage(b).Pakcet2Object(awardItem);
+            buttonAward.interactable = false;
 
-        HWindowManager.Instance.RefirshActiveWindow();
-        HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelReceiveAward>().BasePanel.Display(awardItem);
+            HWindowManager.Instance.RefirshActiveWindow();
+            HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelReceiveAward>().BasePanel.Display(awardItem);
+        }, (e) =>
+        {
+            UITipsWindow.Instance.ShowDialog(e, true);
+        }, () =>
+        {
+            MessageData messageData = new MessageData();
+            messageData.AddInt(GetComponentInParent<XUIPanelRanking>().uIToggleRoot.GetSelectIndex());
+            messageData.AddInt(XUserInfoManager.XUserInfo.id);
+            return messageData;
+        });
     }
 }

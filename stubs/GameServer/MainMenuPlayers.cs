@@ -1,5 +1,5 @@
 // The game-server stand-in's part for the main menu's screens (Canvas_newMain), players: profiles and follows,
-// name/intro/avatar changes, achievements, the seven-day sign-in and daily tasks, leaderboards, mail, feedback,
+// name/intro/avatar changes, achievements, the seven-day sign-in and daily tasks, leaderboards and their rewards, mail, feedback,
 // the shop and the goods a player owns.
 using System;
 using System.Collections.Generic;
@@ -216,14 +216,30 @@ public sealed partial class GameServer
         }
     }
 
+    private sealed partial class State
+    {
+        public List<int[]> rankingRewards = new List<int[]>();//[uid, board]: the board's reward claimed
+    }
+
+    /// <summary>A board's places: the players with a score, the highest first; istrue 1 for a place in the top ten whose
+    /// reward is not claimed, 2 claimed, else 0.</summary>
+    private List<XLevelRankingVo> Ranked(int board)
+    {
+        return accounts.Select(a => new { a.info, score = Score(board, a.info.id) }).Where(x => x.score > 0).OrderByDescending(x => x.score)
+            .Select((x, i) => new XLevelRankingVo
+            {
+                index = i + 1, uid = x.info.id, username = x.info.username, head = x.info.head, rankingNum = x.score,
+                istrue = state.rankingRewards.Exists(r => r[0] == x.info.id && r[1] == board) ? 2 : i < 10 ? 1 : 0
+            }).ToList();
+    }
+
     /// <summary>[board, uid] → XLevelRankingUserVo: the top ten; the player's own row (rank -1 and score -1 when
     /// unranked) is appended when it is not among them (isContain 1).</summary>
     [Request("m_level_ranking")]
     private byte[] MLevelRanking(MessageData body)
     {
         int board = body.GetInt(), uid = body.GetInt();
-        List<XLevelRankingVo> ranked = accounts.Select(a => new { a.info, score = Score(board, a.info.id) }).Where(x => x.score > 0).OrderByDescending(x => x.score)
-            .Select((x, i) => new XLevelRankingVo { index = i + 1, uid = x.info.id, username = x.info.username, head = x.info.head, rankingNum = x.score, istrue = 0 }).ToList();
+        List<XLevelRankingVo> ranked = Ranked(board);
         XUserInfoData me = WithId(uid).info;
         XLevelRankingVo mine = ranked.Find(r => r.uid == uid) ?? new XLevelRankingVo { index = -1, uid = uid, username = me.username, head = me.head, rankingNum = -1, istrue = 0 };
         List<XLevelRankingVo> top = ranked.Take(10).ToList();
@@ -233,6 +249,23 @@ public sealed partial class GameServer
             top.Add(mine);
         }
         return Reply(new XLevelRankingUserVo { lkv = mine, list = top, isContain = contained ? 0 : 1 });
+    }
+
+    /// <summary>[board, uid] → AwardItem: the reward of the player's place in the board's top ten, 10 crystals for each
+    /// place below the eleventh, once a board.</summary>
+    [Request("receive_ranking_reward")]
+    private byte[] ReceiveRankingReward(MessageData body)
+    {
+        int board = body.GetInt(), uid = body.GetInt();
+        XLevelRankingVo place = Ranked(board).Find(r => r.uid == uid);
+        if (place == null || place.istrue != 1)
+        {
+            throw new Refused(403, "No reward to claim");
+        }
+        state.rankingRewards.Add(new[] { uid, board });
+        var reward = new AwardItem { id = 1, number = (11 - place.index) * 10 };
+        Give(uid, reward.id, reward.number);
+        return Reply(reward);
     }
 
     // ---- mail and feedback ----

@@ -589,7 +589,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FourLeaderboardsListTheTopWithThePlayersOwnRow()
+        public void FourLeaderboardsListTheTopWithThePlayersOwnRowAndAPlacesRewardIsClaimedOnce()
         {
             XUserInfoData other = Guest("other");
             Upload(other, "星空", "1001,1004");
@@ -607,6 +607,18 @@ namespace Game.Tests
             Assert.Equal(new[] { me.username, "1", "挑战关卡数" }, new[] { played.uITextUserName.text, played.uITextLikeNumber.text, played.uIText.text });
             Click("XUIPanelRanking/uIToggleRoot/Toggle3");
             Assert.Equal("你还没有数据。快去挑战吧", Items<XRankingItem>(list).Single().uIText.text);
+            Assert.False(Items<XRankingItem>(list).Single().buttonAward.interactable);
+
+            // first on the challenge board: its reward claimed, once
+            int crystals = Guest().money_one;
+            Click("XUIPanelRanking/uIToggleRoot/Toggle1");
+            Click(Items<XRankingItem>(list).Single(), "buttonAward");
+            Assert.Equal("X100", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
+            Assert.Equal(crystals + 100, Guest().money_one);
+            Click("XUIPanelReceiveAward/buttonClose");
+            Click("XUIPanelRanking/uIToggleRoot/Toggle0");
+            Click("XUIPanelRanking/uIToggleRoot/Toggle1");
+            Assert.False(Items<XRankingItem>(list).Single().buttonAward.interactable);
         }
     
         [Fact]
