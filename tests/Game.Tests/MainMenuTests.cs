@@ -548,6 +548,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSettingsTheProfileEditAndTheFramePickerAreClosed()
+        {
+            OpenMain();
+            Click("XUIPanelBackground/buttonSetting");
+            Click("UIPanelSetting/buttonClose");
+            Assert.False(Shown<UIPanelSetting>());
+            Click("XUIPanelBackground/buttonHead");
+            Click("XUIPanelUserInfomation/button_Edit");
+            Click("XUIPanelChangeInfo/buttonCancel");
+            Assert.False(Shown<XUIPanelChangeInfo>());
+            Click("XUIPanelUserInfomation/button_PictureFrame");
+            Click("XUIPictureFrame/buttonClose");
+            Assert.False(Shown<XUIPictureFrame>());
+            Assert.True(Shown<XUIPanelUserInfomation>());
+        }
+
+        [Fact]
         public void ACabinSkinIsChangedAndKept()
         {
             OpenMain();
