@@ -32,6 +32,15 @@ public class GameCenter : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
+    void Update()
+    {
+        //返回键
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            HWindowManager.Instance.Escape();
+        }
+    }
+
     public bool HasDontDestoryObject(string key)
     {
         return dontDestoryObject.ContainsKey(key) && dontDestoryObject[key] != null;

@@ -57,6 +57,7 @@ public class HWindowBase : MonoBehaviour, IUISubject, IWindow
         {
             return;
         }
+        HWindowManager.Instance.Opened(panel);
         switch (panel.panelType)
         {
             case PanelType.Default:

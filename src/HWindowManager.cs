@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// 窗口管理：窗口在Awake时按名字注册（记下所在场景），显示时入栈，Shut时出栈
+/// 窗口管理：窗口在Awake时按名字注册（记下所在场景），显示时入栈，Shut时出栈；返回键关闭最近打开的窗口或Panel
 /// </summary>
 public class HWindowManager
 {
@@ -12,6 +12,7 @@ public class HWindowManager
     private Dictionary<string, HWindowBase> windows = new Dictionary<string, HWindowBase>();
     private Dictionary<string, string> windowScenes = new Dictionary<string, string>();//窗口名->注册时的场景
     private List<HWindowBase> windowStack = new List<HWindowBase>();//窗口栈，栈顶在最后
+    private List<MonoBehaviour> openOrder = new List<MonoBehaviour>();//打开过的窗口和Panel，最近打开的在最后
 
     public static HWindowManager Instance
     {
@@ -38,6 +39,33 @@ public class HWindowManager
     {
         PopWindow(window);
         windowStack.Add(window);
+        Opened(window);
+    }
+
+    /// <summary>
+    /// 记下打开的窗口或Panel：返回键先关闭最近打开的
+    /// </summary>
+    public void Opened(MonoBehaviour ui)
+    {
+        openOrder.Remove(ui);
+        openOrder.Add(ui);
+    }
+
+    /// <summary>
+    /// 返回键：显示着的窗口和它们打开着的Panel里，最近打开的那个响应Escape
+    /// </summary>
+    public void Escape()
+    {
+        openOrder.RemoveAll(o => o == null);
+        MonoBehaviour last = openOrder.FindLast(o => o is UIPanel panel ? panel.panelStatus == PanelStatus.Show && panel.windowParent.windowStatus == WindowStatus.Display : ((HWindowBase)o).windowStatus == WindowStatus.Display);
+        if (last is UIPanel)
+        {
+            ((UIPanel)last).Escape();
+        }
+        else if (last != null)
+        {
+            ((HWindowBase)last).Escape();
+        }
     }
 
     public void PopWindow(HWindowBase window)

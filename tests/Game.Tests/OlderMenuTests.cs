@@ -714,6 +714,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBackKeyClosesWhatWasOpenedLastAPanelThenAWindow()
+        {
+            Launch(Account("alice"));
+            Run("click " + M + "menu/btn_store");
+            Run("click " + M + "Panel_Top/btn_setting");
+            var settings = HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<UIPanelSetting>().BasePanel;
+            var store = HWindowManager.Instance.GetWindow("Canvas_Store");
+            Assert.Equal(PanelStatus.Show, settings.panelStatus);
+            Run("key Escape");
+            Assert.Equal(PanelStatus.Close, settings.panelStatus);
+            Assert.Equal(WindowStatus.Display, store.windowStatus);
+            Run("key Escape");
+            Assert.Equal(WindowStatus.Close, store.windowStatus);
+            Assert.Equal(WindowStatus.Display, HWindowManager.Instance.GetWindow("Canvas_Main").windowStatus);
+        }
+
+        [Fact]
         public void TheItemObtainedPopupShowsEachItemInTurn()
         {
             Launch(Account("alice"));
