@@ -481,7 +481,7 @@ public sealed partial class GameServer
         int uid = body.GetInt();
         return Reply(state.mails.Where(m => m.reciveId == uid && m.idDel == 0).Select(m => new Email
         {
-            faId = m.id, shouId = uid, faTime = m.sendTime, message = m.emailText, zhutiName = m.emailTitle, stateRead = m.isRead, stateIcon = m.isReceive,
+            faId = m.id, shouId = uid, faTime = m.sendTime, message = m.emailText, zhutiName = m.emailTitle, stateRead = m.isRead,
             rewards = m.isReceive == 0 && m.goodsNum > 0 ? new List<EmailReward> { new EmailReward(m.goodsId, m.goodsNum) } : new List<EmailReward>()
         }).ToList());
     }
