@@ -53,11 +53,6 @@ namespace UnityEngine
             bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
-        }
-
         /// <summary>Sets a trigger; with no transitions here to consume it, it stays set.</summary>
         public void SetTrigger(string name)
         {

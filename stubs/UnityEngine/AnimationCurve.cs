@@ -11,18 +11,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
-        {
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
@@ -30,27 +18,6 @@ namespace UnityEngine
     {
         [SerializeField]
         private List<Keyframe> m_Curve = new List<Keyframe>();
-
-        public AnimationCurve()
-        {
-        }
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
-
-        public Keyframe[] keys
-        {
-            get { return m_Curve.ToArray(); }
-            set
-            {
-                m_Curve = new List<Keyframe>(value ?? new Keyframe[0]);
-                m_Curve.Sort((a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public int length => m_Curve.Count;
 
         // Before the first key and after the last the curve holds the end values (Unity's default clamp mode).
         public float Evaluate(float time)

@@ -52,12 +52,6 @@ namespace UnityEngine
             get { return Screen.height / (2f * m_OrthographicSize); }
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Vector3 eye = transform.position;
-            return new Vector3(eye.x + (position.x - Screen.width / 2f) / PixelsPerUnit, eye.y + (position.y - Screen.height / 2f) / PixelsPerUnit, eye.z + position.z);
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 eye = transform.position;

@@ -56,11 +56,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponent(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            return gameObjectValue.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObjectValue.GetComponents<T>();
@@ -81,34 +76,9 @@ namespace UnityEngine
             return gameObjectValue.GetComponentsInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return gameObjectValue.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return gameObjectValue.GetComponentsInParent<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            gameObjectValue.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            gameObjectValue.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            gameObjectValue.SendMessage(methodName, value, options);
         }
     }
 

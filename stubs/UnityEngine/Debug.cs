@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        // Stand-in only: false silences Log and LogWarning (errors are always written).
+        // Stand-in only: false silences Log (errors are always written).
         public static bool logEnabled = true;
 
         public static void Log(object message)
@@ -16,24 +16,10 @@ namespace UnityEngine
             }
         }
 
-        public static void Log(object message, Object context) => Log(message);
-
-        public static void LogWarning(object message)
-        {
-            if (logEnabled)
-            {
-                Console.Out.WriteLine("Warning: " + Text(message));
-            }
-        }
-
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + Text(message));
         }
-
-        public static void LogError(object message, Object context) => LogError(message);
 
         public static void LogException(Exception exception)
         {

@@ -12,17 +12,12 @@ namespace UnityEngine
     {
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<Invocation> invocations = new List<Invocation>();
         private static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
         private static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        private static readonly Queue<Action> mainThreadActions = new Queue<Action>();
 
         /// <summary>Runs once a frame after FixedUpdate: the physics stand-in hooks its step here.</summary>
         public static event Action PhysicsStep;
-
-        /// <summary>Runs at the end of each frame, after LateUpdate and the end-of-frame coroutines.</summary>
-        public static event Action EndOfFrame;
 
         public static bool InFrame { get; private set; }
 
@@ -40,15 +35,6 @@ namespace UnityEngine
         public static GameObject[] RootObjects()
         {
             return objects.Where(o => !o.destroyed && !o.isAsset && ReferenceEquals(o.transform.parent, null)).ToArray();
-        }
-
-        /// <summary>Queues work from another thread to run on the frame loop's thread at the next tick.</summary>
-        public static void RunOnMainThread(Action action)
-        {
-            lock (mainThreadActions)
-            {
-                mainThreadActions.Enqueue(action);
-            }
         }
 
         /// <summary>Runs a number of frames.</summary>
@@ -71,7 +57,7 @@ namespace UnityEngine
             while (Time.unscaledTime < until);
         }
 
-        /// <summary>Runs one frame: Start, FixedUpdate and physics, Update with coroutines and invokes, LateUpdate, end of frame.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate and physics, Update with coroutines, LateUpdate, end of frame.</summary>
         public static void Tick()
         {
             InFrame = true;
@@ -83,31 +69,16 @@ namespace UnityEngine
             Time.deltaTime = step * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
-            while (true)
-            {
-                Action action;
-                lock (mainThreadActions)
-                {
-                    if (mainThreadActions.Count == 0)
-                    {
-                        break;
-                    }
-                    action = mainThreadActions.Dequeue();
-                }
-                action();
-            }
             RunStarts();
             if (Time.timeScale > 0f)
             {
                 Time.fixedTime += Time.deltaTime;
                 Broadcast("FixedUpdate");
                 PhysicsStep?.Invoke();
-                ResumeCoroutines(c => c.waitingOn is WaitForFixedUpdate);
             }
             RunStarts();
             Broadcast("Update");
-            ResumeCoroutines(c => !(c.waitingOn is WaitForFixedUpdate) && !(c.waitingOn is WaitForEndOfFrame));
-            RunInvokes();
+            ResumeCoroutines(c => !(c.waitingOn is WaitForEndOfFrame));
             foreach (AsyncOperation op in operations.ToList())
             {
                 op.Step();
@@ -119,7 +90,6 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Event.SendGUI();
             ResumeCoroutines(c => c.waitingOn is WaitForEndOfFrame);
-            EndOfFrame?.Invoke();
             ProcessDestroys();
             Input.EndFrame();
             InFrame = false;
@@ -371,7 +341,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, co => true);
-                CancelInvoke(mb, null);
             }
         }
 
@@ -380,17 +349,9 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             var co = new Coroutine(owner, routine);
-            co.methodName = MethodNameOf(routine);
             coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        private static string MethodNameOf(IEnumerator routine)
-        {
-            string typeName = routine.GetType().Name;
-            int open = typeName.IndexOf('<'), close = typeName.IndexOf('>');
-            return open >= 0 && close > open ? typeName.Substring(open + 1, close - open - 1) : typeName;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
@@ -488,55 +449,6 @@ namespace UnityEngine
             coroutines.Remove(co);
         }
 
-        // ---- Invoke ----
-
-        private sealed class Invocation
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float time;
-            public float repeat;
-        }
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
-        {
-            invocations.Add(new Invocation { target = target, method = method, time = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invocations.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invocations.Any(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (Invocation inv in invocations.Where(i => i.time <= Time.time + 0.0001f).ToList())
-            {
-                if (inv.target.destroyed)
-                {
-                    invocations.Remove(inv);
-                    continue;
-                }
-                if (inv.repeat > 0f)
-                {
-                    inv.time += inv.repeat;
-                }
-                else
-                {
-                    invocations.Remove(inv);
-                }
-                if (inv.target.gameObject.activeInHierarchy)
-                {
-                    Call(inv.target, inv.method);
-                }
-            }
-        }
-
         /// <summary>Stand-in only: destroys every object and forgets all state, so that a test starts clean.</summary>
         public static void Reset()
         {
@@ -548,13 +460,8 @@ namespace UnityEngine
             }
             objects.Clear();
             coroutines.Clear();
-            invocations.Clear();
             pendingDestroy.Clear();
             operations.Clear();
-            lock (mainThreadActions)
-            {
-                mainThreadActions.Clear();
-            }
             Input.Clear();
             Time.timeScale = 1f;
             InFrame = wasInFrame;

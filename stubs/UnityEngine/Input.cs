@@ -25,13 +25,12 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> downThisFrame = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> upThisFrame = new HashSet<KeyCode>();
+        // The host sets no touches (it plays the mouse), so there are none.
         private static readonly List<Touch> currentTouches = new List<Touch>();
 
         public static Vector3 mousePosition { get; private set; }
 
         public static bool multiTouchEnabled { get; set; } = true;
-
-        public static bool anyKey => held.Count > 0;
 
         public static bool anyKeyDown => downThisFrame.Count > 0;
 
@@ -44,8 +43,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => GetKey(MouseKey(button));
 
         public static bool GetMouseButtonDown(int button) => GetKeyDown(MouseKey(button));
-
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(MouseKey(button));
 
         public static int touchCount => currentTouches.Count;
 
@@ -81,37 +78,17 @@ namespace UnityEngine
             mousePosition = screenPoint;
         }
 
-        // Stand-in only: the touches of this frame; none by default. Touches that began or moved become stationary
-        // after the frame, and ended or canceled ones go away.
-        public static void SetTouches(params Touch[] touches)
-        {
-            currentTouches.Clear();
-            if (touches != null)
-            {
-                currentTouches.AddRange(touches);
-            }
-        }
-
         // Called by the frame loop at the end of each tick: clears this frame's down and up marks.
         internal static void EndFrame()
         {
             downThisFrame.Clear();
             upThisFrame.Clear();
-            currentTouches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
-            for (int i = 0; i < currentTouches.Count; i++)
-            {
-                Touch t = currentTouches[i];
-                t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
-                currentTouches[i] = t;
-            }
         }
 
         /// <summary>Stand-in only: nothing held, for a clean start.</summary>
         internal static void Clear()
         {
             held.Clear();
-            currentTouches.Clear();
             EndFrame();
         }
 

@@ -1,4 +1,4 @@
-// Engine stand-in: UnityEngine.Physics2D, LayerMask, RaycastHit2D, Collision2D and ContactPoint2D; a plain 2D
+// Engine stand-in: UnityEngine.Physics2D, LayerMask, RaycastHit2D and Collision2D; a plain 2D
 // physics stepped once a frame from Engine.PhysicsStep. Dynamic bodies fall by gravity and move by velocity,
 // axis by axis, and are stopped at solid colliders (velocity into the surface zeroed, or bounced by the material);
 // an overlap that was already there is pushed out along the smaller axis. Then the trigger and collision
@@ -45,31 +45,15 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint2D
-    {
-        public Vector2 point { get; internal set; }
-
-        /// <summary>Points away from the other collider, toward the one receiving the message.</summary>
-        public Vector2 normal { get; internal set; }
-    }
-
-    /// <summary>What OnCollision*2D receives: collider is the other one, otherCollider the receiver's own.</summary>
+    /// <summary>What OnCollision*2D receives: collider is the other one.</summary>
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
-        public ContactPoint2D[] contacts { get; internal set; }
 
         public GameObject gameObject
         {
             get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return gameObject.transform; }
         }
     }
 
@@ -382,22 +366,13 @@ namespace UnityEngine
                 Send(c.b, "OnTrigger" + phase + "2D", c.a.collider);
                 return;
             }
-            Send(c.a, "OnCollision" + phase + "2D", MakeCollision(c.a, c.b));
-            Send(c.b, "OnCollision" + phase + "2D", MakeCollision(c.b, c.a));
+            Send(c.a, "OnCollision" + phase + "2D", MakeCollision(c.b));
+            Send(c.b, "OnCollision" + phase + "2D", MakeCollision(c.a));
         }
 
-        private static Collision2D MakeCollision(Shape self, Shape other)
+        private static Collision2D MakeCollision(Shape other)
         {
-            Box2 a = self.collider.WorldBox(), b = other.collider.WorldBox();
-            int axis = a.Overlap(b, 0) < a.Overlap(b, 1) ? 0 : 1;
-            Vector2 normal = With(Vector2.zero, axis, Get(a.center, axis) >= Get(b.center, axis) ? 1f : -1f);
-            Vector2 point = new Vector2(Mathf.Max(a.min.x, b.min.x) + Mathf.Max(a.Overlap(b, 0), 0f) * 0.5f, Mathf.Max(a.min.y, b.min.y) + Mathf.Max(a.Overlap(b, 1), 0f) * 0.5f);
-            Vector2 mine = self.body != null ? self.body.velocity : Vector2.zero, theirs = other.body != null ? other.body.velocity : Vector2.zero;
-            return new Collision2D
-            {
-                collider = other.collider, otherCollider = self.collider, rigidbody = other.body, relativeVelocity = theirs - mine,
-                contacts = new[] { new ContactPoint2D { point = point, normal = normal } }
-            };
+            return new Collision2D { collider = other.collider, rigidbody = other.body };
         }
 
         /// <summary>A physics message to a collider's object and, when it differs, to its rigidbody's object.</summary>

@@ -31,7 +31,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("no prefab description Resources/" + path + ".prefab");
             }
-            return Cloner.CloneHierarchy(prefab, null, false, null, null, false);
+            return Cloner.CloneHierarchy(prefab, null, false, false);
         }
 
         public static Type FindType(string name)

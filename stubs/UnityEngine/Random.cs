@@ -1,14 +1,9 @@
-// Engine stand-in: UnityEngine.Random, pseudo-random numbers from System.Random, seedable with InitState.
+// Engine stand-in: UnityEngine.Random, pseudo-random numbers from System.Random.
 namespace UnityEngine
 {
     public static class Random
     {
         private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
 
         // Integer range: min inclusive, max exclusive; min when both are equal.
         public static int Range(int minInclusive, int maxExclusive)

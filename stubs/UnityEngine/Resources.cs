@@ -146,9 +146,5 @@ namespace UnityEngine
             prefabs[path] = prefab;
             return prefab;
         }
-
-        public static void UnloadUnusedAssets()
-        {
-        }
     }
 }

@@ -10,17 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-
-        public bool IsValid()
-        {
-            return name != null;
-        }
-    }
-
-    public enum LoadSceneMode
-    {
-        Single,
-        Additive
     }
 
     public static class SceneManager
@@ -29,8 +18,6 @@ namespace UnityEngine.SceneManagement
         private static Scene active;
         private static string pendingScene;
         private static SceneLoad pendingOperation;
-
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         /// <summary>Stand-in only: the host says which root objects a scene holds by a builder that creates them.</summary>
         public static void RegisterScene(string name, Action builder)
@@ -44,11 +31,6 @@ namespace UnityEngine.SceneManagement
             return active;
         }
 
-        public static int sceneCountInBuildSettings
-        {
-            get { return builders.Count; }
-        }
-
         public static void LoadScene(string sceneName)
         {
             if (Engine.InFrame)
@@ -59,11 +41,6 @@ namespace UnityEngine.SceneManagement
             {
                 LoadNow(sceneName);
             }
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(builders[sceneBuildIndex].Key);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -105,7 +82,6 @@ namespace UnityEngine.SceneManagement
             active = new Scene { name = sceneName, buildIndex = index };
             Time.timeSinceLevelLoad = 0f;
             builders[index].Value();
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
         private sealed class SceneLoad : AsyncOperation
