@@ -5,13 +5,11 @@ using UnityEngine.UI;
 
 public static class YZADHandler
 {
-    public const string SignInUnavailable = "微信登录暂不可用";
-
     public static void WXLogin()
     {
         var toast = new GameObject("WXLoginToast", typeof(RectTransform));
         toast.AddComponent<Canvas>();
-        toast.AddComponent<Text>().text = SignInUnavailable;
+        toast.AddComponent<Text>().text = "微信登录暂不可用";
         Object.Destroy(toast, 3f);
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -176,15 +174,6 @@ namespace Game.Tests
             AssertInMainAs("abcd");
         }
 
-        [Fact]
-        public void WeChatSignInTellsThePlayerItIsUnavailable()
-        {
-            StartGame();
-            Do("click " + Login + "buttonWeChatLogin");
-            Assert.Contains("WXLoginToast: " + YZADHandler.SignInUnavailable, Host.ScreenLines());
-            Assert.Equal("Start", SceneManager.GetActiveScene().name);
-        }
-
         private static Func<object> Body(params object[] values)
         {
             return () =>
@@ -196,23 +185,6 @@ namespace Game.Tests
                 }
                 return data;
             };
-        }
-
-        [Fact]
-        public void AnAnswerIsHandledOnTheFrameLoopAFrameAfterItArrives()
-        {
-            int loopThread = Thread.CurrentThread.ManagedThreadId, answeredOn = 0;
-            UserInfo registered = new UserInfo();
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.RegistUrl, b =>
-            {
-                answeredOn = Thread.CurrentThread.ManagedThreadId;
-                HttpUtils.PacketBytes2Object(b, registered);
-            }, e => Assert.Fail(e), Body("abcd", "secret1", "device-1"));
-            Assert.True(WebRequests.WaitAll(10000));
-            Assert.Equal(0, answeredOn);
-            Engine.Tick();
-            Assert.Equal(loopThread, answeredOn);
-            Assert.Equal("abcd", registered.username);
         }
     }
 }

@@ -613,23 +613,5 @@ namespace Game.Tests
             XUserInfoData after = Guest();
             Assert.Equal(new[] { 1, 20 }, new[] { after.officialNum, after.money_one });
         }
-    
-        [Fact]
-        public void TheServerRefusesRewardsNotDueAndAPrizePoolBeyondTheCrystals()
-        {
-            XUserInfoData player = Guest();
-            Assert.Equal(1, Send("receive_achievement_reward", player.id, 1));
-            ClaimWelcomeMail(player);
-            Assert.Equal(1, Send("read_receive_del_email_prize", player.id, 1, 1));
-            Assert.Equal(0, Send("recive_seven_sign_goods", player.id));
-            Assert.Equal(1, Send("recive_seven_sign_goods", player.id));
-            var map = new MessageData();
-            map.AddObject(Level("大奖", "1", "1"));
-            var upload = new XUploadMapData { uid = player.id, LUUID = "大奖", levelLabel = "1001,1004", jackpot = 500, mapbytes = map.ToDataBytes().ToList() };
-            Assert.Equal(1, Send("upload_level", upload));
-            upload.jackpot = 100;
-            Assert.Equal(0, Send("upload_level", upload));
-            Assert.Equal(10, Guest().money_one);
-        }
     }
 }

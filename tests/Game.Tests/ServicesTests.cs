@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -7,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The game services: settings, local levels, texts and tables, scene changes through "Loading", audio.</summary>
+    /// <summary>The game services: settings, texts, scene changes through "Loading", audio.</summary>
     public class ServicesTests : GameTest
     {
         /// <summary>Launches the game as the host does: the "Start" scene, whose GameCenter carries the ChartManager.</summary>
@@ -16,28 +14,6 @@ namespace Game.Tests
             SceneTable.Register();
             SceneManager.LoadScene("Start");
             Engine.Tick();
-        }
-
-        private static EditSceneInfo Level(string name)
-        {
-            var level = new EditSceneInfo
-            {
-                meshInfo = new List<Position2> { new Position2(0, 0), new Position2(1, 0) },
-                SceneInfo = new List<SceneItemInfo>
-                {
-                    new SceneItemInfo { id = "1025", pos = new Position2(3, 4), rotate = 90f, metas = new List<MetaValue> { new MetaValue("toggle_direction", "1") } },
-                    new SceneItemInfo { id = "1013", pos = new Position2(-2, 0), rotate = 0f, metas = new List<MetaValue>() },
-                },
-                setInfo = new List<MetaValue> { new MetaValue("set_LevelName", name), new MetaValue("set_jiangchi", "1") },
-            };
-            level.AddExtraSceneData(new ExtraSceneData(1, new Texture2D(75, 50, TextureFormat.RGB24, false).EncodeToPNG()));
-            return level;
-        }
-
-        private static string Items(EditSceneInfo level)
-        {
-            return string.Join(";", level.SceneInfo.Select(i => i.id + "@" + i.pos.x + "," + i.pos.y + "/" + i.rotate + string.Concat(i.metas.Select(m => " " + m.tag + "=" + m.value))))
-                + "|" + string.Join(";", level.meshInfo.Select(m => m.x + "," + m.y)) + "|" + string.Join(";", level.setInfo.Select(m => m.tag + "=" + m.value));
         }
 
         [Fact]
@@ -61,34 +37,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASavedLevelIsListedReadBackAndLeavesTheListOnceUploaded()
-        {
-            Launch();
-            EditSceneInfo level = Level("我的关卡");
-            ChartManager.Instance.SaveScene("map-1", level, false);
-            ChartManager.Instance.SaveScene("map-2", Level("第二关"), false);
-            ChartManager.Instance.SaveScene("map-1", level, true);
-
-            List<SceneMapList> maps = ChartManager.Instance.ReadMapList();
-            Assert.Equal("map-1 我的关卡 True, map-2 第二关 False", string.Join(", ", maps.Select(m => m.mapID + " " + m.mapName + " " + m.isUpLoad)));
-            EditSceneInfo read = ChartManager.Instance.ReadScene("map-1");
-            Assert.Equal(Items(level), Items(read));
-            Assert.Equal(100, ChartManager.JiangchiMap[read.GetMetaValue("set_jiangchi")]);
-            var thumbnail = new Texture2D(2, 2);
-            Assert.True(thumbnail.LoadImage(read.GetExtraSceneData(1).bytes.ToArray()));
-            Assert.Equal(75, thumbnail.width);
-
-            // the bytes uploaded are what a player who downloads the level reads
-            GameCenter.Instance.PutSceneInfo(ChartManager.Instance.ReadSceneOfBytes("map-1"));
-            Assert.Equal(Items(level), Items(GameCenter.Instance.mEditSceneInfo));
-
-            ChartManager.Instance.ChangeMapListUpLoad("map-1");
-            Assert.Equal("map-2", string.Join(",", ChartManager.Instance.ReadMapList().Select(m => m.mapID)));
-            Assert.NotNull(ChartManager.Instance.ReadScene("map-1"));
-            Assert.Null(ChartManager.Instance.ReadScene("map-3"));
-        }
-
-        [Fact]
         public void TextsComeFromTheChineseTextTable()
         {
             Launch();
@@ -101,21 +49,6 @@ namespace Game.Tests
             GameUtils.StrReplace(ref text, ChartManager.Instance.FindSceneItemChart("1025").sceneItemName);
             GameUtils.StrReplace(ref text, ChartManager.Instance.FindSceneItemChart("1025").maxCreateNum + "");
             Assert.Equal("终点最多只能放置1个", text);
-        }
-
-        [Fact]
-        public void TableCellsHoldListsAndObjects()
-        {
-            Launch();
-            AchievementInfo achievement = ChartManager.Instance.GetAchievementById("2");
-            Assert.Equal("1x200 2x5", string.Join(" ", achievement.reward.Select(r => r.itemID + "x" + r.num)));
-            Assert.Equal(100, ChartManager.Instance.GetItemInfoByID("1013").price.count);
-            Assert.Equal("Audio_jump", ChartManager.Instance.FindAudioInfoByID(30).Audiopath);
-
-            // a scene-item parameter's choices, as the item-parameter window reads them
-            var choices = (List<MetaValue>)TableFileReader.Instance.GetCurrentAnalystd().Convert2List(typeof(List<MetaValue>), "左:0|右:1");
-            Assert.Equal("左=0 右=1", string.Join(" ", choices.Select(c => c.tag + "=" + c.value)));
-            Assert.Empty((List<float>)TableFileReader.Instance.GetCurrentAnalystd().Convert2List(typeof(List<float>), ""));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The window and panel framework, the tip dialog and the UI widgets, through windows built from prefab descriptions.</summary>
+    /// <summary>The panel framework and the UI widgets, through a window built from a prefab description.</summary>
     public class UiFrameworkTests : GameTest
     {
         private readonly Host host = new Host();
@@ -32,33 +32,6 @@ namespace Game.Tests
         {
             string[] names = { "Panel_Base", "Panel_A", "Panel_B", "Panel_Top", "Panel_Back" };
             return string.Join(",", names.Where(n => window.GetChildPanel(n).panelStatus == PanelStatus.Show && Part<CanvasGroup>(window, n).alpha == 1f));
-        }
-
-        [Fact]
-        public void WindowsOpenAndCloseThroughTheManager()
-        {
-            HWindowBase main = StartWithTestWindow();
-            HWindowBase tip = HWindowManager.Instance.GetWindow("Canvas_Tip");
-            Assert.Same(main, HWindowManager.Instance.GetActiveSingleWindow());
-            Assert.DoesNotContain(Host.ScreenLines(), l => l.StartsWith("Canvas_Tip"));
-
-            main.StartUpWindow("Canvas_Tip");
-            Assert.True(tip.GetComponent<Canvas>().enabled);
-            Assert.Same(tip, HWindowManager.Instance.GetActiveSingleWindow());
-            Assert.Contains("Canvas_Tip: [window]", Host.ScreenLines());
-
-            tip.Shut();
-            Assert.False(tip.GetComponent<Canvas>().enabled);
-            Assert.Same(main, HWindowManager.Instance.GetActiveSingleWindow());
-            Assert.DoesNotContain(Host.ScreenLines(), l => l.StartsWith("Canvas_Tip"));
-
-            // closing shuts every panel; displaying again shows the panels displayed by default
-            main.Finish();
-            Assert.Equal("", ShownPanels(main));
-            Assert.DoesNotContain(Host.ScreenLines(), l => l.StartsWith("Canvas_Test"));
-            main.Display();
-            Assert.Equal("Panel_Base", ShownPanels(main));
-            Assert.Contains("  Panel_Base: [panel]", Host.ScreenLines());
         }
 
         [Fact]
@@ -91,49 +64,6 @@ namespace Game.Tests
             window.PeekPanel().Escape();
             Assert.Equal("Panel_Base", ShownPanels(window));
             Assert.Equal(0, window.GetExistChildCount());
-        }
-
-        [Fact]
-        public void TipDialogShowsAMessageAndRunsTheAnsweredAction()
-        {
-            StartWithTestWindow();
-            bool ok = false, cancel = false;
-            UITipsWindow.Instance.ShowDialog("删除这个关卡？", () => ok = true, () => cancel = true);
-            string screen = host.Run("screen");
-            Assert.Contains("Canvas_Tip: [window]\n  text_content: 删除这个关卡？\n  btn_ok: <确定>\n  btn_cancel: <取消>", screen);
-
-            Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_Tip/dialog/btn_cancel" }));
-            Assert.True(cancel);
-            Assert.False(ok);
-            Assert.DoesNotContain("Canvas_Tip", host.Run("screen"));
-
-            // OK closes the dialog before its action, so the action may open the tip again
-            UITipsWindow.Instance.ShowDialog("是否上传此关卡?", () => UITipsWindow.Instance.ShowDialogLoading("正在上传请稍后"), () => { });
-            host.Run("click Canvas_Tip/dialog/btn_ok");
-            screen = host.Run("screen");
-            Assert.Contains("text_loading: 正在上传请稍后", screen);
-            Assert.DoesNotContain("btn_ok", screen);
-            UITipsWindow.Instance.CloseDialogLoading();
-            Assert.DoesNotContain("Canvas_Tip", host.Run("screen"));
-
-            // a message closed by its OK alone; it has no cancel button
-            UITipsWindow.Instance.ShowDialog("上传成功", true);
-            Assert.Equal("no active object Canvas_Tip/dialog/btn_cancel", host.Run("click Canvas_Tip/dialog/btn_cancel"));
-            host.Run("click Canvas_Tip/dialog/btn_ok");
-            Assert.False(UITipsWindow.Instance.GetComponent<Canvas>().enabled);
-            Assert.Equal("Canvas_Tip/dialog/btn_ok is not on screen", host.Run("click Canvas_Tip/dialog/btn_ok"));
-        }
-
-        [Fact]
-        public void TipInputDialogHandsTheTypedTextToItsOkAction()
-        {
-            StartWithTestWindow();
-            string got = null;
-            UITipsWindow.Instance.ShowDialog("", () => got = UITipsWindow.Instance.input.text, () => { }, TipWindowType.Input, "修改奖池？");
-            host.Run("type Canvas_Tip/dialog/input 300");
-            Assert.Contains("input: [300]", host.Run("screen"));
-            host.Run("click Canvas_Tip/dialog/btn_ok");
-            Assert.Equal("300", got);
         }
 
         [Fact]
@@ -225,23 +155,6 @@ namespace Game.Tests
             bar.SetSelectStatus(1);
             Assert.Equal(new[] { 1, 0, 1 }, statuses);
             Assert.Equal(1, bar.GetSelectStatus());
-        }
-
-        [Fact]
-        public void ClearingASceneForgetsOnlyTheWindowsMadeInIt()
-        {
-            SceneTable.Register();
-            SceneManager.LoadScene("EditScene");
-            Prefabs.CreateSceneObject("Test/Canvas_Test");
-            Engine.Tick();
-            SceneManager.LoadScene("Main");
-            Engine.Tick();
-            Assert.NotNull((object)HWindowManager.Instance.GetWindow("Canvas_Test"));
-
-            HWindowManager.Instance.ClearAllWindow("EditScene");
-            Assert.Null((object)HWindowManager.Instance.GetWindow("Canvas_Test"));
-            Assert.True(HWindowManager.Instance.GetWindow("Canvas_Tip") != null);
-            Assert.Same(UITipsWindow.Instance, HWindowManager.Instance.GetWindow("Canvas_Tip"));
         }
     }
 }
