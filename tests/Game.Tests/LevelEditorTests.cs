@@ -262,58 +262,40 @@ namespace Game.Tests
             Assert.True(mesh.FindMeshItem(new Vector2(3, 0)).status == MeshItemStatus.Occupy);
             Assert.Equal("bg_desert", BackGroundEffect.instance.GetCurrentGround().name);
         }
-   
-        /// <summary>Sends a request as the game does and waits for its answer.</summary>
-        private static void Send(string name, System.Action<byte[]> reply, params object[] values)
-        {
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), reply, e => Assert.Fail(e), () =>
-            {
-                var data = new MessageData();
-                foreach (object v in values)
-                {
-                    data.AddObject(v);
-                }
-                return data;
-            });
-            Settle();
-        }
 
         [Fact]
         public void ALevelOpenedFromTheServerIsSavedBackToIt()
         {
-            using (var server = new GameServer(0, new StringWriter()))
-            {
-                PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
-                SceneTable.Register();
-                SceneManager.LoadScene("Start");
-                Engine.Tick();
-                var me = new XUserInfoData();
-                Send("register", b => HttpUtils.PacketBytes2Object(b, me), 0, "device-1");
-                XUserInfoManager.XUserInfo = me;
-                var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, setInfo = new List<MetaValue> { new MetaValue("set_LevelName", "云端关卡") },
-                    SceneInfo = new List<SceneItemInfo> { new SceneItemInfo { id = "1001", pos = new Position2(2, 0), metas = new List<MetaValue>() } } };
-                var map = new MessageData();
-                map.AddObject(level);
-                Send("upload_level", b => { }, new XUploadMapData { uid = me.id, LUUID = "local-1", levelName = "云端关卡", description = "", levelLabel = "", mapbytes = map.ToDataBytes().ToList() });
-                var mine = new List<XUserLevelVo>();
-                Send("get_design_level", b => MessageData.CreateMessage(b).Pakcet2Object(mine), me.id);
+            StartServer();
+            SceneTable.Register();
+            SceneManager.LoadScene("Start");
+            Engine.Tick();
+            var me = new XUserInfoData();
+            HttpUtils.PacketBytes2Object(Send("register", 0, "device-1").ToDataBytes(), me);
+            XUserInfoManager.XUserInfo = me;
+            var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, setInfo = new List<MetaValue> { new MetaValue("set_LevelName", "云端关卡") },
+                SceneInfo = new List<SceneItemInfo> { new SceneItemInfo { id = "1001", pos = new Position2(2, 0), metas = new List<MetaValue>() } } };
+            var map = new MessageData();
+            map.AddObject(level);
+            Send("upload_level", new XUploadMapData { uid = me.id, LUUID = "local-1", levelName = "云端关卡", description = "", levelLabel = "", mapbytes = map.ToDataBytes().ToList() });
+            var mine = new List<XUserLevelVo>();
+            Send("get_design_level", me.id).Pakcet2Object(mine);
 
-                // opened for editing as the list of the player's uploaded levels does (UIMineUploadItem)
-                BerryNetObj.Instance.HttpGetBytes(mine[0].levelUrl, b => GameCenter.Instance.PutSceneInfo(b), e => Assert.Fail(e));
-                Settle();
-                GameCenter.Instance.GameStatus = GameStatus.EditNet;
-                GameCenter.Instance.currentNetlevelItem = mine[0];
-                SceneManager.LoadScene("EditScene");
-                Engine.Tick(3);
-                Assert.Equal("1001@2,0", Items(EditMesh.Instance));
-                Do("click " + Entry("1001"), "tap 3 0", "click " + Entry("1001"), "click Canvas_EditMain/typeBar/btn_save");
-                Assert.Equal("保存会替换您之前的网络存档，您确定要保存吗？", Tip());
-                Do("click Canvas_Tip/dialog/btn_ok");
-                Assert.Equal("保存成功！", Tip());
-                BerryNetObj.Instance.HttpGetBytes(mine[0].levelUrl, b => GameCenter.Instance.PutSceneInfo(b), e => Assert.Fail(e));
-                Settle();
-                Assert.Equal("1001@2,0 1001@3,0", string.Join(" ", GameCenter.Instance.mEditSceneInfo.SceneInfo.Select(i => i.id + "@" + i.pos.x + "," + i.pos.y).OrderBy(v => v)));
-            }
+            // opened for editing as the list of the player's uploaded levels does (UIMineUploadItem)
+            BerryNetObj.Instance.HttpGetBytes(mine[0].levelUrl, b => GameCenter.Instance.PutSceneInfo(b), e => Assert.Fail(e));
+            Settle();
+            GameCenter.Instance.GameStatus = GameStatus.EditNet;
+            GameCenter.Instance.currentNetlevelItem = mine[0];
+            SceneManager.LoadScene("EditScene");
+            Engine.Tick(3);
+            Assert.Equal("1001@2,0", Items(EditMesh.Instance));
+            Do("click " + Entry("1001"), "tap 3 0", "click " + Entry("1001"), "click Canvas_EditMain/typeBar/btn_save");
+            Assert.Equal("保存会替换您之前的网络存档，您确定要保存吗？", Tip());
+            Do("click Canvas_Tip/dialog/btn_ok");
+            Assert.Equal("保存成功！", Tip());
+            BerryNetObj.Instance.HttpGetBytes(mine[0].levelUrl, b => GameCenter.Instance.PutSceneInfo(b), e => Assert.Fail(e));
+            Settle();
+            Assert.Equal("1001@2,0 1001@3,0", string.Join(" ", GameCenter.Instance.mEditSceneInfo.SceneInfo.Select(i => i.id + "@" + i.pos.x + "," + i.pos.y).OrderBy(v => v)));
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,19 +9,11 @@ namespace Game.Tests
     public class LoginTests : GameTest
     {
         private readonly StringWriter serverConsole = new StringWriter();
-        private readonly GameServer server;
 
         public LoginTests()
         {
-            server = new GameServer(0, serverConsole);
+            StartServer(serverConsole);
             UserInfoManager.userinfo = new UserInfo();
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
-        }
-
-        public override void Dispose()
-        {
-            server.Dispose();
-            base.Dispose();
         }
 
         private readonly Host host = new Host();
@@ -66,8 +57,7 @@ namespace Game.Tests
         /// <summary>An account made on the server beforehand, as another device would.</summary>
         private void Registered(string name, string password)
         {
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.RegistUrl, b => { }, e => Assert.Fail(e), Body(name, password, "another device"));
-            Settle();
+            Send("regist", name, password, "another device");
         }
 
         private const string Login = "Canvas_UserLogin/UIPanel_Login/";
@@ -172,19 +162,6 @@ namespace Game.Tests
             string login = Account + "panel_login/";
             Do("type " + login + "input_loginUsername abcd", "type " + login + "input_loginPassword secret1", "click " + login + "btn_login");
             AssertInMainAs("abcd");
-        }
-
-        private static Func<object> Body(params object[] values)
-        {
-            return () =>
-            {
-                var data = new MessageData();
-                foreach (object v in values)
-                {
-                    data.AddObject(v);
-                }
-                return data;
-            };
         }
     }
 }

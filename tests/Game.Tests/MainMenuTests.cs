@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -16,69 +15,39 @@ namespace Game.Tests
     {
         private static readonly StringWriter errors = new StringWriter();
         private readonly TextWriter consoleError = Console.Error;
-        private readonly GameServer server;
         private XUserInfoData me;
 
         public MainMenuTests()
         {
             errors.GetStringBuilder().Clear();
             Console.SetError(errors);
-            server = new GameServer(0, new StringWriter());
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+            StartServer();
         }
 
         public override void Dispose()
         {
-            server.Dispose();
             Console.SetError(consoleError);
             base.Dispose();
         }
 
-        /// <summary>Runs frames until five pass with no request in flight; nothing may have thrown.</summary>
+        /// <summary>Runs frames until the requests sent are answered; nothing may have thrown.</summary>
         private static new void Settle()
         {
-            for (int quiet = 0; quiet < 5; quiet++)
-            {
-                Engine.Tick();
-                if (WebRequests.InFlight > 0)
-                {
-                    Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
-                    quiet = 0;
-                }
-            }
+            GameTest.Settle();
             Assert.True(!errors.ToString().Contains("Exception:"), errors.ToString());
         }
 
         /// <summary>Sends a request as the game does; the reply's first int.</summary>
-        private static int Send(string name, params object[] values)
+        private static new int Send(string name, params object[] values)
         {
-            int status = int.MinValue;
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), b => status = MessageData.CreateMessage(b).GetInt(), e => Assert.Fail(e), () =>
-            {
-                var data = new MessageData();
-                foreach (object v in values)
-                {
-                    data.AddObject(v);
-                }
-                return data;
-            });
-            Settle();
-            return status;
+            return GameTest.Send(name, values).GetInt();
         }
 
         /// <summary>A guest signs in on a device (the login's "register"), by default this one.</summary>
         private static XUserInfoData Guest(string device = null)
         {
-            device = device ?? SystemInfo.deviceUniqueIdentifier;
             var player = new XUserInfoData();
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("register"), b => HttpUtils.PacketBytes2Object(b, player), e => Assert.Fail(e), () =>
-            {
-                var data = new MessageData();
-                data.AddInt(0);
-                data.AddString(device);
-                return data;
-            });
-            Settle();
+            HttpUtils.PacketBytes2Object(GameTest.Send("register", 0, device ?? SystemInfo.deviceUniqueIdentifier).ToDataBytes(), player);
             return player;
         }
 

@@ -18,14 +18,12 @@ namespace Game.Tests
         private static readonly StringWriter errors = new StringWriter();
         private readonly TextWriter consoleError = Console.Error;
         private readonly Host host = new Host();
-        private GameServer server;
 
         public OlderMenuTests()
         {
             errors.GetStringBuilder().Clear();
             Console.SetError(errors);
-            server = new GameServer(0, new StringWriter());
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+            StartServer();
             // what a new process starts with: nobody signed in, no cached boards, no goods, the challenge file in this data folder
             const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
             foreach (System.Reflection.FieldInfo f in typeof(XUserInfoManager).GetFields(statics))
@@ -40,7 +38,6 @@ namespace Game.Tests
 
         public override void Dispose()
         {
-            server.Dispose();
             Console.SetError(consoleError);
             base.Dispose();
         }
@@ -49,23 +46,6 @@ namespace Game.Tests
         {
             GameTest.Settle();
             Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
-        }
-
-        /// <summary>Sends a request as the game does; returns the reply.</summary>
-        private static MessageData Send(string name, params object[] values)
-        {
-            byte[] reply = null;
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), b => reply = b, e => Assert.Fail(e), () =>
-            {
-                var data = new MessageData();
-                foreach (object v in values)
-                {
-                    data.AddObject(v);
-                }
-                return data;
-            });
-            Settle();
-            return MessageData.CreateMessage(reply);
         }
 
         /// <summary>A new account, signed in on the server (regist).</summary>

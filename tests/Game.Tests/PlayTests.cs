@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -274,73 +273,52 @@ namespace Game.Tests
             NoErrors();
         }
 
-        /// <summary>Runs frames until the condition holds, letting the requests in flight be answered.</summary>
-        private static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 1000 && !done(); i++)
-            {
-                Engine.Tick();
-                if (WebRequests.InFlight > 0)
-                {
-                    Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
-                }
-            }
-            Assert.True(done());
-        }
-
         /// <summary>A guest signs in, goes to the adventure and enters its first level, downloaded from the server.</summary>
-        private static void PlayFirstAdventureLevel(GameServer server)
+        private void PlayFirstAdventureLevel()
         {
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+            StartServer();
             SceneTable.Register();
             SceneManager.LoadScene("Start");
             Engine.Tick();
             Click("Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin");
-            Until(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonAdventureMode") != null);
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonAdventureMode") != null);
             Click("Canvas_newMain/XUIPanelBackground/buttonAdventureMode");
-            Until(() => UnityEngine.Object.FindObjectOfType<XUIAdventureItem>() != null);
+            TickUntil(() => UnityEngine.Object.FindObjectOfType<XUIAdventureItem>() != null);
             Assert.True(UiCommands.Click(UnityEngine.Object.FindObjectOfType<XUIAdventureItem>().buttonEnterLevel.gameObject));
-            Until(() => SceneManager.GetActiveScene().name == "EditScene" && Player != null);
+            TickUntil(() => SceneManager.GetActiveScene().name == "EditScene" && Player != null);
         }
 
         [Fact]
         public void TheEndOfALevelFromTheServerShowsTheFinishWindowWithTheTimeSentToTheServer()
         {
-            using (var server = new GameServer(0, new StringWriter()))
-            {
-                PlayFirstAdventureLevel(server);
-                Assert.Equal(GameStatus.Story, GameCenter.Instance.GameStatus);
-                Assert.Equal("1,0", At());
-                Engine.Wait(2f);
-                Hold("btn_right", 1f);
-                Until(() => Shown("panel_finish") && Text("Canvas_LevelFinish/panel_finish/textTime") != "");
-                Assert.Equal("00:03", Text("Canvas_LevelFinish/panel_finish/textTime"));
-                string clock = Text("Canvas_Control/text_time");
-                Engine.Wait(1.5f);
-                Assert.Equal(clock, Text("Canvas_Control/text_time"));
-                var records = new System.Collections.Generic.List<XLevelRecordVo>();
-                BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_level_records"), b => MessageData.CreateMessage(b).Pakcet2Object(records), e => Assert.Fail(e), () => 1);
-                Until(() => records.Count > 0);
-                Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
-                Assert.Equal(3, records[0].playTime);
-                NoErrors();
-            }
+            PlayFirstAdventureLevel();
+            Assert.Equal(GameStatus.Story, GameCenter.Instance.GameStatus);
+            Assert.Equal("1,0", At());
+            Engine.Wait(2f);
+            Hold("btn_right", 1f);
+            TickUntil(() => Shown("panel_finish") && Text("Canvas_LevelFinish/panel_finish/textTime") != "");
+            Assert.Equal("00:03", Text("Canvas_LevelFinish/panel_finish/textTime"));
+            string clock = Text("Canvas_Control/text_time");
+            Engine.Wait(1.5f);
+            Assert.Equal(clock, Text("Canvas_Control/text_time"));
+            var records = new System.Collections.Generic.List<XLevelRecordVo>();
+            Send("get_level_records", 1).Pakcet2Object(records);
+            Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
+            Assert.Equal(3, records[0].playTime);
+            NoErrors();
         }
 
         [Fact]
         public void GivingUpALevelFromTheServerLeavesToMain()
         {
-            using (var server = new GameServer(0, new StringWriter()))
-            {
-                PlayFirstAdventureLevel(server);
-                Click("Canvas_Control/btn_pause");
-                Engine.Wait(0.5f);
-                Assert.Equal("放弃本关", Text("Canvas_EditSet/panel/btn_exit/Text"));
-                Click("Canvas_EditSet/panel/btn_exit");
-                Until(() => SceneManager.GetActiveScene().name == "Main");
-                Assert.Equal(1, Time.timeScale);
-                NoErrors();
-            }
+            PlayFirstAdventureLevel();
+            Click("Canvas_Control/btn_pause");
+            Engine.Wait(0.5f);
+            Assert.Equal("放弃本关", Text("Canvas_EditSet/panel/btn_exit/Text"));
+            Click("Canvas_EditSet/panel/btn_exit");
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main");
+            Assert.Equal(1, Time.timeScale);
+            NoErrors();
         }
 
         [Fact]

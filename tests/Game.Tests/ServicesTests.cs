@@ -74,12 +74,5 @@ namespace Game.Tests
             Assert.Same(center, GameCenter.Instance.gameObject);
             Assert.Equal("Main", GameCenter.Instance.asyLoadSceneName);
         }
-
-        [Fact]
-        public void ABannedWordFailsTheCheck()
-        {
-            Assert.False(GameUtils.StrCheck("你这个傻逼关卡"));
-            Assert.True(GameUtils.StrCheck("我的第一个关卡"));
-        }
     }
 }

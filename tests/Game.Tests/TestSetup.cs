@@ -15,6 +15,7 @@ namespace Game.Tests
     public abstract class GameTest : IDisposable
     {
         protected readonly string DataFolder;
+        private GameServer server;
 
         protected GameTest()
         {
@@ -24,7 +25,33 @@ namespace Game.Tests
             Application.persistentDataPathOverride = DataFolder;
         }
 
-        /// <summary>Runs frames until the condition holds; the server answers on other threads, so this waits in real time.</summary>
+        /// <summary>Starts the game-server stand-in on a free loopback port (its console to the writer given) and points the
+        /// game's server setting at it, as the host does; it stops with the test.</summary>
+        protected void StartServer(TextWriter console = null)
+        {
+            server = new GameServer(0, console ?? new StringWriter());
+            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+        }
+
+        /// <summary>Sends a request as the game does, its body the values given; the reply.</summary>
+        protected static MessageData Send(string name, params object[] values)
+        {
+            byte[] reply = null;
+            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), b => reply = b, e => Assert.Fail(e), () =>
+            {
+                var data = new MessageData();
+                foreach (object v in values)
+                {
+                    data.AddObject(v);
+                }
+                return data;
+            });
+            Settle();
+            return MessageData.CreateMessage(reply);
+        }
+
+        /// <summary>Runs frames until the condition holds, which it must; the server answers on other threads, so this waits
+        /// in real time.</summary>
         protected static void TickUntil(Func<bool> done)
         {
             var watch = System.Diagnostics.Stopwatch.StartNew();
@@ -33,20 +60,27 @@ namespace Game.Tests
                 Engine.Tick();
                 System.Threading.Thread.Sleep(1);
             }
+            Assert.True(done());
         }
 
-        /// <summary>Runs frames until the web requests they send are answered and the answers handled, as the host does after
-        /// each command.</summary>
+        /// <summary>Runs frames until five pass with no web request in flight; a request sent in a frame is answered before
+        /// the next, so that the answers come in the same order at every run.</summary>
         protected static void Settle()
         {
-            int answered = WebRequests.Finished;
-            Engine.Tick(3);
-            Host.FinishRequests(answered);
-            Assert.Equal(0, WebRequests.InFlight);
+            for (int quiet = 0; quiet < 5; quiet++)
+            {
+                Engine.Tick();
+                if (WebRequests.InFlight > 0)
+                {
+                    Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
+                    quiet = 0;
+                }
+            }
         }
 
         public virtual void Dispose()
         {
+            server?.Dispose();
             Engine.Reset();
             try
             {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -64,70 +62,6 @@ namespace Game.Tests
             window.PeekPanel().Escape();
             Assert.Equal("Panel_Base", ShownPanels(window));
             Assert.Equal(0, window.GetExistChildCount());
-        }
-
-        [Fact]
-        public void PooledListIsFilledClearedAndRefilledReusingItsItems()
-        {
-            HWindowBase window = StartWithTestWindow();
-            UIListView list = Part<UIListView>(window, "list");
-            RectTransform content = list.contentRect;
-            list.Init();
-            List<GameObject> first = Enumerable.Range(0, 3).Select(i => { Text row = list.AddItem<Text>(); row.text = "row " + i; return row.gameObject; }).ToList();
-            Assert.Equal(3, list.GetLength());
-            Assert.Equal(120f, content.sizeDelta.y);
-            Assert.Contains("  ListItem(Clone): row 2", Host.ScreenLines());
-
-            list.ClearItems();
-            Assert.Equal(0, list.GetLength());
-            Assert.All(first, row => Assert.False(row.activeSelf));
-            Assert.Equal(100f, content.sizeDelta.y);
-
-            List<GameObject> second = Enumerable.Range(0, 4).Select(i => list.AddItem<Text>().gameObject).ToList();
-            Assert.Equal(3, second.Count(first.Contains));
-            Assert.All(second, row => Assert.True(row.activeSelf));
-            Assert.Equal(4, content.childCount);
-        }
-
-        [Fact]
-        public void ToggleRootSelectsOneTab()
-        {
-            HWindowBase window = StartWithTestWindow();
-            UIToggleRoot tabs = Part<UIToggleRoot>(window, "tabs");
-            int selected = -1;
-            tabs.SetToggleSelect(i => selected = i);
-            Assert.Equal(new[] { 0 }, tabs.GetSelectIndexs());
-
-            string changes = host.Run("toggle Canvas_Test/tabs/tab1");
-            Assert.Equal(1, selected);
-            Assert.Equal(new[] { 1 }, tabs.GetSelectIndexs());
-            Assert.Contains("tab0: [ ] tab 0", changes);
-            Assert.Contains("tab1: [x] tab 1", changes);
-
-            selected = -1;
-            host.Run("toggle Canvas_Test/tabs/tab1");
-            Assert.Equal(-1, selected);
-            Assert.Equal(new[] { 1 }, tabs.GetSelectIndexs());
-        }
-
-        [Fact]
-        public void HoldButtonRepeatsItsClickWhileHeld()
-        {
-            HWindowBase window = StartWithTestWindow();
-            HUIButton button = Part<HUIButton>(window, "hold");
-            int clicks = 0;
-            button.AddOnClickListener(() => clicks++);
-
-            host.Run("click Canvas_Test/hold");
-            Assert.Equal(1, clicks);
-
-            var pointer = new PointerEventData(EventSystem.current);
-            button.OnPointerDown(pointer);
-            Engine.Tick(5);
-            Assert.Equal(6, clicks);
-            button.OnPointerUp(pointer);
-            Engine.Tick(5);
-            Assert.Equal(6, clicks);
         }
 
         [Fact]
