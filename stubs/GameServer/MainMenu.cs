@@ -39,7 +39,6 @@ public sealed partial class GameServer
     {
         public int uid, signDays, uploads, challenges, praises, comments;
         public string day = "", signDay = "";
-        public bool greeted;//the welcome mail was sent
         public List<int> achievements = new List<int>(), tasks = new List<int>();//claimed
     }
 
@@ -74,11 +73,6 @@ public sealed partial class GameServer
             p.day = Today;
             p.uploads = p.challenges = p.praises = p.comments = 0;
             p.tasks.Clear();
-        }
-        if (!p.greeted)
-        {
-            p.greeted = true;
-            Mail(uid, "欢迎来到幻境制造", "造梦师你好，送你一些结晶，快去挑战梦境吧！", 1, 100);
         }
         return p;
     }

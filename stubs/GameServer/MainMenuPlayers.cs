@@ -272,14 +272,12 @@ public sealed partial class GameServer
         return Status(0);
     }
 
-    /// <summary>uid → the feedback thread: the official greeting, then the player's messages.</summary>
+    /// <summary>uid → the feedback thread: the player's messages.</summary>
     [Request("get_palyer_bug_text")]
     private byte[] GetPalyerBugText(MessageData body)
     {
         int uid = body.GetInt();
-        var thread = new List<XFeedback> { new XFeedback { userId = 1, bugId = 1, playerText = "你好，遇到问题请在这里反馈给我们。", officalText = "", createTime = "", updateTime = "" } };
-        thread.AddRange(state.feedbackThread.Where(f => f.userId == uid));
-        return Reply(thread);
+        return Reply(state.feedbackThread.Where(f => f.userId == uid).ToList());
     }
 
     /// <summary>[uid, name, text] → 0, or 1 for an empty text.</summary>

@@ -139,17 +139,19 @@ public sealed partial class GameServer
         return Status(0);
     }
 
-    /// <summary>uid → Daytask2: n the levels the player started today, list the rewards at 5, 10 and 20 (0: not taken).</summary>
+    /// <summary>uid → Daytask2: n the levels the player started today, list the rewards at the client's steps of 5, 10
+    /// and 20 levels, each 1 when taken among the day's claims, else 0.</summary>
     [Request("progress")]
     private byte[] Progress(MessageData body)
     {
+        PlayerRecord p = RecordOf(body.GetInt());
         var reply = new MessageData();
-        reply.AddInt(RecordOf(body.GetInt()).challenges);
+        reply.AddInt(p.challenges);
         reply.AddShort(3);
         foreach (int key in new[] { 5, 10, 20 })
         {
             reply.AddInt(key);
-            reply.AddInt(0);
+            reply.AddInt(p.tasks.Contains(key) ? 1 : 0);
         }
         return reply.ToDataBytes();
     }

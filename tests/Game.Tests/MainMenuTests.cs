@@ -294,17 +294,10 @@ namespace Game.Tests
             Assert.Equal("没有查询到此关卡", Tip());
         }
 
-        /// <summary>The player's welcome mail (100 crystals) claimed, as the mail screen does.</summary>
-        private static void ClaimWelcomeMail(XUserInfoData player)
-        {
-            Send("get_player_email", player.id);
-            Assert.Equal(0, Send("read_receive_del_email_prize", player.id, 1, 1));
-        }
-
         [Fact]
         public void TheWorkshopListsLocalLevelsUploadsDeletesAndCreates()
         {
-            ClaimWelcomeMail(Guest());
+            PassAdventureLevels(Guest().id);
             OpenMain();
             ChartManager.Instance.SaveScene("map-1", Level("我的关卡", "1", "2"), true);
             ChartManager.Instance.SaveScene("map-2", Level("草稿", "0", "0"), false);
@@ -358,11 +351,14 @@ namespace Game.Tests
         [Fact]
         public void MailIsListedOpenedClaimedAndDeletedAndFeedbackIsSent()
         {
+            XUserInfoData player = Guest();
+            Upload(player, "星空", "1001,1004");
+            Assert.Equal(1, Send("get_achevement_reward", player.id, 1));
             OpenMain();
             Click("XUIPanelBackground/buttonMall");
             const string list = "XUIPanelMail/goMall/uIListViewMall";
             XMallItem mail = Items<XMallItem>(list).Single();
-            Assert.Equal("欢迎来到幻境制造", mail.uITextContent.text);
+            Assert.Equal("成就奖励", mail.uITextContent.text);
             Click("XUIPanelMail/buttonGet");
             Click(mail, "buttonOpenMall");
             Assert.True(Shown<XUIPanelMallOpen>());
@@ -378,21 +374,21 @@ namespace Game.Tests
 
             Click("XUIPanelMail/uIToggleRootMall/Toggle1");
             const string feedback = "XUIPanelMail/goFeedback/uIListViewFeedback";
-            Assert.Equal("官方", Items<XFeedbackItem>(feedback).Single().iTextUserName.text);
+            Assert.Empty(Items<XFeedbackItem>(feedback));
             Click("XUIPanelMail/buttonConversion");
             Assert.Equal("请输入要反馈的内容", Tip());
             Type("XUIPanelMail/inputField", "关卡打不开");
             Click("XUIPanelMail/buttonConversion");
-            Assert.Equal("关卡打不开", Items<XFeedbackItem>(feedback)[1].iTextContent.text);
+            Assert.Equal("关卡打不开", Items<XFeedbackItem>(feedback).Single().iTextContent.text);
             Click("XUIPanelMail/uIToggleRootMall/Toggle0");
             Click("XUIPanelMail/uIToggleRootMall/Toggle1");
-            Assert.Equal(new[] { me.username, "官方" }, Items<XFeedbackItem>(feedback).Select(v => v.iTextUserName.text));
+            Assert.Equal(new[] { me.username }, Items<XFeedbackItem>(feedback).Select(v => v.iTextUserName.text));
         }
 
         [Fact]
         public void TheShopSellsForCrystalsRefusesTooFewAndMarksOwnedGoods()
         {
-            ClaimWelcomeMail(Guest());
+            PassAdventureLevels(Guest().id);
             OpenMain();
             Click("XUIPanelBackground/buttonShop");
             const string list = "XUIPanelShop/uIListViewShop";
@@ -470,7 +466,7 @@ namespace Game.Tests
         public void AnOwnedPictureFrameIsChosen()
         {
             XUserInfoData player = Guest();
-            ClaimWelcomeMail(player);
+            PassAdventureLevels(player.id);
             Assert.Equal(0, Send("buy_goods", player.id, 301));
             OpenMain();
             Click("XUIPanelBackground/buttonHead");

@@ -56,12 +56,10 @@ namespace Game.Tests
             return info;
         }
 
-        /// <summary>The account takes the welcome gift in its mailbox (100 gold) and logs in again.</summary>
-        private static UserInfo Gift(UserInfo player)
+        /// <summary>The account earns 100 gold in the adventure and logs in again.</summary>
+        private static UserInfo EarnGold(UserInfo player)
         {
-            var mails = new List<XLevelEmail>();
-            Send("get_player_email", player.id).Pakcet2Object(mails);
-            Assert.Equal(0, Send("read_receive_del_email_prize", player.id, mails[0].id, 1).GetInt());
+            PassAdventureLevels(player.id);
             var info = new UserInfo();
             HttpUtils.PacketBytes2Object(Send("login", "device", player.username, "secret1").ToDataBytes(), info);
             return info;
@@ -220,7 +218,7 @@ namespace Game.Tests
         [Fact]
         public void MyDraftsUploadForGoldDeleteAndEdit()
         {
-            Launch(Gift(Account("alice")));
+            Launch(EarnGold(Account("alice")));
             ChartManager.Instance.SaveScene("d1", Level("dear", "3"), true);
             ChartManager.Instance.SaveScene("d2", Level("fair", "1"), true);
             ChartManager.Instance.SaveScene("d3", Level("gone", "0"), true);
@@ -262,7 +260,7 @@ namespace Game.Tests
         [Fact]
         public void AnUploadedLevelsDetailsAndItsJackpotClaimed()
         {
-            UserInfo me = Gift(Account("alice")), bob = Gift(Account("bob"));
+            UserInfo me = EarnGold(Account("alice")), bob = EarnGold(Account("bob"));
             int level = Upload(me, "mine", 100);
             Assert.Equal(0, Send("before_challengeAccounts_level", bob.id, level).GetInt());
             Send("player_thumbs_up", bob.id, level);
@@ -394,7 +392,7 @@ namespace Game.Tests
         [Fact]
         public void ChallengeModeRefreshFilterSearchAndStartAfterTheFee()
         {
-            UserInfo bob = Gift(Account("bob")), me = Account("alice");
+            UserInfo bob = EarnGold(Account("bob")), me = Account("alice");
             Send("before_challengeAccounts_level", me.id, Upload(bob, "busy"));
             for (int i = 1; i <= 7; i++)
             {
@@ -402,7 +400,7 @@ namespace Game.Tests
             }
             Send("play_level_after", me.id, 1, 0, 30, 0);
             Send("play_level_after", me.id, 2, 0, 30, 0);
-            me = Launch(Gift(me));
+            me = Launch(EarnGold(me));
             Run("click " + M + "Panel_Top/btn_challenge");
             string p = M + "UIPanelChallenge/";
             Func<string, string> items = panel => string.Join(",", Host.FindPath(p + panel).GetComponentsInChildren<UIChallengeItem>().Select(c => c.textLevelName.text));
@@ -539,7 +537,6 @@ namespace Game.Tests
             UserInfo me = Launch(Account("alice"));
             string p = M + "UIPanelFeedback/";
             Run("click " + M + "menu/btn_feedback");
-            Assert.StartsWith("你好，遇到问题请在这里反馈给我们。 官方;", Rows(p + "list"));
             Run("type " + p + "input 跳跃键有时没反应");
             Run("click " + p + "btn_send");
             Assert.Contains("跳跃键有时没反应 alice", Rows(p + "list"));
@@ -577,7 +574,7 @@ namespace Game.Tests
         [Fact]
         public void TheHeroChoiceKeepsALockedHeroUntilOwned()
         {
-            UserInfo me = Launch(Gift(Account("alice")));
+            UserInfo me = Launch(EarnGold(Account("alice")));
             string p = M + "UIPanelRoleChoices/";
             Run("click " + M + "menu/btn_role");
             Assert.False(Host.FindPath(p + "tabs/boy").GetComponent<HUIToggle>().interactable);

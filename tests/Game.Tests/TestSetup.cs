@@ -50,6 +50,15 @@ namespace Game.Tests
             return MessageData.CreateMessage(reply);
         }
 
+        /// <summary>The player passes the first four adventure levels, as their finish reports them: they pay 100 crystals.</summary>
+        protected static void PassAdventureLevels(int uid)
+        {
+            for (int level = 1; level <= 4; level++)
+            {
+                Send("play_level_after", uid, level, 0, 50, 0);
+            }
+        }
+
         /// <summary>Runs frames until the condition holds, which it must; the server answers on other threads, so this waits
         /// in real time.</summary>
         protected static void TickUntil(Func<bool> done)
