@@ -1,6 +1,7 @@
-// The host's view of a level in play in the screen print: each character with where it stands (to a tenth), the one
-// in play, and its skill when it is on.
+// The host's view of skeletons in the screen print: each character of a level in play with where it stands (to a
+// tenth), the one in play, and its skill when it is on; another skeleton by the skin it wears, once one is set.
 using System.Globalization;
+using Spine.Unity;
 using UnityEngine;
 
 public static class PlayScreen
@@ -20,7 +21,8 @@ public static class PlayScreen
         CharacterBase character = go.GetComponent<CharacterBase>();
         if (character == null)
         {
-            return null;
+            SkeletonAnimation skeleton = go.GetComponent<SkeletonAnimation>();
+            return skeleton != null && skeleton.skeleton.Skin != null ? "[skeleton] skin " + skeleton.skeleton.Skin : null;
         }
         Vector3 p = go.transform.position;
         string at = string.Format(CultureInfo.InvariantCulture, "({0:0.0},{1:0.0})", p.x, p.y).Replace("-0.0", "0.0");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Spine;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,7 +17,6 @@ public class XUIPanelUserCabin : UIPanelExtension
     public Button buttonReturn;
     public UIListView uIListViewSkin;
     public SkeletonAnimation skeletonAnimation;//舱里的角色
-    public UIText uITextSkin;//当前装扮
 
     private List<XSkinTable> skinTables = new List<XSkinTable>();
 
@@ -38,32 +38,24 @@ public class XUIPanelUserCabin : UIPanelExtension
         {
             uIListViewSkin.AddItem<XSkinItem>().SetInfo(skeletonAnimation, skinTables[i]);
         }
-        ShowSkin();
+        if (playerSkin != "-1")
+        {
+            ReloadingSkin();
+        }
     }
 
     /// <summary>
-    /// 换上playerSkin并保存
+    /// 换上playerSkin（帽子、衣服、饰品三套皮肤合成一套）并保存
     /// </summary>
     public void ReloadingSkin()
     {
         ChartManager.Instance.PutAndSaveSetingValue("PlayerSkin", playerSkin);
-        ShowSkin();
-    }
-
-    private void ShowSkin()
-    {
-        if (playerSkin == "-1")
-        {
-            uITextSkin.text = "默认装扮";
-            return;
-        }
-        List<string> names = new List<string>();
         string[] parts = playerSkin.Split(',');
+        Skin skin = new Skin("playerSkin");
         for (int i = 0; i < 3; i++)
         {
-            XSkinTable skin = skinTables.Find(v => v.path == parts[i]);
-            names.Add(skin == null ? parts[i] : skin.name);
+            skin.AddSkin(skeletonAnimation.skeleton.Data.FindSkin(parts[i]));
         }
-        uITextSkin.text = string.Join(",", names);
+        skeletonAnimation.skeleton.SetSkin(skin);
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Spine runtime (namespaces Spine and Spine.Unity): SkeletonAnimation and SkeletonGraphic keep an
-// AnimationState whose tracks hold the animation set on them (name, loop, time, time scale, end). The skeleton
-// data is art that is not here, so an animation has no length of its own: a track runs until its TrackEnd.
+// AnimationState whose tracks hold the animation set on them (name, loop, time, time scale, end), and a skeleton
+// keeps the skin set on it. The skeleton data is art that is not here, so an animation has no length of its own: a
+// track runs until its TrackEnd; a skin is only its name.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,10 +16,46 @@ namespace Spine
     {
         public float ScaleX { get; set; } = 1f;
         public float ScaleY { get; set; } = 1f;
+        public SkeletonData Data { get; } = new SkeletonData();
+        public Skin Skin { get; private set; }
+
+        public void SetSkin(Skin newSkin)
+        {
+            Skin = newSkin;
+        }
     }
 
+    /// <summary>The skeleton's data is art that is not here: a skin looked up by name is a blank skin of that name.</summary>
+    public class SkeletonData
+    {
+        public Skin FindSkin(string skinName)
+        {
+            return new Skin(skinName);
+        }
+    }
+
+    /// <summary>A skin: its attachments are art that is not here, so it keeps its name and those of the skins added to it.</summary>
     public class Skin
     {
+        private readonly List<string> added = new List<string>();
+
+        public Skin(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public void AddSkin(Skin other)
+        {
+            added.Add(other.Name);
+        }
+
+        /// <summary>The skins it is made of, or its own name.</summary>
+        public override string ToString()
+        {
+            return added.Count == 0 ? Name : string.Join(",", added);
+        }
     }
 
     public class TrackEntry

@@ -484,13 +484,14 @@ namespace Game.Tests
         {
             OpenMain();
             Click("XUIPanelBackground/buttonCabin");
-            Assert.Equal("默认装扮", Text("XUIPanelUserCabin/uITextSkin"));
+            const string worn = "    skeletonAnimation: [skeleton] skin hat/straw-hat,clothes/overalls-blue,accessories/necklet-and-bell";
+            Assert.DoesNotContain(Host.ScreenLines(), l => l.Contains("[skeleton]"));
             Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[0], "buttonItem");
             Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[2], "buttonItem");
-            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+            Assert.Contains(worn, Host.ScreenLines());
             Click("XUIPanelUserCabin/buttonReturn");
             Click("XUIPanelBackground/buttonCabinOne");
-            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+            Assert.Contains(worn, Host.ScreenLines());
         }
     
         [Fact]
