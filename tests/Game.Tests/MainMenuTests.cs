@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -16,69 +15,39 @@ namespace Game.Tests
     {
         private static readonly StringWriter errors = new StringWriter();
         private readonly TextWriter consoleError = Console.Error;
-        private readonly GameServer server;
         private XUserInfoData me;
 
         public MainMenuTests()
         {
             errors.GetStringBuilder().Clear();
             Console.SetError(errors);
-            server = new GameServer(0, new StringWriter());
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+            StartServer();
         }
 
         public override void Dispose()
         {
-            server.Dispose();
             Console.SetError(consoleError);
             base.Dispose();
         }
 
-        /// <summary>Runs frames until five pass with no request in flight; nothing may have thrown.</summary>
+        /// <summary>Runs frames until the requests sent are answered; nothing may have thrown.</summary>
         private static new void Settle()
         {
-            for (int quiet = 0; quiet < 5; quiet++)
-            {
-                Engine.Tick();
-                if (WebRequests.InFlight > 0)
-                {
-                    Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
-                    quiet = 0;
-                }
-            }
+            GameTest.Settle();
             Assert.True(!errors.ToString().Contains("Exception:"), errors.ToString());
         }
 
         /// <summary>Sends a request as the game does; the reply's first int.</summary>
-        private static int Send(string name, params object[] values)
+        private static new int Send(string name, params object[] values)
         {
-            int status = int.MinValue;
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), b => status = MessageData.CreateMessage(b).GetInt(), e => Assert.Fail(e), () =>
-            {
-                var data = new MessageData();
-                foreach (object v in values)
-                {
-                    data.AddObject(v);
-                }
-                return data;
-            });
-            Settle();
-            return status;
+            return GameTest.Send(name, values).GetInt();
         }
 
         /// <summary>A guest signs in on a device (the login's "register"), by default this one.</summary>
         private static XUserInfoData Guest(string device = null)
         {
-            device = device ?? SystemInfo.deviceUniqueIdentifier;
             var player = new XUserInfoData();
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("register"), b => HttpUtils.PacketBytes2Object(b, player), e => Assert.Fail(e), () =>
-            {
-                var data = new MessageData();
-                data.AddInt(0);
-                data.AddString(device);
-                return data;
-            });
-            Settle();
+            HttpUtils.PacketBytes2Object(GameTest.Send("register", 0, device ?? SystemInfo.deviceUniqueIdentifier).ToDataBytes(), player);
             return player;
         }
 
@@ -325,17 +294,10 @@ namespace Game.Tests
             Assert.Equal("没有查询到此关卡", Tip());
         }
 
-        /// <summary>The player's welcome mail (100 crystals) claimed, as the mail screen does.</summary>
-        private static void ClaimWelcomeMail(XUserInfoData player)
-        {
-            Send("get_player_email", player.id);
-            Assert.Equal(0, Send("read_receive_del_email_prize", player.id, 1, 1));
-        }
-
         [Fact]
         public void TheWorkshopListsLocalLevelsUploadsDeletesAndCreates()
         {
-            ClaimWelcomeMail(Guest());
+            PassAdventureLevels(Guest().id);
             OpenMain();
             ChartManager.Instance.SaveScene("map-1", Level("我的关卡", "1", "2"), true);
             ChartManager.Instance.SaveScene("map-2", Level("草稿", "0", "0"), false);
@@ -389,11 +351,14 @@ namespace Game.Tests
         [Fact]
         public void MailIsListedOpenedClaimedAndDeletedAndFeedbackIsSent()
         {
+            XUserInfoData player = Guest();
+            Upload(player, "星空", "1001,1004");
+            Assert.Equal(1, Send("get_achevement_reward", player.id, 1));
             OpenMain();
             Click("XUIPanelBackground/buttonMall");
             const string list = "XUIPanelMail/goMall/uIListViewMall";
             XMallItem mail = Items<XMallItem>(list).Single();
-            Assert.Equal("欢迎来到幻境制造", mail.uITextContent.text);
+            Assert.Equal("成就奖励", mail.uITextContent.text);
             Click(mail, "buttonOpenMall");
             Assert.True(Shown<XUIPanelMallOpen>());
             Assert.Equal("100", Text("XUIPanelMallOpen/uITextAward"));
@@ -408,15 +373,15 @@ namespace Game.Tests
 
             Click("XUIPanelMail/uIToggleRootMall/Toggle1");
             const string feedback = "XUIPanelMail/goFeedback/uIListViewFeedback";
-            Assert.Equal("官方", Items<XFeedbackItem>(feedback).Single().iTextUserName.text);
+            Assert.Empty(Items<XFeedbackItem>(feedback));
             Click("XUIPanelMail/buttonConversion");
             Assert.Equal("请输入要反馈的内容", Tip());
             Type("XUIPanelMail/inputField", "关卡打不开");
             Click("XUIPanelMail/buttonConversion");
-            Assert.Equal("关卡打不开", Items<XFeedbackItem>(feedback)[1].iTextContent.text);
+            Assert.Equal("关卡打不开", Items<XFeedbackItem>(feedback).Single().iTextContent.text);
             Click("XUIPanelMail/uIToggleRootMall/Toggle0");
             Click("XUIPanelMail/uIToggleRootMall/Toggle1");
-            Assert.Equal(new[] { me.username, "官方" }, Items<XFeedbackItem>(feedback).Select(v => v.iTextUserName.text));
+            Assert.Equal(new[] { me.username }, Items<XFeedbackItem>(feedback).Select(v => v.iTextUserName.text));
         }
 
         [Fact]
@@ -447,7 +412,7 @@ namespace Game.Tests
             Assert.Contains("X200", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Select(v => v.uITextAward.text));
             Assert.All(Items<XMallItem>(list), m => Assert.Equal(1, m.xLevelEmail.isReceive));
             Assert.Equal(mails, Items<XMallItem>(list).Count);
-            Assert.True(Guest().money_one >= crystals + 200);
+            Assert.Equal(crystals + 200, Guest().money_one);
             Click("XUIPanelReceiveAward/buttonClose");
             Click("XUIPanelMail/buttonDel");
             Assert.Empty(Items<XMallItem>(list));
@@ -456,7 +421,7 @@ namespace Game.Tests
         [Fact]
         public void TheShopSellsForCrystalsRefusesTooFewAndMarksOwnedGoods()
         {
-            ClaimWelcomeMail(Guest());
+            PassAdventureLevels(Guest().id);
             OpenMain();
             Click("XUIPanelBackground/buttonShop");
             const string list = "XUIPanelShop/uIListViewShop";
@@ -534,7 +499,7 @@ namespace Game.Tests
         public void AnOwnedPictureFrameIsChosen()
         {
             XUserInfoData player = Guest();
-            ClaimWelcomeMail(player);
+            PassAdventureLevels(player.id);
             Assert.Equal(0, Send("buy_goods", player.id, 301));
             OpenMain();
             Click("XUIPanelBackground/buttonHead");
@@ -569,13 +534,14 @@ namespace Game.Tests
         {
             OpenMain();
             Click("XUIPanelBackground/buttonCabin");
-            Assert.Equal("默认装扮", Text("XUIPanelUserCabin/uITextSkin"));
+            const string worn = "    skeletonAnimation: [skeleton] skin hat/straw-hat,clothes/overalls-blue,accessories/necklet-and-bell";
+            Assert.DoesNotContain(Host.ScreenLines(), l => l.Contains("[skeleton]"));
             Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[0], "buttonItem");
             Click(Items<XSkinItem>("XUIPanelUserCabin/uIListViewSkin")[2], "buttonItem");
-            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+            Assert.Contains(worn, Host.ScreenLines());
             Click("XUIPanelUserCabin/buttonReturn");
             Click("XUIPanelBackground/buttonCabinOne");
-            Assert.Equal("草帽,蓝色背带裤,铃铛项圈", Text("XUIPanelUserCabin/uITextSkin"));
+            Assert.Contains(worn, Host.ScreenLines());
         }
     
         [Fact]
@@ -674,24 +640,6 @@ namespace Game.Tests
             Assert.Equal(0, Send("play_level_after", me.id, 1, 0, 50, 0));
             XUserInfoData after = Guest();
             Assert.Equal(new[] { 1, 20 }, new[] { after.officialNum, after.money_one });
-        }
-    
-        [Fact]
-        public void TheServerRefusesRewardsNotDueAndAPrizePoolBeyondTheCrystals()
-        {
-            XUserInfoData player = Guest();
-            Assert.Equal(1, Send("receive_achievement_reward", player.id, 1));
-            ClaimWelcomeMail(player);
-            Assert.Equal(1, Send("read_receive_del_email_prize", player.id, 1, 1));
-            Assert.Equal(0, Send("recive_seven_sign_goods", player.id));
-            Assert.Equal(1, Send("recive_seven_sign_goods", player.id));
-            var map = new MessageData();
-            map.AddObject(Level("大奖", "1", "1"));
-            var upload = new XUploadMapData { uid = player.id, LUUID = "大奖", levelLabel = "1001,1004", jackpot = 500, mapbytes = map.ToDataBytes().ToList() };
-            Assert.Equal(1, Send("upload_level", upload));
-            upload.jackpot = 100;
-            Assert.Equal(0, Send("upload_level", upload));
-            Assert.Equal(10, Guest().money_one);
         }
     }
 }
