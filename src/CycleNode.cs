@@ -40,7 +40,8 @@ public class CycleNode:AEventBranchNodeBase,IDisposable,INodeMessageListener
 		base.OnEnter ();
 	}
 
-	protected override void ExecuteEnd()
+	//循环结束时唤醒父节点；不重写ExecuteEnd，父节点随后调用的ExeCuteEnd不再多唤醒一次
+	private new void ExecuteEnd()
 	{
 		WhatObj whatObj = new WhatObj ();
 		whatObj.what = 3;
