@@ -40,6 +40,14 @@ public class BranchGraphBlock : GraphBlock
     public virtual void InsertRealBlock(int index, GraphBlock graphBlock)
     {
         branchNodeBase.AddChildNode(graphBlock.eventUnitNode);
+        PutBlock(index, graphBlock);
+    }
+
+    /// <summary>
+    /// 放下的块成为这个块的第index个子物体
+    /// </summary>
+    protected void PutBlock(int index, GraphBlock graphBlock)
+    {
         graphBlock.transform.SetParent(transform);
         graphBlock.transform.SetSiblingIndex(index);
         graphBlock.graphBlockStatus = GraphBlockStatus.Fixed;

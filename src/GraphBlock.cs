@@ -9,6 +9,11 @@ public class GraphBlock : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 {
     public EventUnitType UnitType;
 
+    /// <summary>
+    /// 设定面板为这个块的节点输入的数据项（文本块用自己的面板）
+    /// </summary>
+    public string[] metaKeys = new string[0];
+
     public GraphBlockStatus graphBlockStatus;
 
     public IEventUnitNode eventUnitNode;
@@ -173,13 +178,13 @@ public class GraphBlock : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     }
 
     /// <summary>
-    /// 点击脚本里的文本块：打开输入文本的面板
+    /// 点击脚本里的块：打开输入它的数据的面板
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (UnitType == EventUnitType.ShowContext && GraphBlockStatus == GraphBlockStatus.Fixed && parent != null)
+        if ((UnitType == EventUnitType.ShowContext || metaKeys.Length > 0) && GraphBlockStatus == GraphBlockStatus.Fixed && parent != null)
         {
-            HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanelExtension<UIPanelCommandContent>().BasePanel.Display(this);
+            HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanel(UnitType == EventUnitType.ShowContext ? "UIPanelCommandContent" : "UIPanelBlockData").Display(this);
         }
     }
 }

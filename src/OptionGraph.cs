@@ -11,6 +11,15 @@ public class OptionGraph : BranchGraphBlock
     public Transform topReplace;
     public Transform bottomReplace;
 
+    /// <summary>
+    /// 新块：节点先有两个选项的分支，标签由设定面板输入
+    /// </summary>
+    public override void OnCreate()
+    {
+        base.OnCreate();
+        ((OptionNode)eventUnitNode).ConfigNode("", "");
+    }
+
     public override void InsertRealBlock(int index, GraphBlock graphBlock)
     {
         graphBlock.transform.SetParent(this.transform);

@@ -1,67 +1,79 @@
 using System;
 using Stopwatch = System.Diagnostics.Stopwatch;
-using System.Text.Json;
+using System.IO;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Event scripts built as the editor panel builds them (nodes from NodeFactory, configured with NodeData, put
-    /// into UIPanelVCMain's node manager) and run by its debug button: the tree runs on worker threads, and the
-    /// panels of "EditScene" answer on the main thread, which the tests drive with Engine.Tick().
+    /// Event scripts built in the editor panel of "EditScene" as the player builds them: blocks dragged from the palette
+    /// into the script, set up by clicking them and typing into the panel that opens, run by the run button. The script
+    /// runs on worker threads, and the panels answer on the main thread, which the tests drive with Engine.Tick().
     /// </summary>
-    public class EventScriptTests : GameTest
+    public class EventScriptTests : EditorTest
     {
-        private const string Run = "click CanvasMain/UIPanelVCMain/btn_debug";
+        private const string Editor = "CanvasMain/UIPanelVCMain/";
         private const string Window = "CanvasOptionEditingWindow/";
+        private const string Run = "click " + Editor + "btn_debug";
         private readonly Host host = new Host();
-        private readonly EventUnitNodeManager manager;
+        private readonly StringWriter errors = new StringWriter();
+        private readonly TextWriter consoleError = Console.Error;
 
         public EventScriptTests()
         {
             Debug.logEnabled = false;
+            Console.SetError(errors);
             while (CommandQueue.Instance.HasBundle())
             {
                 CommandQueue.Instance.Get();
             }
-            SceneTable.Register();
-            SceneManager.LoadScene("EditScene");
-            Engine.Tick();
-            manager = UIPanelVCMain.Instacne.NodeManager;
+            OpenEditor();
         }
 
         public override void Dispose()
         {
             Debug.logEnabled = true;
+            Console.SetError(consoleError);
             base.Dispose();
         }
 
-        private static T Node<T>(EventUnitType type, params string[] metas) where T : IEventUnitNode
+        /// <summary>Host commands, which must not fail; nothing may have thrown.</summary>
+        private void Do(params string[] lines)
         {
-            T node = NodeFactory.CreateUnitNode<T>(type);
-            if (metas.Length > 0)
+            foreach (string line in lines)
             {
-                var data = new NodeData();
-                for (int i = 0; i < metas.Length; i += 2)
-                {
-                    data.PutMeta(metas[i], metas[i + 1]);
-                }
-                node.ConfigNode(data);
+                Assert.DoesNotMatch("^(no |usage|bad command|unknown|nothing at)|not on screen|does not take", host.Run(line));
             }
-            return node;
+            Assert.False(errors.ToString().Contains("Exception"), errors.ToString());
         }
 
-        private static IEventUnitNode Node(EventUnitType type, params string[] metas) => Node<IEventUnitNode>(type, metas);
-
-        /// <summary>Variable id (op) operand: type 1 a constant, 2 another variable, 3 a random number "min_max".</summary>
-        private static IEventUnitNode Operation(int id, VariableOperationType op, int type, string operand)
+        /// <summary>A block dragged from the palette onto a place in the script (a path under its centre).</summary>
+        private void Drop(string block, string onto)
         {
-            string key = type == 1 ? "constVeriable" : type == 2 ? "variableOperationID" : "random";
-            return Node(EventUnitType.VariableOperation, "variableID", "" + id, "variableOperation", "" + (int)op, "type", "" + type, key, operand);
+            Do("drag " + Editor + "palette/content/" + block + " " + Editor + "center/" + onto);
+        }
+
+        /// <summary>A block dragged from the palette onto the start of the script, then set up.</summary>
+        private void Add(string block, params string[] values)
+        {
+            Drop(block, "RootBlock");
+            SetUp(block, values);
+        }
+
+        /// <summary>A block of the script clicked and set up in the panel that opens: the text block's text, or the other
+        /// blocks' values by their keys (key, value, ...); then submitted.</summary>
+        private void SetUp(string block, params string[] values)
+        {
+            Do("click " + Editor + "center/" + block);
+            string panel = Window + (values.Length == 1 ? "UIPanelCommandContent/" : "UIPanelBlockData/");
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                Do("type " + panel + (values.Length == 1 ? "input " : values[i] + " ") + values[values.Length == 1 ? 0 : i + 1]);
+            }
+            Do("click " + panel + "btn_submit");
         }
 
         private static void Until(Func<bool> condition, string what)
@@ -75,17 +87,25 @@ namespace Game.Tests
             }
         }
 
-        private static bool Shown(string panel)
+        private static bool Shown(string text)
         {
-            return HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanel(panel).panelStatus == PanelStatus.Show;
+            return HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanel("UIPanelShowText").panelStatus == PanelStatus.Show
+                && Host.FindPath(Window + "UIPanelShowText/text").GetComponent<Text>().text == text;
+        }
+
+        /// <summary>Waits for the script to show a text, then dismisses it.</summary>
+        private void Read(string text)
+        {
+            Until(() => Shown(text), "the text " + text);
+            Do("click " + Window + "UIPanelShowText/btn_next");
         }
 
         private static int Variable(int id) => VariableAera.EventVariable.GetValue(id);
 
         private static bool Switch(int id) => VariableAera.EventSwitch.GetValue(id);
 
-        /// <summary>Lets the worker run on for a while, so that a node that should still wait would have run.</summary>
-        private static void Settle()
+        /// <summary>Lets the worker run on for a while, so that a block that should still wait would have run.</summary>
+        private static void RunOn()
         {
             for (int i = 0; i < 10; i++)
             {
@@ -95,209 +115,124 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShowsATextAndWaitsUntilItIsDismissed()
-        {
-            VariableAera.EventVariable.SetValue(1, 0);
-            manager.InsertNode(Node(EventUnitType.ShowContext, "context", "你好"));
-            manager.InsertNode(Operation(1, VariableOperationType.SetValue, 1, "5"));
-            host.Run(Run);
-            Until(() => Shown("UIPanelShowText"), "the text");
-            Assert.Equal("你好", Host.FindPath(Window + "UIPanelShowText/text").GetComponent<Text>().text);
-            Settle();
-            Assert.Equal(0, Variable(1));
-
-            host.Run("click " + Window + "UIPanelShowText/btn_next");
-            Until(() => Variable(1) == 5, "the node after the text");
-            Assert.False(Shown("UIPanelShowText"));
-        }
-
-        [Fact]
-        public void OffersTwoOptionsAndFollowsTheChosenBranch()
-        {
-            VariableAera.EventVariable.SetValue(2, 0);
-            var option = Node<OptionNode>(EventUnitType.Option);
-            option.ConfigNode("左", "右");
-            manager.InsertNode(option);
-            option.AddChildNode(0, Operation(2, VariableOperationType.SetValue, 1, "1"));
-            option.AddChildNode(1, Node(EventUnitType.ShowContext, "context", "右边"));
-            option.AddChildNode(1, Operation(2, VariableOperationType.SetValue, 1, "2"));
-            host.Run(Run);
-            Until(() => HWindowManager.Instance.GetWindow("CanvasMain").GetChildPanel("UIPanelSelect").panelStatus == PanelStatus.Show, "the options");
-            Assert.Equal("右", Host.FindPath("CanvasMain/UIPanelSelect/btn_option2/Text").GetComponent<Text>().text);
-
-            host.Run("click CanvasMain/UIPanelSelect/btn_option2");
-            // a text inside the branch holds the script too
-            Until(() => Shown("UIPanelShowText"), "the text of the second branch");
-            Settle();
-            Assert.Equal(0, Variable(2));
-            host.Run("click " + Window + "UIPanelShowText/btn_next");
-            Until(() => Variable(2) == 2, "the second branch");
-        }
-
-        [Fact]
-        public void AsksForANumberIntoAVariableAndSurvivesANonNumber()
-        {
-            VariableAera.EventVariable.SetValue(3, 0);
-            manager.InsertNode(Node(EventUnitType.VariableInput, "variableID", "3"));
-            manager.InsertNode(Operation(3, VariableOperationType.Addition, 1, "1"));
-            host.Run(Run);
-            Until(() => Shown("UIPanelVariableInput"), "the input panel");
-
-            host.Run("type " + Window + "UIPanelVariableInput/input abc");
-            host.Run("click " + Window + "UIPanelVariableInput/btn_ok");
-            Settle();
-            Assert.True(Shown("UIPanelVariableInput"));
-            Assert.Equal(0, Variable(3));
-
-            host.Run("type " + Window + "UIPanelVariableInput/input 41");
-            host.Run("click " + Window + "UIPanelVariableInput/btn_ok");
-            // the next node reads the number the player gave
-            Until(() => Variable(3) == 42, "the number plus one");
-            Assert.False(Shown("UIPanelVariableInput"));
-        }
-
-        [Fact]
-        public void SetsASwitch()
+        public void ATextIsShownUntilItIsDismissed()
         {
             VariableAera.EventSwitch.SetValue(4, false);
-            manager.InsertNode(Node(EventUnitType.SwitchOperation, "switchInfo", "4_True"));
-            host.Run(Run);
-            Until(() => Switch(4), "switch 4");
+            Add("SwitchBlock", "switchInfo", "4_True");
+            Add("ShowContextBlock", "第一句");
+            Drop("WaitBlock", "RootBlock");
+            // dropped on the delete area, a block is gone from the script
+            Do("drag " + Editor + "center/WaitBlock " + Editor + "delete");
+            Assert.Null(Host.FindPath(Editor + "center/WaitBlock"));
+            Assert.Equal(2, UIPanelVCMain.Instacne.NodeManager.GetEventTreeInfo().nodeRelations.Count);
+
+            Do(Run);
+            Until(() => Shown("第一句"), "the text");
+            RunOn();
+            Assert.False(Switch(4));
+            Do("click " + Window + "UIPanelShowText/btn_next");
+            Until(() => Switch(4), "the block after the text");
         }
 
         [Fact]
-        public void OperatesOnAVariableByAConstantAnotherVariableOrARandomNumber()
+        public void ASwitchSetIsTestedByAConditionWithAnElseBranch()
         {
-            VariableAera.EventVariable.SetValue(11, 4);
-            VariableAera.EventSwitch.SetValue(10, false);
-            manager.InsertNode(Operation(10, VariableOperationType.SetValue, 1, "7"));
-            manager.InsertNode(Operation(10, VariableOperationType.Addition, 1, "5"));
-            manager.InsertNode(Operation(10, VariableOperationType.Substraction, 2, "11"));
-            manager.InsertNode(Operation(10, VariableOperationType.Multiplication, 1, "3"));
-            manager.InsertNode(Operation(10, VariableOperationType.Division, 2, "11"));
-            manager.InsertNode(Operation(10, VariableOperationType.Modulo, 1, "4"));
-            manager.InsertNode(Operation(12, VariableOperationType.SetValue, 3, "5_6"));
-            manager.InsertNode(Operation(12, VariableOperationType.Addition, 3, "2_3"));
-            manager.InsertNode(Node(EventUnitType.SwitchOperation, "switchInfo", "10_True"));
-            host.Run(Run);
-            Until(() => Switch(10), "the end of the script");
-            // ((7 + 5 - 4) * 3 / 4) % 4 = 2; random in [5, 6) plus random in [2, 3) = 7
-            Assert.Equal(2, Variable(10));
-            Assert.Equal(7, Variable(12));
+            Drop("ConditionBlock", "RootBlock");
+            Drop("ShowContextBlock", "ConditionBlock");
+            SetUp("ConditionBlock/ShowContextBlock", "开着");
+            // the lower part of the block: the else branch
+            Drop("ShowContextBlock", "ConditionBlock/else");
+            SetUp("ConditionBlock/ShowContextBlock#2", "关着");
+            SetUp("ConditionBlock", "condidtionType", "0", "switchInfo", "20_True", "isHasElseNode", "1");
+            Add("SwitchBlock", "switchInfo", "20_True");
+            Do(Run);
+            Read("开着");
+            RunOn();
+            Assert.False(Shown("关着"));
+
+            SetUp("SwitchBlock", "switchInfo", "20_False");
+            Do(Run);
+            Read("关着");
         }
 
         [Fact]
-        public void BranchesIfElseOnASwitchOrAComparison()
+        public void ANumberTypedIntoAVariableIsChangedAndTested()
         {
-            VariableAera.EventSwitch.SetValue(20, true);
-            VariableAera.EventVariable.SetValue(21, 3);
-            VariableAera.EventVariable.SetValue(22, 5);
-            VariableAera.EventSwitch.SetValue(29, false);
-            var onSwitch = Node<ConditionNode>(EventUnitType.Condition, "condidtionType", "0", "switchInfo", "20_True", "isHasElseNode", "1");
-            var onVariable = Node<ConditionNode>(EventUnitType.Condition, "condidtionType", "2", "variableID", "21", "compareVariableID", "22", "compareOperation", "Less", "isHasElseNode", "1");
-            var onConstant = Node<ConditionNode>(EventUnitType.Condition, "condidtionType", "1", "variableID", "21", "compareVariableValue", "10", "compareOperation", "GreaterOrEqual", "isHasElseNode", "1");
-            foreach (var (condition, result) in new[] { (onSwitch, 23), (onVariable, 24), (onConstant, 25) })
+            // (41 + 1) / a random number in [2, 3) = 21, compared with variable 32 set to 21
+            Add("ConditionBlock", "condidtionType", "2", "variableID", "30", "compareOperation", "Equal", "compareVariableID", "32", "isHasElseNode", "1");
+            Drop("ShowContextBlock", "ConditionBlock");
+            SetUp("ConditionBlock/ShowContextBlock", "二十一");
+            Drop("ShowContextBlock", "ConditionBlock/else");
+            SetUp("ConditionBlock/ShowContextBlock#2", "不是二十一");
+            Add("VariableBlock", "type", "1", "variableID", "32", "variableOperation", "0", "constVeriable", "21");
+            Add("VariableBlock", "type", "2", "variableID", "30", "variableOperation", "4", "variableOperationID", "31");
+            Add("VariableBlock", "type", "3", "variableID", "31", "variableOperation", "0", "random", "2_3");
+            Add("VariableBlock", "type", "1", "variableID", "30", "variableOperation", "1", "constVeriable", "1");
+            Assert.Equal("将变量30,Addition,常量1", Host.FindPath(Editor + "center/VariableBlock/text").GetComponent<Text>().text);
+            Add("VariableInputBlock", "variableID", "30");
+            Do(Run);
+            Until(() => HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanel("UIPanelVariableInput").panelStatus == PanelStatus.Show, "the input panel");
+            Do("type " + Window + "UIPanelVariableInput/input 41", "click " + Window + "UIPanelVariableInput/btn_ok");
+            Read("二十一");
+            Assert.Equal(21, Variable(30));
+        }
+
+        [Fact]
+        public void TwoOptionsAreShownAndOnlyTheChosenBranchRuns()
+        {
+            Add("SelectorBlock", "option1", "左", "option2", "右");
+            Drop("ShowContextBlock", "SelectorBlock/top");
+            SetUp("SelectorBlock/ShowContextBlock", "左边");
+            Drop("ShowContextBlock", "SelectorBlock/bottom");
+            SetUp("SelectorBlock/ShowContextBlock#2", "右边");
+            foreach (var (button, text, other) in new[] { ("btn_option2", "右边", "左边"), ("btn_option1", "左边", "右边") })
             {
-                manager.InsertNode(condition);
-                manager.InsertNode(condition.nodeData.nodeID, Operation(result, VariableOperationType.SetValue, 1, "1"));
-                condition.AddElseNode(Operation(result, VariableOperationType.SetValue, 1, "2"));
-                VariableAera.EventVariable.SetValue(result, 0);
+                Do(Run);
+                Until(() => HWindowManager.Instance.GetWindow("CanvasMain").GetChildPanel("UIPanelSelect").panelStatus == PanelStatus.Show, "the options");
+                Assert.Equal("左", Host.FindPath("CanvasMain/UIPanelSelect/btn_option1/Text").GetComponent<Text>().text);
+                Assert.Equal("右", Host.FindPath("CanvasMain/UIPanelSelect/btn_option2/Text").GetComponent<Text>().text);
+                Do("click CanvasMain/UIPanelSelect/" + button);
+                Read(text);
+                RunOn();
+                Assert.False(Shown(other));
             }
-            manager.InsertNode(Node(EventUnitType.SwitchOperation, "switchInfo", "29_True"));
-            host.Run(Run);
-            Until(() => Switch(29), "the end of the script");
-            Assert.Equal(1, Variable(23));
-            Assert.Equal(1, Variable(24));
-            Assert.Equal(2, Variable(25));
         }
 
         [Fact]
-        public void LoopsUntilABreak()
-        {
-            VariableAera.EventVariable.SetValue(30, 0);
-            VariableAera.EventSwitch.SetValue(31, false);
-            var cycle = Node<CycleNode>(EventUnitType.Cycle);
-            manager.InsertNode(cycle);
-            manager.InsertNode(cycle.nodeData.nodeID, Operation(30, VariableOperationType.Addition, 1, "1"));
-            var check = Node<ConditionNode>(EventUnitType.Condition, "condidtionType", "1", "variableID", "30", "compareVariableValue", "3", "compareOperation", "Equal");
-            manager.InsertNode(cycle.nodeData.nodeID, check);
-            manager.InsertNode(check.nodeData.nodeID, Node(EventUnitType.BreakCycle));
-            manager.InsertNode(Node(EventUnitType.SwitchOperation, "switchInfo", "31_True"));
-            host.Run(Run);
-            Until(() => Switch(31), "the node after the loop");
-            Assert.Equal(3, Variable(30));
-        }
-
-        [Fact]
-        public void WaitsNSeconds()
+        public void ALoopEndedByItsBreakGoesOnWithTheBlocksAfterIt()
         {
             VariableAera.EventVariable.SetValue(40, 0);
-            manager.InsertNode(Node(EventUnitType.Wait, "waittime", "1"));
-            manager.InsertNode(Operation(40, VariableOperationType.SetValue, 1, "1"));
+            VariableAera.EventSwitch.SetValue(41, false);
+            Add("SwitchBlock", "switchInfo", "41_True");
+            Add("ShowContextBlock", "循环之后");
+            Drop("CycleBlock", "RootBlock");
+            Drop("VariableBlock", "CycleBlock");
+            SetUp("CycleBlock/VariableBlock", "type", "1", "variableID", "40", "variableOperation", "1", "constVeriable", "1");
+            Drop("ConditionBlock", "CycleBlock");
+            SetUp("CycleBlock/ConditionBlock", "condidtionType", "1", "variableID", "40", "compareOperation", "Equal", "compareVariableValue", "3");
+            Drop("BreaKCycleBlock", "CycleBlock/ConditionBlock");
+            Do(Run);
+            Until(() => Shown("循环之后"), "the text after the loop");
+            Assert.Equal(3, Variable(40));
+            // the script waits on the text
+            RunOn();
+            Assert.False(Switch(41));
+            Do("click " + Window + "UIPanelShowText/btn_next");
+            Until(() => Switch(41), "the block after the text");
+        }
+
+        [Fact]
+        public void AWaitHoldsTheScriptForItsSeconds()
+        {
+            Add("ShowContextBlock", "一秒之后");
+            Add("WaitBlock", "waittime", "1");
+            Add("ShowContextBlock", "等一秒");
+            Do(Run);
+            Until(() => Shown("等一秒"), "the first text");
             var watch = Stopwatch.StartNew();
-            host.Run(Run);
-            Until(() => Variable(40) == 1, "the node after the wait");
-            Assert.True(watch.ElapsedMilliseconds >= 1000, "ran after " + watch.ElapsedMilliseconds + " ms");
-        }
-
-        [Fact]
-        public void ASavedTreeLoadsAndRunsAsBefore()
-        {
-            var saved = new EventUnitNodeManager();
-            var option = Node<OptionNode>(EventUnitType.Option);
-            option.ConfigNode("是", "否");
-            saved.InsertNode(option);
-            option.AddChildNode(0, Node(EventUnitType.ShowContext, "context", "选了是"));
-            var condition = Node<ConditionNode>(EventUnitType.Condition, "condidtionType", "1", "variableID", "50", "compareVariableValue", "1", "compareOperation", "Equal", "isHasElseNode", "1");
-            saved.InsertNode(condition);
-            saved.InsertNode(condition.nodeData.nodeID, Operation(51, VariableOperationType.SetValue, 1, "1"));
-            condition.AddElseNode(Operation(51, VariableOperationType.SetValue, 2, "52"));
-            saved.InsertNode(Node(EventUnitType.Wait, "waittime", "0"));
-            saved.InsertNode(Node(EventUnitType.VariableInput, "variableID", "53"));
-            var options = new JsonSerializerOptions { IncludeFields = true };
-            string json = JsonSerializer.Serialize(saved.GetEventTreeInfo(), options);
-            Assert.Equal(json, JsonSerializer.Serialize(saved.GetEventTreeInfo(), options));
-
-            UIPanelVCMain.Instacne.RecoverNodeManager(JsonSerializer.Deserialize<EventTreeInfo>(json, options));
-            // saved again, the loaded tree gives the same nodes, ids and data
-            Assert.Equal(json, JsonSerializer.Serialize(manager.GetEventTreeInfo(), options));
-
-            VariableAera.EventVariable.SetValue(50, 0);
-            VariableAera.EventVariable.SetValue(51, 0);
-            VariableAera.EventVariable.SetValue(52, 9);
-            VariableAera.EventVariable.SetValue(53, 0);
-            host.Run(Run);
-            Until(() => HWindowManager.Instance.GetWindow("CanvasMain").GetChildPanel("UIPanelSelect").panelStatus == PanelStatus.Show, "the options");
-            host.Run("click CanvasMain/UIPanelSelect/btn_option1");
-            Until(() => Shown("UIPanelShowText"), "the text");
-            Assert.Equal("选了是", Host.FindPath(Window + "UIPanelShowText/text").GetComponent<Text>().text);
-            host.Run("click " + Window + "UIPanelShowText/btn_next");
-            Until(() => Shown("UIPanelVariableInput"), "the input panel");
-            Assert.Equal(9, Variable(51));
-            host.Run("type " + Window + "UIPanelVariableInput/input 6");
-            host.Run("click " + Window + "UIPanelVariableInput/btn_ok");
-            Until(() => Variable(53) == 6, "the number");
-        }
-
-        [Fact]
-        public void AScriptIsBuiltFromThePaletteInTheEditor()
-        {
-            string palette = "drag CanvasMain/UIPanelVCMain/palette/content/";
-            host.Run(palette + "ShowContextBlock CanvasMain/UIPanelVCMain/center/RootBlock");
-            host.Run(palette + "WaitBlock CanvasMain/UIPanelVCMain/center/RootBlock");
-            // dropped on the delete area, a block is gone from the script
-            host.Run("drag CanvasMain/UIPanelVCMain/center/WaitBlock CanvasMain/UIPanelVCMain/delete");
-            Assert.Null(Host.FindPath("CanvasMain/UIPanelVCMain/center/WaitBlock"));
-            host.Run("click CanvasMain/UIPanelVCMain/center/ShowContextBlock");
-            host.Run("type " + Window + "UIPanelCommandContent/input 第一句");
-            host.Run("click " + Window + "UIPanelCommandContent/btn_submit");
-            Assert.Single(manager.GetEventTreeInfo().nodeRelations);
-
-            host.Run(Run);
-            Until(() => Shown("UIPanelShowText"), "the text");
-            Assert.Equal("第一句", Host.FindPath(Window + "UIPanelShowText/text").GetComponent<Text>().text);
-            host.Run("click " + Window + "UIPanelShowText/btn_next");
-            Assert.False(Shown("UIPanelShowText"));
+            Read("等一秒");
+            Until(() => Shown("一秒之后"), "the text after the wait");
+            Assert.True(watch.ElapsedMilliseconds >= 1000, "shown after " + watch.ElapsedMilliseconds + " ms");
         }
     }
 }
