@@ -1,7 +1,9 @@
 // The host's UI commands: click, press and lift (a pointer held down on an object, then let go), type (into an input field, or a slider's value) and toggle on an object found by its hierarchy path, delivered as the
 // EventSystem would (pointer down, a frame held, up, click, each to the nearest handler up the hierarchy); and
 // what the UI shows on screen: windows and panels, texts, input fields, toggles and buttons with their labels.
+using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -125,7 +127,15 @@ public static class UiCommands
         {
             foreach (T handler in target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled))
             {
-                call(handler);
+                // as Unity's ExecuteEvents: an exception in a handler (or a listener it calls) is logged, the event goes on
+                try
+                {
+                    call(handler);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                }
             }
         }
         return target;

@@ -15,7 +15,7 @@ public class UIPanelVariableInput :UIPanelExtension
     }
     public override void OnPanelShut()
     {
-        int result; if (!int.TryParse(inputField.text, out result)) { BasePanel.Display(commandBundle); return; }
+        var result = int.Parse(inputField.text);
         var resultBundle = new Bundle();
         resultBundle.PutInt("result",result);
         commandBundle.GetListener().OnCommandExecuted(resultBundle);
