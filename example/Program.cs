@@ -1,7 +1,9 @@
 // The start: what Unity would do when the game launches. Loads "Start", runs the frame loop, and reads
 // commands from standard input, one a line, printing what changed on screen.
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -20,6 +22,12 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
+            // an event script's wait sleeps on a worker thread in real time: wait N lets N seconds of real time pass too
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length > 1 && words[0] == "wait" && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds) && seconds > 0)
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            }
             string output = host.Run(line);
             if (output == null || Application.quitRequested)
             {
