@@ -91,6 +91,11 @@ namespace UnityEngine
             return (T)Instantiate((Object)original);
         }
 
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return Instantiate(original, parent, false);
+        }
+
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
             return (T)Cloner.Clone(original, parent, instantiateInWorldSpace);
