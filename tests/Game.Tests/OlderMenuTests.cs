@@ -491,7 +491,7 @@ namespace Game.Tests
             Settle();
             Run("click " + M + "Panel_Top/btn_challenge");
             Run("toggle " + p + "sides/tab2");
-            Assert.True(Host.FindPath(p + "recommend/item0").GetComponent<UIChallengeItem>().isPassObj.activeSelf);
+            Assert.Contains(Screen(), l => l.StartsWith("    item0: <") && l.Contains("已通过"));
         }
 
         [Fact]
