@@ -81,9 +81,9 @@ public class EndPointItem : SceneItemBase
                 CharacterManager.Instance.PlayerDead(role, false);
             }));
 
-            if (!checkCharacterIDs.Contains(role.UID))
+            if (!checkCharacterIDs.Contains(role.GetInstanceID() + ""))
             {
-                checkCharacterIDs.Add(role.UID);
+                checkCharacterIDs.Add(role.GetInstanceID() + "");
                 Check();
             }
             AudioManager.Instance.PlayAudioClip(audioClip);

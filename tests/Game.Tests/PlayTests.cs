@@ -249,6 +249,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelWithTwoBirthPointsFinishesWhenBothCharactersHaveArrived()
+        {
+            OpenEditor();
+            XUserInfoManager.XUserInfo = new XUserInfoData { head = "0" }; // signed in, as the finish window needs
+            Place("1024", 1, 0);
+            Place("1024", 3, 0);
+            Place("1025", 7, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            Hold("btn_right", 1.5f);
+            Engine.Wait(1f);
+            Assert.False(Shown("panel_finish"));
+            Hold("btn_right", 2f);
+            Engine.Wait(2f);
+            Assert.True(Shown("panel_finish"));
+            NoErrors();
+        }
+
+        [Fact]
         public void AHazardKillsTheCharacterWhichComesBackAtTheBirthPointUntilTheChancesRunOut()
         {
             OpenEditor();
