@@ -58,7 +58,7 @@ public class EndPointItem : SceneItemBase
 
     void OnTriggerPlayer(GameObject player)
     {
-        if (player.CompareTag("Player"))
+        if (player.CompareTag("Player") && !isHold)
         {
             CharacterBase role = player.GetComponent<CharacterBase>();
             if (effectPool.HasNext())

@@ -77,6 +77,7 @@ public class UIEditSetWindow : HWindowBase
             Debug.Log(">>>>>>>>>>>>>>>>>>>>???????????????");
             SceneEditController.Instance.ShowEditWindow();
             HWindowManager.Instance.GetWindow<UIControlWindow>().Shut();
+            HWindowManager.Instance.GetWindow("Canvas_LevelFinish").Shut();
             Shut();
             
         }

@@ -56,6 +56,9 @@ public class XUIPanelLevelFinish : UIPanelExtension
             goFirst.SetActive(false);
         }
        
+        //编辑器中试玩通关，标记此关已结束（保存后可上传）
+        if (GameCenter.Instance.GameStatus == GameStatus.Edit)
+            EditMesh.Instance.CurrentEditLevelPass();
         //是否是试玩
         if (GameCenter.Instance.GameStatus== GameStatus.Test)
             return;

@@ -307,8 +307,8 @@ namespace Game.Tests
             Assert.True(done());
         }
 
-        /// <summary>A guest signs in, goes to the adventure and enters its first level, downloaded from the server.</summary>
-        private static void PlayFirstAdventureLevel(GameServer server)
+        /// <summary>A guest signs in on the login screen and comes to the main menu.</summary>
+        private static void SignIn(GameServer server)
         {
             PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
             SceneTable.Register();
@@ -316,6 +316,12 @@ namespace Game.Tests
             Engine.Tick();
             Click("Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin");
             Until(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonAdventureMode") != null);
+        }
+
+        /// <summary>A guest signs in, goes to the adventure and enters its first level, downloaded from the server.</summary>
+        private static void PlayFirstAdventureLevel(GameServer server)
+        {
+            SignIn(server);
             Click("Canvas_newMain/XUIPanelBackground/buttonAdventureMode");
             Until(() => UnityEngine.Object.FindObjectOfType<XUIAdventureItem>() != null);
             Assert.True(UiCommands.Click(UnityEngine.Object.FindObjectOfType<XUIAdventureItem>().buttonEnterLevel.gameObject));
@@ -342,6 +348,58 @@ namespace Game.Tests
                 Until(() => records.Count > 0);
                 Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
                 Assert.Equal(3, records[0].playTime);
+                NoErrors();
+            }
+        }
+
+        /// <summary>Clicks one button after another, the requests each sends answered, as the host does.</summary>
+        private static void ClickAnswered(params string[] paths)
+        {
+            foreach (string path in paths)
+            {
+                Click(path);
+                Settle();
+            }
+        }
+
+        [Fact]
+        public void ALevelFinishedInTheEditorIsSavedAndUploadedFromTheWorkshopOnceItsPrizePoolIsPaid()
+        {
+            using (var server = new GameServer(0, new StringWriter()))
+            {
+                SignIn(server);
+                ClickAnswered("Canvas_newMain/XUIPanelBackground/buttonEditMode", "Canvas_newMain/XUIPanelEdit/buttonEstablish");
+                Until(() => SceneManager.GetActiveScene().name == "EditScene" && EditMesh.Instance != null);
+                Place("1024", 2, 0);
+                Place("1025", 6, 0);
+                Click("Canvas_EditMain/typeBar/btn_set");
+                Click("Canvas_EditMain/levelSetBar/content/jiangchi/tog1");
+                Click("Canvas_EditMain/levelSetBar/content/btn_ok");
+                Click("Canvas_Tip/dialog/btn_ok");
+                Click("Canvas_EditMain/typeBar/btn_start");
+                Engine.Wait(1.5f);
+                Hold("btn_right", 1.5f);
+                Until(() => Shown("panel_finish"));
+                Click("Canvas_Control/btn_pause");
+                Engine.Wait(0.5f);
+                Click("Canvas_EditSet/panel/btn_exit");
+                Engine.Wait(1f);
+                Assert.DoesNotContain("Canvas_LevelFinish: [window]", Host.ScreenLines());
+                Click("Canvas_EditMain/typeBar/btn_save");
+                Click("Canvas_EditMain/btn_back");
+                Until(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonEditMode") != null);
+
+                // 100 crystals for the small prize pool: refused, then paid from the welcome mail
+                const string menu = "Canvas_newMain/XUIPanelBackground/", upload = "Canvas_newMain/XUIPanelEdit/unLoadList/content/XUIEditItem(Clone)#1/buttonUpLoad", ok = "Canvas_Tip/dialog/btn_ok";
+                ClickAnswered(menu + "buttonEditMode", upload, ok);
+                Assert.Equal("关卡上传失败", Text("Canvas_Tip/dialog/text_content"));
+                ClickAnswered(ok, "Canvas_newMain/XUIPanelEdit/buttonClose", menu + "buttonMall", "Canvas_newMain/XUIPanelMail/goMall/uIListViewMall/content/XMallItem(Clone)#1/buttonOpenMall",
+                    "Canvas_newMain/XUIPanelMallOpen/buttonAward", "Canvas_newMain/XUIPanelReceiveAward/buttonClose", "Canvas_newMain/XUIPanelMail/buttonReturn", menu + "buttonEditMode", upload, ok);
+                Assert.Equal("关卡上传成功", Text("Canvas_Tip/dialog/text_content"));
+                var mine = new System.Collections.Generic.List<XUserLevelVo>();
+                BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_design_level"), b => MessageData.CreateMessage(b).Pakcet2Object(mine), e => Assert.Fail(e), () => XUserInfoManager.XUserInfo.id);
+                Until(() => mine.Count > 0);
+                Assert.Equal(XUserInfoManager.XUserInfo.username + "的关卡", mine.Single().levelName);
                 NoErrors();
             }
         }
