@@ -79,8 +79,6 @@ public class UILevelSetBar : MonoBehaviour
         UITipsWindow.Instance.ShowDialog("关卡设置成功", true);
 
         editMesh.SaveMap();
-
-        GameCenter.Instance.GameStatus = GameStatus.Edit;
     }
 
     void InitSceneInfo()
@@ -89,6 +87,7 @@ public class UILevelSetBar : MonoBehaviour
         List<MetaValue> list = UIEditController.Instance.editMesh.m_setInfo;
 
         passCondition2Toggle.SelectToggle(int.Parse(list.Find(v1 => v1.tag == "set_zhuti").value));
+        passCondition1Toggle.SelectToggle(int.Parse(list.Find(v1 => v1.tag == "set_jiangchi").value));
         levelText.text = list.Find(v1 => v1.tag == "set_LevelName").value;
         if (list.Find(_ => _.tag == "set_describe") != null) {
             levelDescribeText.text = list.Find(_ => _.tag == "set_describe").value;

@@ -261,6 +261,8 @@ namespace Game.Tests
             Assert.Equal("input_cuecard=向右走", string.Join(",", mesh.GetSceneItemOne("20-3").sceneItemInfos.metas.Select(v => v.tag + "=" + v.value)));
             Assert.True(mesh.FindMeshItem(new Vector2(3, 0)).status == MeshItemStatus.Occupy);
             Assert.Equal("bg_desert", BackGroundEffect.instance.GetCurrentGround().name);
+            Do("click Canvas_EditMain/typeBar/btn_set");
+            Assert.Contains("  tog1: [x] 小奖池", Host.ScreenLines());
         }
    
         /// <summary>Sends a request as the game does and waits for its answer.</summary>
@@ -290,7 +292,7 @@ namespace Game.Tests
                 var me = new XUserInfoData();
                 Send("register", b => HttpUtils.PacketBytes2Object(b, me), 0, "device-1");
                 XUserInfoManager.XUserInfo = me;
-                var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, setInfo = new List<MetaValue> { new MetaValue("set_LevelName", "云端关卡") },
+                var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, setInfo = new List<MetaValue> { new MetaValue("set_LevelName", "云端关卡"), new MetaValue("set_zhuti", "0"), new MetaValue("set_jiangchi", "0") },
                     SceneInfo = new List<SceneItemInfo> { new SceneItemInfo { id = "1001", pos = new Position2(2, 0), metas = new List<MetaValue>() } } };
                 var map = new MessageData();
                 map.AddObject(level);
@@ -306,13 +308,16 @@ namespace Game.Tests
                 SceneManager.LoadScene("EditScene");
                 Engine.Tick(3);
                 Assert.Equal("1001@2,0", Items(EditMesh.Instance));
-                Do("click " + Entry("1001"), "tap 3 0", "click " + Entry("1001"), "click Canvas_EditMain/typeBar/btn_save");
+                Do("click " + Entry("1001"), "tap 3 0", "click " + Entry("1001"), "click Canvas_EditMain/typeBar/btn_set", "type " + Settings + "name 改过的关卡", "click " + Settings + "btn_ok");
+                Do("click Canvas_Tip/dialog/btn_ok", "click Canvas_EditMain/typeBar/btn_save");
                 Assert.Equal("保存会替换您之前的网络存档，您确定要保存吗？", Tip());
                 Do("click Canvas_Tip/dialog/btn_ok");
                 Assert.Equal("保存成功！", Tip());
+                Assert.Empty(ChartManager.Instance.ReadMapList());
                 BerryNetObj.Instance.HttpGetBytes(mine[0].levelUrl, b => GameCenter.Instance.PutSceneInfo(b), e => Assert.Fail(e));
                 Settle();
                 Assert.Equal("1001@2,0 1001@3,0", string.Join(" ", GameCenter.Instance.mEditSceneInfo.SceneInfo.Select(i => i.id + "@" + i.pos.x + "," + i.pos.y).OrderBy(v => v)));
+                Assert.Equal("改过的关卡", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
             }
         }
     }
