@@ -252,6 +252,8 @@ namespace Game.Tests
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Do("click Canvas_newMain/XUIPanelBackground/buttonEditMode");
             Assert.Contains(Host.ScreenLines(), l => l.Contains("我的第一关"));
+            Assert.Contains("    uITextLabelOne: 简单", Host.ScreenLines());
+            Assert.Contains("    uITextLabelTwo: 冒险", Host.ScreenLines());
             Do("click Canvas_newMain/XUIPanelEdit/unLoadList/content/XUIEditItem(Clone)#1/buttonEdit");
             Engine.Tick(30);
             EditMesh mesh = EditMesh.Instance;
@@ -263,6 +265,8 @@ namespace Game.Tests
             Assert.Equal("bg_desert", BackGroundEffect.instance.GetCurrentGround().name);
             Do("click Canvas_EditMain/typeBar/btn_set");
             Assert.Contains("  tog1: [x] 小奖池", Host.ScreenLines());
+            Assert.Contains("  tog1: [x] 简单", Host.ScreenLines());
+            Assert.Contains("  tog2: [x] 冒险", Host.ScreenLines());
         }
    
         /// <summary>Sends a request as the game does and waits for its answer.</summary>
