@@ -1,6 +1,7 @@
 // Engine stand-in: UnityEngine.Animator, AnimatorStateInfo and StateMachineBehaviour. The animator controllers
 // (states, transitions, the behaviours on each state) are Unity assets that are not here: the Animator keeps the
-// state last played and the parameters set, and nothing animates.
+// state last played and the parameters set, and nothing animates, except what a prefab description says a state's clip
+// leaves done: colliders taken out of the way (a door's open clip).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -38,9 +39,18 @@ namespace UnityEngine
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private string state = "";
 
+        // Set in prefab descriptions: the colliders that the clips of the states in clearingStates turn off (the door
+        // out of the way), and that any other state's clip turns back on.
+        public Collider2D[] clipColliders = new Collider2D[0];
+        public string[] clearingStates = new string[0];
+
         public void Play(string stateName)
         {
             state = stateName;
+            foreach (Collider2D collider in clipColliders)
+            {
+                collider.enabled = System.Array.IndexOf(clearingStates, stateName) < 0;
+            }
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -51,6 +51,27 @@ namespace Game.Tests
             Assert.Equal(new[] { true, true, false, false, false, false }, doors.Select(Opened));
         }
 
+        [Fact]
+        public void TheLeverDoorAndTheStoneDoorLetThePlayerThroughOnceOpen()
+        {
+            OpenEditor();
+            Place("1120", 4, 0);
+            Place("1010", 9, 0);
+            Place("1013", 8, 2);
+            Place("1025", 6, 0);
+            Place("1024", 1, 0);
+            Place("1024", 12, 0);
+            host.Run("click Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            // from the right through the stone door, its pedal held down by the box; then from the left through the lever door
+            Transform fromRight = CharacterManager.Instance.currentPlayer.transform;
+            Hold("btn_left", 2f);
+            Engine.Wait(1f);
+            Transform fromLeft = CharacterManager.Instance.currentPlayer.transform;
+            Hold("btn_right", 2f);
+            Assert.True(fromRight.position.x < 7f && fromLeft.position.x > 5f, fromRight.position + " " + fromLeft.position);
+        }
+
         /// <summary>Taps a placed item and deletes it from its bar.</summary>
         private void Delete(int x, int y)
         {
