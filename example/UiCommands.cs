@@ -1,4 +1,4 @@
-// The host's UI commands: click, press and lift (a pointer held down on an object, then let go), type (into an input field, or a slider's value) and toggle on an object found by its hierarchy path, delivered as the
+// The host's UI commands: click, press and lift (a pointer held down on an object, then let go), type (into an input field, or a slider's, a scrollbar's or a dropdown's value) and toggle on an object found by its hierarchy path, delivered as the
 // EventSystem would (pointer down, a frame held, up, click, each to the nearest handler up the hierarchy); and
 // what the UI shows on screen: windows and panels, texts, input fields, toggles and buttons with their labels.
 using System.Linq;
@@ -56,9 +56,23 @@ public static class UiCommands
         {
             return go.GetComponent<Toggle>() == null ? "no Toggle at " + words[1] : Click(go) ? null : "the toggle does not take a click";
         }
-        if (go.GetComponent<Slider>() is Slider slider && slider.IsInteractable())
+        // a Slider or a Scrollbar takes the number as its value, a Dropdown as the index of the option chosen
+        Selectable numbered = go.GetComponents<Selectable>().FirstOrDefault(s => (s is Slider || s is Scrollbar || s is Dropdown) && s.IsInteractable());
+        if (numbered != null)
         {
-            slider.value = float.Parse(words.Length > 2 ? words[2] : "", System.Globalization.CultureInfo.InvariantCulture);
+            float number = float.Parse(words.Length > 2 ? words[2] : "", System.Globalization.CultureInfo.InvariantCulture);
+            if (numbered is Slider slider)
+            {
+                slider.value = number;
+            }
+            else if (numbered is Scrollbar scrollbar)
+            {
+                scrollbar.value = number;
+            }
+            else
+            {
+                ((Dropdown)numbered).value = (int)number;
+            }
             return null;
         }
         InputField field = go.GetComponent<InputField>();
@@ -138,6 +152,10 @@ public static class UiCommands
         if (go.GetComponent<InputField>() is InputField field)
         {
             return Join(shown, "[" + field.text + "]");
+        }
+        if (go.GetComponent<Scrollbar>() is Scrollbar scrollbar)
+        {
+            return Join(shown, "[" + scrollbar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]");
         }
         if (go.GetComponent<Toggle>() is Toggle toggle)
         {

@@ -238,7 +238,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "沙漠", "森林", "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
             Drag(all, 300);
             Assert.Equal(new[] { "沙漠", "森林", "海底", "星空" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
-            Panel<XUIPanelChallengeMode>().dropdown.value = 3;
+            Assert.Null(UiCommands.Run("type", new[] { "type", "Canvas_newMain/XUIPanelChallengeMode/goAllList/dropdown", "3" }));
             Settle();
             Assert.Equal(new[] { "森林" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
             Assert.Equal("困难", Items<XUILoadItem>(all)[0].uITextLabelOne.text);

@@ -72,6 +72,24 @@ namespace Game.Tests
             Assert.True(fromRight.position.x < 7f && fromLeft.position.x > 5f, fromRight.position + " " + fromLeft.position);
         }
 
+        /// <summary>Taps a placed item, opens its parameter window, runs the commands given there and confirms.</summary>
+        private void SetParameters(int x, int y, params string[] commands)
+        {
+            foreach (string line in new[] { "tap " + x + " " + y, "click Canvas_SelectItemBar/buttons/Button_Edit(Clone)" }.Concat(commands).Append("click Canvas_EditItem/root/Button_OK(Clone)/button"))
+            {
+                Assert.DoesNotMatch("^(no |usage|bad command|nothing at)|not on screen|does not take", host.Run(line));
+            }
+        }
+
+        [Fact]
+        public void ASpringsHeightIsSetByItsSlider()
+        {
+            OpenEditor();
+            SceneItemBase spring = Place("1109", 3, 0);
+            SetParameters(3, 0, "type Canvas_EditItem/root/DynamicSlider(Clone)/bar 1");
+            Assert.Equal("slider_height=4", string.Join(",", spring.sceneItemInfos.metas.Select(m => m.tag + "=" + m.value)));
+        }
+
         /// <summary>Taps a placed item and deletes it from its bar.</summary>
         private void Delete(int x, int y)
         {
