@@ -53,8 +53,8 @@ public class WhirligigProp : ReceiverItemBase
         {
             for (int i = 0; i < plankCount; i++)
             {
-                plankTransform[i].parent.RotateAround(centralPointTransform.position, Vector3.back, whirligigPropSpeed * Time.deltaTime);
-                plankTransform[i].parent.Rotate(Vector3.forward, whirligigPropSpeed * Time.deltaTime);
+                plankTransform[i].parent.RotateAround(centralPointTransform.position, Vector3.forward * whirligigPropDirection, whirligigPropSpeed * Time.deltaTime);
+                plankTransform[i].parent.Rotate(Vector3.back * whirligigPropDirection, whirligigPropSpeed * Time.deltaTime);
                 lineRenderer[i].SetPosition(0, centralPointTransform.position);
                 lineRenderer[i].SetPosition(1, plankTransform[i].position);
             }

@@ -82,6 +82,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWindmillSetAnticlockwiseCarriesToTheLeft()
+        {
+            OpenEditor();
+            Place("1107", 12, 5);
+            SetParameters(12, 5, "click Canvas_EditItem/root/DynamicChoice(Clone)#1/right");
+            Place("1013", 12, 8);
+            Transform plank = Box(12, 8);
+            Play();
+            Engine.Wait(3f);
+            Assert.True(plank.position.x < 11.7f, "windmill " + plank.position);
+        }
+
+        [Fact]
         public void ASpringsHeightIsSetByItsSlider()
         {
             OpenEditor();
