@@ -139,7 +139,7 @@ public class SceneItemTower : SceneItemBase
         base.HoldOn();
         if (coroutine != null)
         {
-            StopCoroutine(coroutine);
+            StopAllCoroutines();
         }
         if (arrowPool != null)
         {

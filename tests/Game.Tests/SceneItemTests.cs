@@ -103,6 +103,21 @@ namespace Game.Tests
             Assert.Equal("slider_height=4", string.Join(",", spring.sceneItemInfos.metas.Select(m => m.tag + "=" + m.value)));
         }
 
+        [Fact]
+        public void ATowerShootsNoMoreOnceThePlayIsRestarted()
+        {
+            OpenEditor();
+            Place("1309", 5, 0);
+            SetParameters(5, 0, "type Canvas_EditItem/root/DynamicSlider(Clone)/bar 1");
+            Place("1024", 1, 0);
+            Place("1025", 16, 0);
+            host.Run("click Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(2f);
+            host.Run("click Canvas_Control/btn_restart");
+            Engine.Wait(3.5f);
+            Assert.True(CharacterManager.Instance.currentPlayer.mHContoller.isCrtl && Host.FindPath("Canvas_Control/guide/tips/text").GetComponent<UnityEngine.UI.Text>().text == "");
+        }
+
         /// <summary>Taps a placed item and deletes it from its bar.</summary>
         private void Delete(int x, int y)
         {
