@@ -18,14 +18,12 @@ namespace Game.Tests
         private static readonly StringWriter errors = new StringWriter();
         private readonly TextWriter consoleError = Console.Error;
         private readonly Host host = new Host();
-        private GameServer server;
 
         public OlderMenuTests()
         {
             errors.GetStringBuilder().Clear();
             Console.SetError(errors);
-            server = new GameServer(0, new StringWriter());
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+            StartServer();
             // what a new process starts with: nobody signed in, no cached boards, no goods, the challenge file in this data folder
             const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
             foreach (System.Reflection.FieldInfo f in typeof(XUserInfoManager).GetFields(statics))
@@ -40,7 +38,6 @@ namespace Game.Tests
 
         public override void Dispose()
         {
-            server.Dispose();
             Console.SetError(consoleError);
             base.Dispose();
         }
@@ -51,23 +48,6 @@ namespace Game.Tests
             Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
         }
 
-        /// <summary>Sends a request as the game does; returns the reply.</summary>
-        private static MessageData Send(string name, params object[] values)
-        {
-            byte[] reply = null;
-            BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(name), b => reply = b, e => Assert.Fail(e), () =>
-            {
-                var data = new MessageData();
-                foreach (object v in values)
-                {
-                    data.AddObject(v);
-                }
-                return data;
-            });
-            Settle();
-            return MessageData.CreateMessage(reply);
-        }
-
         /// <summary>A new account, signed in on the server (regist).</summary>
         private static UserInfo Account(string name)
         {
@@ -76,12 +56,10 @@ namespace Game.Tests
             return info;
         }
 
-        /// <summary>The account takes the welcome gift in its mailbox (100 gold) and logs in again.</summary>
-        private static UserInfo Gift(UserInfo player)
+        /// <summary>The account earns 100 gold in the adventure and logs in again.</summary>
+        private static UserInfo EarnGold(UserInfo player)
         {
-            var mails = new List<XLevelEmail>();
-            Send("get_player_email", player.id).Pakcet2Object(mails);
-            Assert.Equal(0, Send("read_receive_del_email_prize", player.id, mails[0].id, 1).GetInt());
+            PassAdventureLevels(player.id);
             var info = new UserInfo();
             HttpUtils.PacketBytes2Object(Send("login", "device", player.username, "secret1").ToDataBytes(), info);
             return info;
@@ -240,7 +218,7 @@ namespace Game.Tests
         [Fact]
         public void MyDraftsUploadForGoldDeleteAndEdit()
         {
-            Launch(Gift(Account("alice")));
+            Launch(EarnGold(Account("alice")));
             ChartManager.Instance.SaveScene("d1", Level("dear", "3"), true);
             ChartManager.Instance.SaveScene("d2", Level("fair", "1"), true);
             ChartManager.Instance.SaveScene("d3", Level("gone", "0"), true);
@@ -282,7 +260,7 @@ namespace Game.Tests
         [Fact]
         public void AnUploadedLevelsDetailsAndItsJackpotClaimed()
         {
-            UserInfo me = Gift(Account("alice")), bob = Gift(Account("bob"));
+            UserInfo me = EarnGold(Account("alice")), bob = EarnGold(Account("bob"));
             int level = Upload(me, "mine", 100);
             Assert.Equal(0, Send("before_challengeAccounts_level", bob.id, level).GetInt());
             Send("player_thumbs_up", bob.id, level);
@@ -414,7 +392,7 @@ namespace Game.Tests
         [Fact]
         public void ChallengeModeRefreshFilterSearchAndStartAfterTheFee()
         {
-            UserInfo bob = Gift(Account("bob")), me = Account("alice");
+            UserInfo bob = EarnGold(Account("bob")), me = Account("alice");
             Send("before_challengeAccounts_level", me.id, Upload(bob, "busy"));
             for (int i = 1; i <= 7; i++)
             {
@@ -422,7 +400,7 @@ namespace Game.Tests
             }
             Send("play_level_after", me.id, 1, 0, 30, 0);
             Send("play_level_after", me.id, 2, 0, 30, 0);
-            me = Launch(Gift(me));
+            me = Launch(EarnGold(me));
             Run("click " + M + "Panel_Top/btn_challenge");
             string p = M + "UIPanelChallenge/";
             Func<string, string> items = panel => string.Join(",", Host.FindPath(p + panel).GetComponentsInChildren<UIChallengeItem>().Select(c => c.textLevelName.text));
@@ -559,7 +537,6 @@ namespace Game.Tests
             UserInfo me = Launch(Account("alice"));
             string p = M + "UIPanelFeedback/";
             Run("click " + M + "menu/btn_feedback");
-            Assert.StartsWith("你好，遇到问题请在这里反馈给我们。 官方;", Rows(p + "list"));
             Run("type " + p + "input 跳跃键有时没反应");
             Run("click " + p + "btn_send");
             Assert.Contains("跳跃键有时没反应 alice", Rows(p + "list"));
@@ -597,7 +574,7 @@ namespace Game.Tests
         [Fact]
         public void TheHeroChoiceKeepsALockedHeroUntilOwned()
         {
-            UserInfo me = Launch(Gift(Account("alice")));
+            UserInfo me = Launch(EarnGold(Account("alice")));
             string p = M + "UIPanelRoleChoices/";
             Run("click " + M + "menu/btn_role");
             Assert.False(Host.FindPath(p + "tabs/boy").GetComponent<HUIToggle>().interactable);

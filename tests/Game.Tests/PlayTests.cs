@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -293,63 +292,45 @@ namespace Game.Tests
             NoErrors();
         }
 
-        /// <summary>Runs frames until the condition holds, letting the requests in flight be answered.</summary>
-        private static void Until(Func<bool> done)
-        {
-            for (int i = 0; i < 1000 && !done(); i++)
-            {
-                Engine.Tick();
-                if (WebRequests.InFlight > 0)
-                {
-                    Assert.True(WebRequests.WaitAll(10000), "a request got no answer");
-                }
-            }
-            Assert.True(done());
-        }
-
         /// <summary>A guest signs in on the login screen and comes to the main menu.</summary>
-        private static void SignIn(GameServer server)
+        private void SignIn()
         {
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+            StartServer();
             SceneTable.Register();
             SceneManager.LoadScene("Start");
             Engine.Tick();
             Click("Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin");
-            Until(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonAdventureMode") != null);
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonAdventureMode") != null);
         }
 
         /// <summary>A guest signs in, goes to the adventure and enters its first level, downloaded from the server.</summary>
-        private static void PlayFirstAdventureLevel(GameServer server)
+        private void PlayFirstAdventureLevel()
         {
-            SignIn(server);
+            SignIn();
             Click("Canvas_newMain/XUIPanelBackground/buttonAdventureMode");
-            Until(() => UnityEngine.Object.FindObjectOfType<XUIAdventureItem>() != null);
+            TickUntil(() => UnityEngine.Object.FindObjectOfType<XUIAdventureItem>() != null);
             Assert.True(UiCommands.Click(UnityEngine.Object.FindObjectOfType<XUIAdventureItem>().buttonEnterLevel.gameObject));
-            Until(() => SceneManager.GetActiveScene().name == "EditScene" && Player != null);
+            TickUntil(() => SceneManager.GetActiveScene().name == "EditScene" && Player != null);
         }
 
         [Fact]
         public void TheEndOfALevelFromTheServerShowsTheFinishWindowWithTheTimeSentToTheServer()
         {
-            using (var server = new GameServer(0, new StringWriter()))
-            {
-                PlayFirstAdventureLevel(server);
-                Assert.Equal(GameStatus.Story, GameCenter.Instance.GameStatus);
-                Assert.Equal("1,0", At());
-                Engine.Wait(2f);
-                Hold("btn_right", 1f);
-                Until(() => Shown("panel_finish") && Text("Canvas_LevelFinish/panel_finish/textTime") != "");
-                Assert.Equal("00:03", Text("Canvas_LevelFinish/panel_finish/textTime"));
-                string clock = Text("Canvas_Control/text_time");
-                Engine.Wait(1.5f);
-                Assert.Equal(clock, Text("Canvas_Control/text_time"));
-                var records = new System.Collections.Generic.List<XLevelRecordVo>();
-                BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_level_records"), b => MessageData.CreateMessage(b).Pakcet2Object(records), e => Assert.Fail(e), () => 1);
-                Until(() => records.Count > 0);
-                Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
-                Assert.Equal(3, records[0].playTime);
-                NoErrors();
-            }
+            PlayFirstAdventureLevel();
+            Assert.Equal(GameStatus.Story, GameCenter.Instance.GameStatus);
+            Assert.Equal("1,0", At());
+            Engine.Wait(2f);
+            Hold("btn_right", 1f);
+            TickUntil(() => Shown("panel_finish") && Text("Canvas_LevelFinish/panel_finish/textTime") != "");
+            Assert.Equal("00:03", Text("Canvas_LevelFinish/panel_finish/textTime"));
+            string clock = Text("Canvas_Control/text_time");
+            Engine.Wait(1.5f);
+            Assert.Equal(clock, Text("Canvas_Control/text_time"));
+            var records = new System.Collections.Generic.List<XLevelRecordVo>();
+            Send("get_level_records", 1).Pakcet2Object(records);
+            Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
+            Assert.Equal(3, records[0].playTime);
+            NoErrors();
         }
 
         /// <summary>Clicks one button after another, the requests each sends answered, as the host does.</summary>
@@ -365,59 +346,52 @@ namespace Game.Tests
         [Fact]
         public void ALevelFinishedInTheEditorIsSavedAndUploadedFromTheWorkshopOnceItsPrizePoolIsPaid()
         {
-            using (var server = new GameServer(0, new StringWriter()))
-            {
-                SignIn(server);
-                ClickAnswered("Canvas_newMain/XUIPanelBackground/buttonEditMode", "Canvas_newMain/XUIPanelEdit/buttonEstablish");
-                Until(() => SceneManager.GetActiveScene().name == "EditScene" && EditMesh.Instance != null);
-                Place("1024", 2, 0);
-                Place("1025", 6, 0);
-                Click("Canvas_EditMain/typeBar/btn_set");
-                Click("Canvas_EditMain/levelSetBar/content/jiangchi/tog1");
-                Click("Canvas_EditMain/levelSetBar/content/btn_ok");
-                Click("Canvas_Tip/dialog/btn_ok");
-                Click("Canvas_EditMain/typeBar/btn_start");
-                Engine.Wait(1.5f);
-                Hold("btn_right", 1.5f);
-                Until(() => Shown("panel_finish"));
-                Click("Canvas_Control/btn_pause");
-                Engine.Wait(0.5f);
-                Click("Canvas_EditSet/panel/btn_exit");
-                Engine.Wait(1f);
-                Assert.DoesNotContain("Canvas_LevelFinish: [window]", Host.ScreenLines());
-                Click("Canvas_EditMain/typeBar/btn_save");
-                Click("Canvas_EditMain/btn_back");
-                Until(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonEditMode") != null);
+            SignIn();
+            ClickAnswered("Canvas_newMain/XUIPanelBackground/buttonEditMode", "Canvas_newMain/XUIPanelEdit/buttonEstablish");
+            TickUntil(() => SceneManager.GetActiveScene().name == "EditScene" && EditMesh.Instance != null);
+            Place("1024", 2, 0);
+            Place("1025", 6, 0);
+            Click("Canvas_EditMain/typeBar/btn_set");
+            Click("Canvas_EditMain/levelSetBar/content/jiangchi/tog1");
+            Click("Canvas_EditMain/levelSetBar/content/btn_ok");
+            Click("Canvas_Tip/dialog/btn_ok");
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            Hold("btn_right", 1.5f);
+            TickUntil(() => Shown("panel_finish"));
+            Click("Canvas_Control/btn_pause");
+            Engine.Wait(0.5f);
+            Click("Canvas_EditSet/panel/btn_exit");
+            Engine.Wait(1f);
+            Assert.DoesNotContain("Canvas_LevelFinish: [window]", Host.ScreenLines());
+            Click("Canvas_EditMain/typeBar/btn_save");
+            Click("Canvas_EditMain/btn_back");
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonEditMode") != null);
 
-                // 100 crystals for the small prize pool: refused, then paid from the welcome mail
-                const string menu = "Canvas_newMain/XUIPanelBackground/", upload = "Canvas_newMain/XUIPanelEdit/unLoadList/content/XUIEditItem(Clone)#1/buttonUpLoad", ok = "Canvas_Tip/dialog/btn_ok";
-                ClickAnswered(menu + "buttonEditMode", upload, ok);
-                Assert.Equal("关卡上传失败", Text("Canvas_Tip/dialog/text_content"));
-                ClickAnswered(ok, "Canvas_newMain/XUIPanelEdit/buttonClose", menu + "buttonMall", "Canvas_newMain/XUIPanelMail/goMall/uIListViewMall/content/XMallItem(Clone)#1/buttonOpenMall",
-                    "Canvas_newMain/XUIPanelMallOpen/buttonAward", "Canvas_newMain/XUIPanelReceiveAward/buttonClose", "Canvas_newMain/XUIPanelMail/buttonReturn", menu + "buttonEditMode", upload, ok);
-                Assert.Equal("关卡上传成功", Text("Canvas_Tip/dialog/text_content"));
-                var mine = new System.Collections.Generic.List<XUserLevelVo>();
-                BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_design_level"), b => MessageData.CreateMessage(b).Pakcet2Object(mine), e => Assert.Fail(e), () => XUserInfoManager.XUserInfo.id);
-                Until(() => mine.Count > 0);
-                Assert.Equal(XUserInfoManager.XUserInfo.username + "的关卡", mine.Single().levelName);
-                NoErrors();
-            }
+            // the small prize pool takes 100 crystals: refused, then uploaded once the adventure has paid them
+            const string upload = "Canvas_newMain/XUIPanelEdit/unLoadList/content/XUIEditItem(Clone)#1/buttonUpLoad", ok = "Canvas_Tip/dialog/btn_ok";
+            ClickAnswered("Canvas_newMain/XUIPanelBackground/buttonEditMode", upload, ok);
+            Assert.Equal("关卡上传失败", Text("Canvas_Tip/dialog/text_content"));
+            PassAdventureLevels(XUserInfoManager.XUserInfo.id);
+            ClickAnswered(ok, upload, ok);
+            Assert.Equal("关卡上传成功", Text("Canvas_Tip/dialog/text_content"));
+            var mine = new System.Collections.Generic.List<XUserLevelVo>();
+            Send("get_design_level", XUserInfoManager.XUserInfo.id).Pakcet2Object(mine);
+            Assert.Equal(XUserInfoManager.XUserInfo.username + "的关卡", mine.Single().levelName);
+            NoErrors();
         }
 
         [Fact]
         public void GivingUpALevelFromTheServerLeavesToMain()
         {
-            using (var server = new GameServer(0, new StringWriter()))
-            {
-                PlayFirstAdventureLevel(server);
-                Click("Canvas_Control/btn_pause");
-                Engine.Wait(0.5f);
-                Assert.Equal("放弃本关", Text("Canvas_EditSet/panel/btn_exit/Text"));
-                Click("Canvas_EditSet/panel/btn_exit");
-                Until(() => SceneManager.GetActiveScene().name == "Main");
-                Assert.Equal(1, Time.timeScale);
-                NoErrors();
-            }
+            PlayFirstAdventureLevel();
+            Click("Canvas_Control/btn_pause");
+            Engine.Wait(0.5f);
+            Assert.Equal("放弃本关", Text("Canvas_EditSet/panel/btn_exit/Text"));
+            Click("Canvas_EditSet/panel/btn_exit");
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main");
+            Assert.Equal(1, Time.timeScale);
+            NoErrors();
         }
 
         [Fact]
