@@ -252,6 +252,8 @@ namespace Game.Tests
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Do("click Canvas_newMain/XUIPanelBackground/buttonEditMode");
             Assert.Contains(Host.ScreenLines(), l => l.Contains("我的第一关"));
+            Assert.Contains("    uITextLabelOne: 简单", Host.ScreenLines());
+            Assert.Contains("    uITextLabelTwo: 冒险", Host.ScreenLines());
             Do("click Canvas_newMain/XUIPanelEdit/unLoadList/content/XUIEditItem(Clone)#1/buttonEdit");
             Engine.Tick(30);
             EditMesh mesh = EditMesh.Instance;
@@ -261,6 +263,10 @@ namespace Game.Tests
             Assert.Equal("input_cuecard=向右走", string.Join(",", mesh.GetSceneItemOne("20-3").sceneItemInfos.metas.Select(v => v.tag + "=" + v.value)));
             Assert.True(mesh.FindMeshItem(new Vector2(3, 0)).status == MeshItemStatus.Occupy);
             Assert.Equal("bg_desert", BackGroundEffect.instance.GetCurrentGround().name);
+            Do("click Canvas_EditMain/typeBar/btn_set");
+            Assert.Contains("  tog1: [x] 小奖池", Host.ScreenLines());
+            Assert.Contains("  tog1: [x] 简单", Host.ScreenLines());
+            Assert.Contains("  tog2: [x] 冒险", Host.ScreenLines());
         }
 
         [Fact]
@@ -273,7 +279,7 @@ namespace Game.Tests
             var me = new XUserInfoData();
             HttpUtils.PacketBytes2Object(Send("register", 0, "device-1").ToDataBytes(), me);
             XUserInfoManager.XUserInfo = me;
-            var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, setInfo = new List<MetaValue> { new MetaValue("set_LevelName", "云端关卡") },
+            var level = new EditSceneInfo { meshInfo = new List<Position2> { new Position2(0, 0) }, setInfo = new List<MetaValue> { new MetaValue("set_LevelName", "云端关卡"), new MetaValue("set_zhuti", "0"), new MetaValue("set_jiangchi", "0") },
                 SceneInfo = new List<SceneItemInfo> { new SceneItemInfo { id = "1001", pos = new Position2(2, 0), metas = new List<MetaValue>() } } };
             var map = new MessageData();
             map.AddObject(level);
@@ -289,13 +295,16 @@ namespace Game.Tests
             SceneManager.LoadScene("EditScene");
             Engine.Tick(3);
             Assert.Equal("1001@2,0", Items(EditMesh.Instance));
-            Do("click " + Entry("1001"), "tap 3 0", "click " + Entry("1001"), "click Canvas_EditMain/typeBar/btn_save");
+            Do("click " + Entry("1001"), "tap 3 0", "click " + Entry("1001"), "click Canvas_EditMain/typeBar/btn_set", "type " + Settings + "name 改过的关卡", "click " + Settings + "btn_ok");
+            Do("click Canvas_Tip/dialog/btn_ok", "click Canvas_EditMain/typeBar/btn_save");
             Assert.Equal("保存会替换您之前的网络存档，您确定要保存吗？", Tip());
             Do("click Canvas_Tip/dialog/btn_ok");
             Assert.Equal("保存成功！", Tip());
+            Assert.Empty(ChartManager.Instance.ReadMapList());
             BerryNetObj.Instance.HttpGetBytes(mine[0].levelUrl, b => GameCenter.Instance.PutSceneInfo(b), e => Assert.Fail(e));
             Settle();
             Assert.Equal("1001@2,0 1001@3,0", string.Join(" ", GameCenter.Instance.mEditSceneInfo.SceneInfo.Select(i => i.id + "@" + i.pos.x + "," + i.pos.y).OrderBy(v => v)));
+            Assert.Equal("改过的关卡", GameCenter.Instance.mEditSceneInfo.GetMetaValue("set_LevelName"));
         }
     }
 }

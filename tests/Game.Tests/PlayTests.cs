@@ -248,6 +248,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelWithTwoBirthPointsFinishesWhenBothCharactersHaveArrived()
+        {
+            OpenEditor();
+            XUserInfoManager.XUserInfo = new XUserInfoData { head = "0" }; // signed in, as the finish window needs
+            Place("1024", 1, 0);
+            Place("1024", 3, 0);
+            Place("1025", 7, 0);
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            Hold("btn_right", 1.5f);
+            Engine.Wait(1f);
+            Assert.False(Shown("panel_finish"));
+            Hold("btn_right", 2f);
+            Engine.Wait(2f);
+            Assert.True(Shown("panel_finish"));
+            NoErrors();
+        }
+
+        [Fact]
         public void AHazardKillsTheCharacterWhichComesBackAtTheBirthPointUntilTheChancesRunOut()
         {
             OpenEditor();
@@ -273,8 +292,8 @@ namespace Game.Tests
             NoErrors();
         }
 
-        /// <summary>A guest signs in, goes to the adventure and enters its first level, downloaded from the server.</summary>
-        private void PlayFirstAdventureLevel()
+        /// <summary>A guest signs in on the login screen and comes to the main menu.</summary>
+        private void SignIn()
         {
             StartServer();
             SceneTable.Register();
@@ -282,6 +301,12 @@ namespace Game.Tests
             Engine.Tick();
             Click("Canvas_UserLogin/UIPanel_Login/buttonVisitorLogin");
             TickUntil(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonAdventureMode") != null);
+        }
+
+        /// <summary>A guest signs in, goes to the adventure and enters its first level, downloaded from the server.</summary>
+        private void PlayFirstAdventureLevel()
+        {
+            SignIn();
             Click("Canvas_newMain/XUIPanelBackground/buttonAdventureMode");
             TickUntil(() => UnityEngine.Object.FindObjectOfType<XUIAdventureItem>() != null);
             Assert.True(UiCommands.Click(UnityEngine.Object.FindObjectOfType<XUIAdventureItem>().buttonEnterLevel.gameObject));
@@ -305,6 +330,54 @@ namespace Game.Tests
             Send("get_level_records", 1).Pakcet2Object(records);
             Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
             Assert.Equal(3, records[0].playTime);
+            NoErrors();
+        }
+
+        /// <summary>Clicks one button after another, the requests each sends answered, as the host does.</summary>
+        private static void ClickAnswered(params string[] paths)
+        {
+            foreach (string path in paths)
+            {
+                Click(path);
+                Settle();
+            }
+        }
+
+        [Fact]
+        public void ALevelFinishedInTheEditorIsSavedAndUploadedFromTheWorkshopOnceItsPrizePoolIsPaid()
+        {
+            SignIn();
+            ClickAnswered("Canvas_newMain/XUIPanelBackground/buttonEditMode", "Canvas_newMain/XUIPanelEdit/buttonEstablish");
+            TickUntil(() => SceneManager.GetActiveScene().name == "EditScene" && EditMesh.Instance != null);
+            Place("1024", 2, 0);
+            Place("1025", 6, 0);
+            Click("Canvas_EditMain/typeBar/btn_set");
+            Click("Canvas_EditMain/levelSetBar/content/jiangchi/tog1");
+            Click("Canvas_EditMain/levelSetBar/content/btn_ok");
+            Click("Canvas_Tip/dialog/btn_ok");
+            Click("Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            Hold("btn_right", 1.5f);
+            TickUntil(() => Shown("panel_finish"));
+            Click("Canvas_Control/btn_pause");
+            Engine.Wait(0.5f);
+            Click("Canvas_EditSet/panel/btn_exit");
+            Engine.Wait(1f);
+            Assert.DoesNotContain("Canvas_LevelFinish: [window]", Host.ScreenLines());
+            Click("Canvas_EditMain/typeBar/btn_save");
+            Click("Canvas_EditMain/btn_back");
+            TickUntil(() => SceneManager.GetActiveScene().name == "Main" && Host.FindPath("Canvas_newMain/XUIPanelBackground/buttonEditMode") != null);
+
+            // the small prize pool takes 100 crystals: refused, then uploaded once the adventure has paid them
+            const string upload = "Canvas_newMain/XUIPanelEdit/unLoadList/content/XUIEditItem(Clone)#1/buttonUpLoad", ok = "Canvas_Tip/dialog/btn_ok";
+            ClickAnswered("Canvas_newMain/XUIPanelBackground/buttonEditMode", upload, ok);
+            Assert.Equal("关卡上传失败", Text("Canvas_Tip/dialog/text_content"));
+            PassAdventureLevels(XUserInfoManager.XUserInfo.id);
+            ClickAnswered(ok, upload, ok);
+            Assert.Equal("关卡上传成功", Text("Canvas_Tip/dialog/text_content"));
+            var mine = new System.Collections.Generic.List<XUserLevelVo>();
+            Send("get_design_level", XUserInfoManager.XUserInfo.id).Pakcet2Object(mine);
+            Assert.Equal(XUserInfoManager.XUserInfo.username + "的关卡", mine.Single().levelName);
             NoErrors();
         }
 

@@ -51,6 +51,73 @@ namespace Game.Tests
             Assert.Equal(new[] { true, true, false, false, false, false }, doors.Select(Opened));
         }
 
+        [Fact]
+        public void TheLeverDoorAndTheStoneDoorLetThePlayerThroughOnceOpen()
+        {
+            OpenEditor();
+            Place("1120", 4, 0);
+            Place("1010", 9, 0);
+            Place("1013", 8, 2);
+            Place("1025", 6, 0);
+            Place("1024", 1, 0);
+            Place("1024", 12, 0);
+            host.Run("click Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(1.5f);
+            // from the right through the stone door, its pedal held down by the box; then from the left through the lever door
+            Transform fromRight = CharacterManager.Instance.currentPlayer.transform;
+            Hold("btn_left", 2f);
+            Engine.Wait(1f);
+            Transform fromLeft = CharacterManager.Instance.currentPlayer.transform;
+            Hold("btn_right", 2f);
+            Assert.True(fromRight.position.x < 7f && fromLeft.position.x > 5f, fromRight.position + " " + fromLeft.position);
+        }
+
+        /// <summary>Taps a placed item, opens its parameter window, runs the commands given there and confirms.</summary>
+        private void SetParameters(int x, int y, params string[] commands)
+        {
+            foreach (string line in new[] { "tap " + x + " " + y, "click Canvas_SelectItemBar/buttons/Button_Edit(Clone)" }.Concat(commands).Append("click Canvas_EditItem/root/Button_OK(Clone)/button"))
+            {
+                Assert.DoesNotMatch("^(no |usage|bad command|nothing at)|not on screen|does not take", host.Run(line));
+            }
+        }
+
+        [Fact]
+        public void AWindmillSetAnticlockwiseCarriesToTheLeft()
+        {
+            OpenEditor();
+            Place("1107", 12, 5);
+            SetParameters(12, 5, "click Canvas_EditItem/root/DynamicChoice(Clone)#1/right");
+            Place("1013", 12, 8);
+            Transform plank = Box(12, 8);
+            Play();
+            Engine.Wait(3f);
+            Assert.True(plank.position.x < 11.7f, "windmill " + plank.position);
+        }
+
+        [Fact]
+        public void ASpringsHeightIsSetByItsSlider()
+        {
+            OpenEditor();
+            SceneItemBase spring = Place("1109", 3, 0);
+            SetParameters(3, 0, "type Canvas_EditItem/root/DynamicSlider(Clone)/bar 1");
+            Assert.Equal("slider_height=4", string.Join(",", spring.sceneItemInfos.metas.Select(m => m.tag + "=" + m.value)));
+        }
+
+        [Fact]
+        public void ATowerShootsNoMoreOnceThePlayIsRestarted()
+        {
+            OpenEditor();
+            Place("1309", 5, 0);
+            SetParameters(5, 0, "type Canvas_EditItem/root/DynamicSlider(Clone)/bar 1");
+            Place("1024", 1, 0);
+            Place("1025", 16, 0);
+            host.Run("click Canvas_EditMain/typeBar/btn_start");
+            Engine.Wait(2f);
+            host.Run("click Canvas_Control/btn_restart");
+            Engine.Wait(3.5f);
+            Assert.True(CharacterManager.Instance.currentPlayer.mHContoller.isCrtl && Host.FindPath("Canvas_Control/guide/tips/text").GetComponent<UnityEngine.UI.Text>().text == "");
+        }
+
         /// <summary>Taps a placed item and deletes it from its bar.</summary>
         private void Delete(int x, int y)
         {
