@@ -19,13 +19,10 @@ namespace Game.Tests
         private const string Window = "CanvasOptionEditingWindow/";
         private const string Run = "click " + Editor + "btn_debug";
         private readonly Host host = new Host();
-        private readonly StringWriter errors = new StringWriter();
-        private readonly TextWriter consoleError = Console.Error;
 
         public EventScriptTests()
         {
             Debug.logEnabled = false;
-            Console.SetError(errors);
             while (CommandQueue.Instance.HasBundle())
             {
                 CommandQueue.Instance.Get();
@@ -36,7 +33,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             Debug.logEnabled = true;
-            Console.SetError(consoleError);
             base.Dispose();
         }
 
@@ -47,7 +43,7 @@ namespace Game.Tests
             {
                 Assert.DoesNotMatch("^(no |usage|bad command|unknown|nothing at)|not on screen|does not take", host.Run(line));
             }
-            Assert.False(errors.ToString().Contains("Exception"), errors.ToString());
+            NoExceptions();
         }
 
         /// <summary>A block dragged from the palette onto a place in the script (a path under its centre).</summary>

@@ -16,19 +16,16 @@ namespace Game.Tests
         private const string Bar = "Canvas_SelectItemBar/buttons/";
         private const string Settings = "Canvas_EditMain/levelSetBar/content/";
         private readonly Host host = new Host();
-        private readonly StringWriter errors = new StringWriter();
         private readonly StringWriter log = new StringWriter();
-        private readonly TextWriter consoleError = System.Console.Error, consoleOut = System.Console.Out;
+        private readonly TextWriter consoleOut = System.Console.Out;
 
         public LevelEditorTests()
         {
-            System.Console.SetError(errors);
             System.Console.SetOut(log);
         }
 
         public override void Dispose()
         {
-            System.Console.SetError(consoleError);
             System.Console.SetOut(consoleOut);
             base.Dispose();
         }
@@ -54,7 +51,7 @@ namespace Game.Tests
             {
                 Assert.DoesNotMatch("^(no |usage|bad command|unknown|nothing at)|not on screen|does not take", host.Run(line) ?? "");
             }
-            Assert.False(errors.ToString().Contains("Exception"), errors.ToString());
+            NoExceptions();
         }
 
         /// <summary>The items on the grid as "ID@x,y", sorted, with the rotation when turned.</summary>

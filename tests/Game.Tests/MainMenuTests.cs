@@ -13,28 +13,11 @@ namespace Game.Tests
     /// <summary>The main menu ("Canvas_newMain") and its online screens, against the game-server stand-in in-process.</summary>
     public class MainMenuTests : GameTest
     {
-        private static readonly StringWriter errors = new StringWriter();
-        private readonly TextWriter consoleError = Console.Error;
         private XUserInfoData me;
 
         public MainMenuTests()
         {
-            errors.GetStringBuilder().Clear();
-            Console.SetError(errors);
             StartServer();
-        }
-
-        public override void Dispose()
-        {
-            Console.SetError(consoleError);
-            base.Dispose();
-        }
-
-        /// <summary>Runs frames until the requests sent are answered; nothing may have thrown.</summary>
-        private static new void Settle()
-        {
-            GameTest.Settle();
-            Assert.True(!errors.ToString().Contains("Exception:"), errors.ToString());
         }
 
         /// <summary>Sends a request as the game does; the reply's first int.</summary>

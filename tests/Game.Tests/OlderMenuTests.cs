@@ -15,14 +15,10 @@ namespace Game.Tests
     public class OlderMenuTests : GameTest
     {
         private const string M = "Canvas_Main/";
-        private static readonly StringWriter errors = new StringWriter();
-        private readonly TextWriter consoleError = Console.Error;
         private readonly Host host = new Host();
 
         public OlderMenuTests()
         {
-            errors.GetStringBuilder().Clear();
-            Console.SetError(errors);
             StartServer();
             // what a new process starts with: nobody signed in, no cached boards, no goods, the challenge file in this data folder
             const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
@@ -34,18 +30,6 @@ namespace Game.Tests
             UserInfoManager.currentCacheRankList = null;
             UserInfoManager.userHasItem.Clear();
             typeof(UserInfoManager).GetField("fi", statics).SetValue(null, new Game.Basic.Tools.FileIO(AssetPath.filepath));
-        }
-
-        public override void Dispose()
-        {
-            Console.SetError(consoleError);
-            base.Dispose();
-        }
-
-        private static new void Settle()
-        {
-            GameTest.Settle();
-            Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
         }
 
         /// <summary>A new account, signed in on the server (regist).</summary>

@@ -12,21 +12,6 @@ namespace Game.Tests
     /// driven through the on-screen buttons as the player drives them.</summary>
     public class PlayTests : EditorTest
     {
-        private static readonly StringWriter errors = new StringWriter();
-        private readonly TextWriter consoleError = Console.Error;
-
-        public PlayTests()
-        {
-            errors.GetStringBuilder().Clear();
-            Console.SetError(errors);
-        }
-
-        public override void Dispose()
-        {
-            Console.SetError(consoleError);
-            base.Dispose();
-        }
-
         private static string Text(string path)
         {
             return Host.FindPath(path).GetComponent<Text>().text;
@@ -52,11 +37,6 @@ namespace Game.Tests
             Place("1025", end, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
-        }
-
-        private static void NoErrors()
-        {
-            Assert.True(!errors.ToString().Contains("Exception"), errors.ToString());
         }
 
         private static GameObject Root(string name)
@@ -99,7 +79,7 @@ namespace Game.Tests
             Assert.Contains("Canvas_Control: [window]", Host.ScreenLines());
             Assert.DoesNotContain("Canvas_EditMain: [window]", Host.ScreenLines());
             Assert.Equal("00:02", Text("Canvas_Control/text_time"));
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -123,7 +103,7 @@ namespace Game.Tests
             Assert.True(Peak(40) > single + 1f);
             Engine.Wait(1);
             Assert.True(Player.mHContoller.isGround);
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -146,7 +126,7 @@ namespace Game.Tests
             Assert.Equal("Player", Player.tag);
             Hold("btn_right", 0.5f);
             Assert.True(Player.transform.position.x > 3.5f, At());
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -174,7 +154,7 @@ namespace Game.Tests
             Click("Canvas_Control/btn_skill");
             Assert.Equal("技能释放失败！当前位置没有目标。。", Text("Canvas_Control/txt_tips"));
             Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -199,7 +179,7 @@ namespace Game.Tests
             Assert.NotNull(Root("E_Fish(Clone)"));
             Engine.Wait(0.3f);
             Assert.True(crate.transform.position.x > 5.3f);
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -221,7 +201,7 @@ namespace Game.Tests
             Assert.NotSame(board, Player);
             Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
             Assert.True(Peak(60) > 1.6f);
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -244,7 +224,7 @@ namespace Game.Tests
             Engine.Wait(0.3f);
             Assert.True(Player.transform.position.x < 1.5f, At());
             Assert.Equal("6,0", At(second));
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -263,7 +243,7 @@ namespace Game.Tests
             Hold("btn_right", 2f);
             Engine.Wait(2f);
             Assert.True(Shown("panel_finish"));
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -289,7 +269,7 @@ namespace Game.Tests
             Engine.Wait(1.5f);
             Assert.Equal(clock, Text("Canvas_Control/text_time"));
             Assert.Contains("  panel_failed: [panel]", Host.ScreenLines());
-            NoErrors();
+            NoExceptions();
         }
 
         /// <summary>A guest signs in on the login screen and comes to the main menu.</summary>
@@ -330,7 +310,7 @@ namespace Game.Tests
             Send("get_level_records", 1).Pakcet2Object(records);
             Assert.Equal(XUserInfoManager.XUserInfo.id, records[0].uid);
             Assert.Equal(3, records[0].playTime);
-            NoErrors();
+            NoExceptions();
         }
 
         /// <summary>Clicks one button after another, the requests each sends answered, as the host does.</summary>
@@ -378,7 +358,7 @@ namespace Game.Tests
             var mine = new System.Collections.Generic.List<XUserLevelVo>();
             Send("get_design_level", XUserInfoManager.XUserInfo.id).Pakcet2Object(mine);
             Assert.Equal(XUserInfoManager.XUserInfo.username + "的关卡", mine.Single().levelName);
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -391,7 +371,7 @@ namespace Game.Tests
             Click("Canvas_EditSet/panel/btn_exit");
             TickUntil(() => SceneManager.GetActiveScene().name == "Main");
             Assert.Equal(1, Time.timeScale);
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -413,7 +393,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Canvas_Control: [window]", Host.ScreenLines());
             Assert.Equal(0, CharacterManager.Instance.GetPlayerCount());
             Assert.Equal(GameStatus.Edit, InitGame.status);
-            NoErrors();
+            NoExceptions();
         }
 
         [Fact]
@@ -430,7 +410,7 @@ namespace Game.Tests
             Assert.Equal("00:00", Text("Canvas_Control/text_time"));
             Engine.Wait(1f);
             Assert.Equal("00:01", Text("Canvas_Control/text_time"));
-            NoErrors();
+            NoExceptions();
         }
     }
 }

@@ -17,8 +17,14 @@ namespace Game.Tests
         protected readonly string DataFolder;
         private GameServer server;
 
+        /// <summary>What the game writes to standard error in this test: no exception may be logged.</summary>
+        protected static readonly StringWriter Errors = new StringWriter();
+        private readonly TextWriter consoleError = Console.Error;
+
         protected GameTest()
         {
+            Errors.GetStringBuilder().Clear();
+            Console.SetError(Errors);
             Engine.Reset();
             DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataFolder);
@@ -85,10 +91,17 @@ namespace Game.Tests
                     quiet = 0;
                 }
             }
+            NoExceptions();
+        }
+
+        protected static void NoExceptions()
+        {
+            Assert.False(Errors.ToString().Contains("Exception"), Errors.ToString());
         }
 
         public virtual void Dispose()
         {
+            Console.SetError(consoleError);
             server?.Dispose();
             Engine.Reset();
             try
@@ -98,6 +111,7 @@ namespace Game.Tests
             catch (IOException)
             {
             }
+            NoExceptions();
         }
     }
 
