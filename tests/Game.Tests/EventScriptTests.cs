@@ -1,6 +1,5 @@
 using System;
 using Stopwatch = System.Diagnostics.Stopwatch;
-using System.IO;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
