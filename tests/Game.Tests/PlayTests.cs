@@ -230,7 +230,6 @@ namespace Game.Tests
         public void ALevelWithTwoBirthPointsFinishesWhenBothCharactersHaveArrived()
         {
             OpenEditor();
-            XUserInfoManager.XUserInfo = new XUserInfoData { head = "0" }; // signed in, as the finish window needs
             Place("1024", 1, 0);
             Place("1024", 3, 0);
             Place("1025", 7, 0);

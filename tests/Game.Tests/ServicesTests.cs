@@ -59,6 +59,7 @@ namespace Game.Tests
             GameObject audio = AudioManager.Instance.gameObject;
             GameObject startTip = Host.FindPath("Canvas_Tip");
 
+            XUserInfoManager.XUserInfo = new XUserInfoData { head = "0" }; // signed in, as the main menu needs
             GameCenter.Instance.LoadSceneAsync("Main");
             Engine.Tick();
             Assert.Equal("Loading", SceneManager.GetActiveScene().name);

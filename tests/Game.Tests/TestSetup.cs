@@ -125,6 +125,7 @@ namespace Game.Tests
             SceneManager.LoadScene("Start");
             Engine.Tick();
             ChartManager.Instance.PutSetingValue("Role", role);
+            XUserInfoManager.XUserInfo = new XUserInfoData { head = "0" }; // signed in, as the finish window needs
             ChartManager.selectEditMap = "";
             GameCenter.Instance.GameStatus = GameStatus.Edit;
             SceneManager.LoadScene("EditScene");
