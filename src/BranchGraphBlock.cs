@@ -39,7 +39,10 @@ public class BranchGraphBlock : GraphBlock
 
     public virtual void InsertRealBlock(int index, GraphBlock graphBlock)
     {
-        branchNodeBase.AddChildNode(graphBlock.eventUnitNode);
+        //节点放在前一个块的节点后面，执行顺序与显示的一致；前一个块的节点不直接在这个节点下时加在最后
+        GraphBlock previous = transform.GetChild(index - 1).GetComponent<GraphBlock>();
+        int after = previous == null ? -1 : branchNodeBase.GetEventUnitNodes().IndexOf(previous.eventUnitNode);
+        branchNodeBase.InsertChildIndex(after < 0 ? -1 : after + 1, graphBlock.eventUnitNode);
         PutBlock(index, graphBlock);
     }
 

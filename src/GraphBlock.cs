@@ -64,11 +64,11 @@ public class GraphBlock : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     }
 
     /// <summary>
-    /// 拖动的块经过这个块：在这个块后面（分支块里面）放下预览
+    /// 拖动的块经过这个块：在这个块后面（分支块里面）放下预览；面板里的块（不在脚本里，没有父块）不放
     /// </summary>
     public virtual void OnGraphBlockEnter(GraphBlock graphBlock)
     {
-        if (GraphBlockStatus != GraphBlockStatus.Fixed || graphBlock.GraphBlockStatus != GraphBlockStatus.Drag)
+        if (GraphBlockStatus != GraphBlockStatus.Fixed || graphBlock.GraphBlockStatus != GraphBlockStatus.Drag || (parent == null && !(this is RootGraphBlock)))
         {
             return;
         }

@@ -41,7 +41,8 @@ public class OptionGraph : BranchGraphBlock
     }
 
     public override void OnGraphBlockEnter( GraphBlock graphBlock ){
-        if( GraphBlockStatus != GraphBlockStatus.Fixed || graphBlock.GraphBlockStatus != GraphBlockStatus.Drag ){return;}
+        //面板里的选项块（没有父块）不放预览
+        if( GraphBlockStatus != GraphBlockStatus.Fixed || graphBlock.GraphBlockStatus != GraphBlockStatus.Drag || parent == null ){return;}
         if(UIPanelVCMain.Instacne.previewGraphBlock!=null){
             UIPanelVCMain.Instacne.previewGraphBlock.parent.RemovePreview();
         }

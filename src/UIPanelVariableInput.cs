@@ -15,7 +15,8 @@ public class UIPanelVariableInput :UIPanelExtension
     }
     public override void OnPanelShut()
     {
-        var result = int.Parse(inputField.text);
+        //没有输入数字时结果为0
+        int.TryParse(inputField.text, out int result);
         var resultBundle = new Bundle();
         resultBundle.PutInt("result",result);
         commandBundle.GetListener().OnCommandExecuted(resultBundle);

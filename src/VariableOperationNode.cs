@@ -111,11 +111,12 @@ public class VariableOperationNode : AEventAtomNodeBase
             case VariableOperationType.Multiplication:
                 result = VariableAera.EventVariable.GetValue(variableID) * value;
                 break;
+            //除数为0时变量不变
             case VariableOperationType.Division:
-                result = VariableAera.EventVariable.GetValue(variableID) / value;
+                result = value == 0 ? VariableAera.EventVariable.GetValue(variableID) : VariableAera.EventVariable.GetValue(variableID) / value;
                 break;
             case VariableOperationType.Modulo:
-                result = VariableAera.EventVariable.GetValue(variableID) % value;
+                result = value == 0 ? VariableAera.EventVariable.GetValue(variableID) : VariableAera.EventVariable.GetValue(variableID) % value;
                 break;
         }
         return result;

@@ -116,6 +116,12 @@ namespace Game.Tests
             Add("SwitchBlock", "switchInfo", "4_True");
             Add("ShowContextBlock", "第一句");
             Drop("WaitBlock", "RootBlock");
+            // dropped on a block of the palette, a block is gone, and no copy of it is left
+            int blocks = UnityEngine.Object.FindObjectsOfType<GraphBlock>().Length;
+            Do("drag " + Editor + "palette/content/ShowContextBlock " + Editor + "palette/content/WaitBlock",
+                "drag " + Editor + "palette/content/ShowContextBlock " + Editor + "palette/content/CycleBlock",
+                "drag " + Editor + "palette/content/ShowContextBlock " + Editor + "palette/content/SelectorBlock/top");
+            Assert.Equal(blocks, UnityEngine.Object.FindObjectsOfType<GraphBlock>().Length);
             // dropped on the delete area, a block is gone from the script
             Do("drag " + Editor + "center/WaitBlock " + Editor + "delete");
             Assert.Null(Host.FindPath(Editor + "center/WaitBlock"));
@@ -153,7 +159,8 @@ namespace Game.Tests
         [Fact]
         public void ANumberTypedIntoAVariableIsChangedAndTested()
         {
-            // (41 + 1) / a random number in [2, 3) = 21, compared with variable 32 set to 21
+            // (41 + 1) / a random number in [2, 3) = 21, compared with variable 32 set to 21; on the way, 42 modulo variable 34,
+            // still 0, leaves it as it is
             Add("ConditionBlock", "condidtionType", "2", "variableID", "30", "compareOperation", "Equal", "compareVariableID", "32", "isHasElseNode", "1");
             Drop("ShowContextBlock", "ConditionBlock");
             SetUp("ConditionBlock/ShowContextBlock", "二十一");
@@ -161,12 +168,20 @@ namespace Game.Tests
             SetUp("ConditionBlock/ShowContextBlock#2", "不是二十一");
             Add("VariableBlock", "type", "1", "variableID", "32", "variableOperation", "0", "constVeriable", "21");
             Add("VariableBlock", "type", "2", "variableID", "30", "variableOperation", "4", "variableOperationID", "31");
+            Add("VariableBlock", "type", "2", "variableID", "30", "variableOperation", "5", "variableOperationID", "34");
             Add("VariableBlock", "type", "3", "variableID", "31", "variableOperation", "0", "random", "2_3");
             Add("VariableBlock", "type", "1", "variableID", "30", "variableOperation", "1", "constVeriable", "1");
             Assert.Equal("将变量30,Addition,常量1", Host.FindPath(Editor + "center/VariableBlock/text").GetComponent<Text>().text);
             Add("VariableInputBlock", "variableID", "30");
+            Func<bool> asked = () => HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanel("UIPanelVariableInput").panelStatus == PanelStatus.Show;
+            // closed with nothing typed, the input is 0: (0 + 1) / 2 = 0
             Do(Run);
-            Until(() => HWindowManager.Instance.GetWindow("CanvasOptionEditingWindow").GetChildPanel("UIPanelVariableInput").panelStatus == PanelStatus.Show, "the input panel");
+            Until(asked, "the input panel");
+            Do("click " + Window + "UIPanelVariableInput/btn_ok");
+            Read("不是二十一");
+            Assert.Equal(0, Variable(30));
+            Do(Run);
+            Until(asked, "the input panel");
             Do("type " + Window + "UIPanelVariableInput/input 41", "click " + Window + "UIPanelVariableInput/btn_ok");
             Read("二十一");
             Assert.Equal(21, Variable(30));
@@ -206,7 +221,15 @@ namespace Game.Tests
             Drop("ConditionBlock", "CycleBlock");
             SetUp("CycleBlock/ConditionBlock", "condidtionType", "1", "variableID", "40", "compareOperation", "Equal", "compareVariableValue", "3");
             Drop("BreaKCycleBlock", "CycleBlock/ConditionBlock");
+            // dropped on the loop's first block, a text goes between it and the condition: it is shown in each of the three
+            // rounds, the last one too, before the break
+            Drop("ShowContextBlock", "CycleBlock/VariableBlock");
+            SetUp("CycleBlock/ShowContextBlock", "循环中");
             Do(Run);
+            for (int round = 0; round < 3; round++)
+            {
+                Read("循环中");
+            }
             Until(() => Shown("循环之后"), "the text after the loop");
             Assert.Equal(3, Variable(40));
             // the script waits on the text
