@@ -38,6 +38,7 @@ public class EventUnitNodeManager
     }
     public void LoadEventTreeInfo(EventTreeInfo eventTreeInfo ){
         this.eventTreeInfo = eventTreeInfo;
+        nodeCache.Clear();
         RecoverEventTree();
     }
     public T InsertNewNode<T>(int parentID,EventUnitType eventUnitType){

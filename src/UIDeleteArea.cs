@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class UIDeleteArea : MonoBehaviour,IEndDragHandler, IEventSystemHandler,IPointerEnterHandler, IPointerUpHandler
+public class UIDeleteArea : MonoBehaviour,IEndDragHandler, IEventSystemHandler,IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler
 {
     public bool isTouchEnter = false;
 
@@ -21,6 +21,11 @@ public class UIDeleteArea : MonoBehaviour,IEndDragHandler, IEventSystemHandler,I
         if(GraphBlockController.Instance.currentSelectBlock != null){
             Debug.Log("-------------------");
         }
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        isTouchEnter = false;
     }
 
     public void OnPointerUp(PointerEventData eventData)
