@@ -380,6 +380,8 @@ public class EditMesh : MonoBehaviour {
             SceneItemBase sceneItem = currentSceneInfo[key];
 
             ResetMeshItem (sceneItem, MeshItemStatus.Free);
+            itemTriggers.Remove (sceneItem as IItemTriggerListener);
+            itemReceivers.Remove (sceneItem as IItemReceiverListener);
 
             GameObject.Destroy (sceneItem.gameObject);
             currentSceneInfo.Remove (key);
@@ -412,7 +414,9 @@ public class EditMesh : MonoBehaviour {
 
     public void RemoveMesh (string key) {
         if (currentMeshs.ContainsKey (key)) {
-            GameObject.Destroy (currentMeshs[key][0][0].transform.parent);
+            GameObject.Destroy (currentMeshs[key][0][0].transform.parent.gameObject);
+            currentMeshs.Remove (key);
+            meshTags.RemoveAll ((v1) => { return v1.x + "" + v1.y == key; });
         }
     }
 
@@ -567,9 +571,7 @@ public class EditMesh : MonoBehaviour {
 
         if (meshListenermap != null) {
 
-            for (int i = 0; i < meshListenermap.Count; i++) {
-                meshListenermap[editMode].OnMouseUp (item);
-            }
+            meshListenermap[editMode].OnMouseUp (item);
         }
     }
 

@@ -193,7 +193,7 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
         for (var i = 0; i < sceneItem.mChildBlockPos.Length; i++)
         {
             MeshItem item2 =
-                editMesh.GetMeshItemInPos(sceneItem.mChildBlockPos[i] + pos);
+                editMesh.GetMeshItemInPos(sceneItem.mChildBlockPos[i] + pos + sceneItem.mScenePos);
             if (item2 == null || (item2 != null && item2.status == MeshItemStatus.Occupy))
                 return false;
         }

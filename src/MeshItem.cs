@@ -220,6 +220,7 @@ public class MeshItem : MonoBehaviour
         get => editMode;
         set
         {
+            editMode = value;
             switch (value)
             {
                 case EditMode.SceneEdit:
