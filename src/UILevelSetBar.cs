@@ -112,7 +112,11 @@ public class UILevelSetBar : MonoBehaviour
 
     private void OnDisable()
     {
-        SetSceneConfig();
+        //确定按钮的SetSceneConfig关闭面板时不再保存一次
+        if (gameObject.activeSelf)
+        {
+            SetSceneConfig();
+        }
         SceneEditController.status = EditStatus.Default;
         
     }
