@@ -24,6 +24,7 @@ public static class DragCommand
         GameObject dragged = UiCommands.Send<IBeginDragHandler>(from, h => h.OnBeginDrag(data));
         if (dragged == null)
         {
+            UiCommands.Send<IPointerUpHandler>(pressed, h => h.OnPointerUp(data), false);
             return "nothing at " + words[1] + " takes a drag";
         }
         Engine.Tick();

@@ -85,6 +85,9 @@ namespace Game.Tests
         public void TheButtonsMoveLeftAndRightJumpAndJumpAgainInTheAir()
         {
             PlayLevel();
+            Assert.Equal("nothing at Canvas_Control/btn_right takes a drag", DragCommand.Run(new[] { "drag", "Canvas_Control/btn_right", "Canvas_Control/btn_left" }));
+            Engine.Wait(0.5f);
+            Assert.Equal("2,0", At()); // the button pressed by the drag refused is let go
             Hold("btn_right", 0.5f);
             float x = Player.transform.position.x;
             Assert.True(x > 3.5f, At());
