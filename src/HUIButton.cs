@@ -211,11 +211,11 @@ public class HUIButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
     public void OnPointerExit(PointerEventData eventData)
     {
         isStay = false;
-        isPress = false;
-        if (onHButtonUp != null)
+        if (isPress && onHButtonUp != null)//按下过才触发抬起
         {
             onHButtonUp();
         }
+        isPress = false;
 
         if (isShowTriggerEffect)
         {
