@@ -31,7 +31,7 @@ public class Host
                 for (int i = 1; i < parts.Length && found != null; i++)
                 {
                     int hash = parts[i].LastIndexOf('#');
-                    found = hash < 0 ? found.Find(parts[i]) : found.Cast<Transform>()
+                    found = hash < 0 ? found.Cast<Transform>().FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeSelf) : found.Cast<Transform>()
                         .Where(c => c.name == parts[i].Substring(0, hash) && c.gameObject.activeSelf)
                         .Skip(int.Parse(parts[i].Substring(hash + 1)) - 1).FirstOrDefault();
                 }

@@ -119,6 +119,9 @@ namespace Game.Tests
             Assert.Equal("1030@7,3", Items(mesh));
             Assert.True(mesh.FindMeshItem(new Vector2(7, 3)).status == MeshItemStatus.Occupy);
             Assert.Contains("1030: [item 1030] (7,3) cuecard", Host.ScreenLines());
+            // a part without an index is the first shown of that name, not an entry the other tab left hidden
+            Do("click Canvas_EditMain/Canvas_SceneItemBar/list/content/UISceneItem(Clone)", "tap 9 3");
+            Assert.Equal("1013@9,3 1030@7,3", Items(mesh));
         }
 
         [Fact]

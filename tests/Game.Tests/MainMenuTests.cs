@@ -232,7 +232,7 @@ namespace Game.Tests
             Type(d + "inputField", "好玩");
             Click(d + "buttonPublish");
             Assert.Equal("好玩", Items<XEvaluateItem>(d + "goEvaluate/uIListViewEvaluate").Single().uITextContent.text);
-            Assert.False(Find(d + "inputField").activeSelf);
+            Assert.False(Find("XUIPanelLevelDetails").transform.Find("inputField").gameObject.activeSelf);
 
             Click(d + "buttonLike");
             Assert.Equal("已点赞", Text(d + "buttonLike/textLikeButton"));
@@ -263,7 +263,7 @@ namespace Game.Tests
             Assert.Equal("请输入关卡名字", Tip());
             Type(search + "inputFieldContent", "海");
             Click(search + "buttonConfirm");
-            Assert.False(Find("XUIPanelChallengeMode/searchFunction").activeSelf);
+            Assert.False(Find("XUIPanelChallengeMode").transform.Find("searchFunction").gameObject.activeSelf);
             Assert.Equal(new[] { "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
             Click("XUIPanelChallengeMode/buttonSeek");
             Click(search + "uIToggleRoot/Toggle1");
@@ -433,7 +433,7 @@ namespace Game.Tests
             OpenMain();
             const string p = "XUIPanelUserInfomation/";
             Click("XUIPanelBackground/buttonHead");
-            Assert.False(Find(p + "uIToggleRoot/Toggle2").activeSelf);
+            Assert.False(Find(p + "uIToggleRoot").transform.Find("Toggle2").gameObject.activeSelf);
             Click("XUIPanelBackground/buttonChallengeMode");
             Click("XUIPanelChallengeMode/uIToggleRootTitleBar/Toggle1");
             Click(Items<XUILoadItem>("XUIPanelChallengeMode/goShareList/uIListView_Share").Single(v => v.uITextLeveName.text == "星空"), "buttonUserHead");

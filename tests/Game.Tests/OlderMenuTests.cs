@@ -533,7 +533,7 @@ namespace Game.Tests
             string p = M + "UIPanelSelfInfomation/";
             Run("click " + M + "Panel_Top/btn_avatar");
             Assert.Equal("alice 0 0 1", string.Join(" ", new[] { "name", "fans", "follows", "designs" }.Select(t => Shown(p + t))));
-            Assert.False(Host.FindPath(p + "btn_follow").activeSelf);
+            Assert.False(Host.FindPath(M + "UIPanelSelfInfomation").transform.Find("btn_follow").gameObject.activeSelf);
             Assert.StartsWith("alice myLevel ", Rows(p + "levels"));
             Run("click " + p + "btn_collection");
             Assert.StartsWith("bob bobLevel ", Rows(p + "levels"));
@@ -624,7 +624,7 @@ namespace Game.Tests
             Run("click " + M + "menu/btn_role");
             Assert.False(Host.FindPath(p + "tabs/boy").GetComponent<HUIToggle>().interactable);
             Run("toggle " + p + "tabs/boy");
-            Assert.True(Host.FindPath(p + "girl").activeSelf && !Host.FindPath(p + "boy").activeSelf);
+            Assert.True(Host.FindPath(p + "girl").activeSelf && !Host.FindPath(M + "UIPanelRoleChoices").transform.Find("boy").gameObject.activeSelf);
             Assert.Equal("0", ChartManager.Instance.GetSetingValue("Role"));
 
             Assert.Equal(0, Send("buy_goods", me.id, 201).GetInt());
@@ -667,7 +667,9 @@ namespace Game.Tests
             Launch(null);
             Run("click " + M + "menu/btn_pcsetting");
             Assert.Equal("K", Shown(p + "keys/left"));
+            Run("toggle " + p + "sides/tab1");
             Assert.Equal("1280 x 720", Shown(p + "screen/current"));
+            Run("toggle " + p + "sides/tab2");
             Assert.Equal(0.6f, Host.FindPath(p + "audio/volume").GetComponent<Slider>().value, 3);
             Assert.Equal("False False", ChartManager.Instance.GetSetingValue("set_isFullScreen") + " " + ChartManager.Instance.GetSetingValue("audio_set"));
         }

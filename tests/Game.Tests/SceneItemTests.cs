@@ -115,7 +115,7 @@ namespace Game.Tests
             Engine.Wait(2f);
             host.Run("click Canvas_Control/btn_restart");
             Engine.Wait(3.5f);
-            Assert.True(CharacterManager.Instance.currentPlayer.mHContoller.isCrtl && Host.FindPath("Canvas_Control/guide/tips/text").GetComponent<UnityEngine.UI.Text>().text == "");
+            Assert.True(CharacterManager.Instance.currentPlayer.mHContoller.isCrtl && Host.FindPath("Canvas_Control/guide").transform.Find("tips/text").GetComponent<UnityEngine.UI.Text>().text == "");
         }
 
         /// <summary>Taps a placed item and deletes it from its bar.</summary>
