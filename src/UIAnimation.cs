@@ -291,7 +291,8 @@ public class UIAnimation : MonoBehaviour
         {
             if (playMode == PlayMode.EndPlay)
             {
-                return;
+                canvasGroup.alpha = 1;
+                ExecuteAction(action);
             }
             else
             {
