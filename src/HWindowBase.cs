@@ -473,8 +473,8 @@ public class HWindowBase : MonoBehaviour, IUISubject, IWindow
     /// </summary>
     public virtual void Display(object data)
     {
-        Display();
         this.data = data;
+        Display();
     }
     /// <summary>
     /// 关闭窗口，不从窗口栈移除

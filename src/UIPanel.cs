@@ -85,6 +85,7 @@ public class UIPanel : HUIWidget
 
     public virtual void Display(object data)
     {   
+        this.data = data;
         //change panel status
         Display();
 
@@ -92,7 +93,6 @@ public class UIPanel : HUIWidget
         {
             uipanelListener.OnPanelDisplay(data);
         }
-        this.data = data;
     }
 
     [System.Serializable]
