@@ -458,7 +458,7 @@ public class HWindowBase : MonoBehaviour, IUISubject, IWindow
         if (uiAnimation != null && uiAnimation.Length > 0 && !canvas.enabled)
         {
             isAnimPlay = true;
-            Show();
+            canvas.enabled = true;//动画期间可见，Show在动画结束时执行
             animationPlayer.PlayUIAnimation(Show, 0);
         }
         else
