@@ -391,7 +391,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
                 if (contentRect.sizeDelta.y < contentHeight)
                 {
                     contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, contentHeight);
-                    contentRect.anchoredPosition += (float)sort * new Vector2(0, itemHeight + vlGroup.spacing);
+                    contentRect.anchoredPosition += (float)sort * new Vector2(0, itemHeight);//itemHeight已含间距
                 }
             }
         }
@@ -461,13 +461,13 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
             Vector2 cellSize = grid.cellSize;
             //for padding
             int rectLenth = 1 + (items.Count - 1) / (ArrayCount);
-            if (contentRect.sizeDelta.y < (rectLenth * (cellSize.y + grid.spacing.y)))
+            if (contentRect.sizeDelta.y > defaultSize.y && contentRect.sizeDelta.y > (rectLenth * (cellSize.y + grid.spacing.y)))
             {
                 contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, rectLenth * (cellSize.y + grid.spacing.y));
                 contentRect.anchoredPosition += new Vector2(0, cellSize.y);
             }
         }
-        else
+        else if (direction == ArrayDirection.Vertical)//横向列表的内容宽度不在此收缩
         {
 
             VerticalLayoutGroup vlGroup = contentRect.GetComponent<VerticalLayoutGroup>();
