@@ -55,7 +55,7 @@ public class UIDynamicWindow : HWindowBase {
         }
         AddEndButton();
         float size = root.GetComponent<GridLayoutGroup>().cellSize.y;//获取cell的Y轴大小
-        int rows = root.childCount;
+        int rows = uidynamicBases.Count + 1;//参数行与确定按钮（旧行销毁到帧末才移出root）
         RectTransform rect = root.GetComponent<RectTransform>();
         rect.sizeDelta = new Vector2(rect.sizeDelta.x, size * rows);
 
