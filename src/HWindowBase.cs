@@ -458,7 +458,7 @@ public class HWindowBase : MonoBehaviour, IUISubject, IWindow
         if (uiAnimation != null && uiAnimation.Length > 0 && !canvas.enabled)
         {
             isAnimPlay = true;
-            Show();
+            canvas.enabled = true;//动画期间可见，Show在动画结束时执行
             animationPlayer.PlayUIAnimation(Show, 0);
         }
         else
@@ -473,8 +473,8 @@ public class HWindowBase : MonoBehaviour, IUISubject, IWindow
     /// </summary>
     public virtual void Display(object data)
     {
-        Display();
         this.data = data;
+        Display();
     }
     /// <summary>
     /// 关闭窗口，不从窗口栈移除
