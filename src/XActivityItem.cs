@@ -102,13 +102,14 @@ public class XActivityItem : MonoBehaviour
 			}
 				if(MessageData.CreateMessage(b).GetInt() == 1)
 				{
+					UITipsWindow.Instance.ShowDialog("领取奖励失败", true);
 					return;
 				}
 			UITipsWindow.Instance.Shut();
 			
 			}, e =>
 			{
-		
+				UITipsWindow.Instance.ShowDialog(e, true);
 			},()=> 
 			{
 				MessageData messageData = new MessageData();
@@ -313,13 +314,14 @@ public class XActivityItem : MonoBehaviour
 			}
 			if (MessageData.CreateMessage(b).GetInt() == 1)
 			{
+				UITipsWindow.Instance.ShowDialog("签到失败", true);
 				return;
 			}
 			UITipsWindow.Instance.Shut();
 			
 		}, e =>
 		{
-			
+			UITipsWindow.Instance.ShowDialog(e, true);
 		},()=> 
 		{
 			MessageData messageData = new MessageData();

@@ -49,7 +49,7 @@ public class XLevelParticularsSkip : MonoBehaviour
             UITipsWindow.Instance.Shut();
         }, e =>
         {
-
+            UITipsWindow.Instance.ShowDialog(e, true);
         }, () =>
         {
             MessageData messageData = new MessageData();

@@ -203,6 +203,7 @@ public class XUILoadItem: MonoBehaviour
                 UITipsWindow.Instance.Shut();
             }, (e) =>
             {
+                UITipsWindow.Instance.ShowDialog(e, true);
             }, () =>
             {
                 return xUserLevel.levelId;
@@ -232,7 +233,7 @@ public class XUILoadItem: MonoBehaviour
              messageData.Pakcet2Object(xLevelDetailsVo);
              HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelLevelDetails>().BasePanel.Display(xLevelDetailsVo);
              UITipsWindow.Instance.Shut();
-         }, (e) => { }, () =>
+         }, (e) => { UITipsWindow.Instance.ShowDialog(e, true); }, () =>
           {
               MessageData messageData = new MessageData();
               messageData.AddInt(XUserInfoManager.XUserInfo.id);

@@ -45,6 +45,7 @@ public class XUIPanelActivity : UIPanelExtension
             XUserInfoData xUserInfoData = new XUserInfoData();
             if (MessageData.CreateMessage(b).GetInt() == 1)
             {
+                UITipsWindow.Instance.CloseDialogLoading();
                 return;
             }
             MessageData.CreateMessage(b).Pakcet2Object(xUserInfoData);

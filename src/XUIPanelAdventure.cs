@@ -47,6 +47,7 @@ public class XUIPanelAdventure : UIPanelExtension
             if (MessageData.CreateMessage(b).GetInt() == 1)
             {
                 Debug.Log(1111);
+                UITipsWindow.Instance.CloseDialogLoading();
                 return;
             }
             MessageData.CreateMessage(b).Pakcet2Object(xUserInfoData);

@@ -250,7 +250,7 @@ public class XUIPanelLevelDetails : UIPanelExtension
 
         (e) =>
         {
-
+            UITipsWindow.Instance.ShowDialog(e, true);
         },
         () =>
         {
@@ -290,7 +290,7 @@ public class XUIPanelLevelDetails : UIPanelExtension
 
         (e) =>
         {
-
+            UITipsWindow.Instance.ShowDialog(e, true);
         },
         () =>
         {
@@ -324,7 +324,7 @@ public class XUIPanelLevelDetails : UIPanelExtension
 
         (e) =>
         {
-
+            UITipsWindow.Instance.ShowDialog(e, true);
         },
         () =>
         {
@@ -407,7 +407,7 @@ public class XUIPanelLevelDetails : UIPanelExtension
 
         (e) =>
         {
-
+            UITipsWindow.Instance.ShowDialog(e, true);
         },
         () =>
         {
@@ -446,7 +446,7 @@ public class XUIPanelLevelDetails : UIPanelExtension
 
             (e) =>
             {
-
+                UITipsWindow.Instance.ShowDialog(e, true);
             },
             () =>
             {
@@ -483,7 +483,7 @@ public class XUIPanelLevelDetails : UIPanelExtension
 
             (e) =>
             {
-
+                UITipsWindow.Instance.ShowDialog(e, true);
             },
             () =>
             {
@@ -500,9 +500,9 @@ public class XUIPanelLevelDetails : UIPanelExtension
     }
     void ButtonAddTagsListener()
     {
-        uIToggleRootDifficulty.SetToggleIndex(int.Parse(str[0]));
-        uIToggleRootType.SetToggleIndex(int.Parse(str[1]));
         tagSelection.SetActive(true);
+        uIToggleRootDifficulty.SetToggleIndex(int.Parse(str[0]) - 1001);
+        uIToggleRootType.SetToggleIndex(int.Parse(str[1]) - 1004);
     }
     string LabelsNumber()
     {

@@ -53,7 +53,7 @@ public class XUIPanelSearchFunction : MonoBehaviour
             UITipsWindow.Instance.ShowDialog("请输入关卡名字", true);
             return;
         }
-        else if (uIToggleRoot.GetSelectIndex() == 1 && inputFieldContent.text == "")
+        else if (uIToggleRoot.GetSelectIndex() == 1 && !int.TryParse(inputFieldContent.text, out _))
         {
             UITipsWindow.Instance.ShowDialog("请输入关卡ID", true);
             return;

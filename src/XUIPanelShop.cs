@@ -89,7 +89,7 @@ public class XUIPanelShop : UIPanelExtension
 
 			UITipsWindow.Instance.Shut();
 		}, (e) =>  {
-
+			UITipsWindow.Instance.ShowDialog(e, true);
 		}, () =>
 		{
 			MessageData messageData = new MessageData();
@@ -219,7 +219,7 @@ public class XUIPanelShop : UIPanelExtension
 				OpenButtonListener(1);
 			}
 		}, (e) => {
-
+			UITipsWindow.Instance.ShowDialog(e, true);
 		}, () =>
 		{
 			MessageData messageData = new MessageData();

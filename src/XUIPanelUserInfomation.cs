@@ -248,7 +248,7 @@ public class XUIPanelUserInfomation : UIPanelExtension
                UITipsWindow.Instance.Shut();
            }, (e) =>
            {
-
+               UITipsWindow.Instance.ShowDialog(e, true);
            }, () =>
            {
                var messageData = new MessageData();
@@ -273,7 +273,7 @@ public class XUIPanelUserInfomation : UIPanelExtension
                 UITipsWindow.Instance.Shut();
             }, (e) =>
             {
-                
+                UITipsWindow.Instance.ShowDialog(e, true);
             }, () =>
             {
                 var messageData = new MessageData();

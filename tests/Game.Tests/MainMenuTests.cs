@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -78,6 +80,19 @@ namespace Game.Tests
         {
             Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_newMain/" + path }));
             Settle();
+        }
+
+        /// <summary>Runs the steps with the game's server setting on a loopback port that nothing answers, as with the server
+        /// down, then puts the setting back.</summary>
+        private static void ServerDown(Action steps)
+        {
+            string url = PlayerPrefs.GetString(HttpUrls.ServerSetting);
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            PlayerPrefs.SetString(HttpUrls.ServerSetting, "http://" + free.LocalEndpoint + "/");
+            free.Stop();
+            steps();
+            PlayerPrefs.SetString(HttpUrls.ServerSetting, url);
         }
 
         /// <summary>Clicks a part of a list item.</summary>
@@ -211,7 +226,7 @@ namespace Game.Tests
         public void LevelDetailsShowTheLevelTakeACommentALikeCollectsTagsAndPlay()
         {
             XUserInfoData other = Guest("other"), third = Guest("third");
-            Upload(other, "星空", "1001,1004");
+            Upload(other, "星空", "1002,1005");
             Assert.Equal(0, Send("play_level_before", third.id, "1", 1001));
             Assert.Equal(0, Send("play_level_after", third.id, 1001, 1, 42, 0));
             OpenMain();
@@ -230,6 +245,15 @@ namespace Game.Tests
             Click(d + "buttonPublish");
             Assert.Equal("你什么都没有写，不能评论", Tip());
             Type(d + "inputField", "好玩");
+            // the server out of reach: each request tells the player and shuts the loading dialog
+            ServerDown(() =>
+            {
+                foreach (string button in new[] { "buttonPublish", "uIToggleRootClassify/Toggle2", "uIToggleRootClassify/Toggle1", "buttonLike", "buttonCollect" })
+                {
+                    Click(d + button);
+                    Assert.StartsWith("请求错误", Tip());
+                }
+            });
             Click(d + "buttonPublish");
             Assert.Equal("好玩", Items<XEvaluateItem>(d + "goEvaluate/uIListViewEvaluate").Single().uITextContent.text);
             Assert.False(Find(d + "inputField").activeSelf);
@@ -241,6 +265,8 @@ namespace Game.Tests
             Click(d + "buttonCollect");
             Assert.Equal("收藏", Text(d + "buttonCollect/textCollectButton"));
             Click(d + "buttonAddTags");
+            Assert.True(Find(d + "tagSelection/uIToggleRootDifficulty/Toggle1").GetComponent<Toggle>().isOn);
+            Assert.True(Find(d + "tagSelection/uIToggleRootType/Toggle1").GetComponent<Toggle>().isOn);
             Click(d + "tagSelection/uIToggleRootDifficulty/Toggle2");
             Click(d + "tagSelection/buttonConfirm");
             Assert.Equal("已添加标签", Text(d + "buttonAddTags/textLabelButton"));
@@ -267,6 +293,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "海底" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
             Click("XUIPanelChallengeMode/buttonSeek");
             Click(search + "uIToggleRoot/Toggle1");
+            Type(search + "inputFieldContent", "1.5");
+            Click(search + "buttonConfirm");
+            Assert.Equal("请输入关卡ID", Tip());
             Type(search + "inputFieldContent", "1001");
             Click(search + "buttonConfirm");
             Assert.Equal(new[] { "星空" }, Items<XUILoadItem>(all).Select(v => v.uITextLeveName.text));
@@ -537,6 +566,8 @@ namespace Game.Tests
             List<XActivityItem> days = Items<XActivityItem>(list);
             Assert.Equal(7, days.Count);
             Assert.Equal(new[] { true, false }, days.Take(2).Select(v => v.transform.Find("ButtonGetAward").GetComponent<Button>().interactable));
+            ServerDown(() => Click(days[0], "ButtonGetAward"));
+            Assert.StartsWith("请求错误", Tip());
             Click(days[0], "ButtonGetAward");
             Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
             Click("XUIPanelReceiveAward/buttonClose");
@@ -544,13 +575,17 @@ namespace Game.Tests
             Assert.Equal(-1, Send("get_seven_signIn_status", me.id));
 
             Send("level_comment", me.id, 1001, "好玩");
+            Send("player_thumbs_up", me.id, 1001);
             Click("XUIPanelActivity/uIToggleRootActivity/Toggle1");
             List<XActivityItem> tasks = Items<XActivityItem>(list);
-            Assert.Equal(new[] { "未达成", "未达成", "未达成", "领取" }, tasks.Select(v => v.transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text));
+            Assert.Equal(new[] { "未达成", "未达成", "领取", "领取" }, tasks.Select(v => v.transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text));
+            Assert.Equal(0, Send("recive_every_day_task", me.id, 1003)); // claimed on another device
+            Click(tasks[2], "buttonAward");
+            Assert.Equal("领取奖励失败", Tip());
             Click(tasks[3], "buttonAward");
             Assert.Equal("X10", Items<XAwardItem>("XUIPanelReceiveAward/uIListView").Single().uITextAward.text);
             Assert.Equal("已领取", tasks[3].transform.Find("buttonAward/textButtonAward").GetComponent<Text>().text);
-            Assert.Equal(20, Guest().money_one);
+            Assert.Equal(30, Guest().money_one);
         }
 
         [Fact]
