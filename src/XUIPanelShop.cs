@@ -86,6 +86,7 @@ public class XUIPanelShop : UIPanelExtension
 		BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("buyed_goods"), (b) =>
 		{
 			MessageData.CreateMessage(b).Pakcet2Object(xShopItemID);
+			UIToggleRootShop(uIToggleRootShop.GetSelectIndex());//列表在回包前已建好，按购买记录重建
 
 			UITipsWindow.Instance.Shut();
 		}, (e) =>  {
