@@ -200,7 +200,7 @@ public class CanvasLogin : HWindowBase
         string username = input_loginUsername.text;
         string password = input_loginPassword.text;
         
-        if (username.Length >= 4 && username.Length <= 10 && password.Length >= 4 && password.Length <= 10)
+        if (username.Length >= 4 && username.Length <= 10 && password.Length >= 4 && password.Length <= 16)
         {
             new UserLogin(username, password);
 

@@ -81,10 +81,11 @@ namespace Game.Tests
         [Fact]
         public void AnAccountSignsInWithItsNameAndPassword()
         {
-            Registered("abcd", "secret1");
+            // a password as long as registration takes (6-16)
+            Registered("abcd", "secret1234567890");
             StartGame();
             string login = Account + "panel_login/";
-            Do("type " + login + "input_loginUsername abcd", "type " + login + "input_loginPassword secret1", "click " + login + "btn_login");
+            Do("type " + login + "input_loginUsername abcd", "type " + login + "input_loginPassword secret1234567890", "click " + login + "btn_login");
             AssertInMainAs("abcd");
         }
 
