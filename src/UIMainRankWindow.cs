@@ -26,6 +26,9 @@ public class UIMainRankWindow : HWindowBase
     public InputField inputfieldSearch;
     public Button btn_search;
 
+    //排行榜获取失败：缓存里只有空列表，下次打开时重新获取
+    private static bool rankListFailed;
+
     protected override void OnCreate()
     {
         base.OnCreate();
@@ -102,8 +105,9 @@ public class UIMainRankWindow : HWindowBase
     {
         base.OnWindowEnable();
         listView.ClearItems();
-        if (UserInfoManager.currentCacheRankList == null)
+        if (UserInfoManager.currentCacheRankList == null || rankListFailed)
         {
+            rankListFailed = false;
             UITipsWindow.Instance.ShowDialogLoading("...");
             UserInfoManager.currentCacheRankList = new RankList();
             BerryNetObj.Instance.HttpGetBytes(HttpUrls.GetRankListURL, (b) =>
@@ -114,6 +118,7 @@ public class UIMainRankWindow : HWindowBase
                 OnWeekToggleSelect(true);
             }, (e) =>
             {
+                rankListFailed = true;
                 UITipsWindow.Instance.ShowDialog(e, true);
             });
         }
