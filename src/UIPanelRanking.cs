@@ -40,6 +40,12 @@ public class UIPanelRanking : UIPanelExtension
         Debug.Log("加载排行榜信息" + type);
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("advance_design_challenge_levelrank"), (s) =>
         {
+            //已切换到别的榜时丢弃旧榜的回包；每个回包先清空列表，同一榜请求两次也不重复
+            if (type != selectIndex)
+            {
+                return;
+            }
+            uIListView.ClearItems();
             MessageData msgBody = MessageData.CreateMessage(s);
             List<GameUserVo> values = new List<GameUserVo>();
             msgBody.Pakcet2Object(values);

@@ -340,6 +340,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AdvancedRankingsByTabEvenWhenSwitchedBeforeTheAnswer()
+        {
+            UserInfo me = Account("alice"), bob = Account("bob"), carol = EarnGold(Account("carol"));
+            Upload(bob, "b1");
+            Upload(bob, "b2");
+            Send("before_challengeAccounts_level", me.id, Upload(carol, "c1"));
+            Launch(me);
+            string p = M + "UIPanelRanking/";
+            Run("click " + M + "menu/btn_ranking");
+            Assert.Equal("carol 拥有的金币数：100;alice 拥有的金币数：0;bob 拥有的金币数：0", Rows(p + "list"));
+
+            // the levels-made tab, the plays tab and the levels-made tab again, each before the answer to the last came: the
+            // server is held up meanwhile by a request whose body is still on its way
+            using (var held = new System.Net.Sockets.TcpClient("127.0.0.1", new Uri(PlayerPrefs.GetString(HttpUrls.ServerSetting)).Port))
+            {
+                held.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("POST /held HTTP/1.1\r\nHost: 127.0.0.1\r\nContent-Length: 1\r\n\r\n"));
+                System.Threading.Thread.Sleep(200);
+                Assert.Null(UiCommands.Run("toggle", new[] { "toggle", p + "tabs/tab1" }));
+                Assert.Null(UiCommands.Run("toggle", new[] { "toggle", p + "tabs/tab2" }));
+                Assert.Null(UiCommands.Run("toggle", new[] { "toggle", p + "tabs/tab1" }));
+                held.GetStream().WriteByte(0);
+                Settle();
+            }
+            Assert.Equal("bob 设计关卡个数：2;carol 设计关卡个数：1;alice 设计关卡个数：0", Rows(p + "list"));
+        }
+
+        [Fact]
         public void AchievementsListedAndOneClaimedToTheMailbox()
         {
             UserInfo me = Account("alice");
