@@ -35,6 +35,10 @@ public class UIPanelCollection : UIPanelExtension
             go.GetComponent<CollectionItem>().itenID = items[i].itemID;
             SetButtonEvent(go.GetComponent<Button>(), items[i].itemID);
         }
+        if (items.Count == 0)
+        {
+            return;
+        }
         preview.sprite = AssetManager.Instance.LoadSprite(items[0].texture, "Texture/2019/" + items[0].texture);
         textTitle.text = items[0].itemName;
         textDescript.text = items[0].itemDes;
