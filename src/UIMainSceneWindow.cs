@@ -42,7 +42,7 @@ public class UIMainSceneWindow : HWindowBase
             GameCenter.Instance.LoadSceneAsync("EditScene");
         }, (e2) =>
         {
-
+            UITipsWindow.Instance.ShowDialog(e2, true);
         });
     }
     protected override void OnWindowEnable()
