@@ -60,7 +60,13 @@ public class UIMainAllLevelWindow : HWindowBase
                  messageData.Pakcet2Object(xds);
                  if (xds.Count == 0)
                  {
-                     UITipsWindow.Instance.ShowDialog("没有下一页数据", true);
+                     UITipsWindow.Instance.ShowDialog("没有下一页数据", () =>
+                     {
+                         if (page > 1)
+                         {
+                             LoadLevelInfo(index, page - 1);//列表已清空，重新加载上一页
+                         }
+                     });
                      currentPage--;
                      return;
                  }
