@@ -101,7 +101,7 @@ public class HUIButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
     /// </summary>
     public void OnPointerClick()
     {
-        if (isPress)
+        if (isPress && !isStay)//按住时每帧点击，抬起只在松开时触发
         {
             if (onHButtonUp != null)
             {

@@ -137,7 +137,9 @@ public class UIControlWindow : HWindowBase {
                 InputController.Instance.KeyJump = 1;
 
                 InputController.Instance.StartCoroutine(HTimer.Timing(0, () => {
-                    InputController.Instance.KeyJump = 0;
+                    if (InputController.Instance.KeyJump == 1) {//一帧后转为按住；已抬起(-1)的不再改
+                        InputController.Instance.KeyJump = 0;
+                    }
                 }));
             }
             else {
@@ -151,7 +153,9 @@ public class UIControlWindow : HWindowBase {
             Refresh_text_skillCount();
             InputController.Instance.KeySkill0 = 1;
             InputController.Instance.StartCoroutine(HTimer.Timing(0, () => {
-                InputController.Instance.KeySkill0 = 0;
+                if (InputController.Instance.KeySkill0 == 1) {//一帧后转为按住；已抬起(-1)的不再改
+                    InputController.Instance.KeySkill0 = 0;
+                }
             }));
         }
         else {

@@ -105,6 +105,14 @@ namespace Game.Tests
             Assert.True(Peak(40) > single + 1f);
             Engine.Wait(1);
             Assert.True(Player.mHContoller.isGround);
+            // jump held down: one jump, then she stays on the ground until it is let go and pressed again
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_jump" }));
+            Assert.InRange(Peak(40), 1f, 1.6f);
+            Engine.Wait(0.5f);
+            Assert.True(Peak(40) < 0.1f, At());
+            Assert.Null(UiCommands.Run("lift", new[] { "lift", "Canvas_Control/btn_jump" }));
+            Click("Canvas_Control/btn_jump");
+            Assert.InRange(Peak(40), 1f, 1.6f);
             NoExceptions();
         }
 
