@@ -127,7 +127,7 @@ public class MessageData
 
     public void AddString(string value)
     {
-        byte[] b = System.Text.Encoding.UTF8.GetBytes(value);
+        byte[] b = System.Text.Encoding.UTF8.GetBytes(value ?? "");
 
         ushort len = (ushort)clamp(b.Length, 0, 65535);
         AddShort(len);
@@ -327,11 +327,11 @@ public class MessageData
                 }
                 else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    AddObject(value);
+                    AddObject(value ?? Activator.CreateInstance(fieldType));
                 }
                 else
                 {
-                    AddBean(value);
+                    AddBean(value ?? Activator.CreateInstance(fieldType));
                 }
             }
         }
@@ -354,7 +354,7 @@ public class MessageData
             {
                 packetBaseType(ref temp);
             }
-            else if (type == typeof(List<>))
+            else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                 Pakcet2Object(temp);
             else if (!type.IsPrimitive)
                 Packet2Bean(temp);
@@ -395,7 +395,7 @@ public class MessageData
                 {
                     packetBaseType(ref temp);
                 }
-                else if (innerType == typeof(List<>))
+                else if (innerType.IsGenericType && innerType.GetGenericTypeDefinition() == typeof(List<>))
                     Pakcet2Object(temp);
                 else if (!type.IsPrimitive)
                     Packet2Bean(temp);
@@ -435,7 +435,7 @@ public class MessageData
                 {
                     packetBaseType(ref temp);
                 }
-                else if (innerType == typeof(List<>))
+                else if (innerType.IsGenericType && innerType.GetGenericTypeDefinition() == typeof(List<>))
                     Pakcet2ObjectRef(temp);
                 else if (!type.IsPrimitive)
                     temp = Packet2BeanRef(temp);
@@ -448,7 +448,7 @@ public class MessageData
             return Packet2BeanRef(obj);
 
         }
-        return null;
+        return obj;
     }
     private void CheckCollectionCount(int count)
     {

@@ -19,6 +19,10 @@ namespace Game.Tests
             public bool passed;
             public List<Entry> entries;
             public bool locked;
+            public Entry first;
+            public List<List<int>> rows;
+            public List<int> marks;
+            public int last;
         }
 
         [Fact]
@@ -32,6 +36,8 @@ namespace Game.Tests
                 passed = true,
                 entries = new List<Entry> { new Entry { id = 3, label = "a" }, new Entry { id = 300, label = "星" } },
                 locked = false,
+                rows = new List<List<int>> { new List<int> { 1, 2 }, new List<int> { 3 } },
+                last = 7,
             };
             MessageData writer = new MessageData();
             writer.AddObject(sent);
@@ -46,6 +52,23 @@ namespace Game.Tests
             Assert.False(got.locked);
             Assert.Equal(new[] { 3, 300 }, got.entries.ConvertAll(e => e.id));
             Assert.Equal(new[] { "a", "星" }, got.entries.ConvertAll(e => e.label));
+            // a null bean (its null string), a list of lists and a null list: a blank bean, the lists, an empty list
+            Assert.True(got.first.id == 0 && got.first.label == "");
+            Assert.Equal(sent.rows, got.rows);
+            Assert.Empty(got.marks);
+            Assert.Equal(7, got.last);
+
+            // an array of lists (a 2-byte count), then the lists and a number read back by Pakcet2ObjectRef
+            MessageData lists = new MessageData();
+            lists.AddShort(2);
+            lists.AddObject(sent.rows[0]);
+            lists.AddObject(sent.rows[1]);
+            lists.AddObject(sent.rows);
+            lists.AddInt(9);
+            MessageData reader = MessageData.CreateMessage(lists.ToDataBytes());
+            Assert.Equal(sent.rows, reader.Packet2Array(typeof(List<int>)));
+            Assert.Equal(sent.rows, reader.Pakcet2ObjectRef(new List<List<int>>()));
+            Assert.Equal(9, reader.Pakcet2ObjectRef(0));
         }
 
         [Fact]
