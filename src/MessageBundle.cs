@@ -90,6 +90,7 @@ public class MessageBundle : MessageData
             switch (type)
             {
                 case "byte":
+                    AddByte(messageStruct.GetByte(parameterNames[i]));
                     break;
                 case "int":
                     AddInt(messageStruct.GetInt(parameterNames[i]));
@@ -149,7 +150,7 @@ public class MessageBundle : MessageData
                 AddString((string)data);
                 break;
             case "byte":
-
+                AddByte((byte)data);
                 break;
             case "List":
                 break;
@@ -184,7 +185,7 @@ public class MessageBundle : MessageData
             switch (type)
             {
                 case "byte":
-
+                    mstruct.PutByte(parameterNames[i], GetByte());
                     break;
                 case "int":
                     mstruct.PutInt(parameterNames[i], GetInt());

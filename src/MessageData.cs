@@ -51,7 +51,7 @@ public class MessageData
         data = temp;
     }
 
-    void AddByte(byte b)
+    protected void AddByte(byte b)
     {
 
         if (index >= data.Length)

@@ -100,6 +100,20 @@ namespace Game.Tests
                 Assert.Equal(pairs[i, 0], gotList.GetMessageStruct(i).GetInt("key"));
                 Assert.Equal(pairs[i, 1], gotList.GetMessageStruct(i).GetInt("value"));
             }
+
+            // a struct given by its text, with a byte and a list of bytes before an int
+            string grade = "message Grade { byte level; List<byte> stars; int n; }";
+            MessageStruct graded = new MessageStruct(MessageParser.ParseSingleContent(grade));
+            graded.PutByte("level", 3);
+            MessageArray stars = MessageArray.CreateMessageArray("byte");
+            stars.AddByte(1);
+            stars.AddByte(2);
+            graded.PutMessageArray("stars", stars);
+            graded.PutInt("n", 12);
+            var gotGrade = (MessageStruct)MessageBundle.CreateMessageBundle(MessageBundle.CreateMessageBundle(graded).ToDataBytes()).PacketMessageStructByContent(grade);
+            Assert.Equal(3, gotGrade.GetByte("level"));
+            Assert.Equal(2, gotGrade.GetMessageArray("stars").GetByte(1));
+            Assert.Equal(12, gotGrade.GetInt("n"));
         }
 
         [Fact]
