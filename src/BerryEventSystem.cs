@@ -80,7 +80,7 @@ public class BerryEventSystem
         {
             observerPairs.Add(name, be);
         }
-        return be;
+        return observerPairs[name] as BerryEvent;
     }
 
     public static BerryEvent<T> CreateBerryEvent<T>(string name)
@@ -90,7 +90,7 @@ public class BerryEventSystem
         {
             observerPairs.Add(name, be);
         }
-        return be;
+        return observerPairs[name] as BerryEvent<T>;
     }
 
     public static BerryEvent<T> GetBerryEvent<T>(string name)

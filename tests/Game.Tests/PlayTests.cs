@@ -248,7 +248,9 @@ namespace Game.Tests
         public void AHazardKillsTheCharacterWhichComesBackAtTheBirthPointUntilTheChancesRunOut()
         {
             OpenEditor();
+            OpenEditor(); // the editor opened a second time: its scene loaded anew
             Place("1024", 2, 0);
+            var hidden = (BrickItem)Place("1001", 4, 0, "toggle_bricktype", "2");
             Place("1301", 5, 0);
             Place("1025", 12, 0);
             Click("Canvas_EditMain/typeBar/btn_start");
@@ -263,6 +265,7 @@ namespace Game.Tests
             Hold("btn_right", 1f);
             Engine.Wait(2f);
             Assert.True(Shown("panel_failed"));
+            Assert.False(hidden.isHideState, "the hidden brick shows again when the character dies");
             string clock = Text("Canvas_Control/text_time");
             Engine.Wait(1.5f);
             Assert.Equal(clock, Text("Canvas_Control/text_time"));
