@@ -17,7 +17,7 @@ public class BerryNet
         yield return www;
         if (www.isDone)
         {
-            if (www.text != "")
+            if (string.IsNullOrEmpty(www.error))
             {
                 OnResponse(www.text);
             }
@@ -53,7 +53,7 @@ public class BerryNet
         yield return www;
         if (www.isDone)
         {
-            if (www.text != "")
+            if (string.IsNullOrEmpty(www.error))
             {
                 OnResponse(www.text);
             }

@@ -27,7 +27,9 @@ public class Bundle {
 	}
 	
 	public void PutAll(string key, Bundle bundle) {
-		map=bundle.map;
+		foreach (KeyValuePair<string, object> pair in bundle.map) {
+			map[pair.Key] = pair.Value;
+		}
 	}
 	public void PutNodeData(string key, NodeData nodeData) {
 		map.Add(key,nodeData);
