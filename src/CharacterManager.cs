@@ -57,6 +57,7 @@ public class CharacterManager : MonoBehaviour
     {
         if (characters.Count < 2)
             return;
+        count = characters.IndexOf(currentPlayer);
         characters[count % characters.Count].mHContoller.isHold = true;
         count++;
         var bin = characters[count % characters.Count];

@@ -215,6 +215,12 @@ namespace Game.Tests
             Assert.Equal(2, Host.FindPath("Canvas_Control/toggles_Content").transform.childCount);
             CharacterBase second = Player;
             Assert.Equal("6,0", At());
+            // the switch key goes from the character in play to the next
+            new Host().Run("key E");
+            Assert.Equal("2,0", At());
+            Assert.True(second.mHContoller.isHold);
+            new Host().Run("key E");
+            Assert.Same(second, Player);
 
             Assert.Null(UiCommands.Run("toggle", new[] { "toggle", "Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)" }));
             Assert.NotSame(second, Player);
