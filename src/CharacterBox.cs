@@ -86,7 +86,7 @@ public class CharacterBox : CharacterBase
     {
         base.ExecuteSkill();
         float currAngle = (Mathf.Abs(Quaternion.Angle(transform.rotation,Quaternion.identity)+ 0.35f) %90f);
-        if(child!= null && mHContoller.Velocity != Vector2.zero && currAngle > 0.65f)
+        if(child!= null || mHContoller.Velocity != Vector2.zero || currAngle > 0.65f)
         {
             return false;
         }

@@ -138,6 +138,12 @@ namespace Game.Tests
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
             GameObject crate = EditMesh.Instance.GetSceneItemOne(new Vector2(3, 0)).gameObject;
+            // not in the air
+            Click("Canvas_Control/btn_jump");
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            Assert.True(crate.activeSelf);
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
             Click("Canvas_Control/btn_skill");
             Engine.Wait(1.2f);
             Assert.False(crate.activeSelf);
