@@ -86,7 +86,8 @@ public class PortalItem : TwinItem
             effect = Instantiate(Resources.Load<GameObject>("Effect/CFXM2_PickupDiamond2"));            
         }
         effect.transform.position = transform.position + Vector3.up * 0.5f;
-        StartCoroutine(HTimer.Timing(1, ()=> { pool.GetPool().RecycleObject(effect); }));
+        GameObject shown = effect;
+        StartCoroutine(HTimer.Timing(1, ()=> { pool.GetPool().RecycleObject(shown); }));
     }
 
     private void OnPlayerOut(GameObject obj)

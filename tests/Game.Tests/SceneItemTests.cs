@@ -295,12 +295,21 @@ namespace Game.Tests
             Place("1015", 3, 0);
             host.Run("swipe 3 0 12 0");
             Assert.IsType<PortalItem>(EditMesh.Instance.GetSceneItemOne(new Vector2(12, 0)));
-            Play();
+            Place("1024", 0, 0);
+            Place("1024", 1, 0);
+            Place("1025", 17, 0);
+            host.Run("click Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
+            // the second character goes in right after the first: each light of the portal goes out after a second
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
+            Engine.Wait(0.3f);
+            host.Run("toggle Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)#1");
             Hold("btn_right", 1f);
             Engine.Wait(1f);
             Vector3 p = CharacterManager.Instance.currentPlayer.transform.position;
             Assert.True(p.x > 11.5f, "portal " + p);
+            Assert.True(UnityEngine.Object.FindObjectsOfType<CharacterBase>().All(c => c.transform.position.x > 11.5f));
+            Assert.DoesNotContain(Engine.RootObjects(), o => o.name == "CFXM2_PickupDiamond2(Clone)" && o.activeSelf);
         }
 
         [Fact]
