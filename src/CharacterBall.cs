@@ -64,6 +64,7 @@ public class CharacterBall : CharacterBase
 
         }
         skillEffect.transform.position = transform.position;
+        GameObject shown = skillEffect;
         ballRigidbody.bodyType = RigidbodyType2D.Static;
         footCollider.enabled = false;
         bodyCollider.sharedMaterial = ballmater[1];
@@ -74,7 +75,7 @@ public class CharacterBall : CharacterBase
             
 
             ballRigidbody.bodyType = RigidbodyType2D.Dynamic;
-            skilleffectPool.RecycleObject(skillEffect);
+            skilleffectPool.RecycleObject(shown);
             spRender.enabled = true;
             ballRigidbody.constraints = ~RigidbodyConstraints2D.FreezeAll;
         }));
@@ -105,6 +106,7 @@ public class CharacterBall : CharacterBase
 
         }
         skillEffect.transform.position = transform.position;
+        GameObject shown = skillEffect;
         ballRigidbody.bodyType = RigidbodyType2D.Static;
         footCollider.enabled = true;
         bodyCollider.sharedMaterial = ballmater[0];
@@ -115,7 +117,7 @@ public class CharacterBall : CharacterBase
         StartCoroutine(HTimer.Timing(0.5f, () =>
         {
             ballRigidbody.bodyType = RigidbodyType2D.Dynamic;
-            skilleffectPool.RecycleObject(skillEffect);
+            skilleffectPool.RecycleObject(shown);
            
             mHContoller.isCrtl = true;
             child.SetActive(true);
