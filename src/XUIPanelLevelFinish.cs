@@ -117,7 +117,7 @@ public class XUIPanelLevelFinish : UIPanelExtension
         {
             if (MessageData.CreateMessage(b).GetInt() == 0)
             {
-                BerryNetObj.Instance.HttpGetBytes(GameCenter.Instance.userLevelVo.levelUrl, (bytes) =>
+                BerryNetObj.Instance.HttpGetBytes(GameCenter.Instance.userLevelVo == null ? GameCenter.Instance.xLevelDetailsVo.levelUrl : GameCenter.Instance.userLevelVo.levelUrl, (bytes) =>
                 {
                     UITipsWindow.Instance.CloseDialogLoading();
                     GameCenter.Instance.PutSceneInfo(bytes);
@@ -156,7 +156,7 @@ public class XUIPanelLevelFinish : UIPanelExtension
                 //关卡类型
                 message.AddString(XMainScenes.Instance.number);
                 //关卡id
-                message.AddInt(GameCenter.Instance.userLevelVo.levelId);
+                message.AddInt(GameCenter.Instance.userLevelVo == null ? GameCenter.Instance.xLevelDetailsVo.levelId : GameCenter.Instance.userLevelVo.levelId);
                 return message;
             });
     }

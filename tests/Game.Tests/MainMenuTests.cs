@@ -37,6 +37,8 @@ namespace Game.Tests
         private static EditSceneInfo Level(string name, string difficulty, string type)
         {
             var level = new EditSceneInfo { meshInfo = new List<Position2>(), SceneInfo = new List<SceneItemInfo>(), setInfo = new List<MetaValue>() };
+            level.SceneInfo.Add(new SceneItemInfo { id = "1024", pos = new Position2(1, 0), metas = new List<MetaValue>() });
+            level.SceneInfo.Add(new SceneItemInfo { id = "1025", pos = new Position2(3, 0), metas = new List<MetaValue>() });
             level.PutMetaValue("set_LevelName", name);
             level.PutMetaValue("set_describe", name + "的简介");
             level.PutMetaValue("set_levelDifficulty", difficulty);
@@ -246,6 +248,16 @@ namespace Game.Tests
             Assert.Equal("已添加标签", Text(d + "buttonAddTags/textLabelButton"));
             Click(d + "buttonChallenge");
             Assert.Equal(1001, GameCenter.Instance.xLevelDetailsVo.levelId);
+            Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
+
+            // played to its end, then once more from the finish window
+            TickUntil(() => SceneManager.GetActiveScene().name == "EditScene" && CharacterManager.Instance.currentPlayer != null);
+            Engine.Wait(1.5f);
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
+            TickUntil(() => HWindowManager.Instance.GetWindow<UILevelFinishWindow>().windowStatus == WindowStatus.Display);
+            InitGame first = InitGame.Instance;
+            Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_LevelFinish/panel_finish/buttonReplay" }));
+            TickUntil(() => InitGame.Instance != first && CharacterManager.Instance.currentPlayer != null);
             Assert.Equal(GameStatus.Gaming, GameCenter.Instance.GameStatus);
         }
     
