@@ -258,7 +258,7 @@ public class HCharacterController : MonoBehaviour
 
     public void PlayAnimation(string name, int loop, uint frame = 0)
     {
-        if (currentState == null || currentState != skeletonAnimation.GetState(name))
+        if (currentState == null || currentState.AnimationName != name)
         {
             if (currentState != null) currentState.Stop();
             currentState = skeletonAnimation.GotoAndPlayByFrame(name, loop, frame);
@@ -267,7 +267,7 @@ public class HCharacterController : MonoBehaviour
 
     public void StopAnimation(string name, uint mode)
     {
-        if (currentState == null || currentState != skeletonAnimation.GetState(name))
+        if (currentState == null || currentState.AnimationName != name)
         {
             currentState = skeletonAnimation.GotoAndStopByFrame(name, mode);
         }

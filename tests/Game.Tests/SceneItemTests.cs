@@ -362,13 +362,17 @@ namespace Game.Tests
             Assert.True(water.transform.Find("water").gameObject.activeSelf, "water on");
             Transform player = CharacterManager.Instance.currentPlayer.transform;
             Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
-            float top = 0f;
+            float top = 0f, full = 0f;
             for (int i = 0; i < 100; i++)
             {
                 Engine.Tick();
                 top = Mathf.Max(top, player.position.y);
+                Spine.TrackEntry track = player.GetComponentInChildren<Spine.Unity.SkeletonAnimation>().state.Tracks[0];
+                full = track.ToString() == "full" ? Mathf.Max(full, track.TrackTime) : full;
             }
             Assert.True(top > 2f, "water " + top + " " + player.position);
+            // its animation plays on while the character is in the water, not started again at each frame
+            Assert.True(full > 0.5f, "full " + full);
         }
     }
 }
