@@ -63,7 +63,7 @@ private Dictionary<GameObject,int> dictionary = new Dictionary<GameObject, int>(
                         }
                         else
                         {
-dictionary.Add(a.gameObject, a.layer);
+dictionary.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer=10;
 
@@ -76,7 +76,7 @@ dictionary.Add(a.gameObject, a.layer);
                         }
                         else
                         {
-dictionary.Add(a.gameObject, a.layer);
+dictionary.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
 
@@ -89,7 +89,7 @@ dictionary.Add(a.gameObject, a.layer);
                         }
                         else
                         {
-dictionary.Add(a.gameObject, a.layer);
+dictionary.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
                         }
@@ -101,7 +101,7 @@ dictionary.Add(a.gameObject, a.layer);
                         }
                         else
                         {
-dictionary.Add(a.gameObject, a.layer);
+dictionary.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
                         }
