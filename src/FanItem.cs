@@ -63,17 +63,19 @@ public class FanItem : SceneItemBase
     /// </summary>
     public void DetectionRay()
     {
+        float size = this.windDistance;
         for (int i = 0; i < raystartPoints.Length; i++)
         {
             RaycastHit2D hit = Physics2D.Raycast(raystartPoints[i].position, GetComponentInChildren<SpriteRenderer>().transform.right, this.windDistance, 256);
             if (hit.transform != null)
             {
                 float dis = Vector3.Distance(hit.transform.position, this.transform.position);
-                SetWindZone(dis - 0.5f);
+                size = Mathf.Min(size, dis - 0.5f);
+                SetWindZone(size);
             }
             else
             {
-                SetWindZone(this.windDistance);
+                SetWindZone(size);
             }
         }
     }
