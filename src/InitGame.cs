@@ -121,7 +121,7 @@ public class InitGame : MonoBehaviour
     /// </summary>
     public void PauseTime()
     {
-        isTimePause = false;
+        isTimePause = true;
     }
 
     /// <summary>
@@ -129,7 +129,7 @@ public class InitGame : MonoBehaviour
     /// </summary>
     public void StartTime()
     {
-        isTimePause = true;
+        isTimePause = false;
     }
 
     public void TickTiming()
