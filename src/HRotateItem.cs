@@ -36,9 +36,9 @@ public class HRotateItem : MonoBehaviour
         }
         if(isMovePoint)
         {
-            if(Vector3.Distance(Vector3.zero, transform.localPosition) > limit)
+            if(Vector3.Distance(defaultPoint, transform.localPosition) > limit)
             {
-                transform.localPosition = Vector3.Lerp(transform.localPosition, Vector3.zero, moveSpeed * Time.deltaTime);
+                transform.localPosition = Vector3.Lerp(transform.localPosition, defaultPoint, moveSpeed * Time.deltaTime);
             }else
             {
                 transform.localPosition = defaultPoint;
