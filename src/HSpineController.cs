@@ -40,7 +40,8 @@ public class HSpineController : HSkeletonAnimation
     public override IAnimationState GotoAndStopByFrame(string name, uint frame = 0)
     {
         var trackEntry = skeletonAnimation.state.SetAnimation(0, name, false);
-        trackEntry.TrackEnd = frame / 30.0f;
+        trackEntry.TrackTime = frame / 30.0f;
+        trackEntry.TimeScale = 0;
         return new SpineAnimationState(trackEntry);
     }
 }
