@@ -27,7 +27,7 @@ public class HSpineController : HSkeletonAnimation
 
     public override IAnimationState GetState(string name)
     {
-        return new SpineAnimationState(skeletonAnimation.state.Tracks.Find((v) => v.ToString() == name));
+        return new SpineAnimationState(skeletonAnimation.state.Tracks.Find((v) => v != null && v.ToString() == name));
     }
 
     public override IAnimationState GotoAndPlayByFrame(string name, int loop, uint frame = 0)
