@@ -55,7 +55,7 @@ public class LineCollider : MonoBehaviour
         float dis = Vector2.Distance(endPos, m_startPos);
         scaleVector.y = scaleVector.y + dis * offset;
         target.localScale = scaleVector;
-        target.Translate(target.up * dis / 2);
+        target.Translate(target.up * dis / 2, Space.World);
         m_endPos = endPos;
     }
 
