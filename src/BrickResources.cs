@@ -128,7 +128,7 @@ public class BrickResources
             case 1:
                 sprite = Resources.Load<Sprite>("BrickUI/DesertBrick/ui-S1"); break;
             case 2:
-                sprite = Resources.Load<Sprite>("BrickUI/DesertBrick/ui-S3"); break;
+                sprite = Resources.Load<Sprite>("BrickUI/DesertBrick/ui-S2"); break;
             case 3:
                 sprite = Resources.Load<Sprite>("BrickUI/DesertBrick/ui-S3"); break;
         }
