@@ -51,7 +51,8 @@ public class UIPanelLevelFinish : UIPanelExtension
         {
             GameCenter.Instance.lastIsVectory = true;
 
-            if (GameCenter.Instance.GameStatus == GameStatus.Gaming)
+            //剧情关和进阶关都上传结果（请求里以0、1区分），加载框在回应里关闭
+            if (GameCenter.Instance.GameStatus == GameStatus.Gaming || GameCenter.Instance.GameStatus == GameStatus.Story)
             {
                 BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("play_level_after"), (b) =>
                 {
