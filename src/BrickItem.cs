@@ -103,15 +103,18 @@ public class BrickItem : SceneItemBase
         colliderEvent.onTriggerEnterEvent = PlayerEnter;
         colliderEvent.onTriggerExitEvent = PlayerExit;
 
-        BerryEventSystem.GetBerryEvent("playerDeadEvent").AddListener(delegate ()
-        {
-            ActiveBrick();
-        });
+        BerryEventSystem.GetBerryEvent("playerDeadEvent").AddListener(ActiveBrick);
     }
 
     void Update()
     {
 
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        BerryEventSystem.GetBerryEvent("playerDeadEvent").RemoveListener(ActiveBrick);
     }
 
     public override void HoldOn()
