@@ -116,11 +116,13 @@ public class PropChangeArithmetic : SceneItemBase
         {
             spriteRenderer.sprite = spriteHorizontal;
             grassPieceColorType = GrassPieceColorType.Init;
+            verticalGrassPieceColorType = VerticalGrassPieceType.None;
         }
         else if (TrueOrFalse(1, 1, 2, 1))
         {
             spriteRenderer.sprite = spriteHorizontal;
             grassPieceColorType = GrassPieceColorType.Init;
+            verticalGrassPieceColorType = VerticalGrassPieceType.None;
         }
         else if (TrueOrFalse(2, 1, 1, 1))
         {
@@ -138,6 +140,7 @@ public class PropChangeArithmetic : SceneItemBase
         {
             spriteRenderer.sprite = spriteHorizontal;
             grassPieceColorType = GrassPieceColorType.Init;
+            verticalGrassPieceColorType = VerticalGrassPieceType.None;
         }
         else if (TrueOrFalse(1, 2, 1, 2))
         {
