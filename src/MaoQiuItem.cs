@@ -52,9 +52,9 @@ public class MaoQiuItem : SceneItemBase
     {
         if (!isHold)
         {
+            root.Rotate(-direction* Vector3.back, speed * Time.deltaTime);
             for (int i = 0; i < gameObjects.Count; i++)
             {
-                root.Rotate(-direction* Vector3.back, speed * Time.deltaTime);
                 gameObjects[i].transform.Rotate(direction * Vector3.back * speed * Time.deltaTime, Space.World);
                 if (Vector3.Distance(gameObjects[i].transform.localPosition, Vector3.zero) > 0.6f && !isNextToCore)
                 {
