@@ -9,6 +9,7 @@ public class DisappearPlatformItem : SceneItemBase
     private float disapearTime = 1;
     private float spacetime = 1;
     private AudioClip audioClip;
+    private bool isDisappearing;
     void Start()
     {
         collider.SetCollisonEnterEvent(OnPlayerIN);
@@ -23,8 +24,9 @@ public class DisappearPlatformItem : SceneItemBase
 
     public void OnPlayerIN(GameObject player)
     {
-        if (player.CompareTag("Player"))
+        if (player.CompareTag("Player") && !isDisappearing)
         {
+            isDisappearing = true;
             StartCoroutine(HTimer.Timing(disapearTime, () =>
             {
 
@@ -54,6 +56,7 @@ public class DisappearPlatformItem : SceneItemBase
 
     public void Display()
     {
+        isDisappearing = false;
         for (int i = 0; i < m_collider.Length; i++)
         {
             m_collider[i].SetActive(true);
