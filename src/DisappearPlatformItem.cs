@@ -84,6 +84,7 @@ public class DisappearPlatformItem : SceneItemBase
     public override void HoldOn()
     {
         base.HoldOn();
+        StopAllCoroutines();
         Display();
     }
 

@@ -325,6 +325,12 @@ namespace Game.Tests
             Assert.True(!body.activeSelf && player.position.y < 0.5f, "broken " + player.position);
             Engine.Wait(3f);
             Assert.True(body.activeSelf);
+            // the play restarted while it crumbles under the character: it does not break after the restart
+            host.Run("click Canvas_Control/btn_restart");
+            Engine.Wait(1.2f);
+            host.Run("click Canvas_Control/btn_restart");
+            Engine.Wait(0.5f);
+            Assert.True(body.activeSelf);
         }
 
         [Fact]
