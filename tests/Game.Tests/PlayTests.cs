@@ -149,6 +149,12 @@ namespace Game.Tests
             Click("Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
             GameObject crate = EditMesh.Instance.GetSceneItemOne(new Vector2(3, 0)).gameObject;
+            // not in the air
+            Click("Canvas_Control/btn_jump");
+            Click("Canvas_Control/btn_skill");
+            Engine.Wait(1.2f);
+            Assert.True(crate.activeSelf);
+            Assert.Equal(SkillStatus.SwitchOFF, Player.skillStatus);
             Click("Canvas_Control/btn_skill");
             Engine.Wait(1.2f);
             Assert.False(crate.activeSelf);
@@ -226,6 +232,12 @@ namespace Game.Tests
             Assert.Equal(2, Host.FindPath("Canvas_Control/toggles_Content").transform.childCount);
             CharacterBase second = Player;
             Assert.Equal("6,0", At());
+            // the switch key goes from the character in play to the next
+            new Host().Run("key E");
+            Assert.Equal("2,0", At());
+            Assert.True(second.mHContoller.isHold);
+            new Host().Run("key E");
+            Assert.Same(second, Player);
 
             Assert.Null(UiCommands.Run("toggle", new[] { "toggle", "Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)" }));
             Assert.NotSame(second, Player);

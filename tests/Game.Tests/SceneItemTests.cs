@@ -295,12 +295,21 @@ namespace Game.Tests
             Place("1015", 3, 0);
             host.Run("swipe 3 0 12 0");
             Assert.IsType<PortalItem>(EditMesh.Instance.GetSceneItemOne(new Vector2(12, 0)));
-            Play();
+            Place("1024", 0, 0);
+            Place("1024", 1, 0);
+            Place("1025", 17, 0);
+            host.Run("click Canvas_EditMain/typeBar/btn_start");
             Engine.Wait(1.5f);
+            // the second character goes in right after the first: each light of the portal goes out after a second
+            Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
+            Engine.Wait(0.3f);
+            host.Run("toggle Canvas_Control/toggles_Content/UISelectPlayerItem(Clone)#1");
             Hold("btn_right", 1f);
             Engine.Wait(1f);
             Vector3 p = CharacterManager.Instance.currentPlayer.transform.position;
             Assert.True(p.x > 11.5f, "portal " + p);
+            Assert.True(UnityEngine.Object.FindObjectsOfType<CharacterBase>().All(c => c.transform.position.x > 11.5f));
+            Assert.DoesNotContain(Engine.RootObjects(), o => o.name == "CFXM2_PickupDiamond2(Clone)" && o.activeSelf);
         }
 
         [Fact]
@@ -315,6 +324,12 @@ namespace Game.Tests
             Transform player = CharacterManager.Instance.currentPlayer.transform;
             Assert.True(!body.activeSelf && player.position.y < 0.5f, "broken " + player.position);
             Engine.Wait(3f);
+            Assert.True(body.activeSelf);
+            // the play restarted while it crumbles under the character: it does not break after the restart
+            host.Run("click Canvas_Control/btn_restart");
+            Engine.Wait(1.2f);
+            host.Run("click Canvas_Control/btn_restart");
+            Engine.Wait(0.5f);
             Assert.True(body.activeSelf);
         }
 
@@ -353,13 +368,17 @@ namespace Game.Tests
             Assert.True(water.transform.Find("water").gameObject.activeSelf, "water on");
             Transform player = CharacterManager.Instance.currentPlayer.transform;
             Assert.Null(UiCommands.Run("press", new[] { "press", "Canvas_Control/btn_right" }));
-            float top = 0f;
+            float top = 0f, full = 0f;
             for (int i = 0; i < 100; i++)
             {
                 Engine.Tick();
                 top = Mathf.Max(top, player.position.y);
+                Spine.TrackEntry track = player.GetComponentInChildren<Spine.Unity.SkeletonAnimation>().state.Tracks[0];
+                full = track.ToString() == "full" ? Mathf.Max(full, track.TrackTime) : full;
             }
             Assert.True(top > 2f, "water " + top + " " + player.position);
+            // its animation plays on while the character is in the water, not started again at each frame
+            Assert.True(full > 0.5f, "full " + full);
         }
     }
 }
