@@ -464,7 +464,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
             if (contentRect.sizeDelta.y > defaultSize.y && contentRect.sizeDelta.y > (rectLenth * (cellSize.y + grid.spacing.y)))
             {
                 contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, rectLenth * (cellSize.y + grid.spacing.y));
-                contentRect.anchoredPosition += new Vector2(0, cellSize.y);
+                contentRect.anchoredPosition -= new Vector2(0, cellSize.y);
             }
         }
         else if (direction == ArrayDirection.Vertical)//横向列表的内容宽度不在此收缩
