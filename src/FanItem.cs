@@ -71,13 +71,9 @@ public class FanItem : SceneItemBase
             {
                 float dis = Vector3.Distance(hit.transform.position, this.transform.position);
                 size = Mathf.Min(size, dis - 0.5f);
-                SetWindZone(size);
-            }
-            else
-            {
-                SetWindZone(size);
             }
         }
+        SetWindZone(size);
     }
 
 	public override void HoldOff ()
