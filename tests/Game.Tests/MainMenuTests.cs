@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -82,19 +80,6 @@ namespace Game.Tests
         {
             Assert.Null(UiCommands.Run("click", new[] { "click", "Canvas_newMain/" + path }));
             Settle();
-        }
-
-        /// <summary>Runs the steps with the game's server setting on a loopback port that nothing answers, as with the server
-        /// down, then puts the setting back.</summary>
-        private static void ServerDown(Action steps)
-        {
-            string url = PlayerPrefs.GetString(HttpUrls.ServerSetting);
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, "http://" + free.LocalEndpoint + "/");
-            free.Stop();
-            steps();
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, url);
         }
 
         /// <summary>Clicks a part of a list item.</summary>

@@ -309,13 +309,13 @@ namespace Game.Tests
             Send("player_thumbs_up", me.id, hit);
             Launch(me);
             // opened first while nothing answers at the server's address: the boards are fetched when it opens again
-            string server = PlayerPrefs.GetString(HttpUrls.ServerSetting);
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, "http://127.0.0.1:1");
-            Run("click " + M + "menu/btn_rank");
-            Assert.StartsWith("请求错误", UITipsWindow.Instance.textContent.text);
-            Run("click Canvas_Tip/dialog/btn_ok");
-            Run("click Canvas_Rank/btn_close");
-            PlayerPrefs.SetString(HttpUrls.ServerSetting, server);
+            ServerDown(() =>
+            {
+                Run("click " + M + "menu/btn_rank");
+                Assert.StartsWith("请求错误", UITipsWindow.Instance.textContent.text);
+                Run("click Canvas_Tip/dialog/btn_ok");
+                Run("click Canvas_Rank/btn_close");
+            });
             Run("click " + M + "menu/btn_rank");
             string list = "Canvas_Rank/list";
             Assert.Equal("bob 获赞数 1;carol 获赞数 0", Rows(list));

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -37,6 +39,19 @@ namespace Game.Tests
         {
             server = new GameServer(0, console ?? new StringWriter());
             PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
+        }
+
+        /// <summary>Runs the steps with the game's server setting on a loopback port that nothing answers, as with the server
+        /// down, then puts the setting back.</summary>
+        protected static void ServerDown(Action steps)
+        {
+            string url = PlayerPrefs.GetString(HttpUrls.ServerSetting);
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            PlayerPrefs.SetString(HttpUrls.ServerSetting, "http://" + free.LocalEndpoint + "/");
+            free.Stop();
+            steps();
+            PlayerPrefs.SetString(HttpUrls.ServerSetting, url);
         }
 
         /// <summary>Sends a request as the game does, its body the values given; the reply.</summary>
