@@ -28,15 +28,13 @@ public class DataBuffer
         MessageCacheType mStruct = null;
         if (mBuffer.ContainsKey(key))
         {
-            mStruct = (MessageCacheType)mBuffer[key];
+            mStruct = mBuffer[key];
         }
         return mStruct;
     }
 
     public bool HasMessageStruct(string name)
     {
-        bool hasc = false;
-        hasc = mBuffer.ContainsKey(name);
-        return hasc;
+        return mBuffer.ContainsKey(name);
     }
 }
