@@ -339,11 +339,10 @@ public class MessageData
 
 
 
-    public object[] Packet2Array(Type obj)
+    public object[] Packet2Array(Type type)
     {
         int len = GetShort();
         ArrayList arr = new ArrayList();
-        Type type = obj;
         for (int i = 0; i < len; i++)
         {
             object temp = "";
