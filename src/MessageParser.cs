@@ -68,8 +68,8 @@ public class MessageParser
                 {
                     //部分参数类型为List则以List类型压入消息结构体，并带入集合类型
                     messageType.PutParameter(info[1], "List");
-                    int i1 = info[0].IndexOf('<');
-                    string genericsType = info[0].Substring(i1 + 1, info[0].LastIndexOf('>') - i1 - 1).Trim();
+                    int genericsStart = info[0].IndexOf('<');
+                    string genericsType = info[0].Substring(genericsStart + 1, info[0].LastIndexOf('>') - genericsStart - 1).Trim();
                     messageType.PutGenerics(info[1], genericsType);
                 }
                 else if (CheckDataType(info[0]))

@@ -54,17 +54,17 @@ public class NodeData
 
     public void PutMeta(NodeMeta nodeMeta)
     {
-        NodeMeta nodeMeta1 = nodeMetas.Find((n) =>
+        NodeMeta currentNodeMeta = nodeMetas.Find((n) =>
         {
             return n.key == nodeMeta.key;
         });
-        if (nodeMeta1 == null)
+        if (currentNodeMeta == null)
         {
             nodeMetas.Add(nodeMeta);
         }
         else
         {
-            nodeMeta1.value = nodeMeta.value;
+            currentNodeMeta.value = nodeMeta.value;
         }
     }
 
