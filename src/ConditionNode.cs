@@ -142,7 +142,7 @@ public class ConditionNode :AEventBranchNodeBase
     private bool CalcCondition()
     {
         if (scProcess == null && vcProcess == null) InitChildNode();
-        if (condidtionType == 0)
+        if (condidtionType == CONDITIONTYPE_SWITCH)
         {
             return scProcess.Execute();
         }
@@ -154,7 +154,7 @@ public class ConditionNode :AEventBranchNodeBase
 
     private void InitChildNode()
     {
-        if (isHasElseNode==0)
+        if (isHasElseNode==HAS_TRUENODE)
         {
             if (childrenNode.Count == 0)
             {
@@ -166,7 +166,7 @@ public class ConditionNode :AEventBranchNodeBase
                 childrenNode.RemoveAt(1);
             }
         }
-        if (isHasElseNode == 1)
+        if (isHasElseNode == HAS_TURENODE_ELSENODE)
         {
             if (childrenNode.Count == 0)
             {
@@ -178,15 +178,15 @@ public class ConditionNode :AEventBranchNodeBase
 				base.AddChildNode(NodeFactory.CreateUnitNode(EventUnitType.Paket));
             }
         }
-        if (condidtionType == 1)
+        if (condidtionType == CONDITIONTYPE_CONST)
         {
             vcProcess = new VariableCompareProcess(variableID, compareVariableValue, compareOperation);
         }
-        else if(condidtionType == 0)
+        else if(condidtionType == CONDITIONTYPE_SWITCH)
         {
             scProcess = new SwitchCompareProcess(switchID, switchValue);
         }
-		else if(condidtionType == 2)
+		else if(condidtionType == CONDITIONTYPE_VARIABLE)
 		{
 			vcProcess = new VariableCompareProcess(variableID, compareOperation,compareVariableID);
 		}
@@ -200,7 +200,7 @@ public class ConditionNode :AEventBranchNodeBase
 
     public void AddElseNode(IEventUnitNode unitNode)
     {
-        if (isHasElseNode == 1)
+        if (isHasElseNode == HAS_TURENODE_ELSENODE)
         {
             (childrenNode[1] as AEventBranchNodeBase).AddChildNode(unitNode);
         }
