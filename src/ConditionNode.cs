@@ -220,9 +220,9 @@ public class ConditionNode :AEventBranchNodeBase
     {
         base.RecoverData(nodeData);
 
-		string obj  = nodeData.GetMetaData ("condidtionType");
+		string condidtionTypeObj  = nodeData.GetMetaData ("condidtionType");
 
-		condidtionType = obj == ""? 0:int.Parse(obj);
+		condidtionType = condidtionTypeObj == ""? 0:int.Parse(condidtionTypeObj);
 
         string[] switchInfos = nodeData.GetMetaData("switchInfo").Split(new char[] { '_' });
 
