@@ -81,13 +81,13 @@ public class EventUnitNodeManager
 
     //查找转换节点
     public IEventUnitNode FindNode(int nodeID){
-        IEventUnitNode ss = null;
+        IEventUnitNode node = null;
         if(nodeID == nodeRoot.nodeData.nodeID){
-            ss = nodeRoot;
+            node = nodeRoot;
         }else{
-            ss = nodeRoot.FindChildNode(nodeID);
+            node = nodeRoot.FindChildNode(nodeID);
         }
-        return ss;
+        return node;
     }
 
     public T FindNode<T>(int nodeID){
