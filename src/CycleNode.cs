@@ -9,9 +9,9 @@ public class CycleNode:AEventBranchNodeBase,IDisposable,INodeMessageListener
 
     private bool isCycle = true;
 
-    private void ExeciteChildNode(object obj)
+    private void ExeciteChildNode(object state)
     {
-        EventWork eventWorkk = (EventWork)obj;
+        EventWork eventWorkk = (EventWork)state;
         while (isCycle)
         {
             for (int i = 0; i < childrenNode.Count; i++)

@@ -10,9 +10,9 @@ public class EventNodeRoot : AEventBranchNodeBase, INodeMessageListener
         InitNode();
     }
 
-	private void ExecuteChildNode(object obj)
+	private void ExecuteChildNode(object state)
 	{
-		EventWork eventWorkk = (EventWork)obj;
+		EventWork eventWorkk = (EventWork)state;
 		for (int i = 0; i < childrenNode.Count; i++) {
 			Debug.Log ("是否可延时执行" + eventWorkk.GetSleep ());
 			if (eventWorkk.GetSleep() != 0) {
