@@ -30,9 +30,8 @@ public class EventNodeRoot : AEventBranchNodeBase, INodeMessageListener
 
     public override bool Execute()
 	{
-		bool result = true;
 		ThreadPool.QueueUserWorkItem(ExecuteChildNode,eventWork);
-		return result;
+		return true;
 	}
 
 	public override void SendMessageToParent (WhatObj whatObj)
