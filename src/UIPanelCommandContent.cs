@@ -12,9 +12,9 @@ public class UIPanelCommandContent:UIPanelExtension
     {
         base.OnPanelCreate();
         buttonSubmit.onClick.AddListener( ()=>{
-            NodeData runtimeCommand  = new NodeData();
-            runtimeCommand.PutMeta("context",this.inputField.text);
-            graphBlock.PutData(runtimeCommand);
+            NodeData nodeData  = new NodeData();
+            nodeData.PutMeta("context",this.inputField.text);
+            graphBlock.PutData(nodeData);
             base.BasePanel.Shut();
         } );
     }
