@@ -14,9 +14,9 @@ public class WaitNode:AEventAtomNodeBase
         this.ms = ms;
     }
 
-    public void ConfigNode(int ms)
+    public void ConfigNode(int seconds)
     {
-        this.ms = ms * 1000;
+        this.ms = seconds * 1000;
     }
 
     public override void ConfigNode(NodeData nodeData)
