@@ -10,9 +10,9 @@ public class EventNodeRoot : AEventBranchNodeBase, INodeMessageListener
         InitNode();
     }
 
-	private void ExecuteChildNode(object obj)
+	private void ExecuteChildNode(object state)
 	{
-		EventWork eventWorkk = (EventWork)obj;
+		EventWork eventWorkk = (EventWork)state;
 		for (int i = 0; i < childrenNode.Count; i++) {
 			Debug.Log ("是否可延时执行" + eventWorkk.GetSleep ());
 			if (eventWorkk.GetSleep() != 0) {
@@ -30,9 +30,8 @@ public class EventNodeRoot : AEventBranchNodeBase, INodeMessageListener
 
     public override bool Execute()
 	{
-		bool result = true;
 		ThreadPool.QueueUserWorkItem(ExecuteChildNode,eventWork);
-		return result;
+		return true;
 	}
 
 	public override void SendMessageToParent (WhatObj whatObj)
