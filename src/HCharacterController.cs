@@ -265,11 +265,11 @@ public class HCharacterController : MonoBehaviour
         }
     }
 
-    public void StopAnimation(string name, uint mode)
+    public void StopAnimation(string name, uint frame)
     {
         if (currentState == null || currentState.AnimationName != name)
         {
-            currentState = skeletonAnimation.GotoAndStopByFrame(name, mode);
+            currentState = skeletonAnimation.GotoAndStopByFrame(name, frame);
         }
     }
 
