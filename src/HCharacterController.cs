@@ -187,8 +187,6 @@ public class HCharacterController : MonoBehaviour
             Collider2D[] cols = Physics2D.OverlapBoxAll(transform.position + -transform.up * jumpOffset, new Vector2(0.2f, 0.1f), 0, 5380);
             if (cols.Length != 0)
             {
-                float y = 0;
-
                 CharacterBase cb = cols[0].GetComponent<CharacterBase>();
                 if (cb != null && cb.UID == character.UID)
                 {
@@ -202,18 +200,17 @@ public class HCharacterController : MonoBehaviour
 
                 character.OnJump();
                 AudioManager.Instance.PlayAudioClip(jumpAudio);
-                mRigidbody.velocity = transform.up.normalized * Mathf.Sqrt(Mathf.Abs(mRigidbody.gravityScale) * 2 * (y + character.jumpHeight) * 10.5f);
+                mRigidbody.velocity = transform.up.normalized * Mathf.Sqrt(Mathf.Abs(mRigidbody.gravityScale) * 2 * character.jumpHeight * 10.5f);
             }
             else
             {
                 if (jumpCount > 0)
                 {
                     jumpCount = 0;
-                    float y = 0;
                     Debug.Log("++++++++二段跳" + mRigidbody.velocity.y);
 
                     if (mRigidbody.velocity != Vector2.zero)
-                        mRigidbody.velocity = transform.up.normalized * Mathf.Sqrt(mRigidbody.gravityScale * 2 * (y + character.jumpHeight) * 20.5f);
+                        mRigidbody.velocity = transform.up.normalized * Mathf.Sqrt(mRigidbody.gravityScale * 2 * character.jumpHeight * 20.5f);
                     ChangeAnimatorState("jump_jump");
                 }
             }
