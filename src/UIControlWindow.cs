@@ -166,10 +166,10 @@ public class UIControlWindow : HWindowBase {
     /// 添加一个人物切换的按钮
     /// </summary>
     public void AddToggleItem(RoleInfo info) {
-        var ss = Instantiate(toggleItem).GetComponent<UISelectPlayerItem>();
+        var item = Instantiate(toggleItem).GetComponent<UISelectPlayerItem>();
 
-        ss.GetComponent<UISelectPlayerItem>().SetImage(info);
-        toggles_Content.AddToggleItem(ss.GetComponent<HUIToggle>());
+        item.SetImage(info);
+        toggles_Content.AddToggleItem(item.GetComponent<HUIToggle>());
 
         Refresh_text_skillCount();
     }
