@@ -209,10 +209,10 @@ public class UIControlWindow : HWindowBase {
     /// <summary>
     /// 重新开始当前关卡
     /// </summary>
-    private bool isTrue = true;
+    private bool canRestart = true;
     public void RestartGame() {
-        if (isTrue == true) {
-            isTrue = false;
+        if (canRestart == true) {
+            canRestart = false;
             CharacterManager.Instance.DestroyPlayers();
             EditMesh.Instance.ShutDownPhysics();
             InitGame.Instance.GameOver();
@@ -220,7 +220,7 @@ public class UIControlWindow : HWindowBase {
             ShowMaskCurtain();
             StartCoroutine(HTimer.Timing(1, () => {
                 InitGame.Instance.StartGame();
-                isTrue = true;
+                canRestart = true;
             }));
             //刷新技能数量显示
             Refresh_text_skillCount();
