@@ -60,10 +60,10 @@ public class CharacterManager : MonoBehaviour
         count = characters.IndexOf(currentPlayer);
         characters[count % characters.Count].mHContoller.isHold = true;
         count++;
-        var bin = characters[count % characters.Count];
-        bin.mHContoller.isHold = false;
-        CameraController.Instacne.character = bin.gameObject;
-        currentPlayer = bin;
+        var next = characters[count % characters.Count];
+        next.mHContoller.isHold = false;
+        CameraController.Instacne.character = next.gameObject;
+        currentPlayer = next;
     }
 
     public void ChangePlayer(int index)
