@@ -248,10 +248,10 @@ public class CharacterBox : CharacterBase
         if(child != null)
         {
 
-            var bin = child.GetComponent<CharacterBase>();
-            if(bin != null)
+            var carried = child.GetComponent<CharacterBase>();
+            if(carried != null)
             {
-                 CharacterManager.Instance.PlayerDead(bin,false);
+                 CharacterManager.Instance.PlayerDead(carried,false);
                 item.Check();
             }
         }
