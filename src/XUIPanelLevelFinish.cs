@@ -66,14 +66,14 @@ public class XUIPanelLevelFinish : UIPanelExtension
         if (GameCenter.Instance.GameStatus == GameStatus.Story || GameCenter.Instance.GameStatus == GameStatus.Gaming)
         {
 
-            string str = GameUtils.IntToTiemrStr((int)InitGame.Instance.gameTime);
+            string time = GameUtils.IntToTiemrStr((int)InitGame.Instance.gameTime);
 
             UITipsWindow.Instance.ShowDialogLoading("正在计算结果中");
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("play_level_after"), (b) =>
             {
                 UITipsWindow.Instance.CloseDialogLoading();
 
-                textTime.text = str;
+                textTime.text = time;
             },
             (e) =>
             {
