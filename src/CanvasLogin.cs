@@ -26,7 +26,7 @@ public class CanvasLogin : HWindowBase
     public UIPanel panel_regist;
     public InputField input_registUsername;
     public InputField input_registPassword;
-    public InputField input_registNickName;
+    public InputField input_registPassword2;
     public Button btn_Regist;
 
     //找回密码界面
@@ -50,9 +50,9 @@ public class CanvasLogin : HWindowBase
     {
         base.OnCreate();
 
-        var v = ChartManager.Instance.GetSetingValue("audio_set");
-        if (v != "")
-            AudioManager.Instance.SetAudioStatus(bool.Parse(v));
+        var audioSet = ChartManager.Instance.GetSetingValue("audio_set");
+        if (audioSet != "")
+            AudioManager.Instance.SetAudioStatus(bool.Parse(audioSet));
 
     }
 
@@ -247,7 +247,7 @@ public class CanvasLogin : HWindowBase
     {
         string username = input_registUsername.text;
         string password = input_registPassword.text;
-        string nickName = input_registNickName.text;
+        string confirmPassword = input_registPassword2.text;
         if (username.Length < 4 || username.Length > 10)
         {
             UITipsWindow.Instance.ShowDialog(ChartManager.Instance.GetTextInfoByID("100404").content, true);
@@ -259,7 +259,7 @@ public class CanvasLogin : HWindowBase
             return;
         }
 
-        if (password != nickName)
+        if (password != confirmPassword)
         {
             UITipsWindow.Instance.ShowDialog(ChartManager.Instance.GetTextInfoByID("100504").content, true);
             return;
@@ -297,7 +297,7 @@ public class CanvasLogin : HWindowBase
         input_loginUsername.text = "";
         input_newPassword.text = "";
         input_newPasswrod2.text = "";
-        input_registNickName.text = "";
+        input_registPassword2.text = "";
         input_registPassword.text = "";
         input_registUsername.text = "";
         input_verifyCode.text = "";
