@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class UIMainEmailWindow : HWindowBase
 {
     public UIListView list_email;
-    public UIEmailContentPanel uimainemailwindow;
+    public UIEmailContentPanel contentPanel;
     private Email currentEmail;
     List<Email> emails = new List<Email>();
 
@@ -19,12 +19,12 @@ public class UIMainEmailWindow : HWindowBase
     {
         base.OnCreate();
         list_email.Init();
-        uimainemailwindow.btn_draw.onClick.AddListener(() => EmailOperation(1, () =>
+        contentPanel.btn_draw.onClick.AddListener(() => EmailOperation(1, () =>
         {
             UIGainItemWindow.Instance.AddShowItem(currentEmail.rewards);
             LoadEmails();
         }));
-        uimainemailwindow.btn_delete.onClick.AddListener(() => EmailOperation(2, LoadEmails));
+        contentPanel.btn_delete.onClick.AddListener(() => EmailOperation(2, LoadEmails));
     }
 
     protected override void OnWindowEnable()
@@ -38,7 +38,7 @@ public class UIMainEmailWindow : HWindowBase
     /// </summary>
     void LoadEmails()
     {
-        uimainemailwindow.HideContentPanel();
+        contentPanel.HideContentPanel();
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_email"), (byte[] b) =>
         {
             emails = new List<Email>();
@@ -66,12 +66,12 @@ public class UIMainEmailWindow : HWindowBase
     void ShowEmail(UIMailItem item)
     {
         item.SetRead();
-        uimainemailwindow.ShowContentPanel();
-        uimainemailwindow.SetEmailTitle(currentEmail.zhutiName);
-        uimainemailwindow.SetInDate(currentEmail.faTime);
-        uimainemailwindow.SetEmailContent(currentEmail.message);
-        uimainemailwindow.AddReward(currentEmail.rewards);
-        uimainemailwindow.btn_draw.interactable = currentEmail.rewards.Count > 0;
+        contentPanel.ShowContentPanel();
+        contentPanel.SetEmailTitle(currentEmail.zhutiName);
+        contentPanel.SetInDate(currentEmail.faTime);
+        contentPanel.SetEmailContent(currentEmail.message);
+        contentPanel.AddReward(currentEmail.rewards);
+        contentPanel.btn_draw.interactable = currentEmail.rewards.Count > 0;
     }
 
     /// <summary>
