@@ -317,23 +317,23 @@ public class UIMainRankWindow : HWindowBase
             item.AddRankInfoItem(textItem.transform);
 
             //点赞
-            UIMainRankTextItem item1 = GameObject.Instantiate(Resources.Load<GameObject>("UI/Rank_TextItem")).GetComponent<UIMainRankTextItem>();
-            item1.texts[0].text = ChartManager.Instance.GetTextInfoByID("500008").content;
-            item1.texts[1].text = ranks[i].gamePraise;
-            item.AddRankInfoItem(item1.transform);
+            UIMainRankTextItem praiseItem = GameObject.Instantiate(Resources.Load<GameObject>("UI/Rank_TextItem")).GetComponent<UIMainRankTextItem>();
+            praiseItem.texts[0].text = ChartManager.Instance.GetTextInfoByID("500008").content;
+            praiseItem.texts[1].text = ranks[i].gamePraise;
+            item.AddRankInfoItem(praiseItem.transform);
 
 
             //差评
-            UIMainRankTextItem item2 = GameObject.Instantiate(Resources.Load<GameObject>("UI/Rank_TextItem")).GetComponent<UIMainRankTextItem>();
-            item2.texts[0].text = ChartManager.Instance.GetTextInfoByID("500009").content;
-            item2.texts[1].text = ranks[i].gameTread;
-            item.AddRankInfoItem(item2.transform);
+            UIMainRankTextItem treadItem = GameObject.Instantiate(Resources.Load<GameObject>("UI/Rank_TextItem")).GetComponent<UIMainRankTextItem>();
+            treadItem.texts[0].text = ChartManager.Instance.GetTextInfoByID("500009").content;
+            treadItem.texts[1].text = ranks[i].gameTread;
+            item.AddRankInfoItem(treadItem.transform);
             item.transform.SetSiblingIndex(i);
 
         }
     }
 
-    private void OnRankItemClick(Button btn, UserPriseVO level)
+    private void OnRankItemClick(Button btn, UserPriseVO rank)
     {
         btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(()=> {
@@ -354,7 +354,7 @@ public class UIMainRankWindow : HWindowBase
                     item.transform.Find("Text").GetComponent<Text>().text = levels[i].gameName;
                     item.transform.Find("Text_up").GetComponent<Text>().text = Convert.ToString(levels[i].praiseNum);
                     item.transform.Find("Text_down").GetComponent<Text>().text = Convert.ToString(levels[i].treatNum);
-                    LoadGame(item.transform.Find("Button_Play").GetComponent<Button>(), levels[i], level);
+                    LoadGame(item.transform.Find("Button_Play").GetComponent<Button>(), levels[i], rank);
                 }
                 playlevelListView.MoveTop();
             }, (e) =>
@@ -362,27 +362,27 @@ public class UIMainRankWindow : HWindowBase
                 UITipsWindow.Instance.CloseDialogLoading();
             }, () =>
             {
-                return level.userId;
+                return rank.userId;
             });
         });
     }
-    private void LoadGame(Button btn, RankUserLevel level, UserPriseVO up)
+    private void LoadGame(Button btn, RankUserLevel level, UserPriseVO rank)
     {
         btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(() => {
 
             UITipsWindow.Instance.ShowDialogLoading(ChartManager.Instance.GetTextInfoByID("100508").content);
-            BerryNetObj.Instance.HttpGetBytes(level.url, (b2) =>
+            BerryNetObj.Instance.HttpGetBytes(level.url, (bytes) =>
             {
                 UITipsWindow.Instance.CloseDialogLoading();
                 GameCenter.Instance.GameStatus = GameStatus.Test;
-                UserLevel ul = new UserLevel();
-                ul.levelName = level.gameName;
-                ul.levelUser = up.userNikename;
+                UserLevel userLevel = new UserLevel();
+                userLevel.levelName = level.gameName;
+                userLevel.levelUser = rank.userNikename;
                 GameCenter.Instance.testGameRank = level;
-                HttpUtils.PacketBytes2Object(b2, GameCenter.Instance.mEditSceneInfo);
+                HttpUtils.PacketBytes2Object(bytes, GameCenter.Instance.mEditSceneInfo);
                 GameCenter.Instance.LoadSceneAsync("EditScene");
-            }, (e2) =>
+            }, (e) =>
             {
                 UITipsWindow.Instance.CloseDialogLoading();
             });
