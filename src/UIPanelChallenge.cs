@@ -304,17 +304,16 @@ public class UIPanelChallenge : UIPanelExtension
             MessageData.CreateMessage(data).Pakcet2Object(sceneInfo);
             listEditSceneInfo.Add(sceneInfo);
             //截图
-            string temp = sceneInfo.GetMetaValue("capture");
-            byte[] ii = Convert.FromBase64String(temp);
-            Texture2D iii = new Texture2D(150, 100, TextureFormat.RGB24, false);
-            iii.LoadImage(ii);
+            byte[] capture = Convert.FromBase64String(sceneInfo.GetMetaValue("capture"));
+            Texture2D texture = new Texture2D(150, 100, TextureFormat.RGB24, false);
+            texture.LoadImage(capture);
             if (type == 0)
             {
-                listChallengeItems[index].SetTexture(iii);
+                listChallengeItems[index].SetTexture(texture);
             }
             else
             {
-                listChallengeItems2[index].SetTexture(iii);
+                listChallengeItems2[index].SetTexture(texture);
             }
 
         }, (err) =>
