@@ -15,13 +15,13 @@ public class UIPanelMysubscribe : UIPanelExtension
    public Text textTitle;
    public InputField inputfield;
    public GameObject tips;
-   void InitLeftButtonEvent(Button button, GameUserVo index)
+   void InitLeftButtonEvent(Button button, GameUserVo user)
     {
         button.onClick.RemoveAllListeners();
         button.onClick.AddListener(() =>
         {
-            textTitle.text = index.name + "的动态";
-            LoadingInfomationData(index.id, 0, 0);
+            textTitle.text = user.name + "的动态";
+            LoadingInfomationData(user.id, 0, 0);
         });
     }
    public override void OnPanelCreate()
@@ -38,11 +38,11 @@ public class UIPanelMysubscribe : UIPanelExtension
                 {
                     UITipsWindow.Instance.ShowDialogLoading("提交中...");
                     BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("sendDynamics"), (s) => {
-                        int count = 0;
+                        int result = 0;
                         MessageData msgBody = MessageData.CreateMessage(s);
-                        count = msgBody.GetInt();
+                        result = msgBody.GetInt();
                         UITipsWindow.Instance.Shut();
-                        if (count == 0)
+                        if (result == 0)
                         {
                             inputfield.text = "";
                             UITipsWindow.Instance.ShowDialog("提交成功！", true);
