@@ -76,10 +76,10 @@ public class UIPanelStandaloneSetting : UIPanelExtension {
 
 
         var screen = ChartManager.Instance.GetSetingValue("set_screen");
-        var ss = (screen == "" ? "1920 x 1080" : screen).Split('x');
+        var size = (screen == "" ? "1920 x 1080" : screen).Split('x');
 
-        screenWidth = int.Parse(ss[0].Trim());
-        screenHeight = int.Parse(ss[1].Trim());
+        screenWidth = int.Parse(size[0].Trim());
+        screenHeight = int.Parse(size[1].Trim());
 
         currenSelectScreenInfo.text = screenWidth + " x " + screenHeight;
 
@@ -92,9 +92,9 @@ public class UIPanelStandaloneSetting : UIPanelExtension {
 
         foreach (Resolution resolution in resolutions) {
             if (resolution.width / ((float)resolution.height) >= 1.76f) {
-                var g = screenView.AddItem(-1, false).GetComponent<Button>();
-                g.GetComponentInChildren<Text>().text = resolution.ToString();
-                SetSelectScreenButtonEvent(resolution, g, index++);
+                var button = screenView.AddItem(-1, false).GetComponent<Button>();
+                button.GetComponentInChildren<Text>().text = resolution.ToString();
+                SetSelectScreenButtonEvent(resolution, button, index++);
             }
         }
 
@@ -188,20 +188,20 @@ public class UIPanelStandaloneSetting : UIPanelExtension {
     }
 
     private bool CheckKeyExsit(KeyCode key) {
-        var ss = false;
+        var exists = false;
         if (key.ToString() == buttonLeft.GetComponentInChildren<Text>().text) {
-            ss = true;
+            exists = true;
         }
         if (key.ToString() == buttonRight.GetComponentInChildren<Text>().text) {
-            ss = true;
+            exists = true;
         }
         if (key.ToString() == buttonThrowBombCode.GetComponentInChildren<Text>().text) {
-            ss = true;
+            exists = true;
         }
         if (key.ToString() == buttonJump.GetComponentInChildren<Text>().text) {
-            ss = true;
+            exists = true;
         }
-        return ss;
+        return exists;
     }
 
 
