@@ -51,39 +51,39 @@ public class UIMainAchevementWindow : HWindowBase
     private void Sort(List<NetAchevement> netList)
     {
         listView.ClearItems();
-        foreach (var b in netList)
+        foreach (var achievement in netList)
         {
-            AchievementInfo a = ChartManager.Instance.GetAchievementById(b.achId + "");
-            if (b.plan >= a.condition)
+            AchievementInfo info = ChartManager.Instance.GetAchievementById(achievement.achId + "");
+            if (achievement.plan >= info.condition)
             {
-                if (b.state == 0)
-                    Add(a, b);
+                if (achievement.state == 0)
+                    Add(info, achievement);
             }
         }
-        foreach (var b in netList)
+        foreach (var achievement in netList)
         {
-            AchievementInfo a = ChartManager.Instance.GetAchievementById(b.achId + "");
-            if (b.plan >= a.condition)
+            AchievementInfo info = ChartManager.Instance.GetAchievementById(achievement.achId + "");
+            if (achievement.plan >= info.condition)
             {
                 continue;
             }
             else
             {
-                if (b.state == 0)
-                    Add(a, b);
+                if (achievement.state == 0)
+                    Add(info, achievement);
             }
         }
-        foreach (var b in netList)
+        foreach (var achievement in netList)
         {
-            AchievementInfo a = ChartManager.Instance.GetAchievementById(b.achId + "");
-            if (b.plan >= a.condition && b.state == 0)
+            AchievementInfo info = ChartManager.Instance.GetAchievementById(achievement.achId + "");
+            if (achievement.plan >= info.condition && achievement.state == 0)
             {
                 continue;
             }
             else
             {
-                if (b.state == 1)
-                    Add(a, b);
+                if (achievement.state == 1)
+                    Add(info, achievement);
             }
         }
     }
