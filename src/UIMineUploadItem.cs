@@ -32,8 +32,8 @@ public class UIMineUploadItem : MonoBehaviour {
             UITipsWindow.Instance.ShowDialog("",delegate()
             {
                 string text = UITipsWindow.Instance.input.text;
-                int tmp;
-                if (int.TryParse(text, out tmp))
+                int jackpot;
+                if (int.TryParse(text, out jackpot))
                 {
                     BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("update_level_jackpot"), (byte[] reponseBytes) =>
                     {
@@ -46,7 +46,7 @@ public class UIMineUploadItem : MonoBehaviour {
                         data.AddInt(UserInfoManager.userinfo.id);
                         data.AddInt(levelItem.levelId);
                         data.AddInt(1);
-                        data.AddInt(tmp);
+                        data.AddInt(jackpot);
                         return data;
                     });
                 }
@@ -88,11 +88,11 @@ public class UIMineUploadItem : MonoBehaviour {
         UITipsWindow.Instance.ShowDialog("您确定要删除名为<color=#FF0000>"+ levelItem.levelName + "</color>的关卡吗？",delegate() {
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("delete_level"), (byte[] bytes) =>
             {
-                int tmp = MessageData.CreateMessage(bytes).GetInt();
-                if (tmp==0)
+                int result = MessageData.CreateMessage(bytes).GetInt();
+                if (result==0)
                 {
-                    UIMainAllLevelWindow mIuMainAllLevelWindow= HWindowManager.Instance.GetWindow("Canvas_AllLevel") as UIMainAllLevelWindow;
-                    mIuMainAllLevelWindow.RemoveLevelItem(this.gameObject);
+                    UIMainAllLevelWindow allLevelWindow= HWindowManager.Instance.GetWindow("Canvas_AllLevel") as UIMainAllLevelWindow;
+                    allLevelWindow.RemoveLevelItem(this.gameObject);
                     Debug.LogError("删除");
                 }
                 
