@@ -77,13 +77,13 @@ public class UIMineLevelWindow : HWindowBase
             progress = msg.GetInt("n");
             rewardProgress.value = Mathf.Clamp(progress, 0, 20) / 20f;
 
-            MessageArray array = msg.GetMessageArray("list");
+            MessageArray rewards = msg.GetMessageArray("list");
 
-            for (int i = 0; i < array.Count; i++)
+            for (int i = 0; i < rewards.Count; i++)
             {
-                if (array.GetMessageStruct(i).GetInt("key") == 5)
+                if (rewards.GetMessageStruct(i).GetInt("key") == 5)
                 {
-                    if (array.GetMessageStruct(i).GetInt("value") == 0)
+                    if (rewards.GetMessageStruct(i).GetInt("value") == 0)
                     {
                         rewardButtons[i].gameObject.SetActive(true);
                         rewardButtons[i].interactable = false;
@@ -95,9 +95,9 @@ public class UIMineLevelWindow : HWindowBase
                         rewardButtons[i].gameObject.SetActive(false);
                     }
                 }
-                else if (array.GetMessageStruct(i).GetInt("key") == 10)
+                else if (rewards.GetMessageStruct(i).GetInt("key") == 10)
                 {
-                    if (array.GetMessageStruct(i).GetInt("value") == 0)
+                    if (rewards.GetMessageStruct(i).GetInt("value") == 0)
                     {
                         rewardButtons[i].gameObject.SetActive(true);
                         rewardButtons[i].interactable = false;
@@ -111,7 +111,7 @@ public class UIMineLevelWindow : HWindowBase
                 }
                 else
                 {
-                    if (array.GetMessageStruct(i).GetInt("value") == 0)
+                    if (rewards.GetMessageStruct(i).GetInt("value") == 0)
                     {
                         rewardButtons[i].gameObject.SetActive(true);
                         rewardButtons[i].interactable = false;
