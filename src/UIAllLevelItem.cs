@@ -20,10 +20,10 @@ public class UIAllLevelItem : MonoBehaviour {
 
     void OnStartClick() {
         UITipsWindow.Instance.ShowDialog("正在加载关卡。。。", () => { }, "");
-        BerryNetObj.Instance.HttpGetBytes(level.levelURL, (byte[] textes2) => {
+        BerryNetObj.Instance.HttpGetBytes(level.levelURL, (byte[] bytes) => {
             GameCenter.Instance.GameStatus = GameStatus.Gaming;
-            MessageData network = new MessageData(textes2);
-            network.Pakcet2Object(GameCenter.Instance.mEditSceneInfo);
+            MessageData message = new MessageData(bytes);
+            message.Pakcet2Object(GameCenter.Instance.mEditSceneInfo);
             GameCenter.Instance.PutPalyerLevel(level.levelVo);
             GameCenter.Instance.LoadSceneAsync("EditScene");
         }, (string error) => {
