@@ -56,9 +56,9 @@ public class UIMainAllLevelWindow : HWindowBase
                  HWindowManager.Instance.GetWindow("Canvas_Tip").Shut();
                  HWindowManager.Instance.GetWindow("Canvas_AllLevel").Display();
                  MessageData messageData = new MessageData(bytes);
-                 List<XUserLevelVo> xds = new List<XUserLevelVo>();
-                 messageData.Pakcet2Object(xds);
-                 if (xds.Count == 0)
+                 List<XUserLevelVo> levels = new List<XUserLevelVo>();
+                 messageData.Pakcet2Object(levels);
+                 if (levels.Count == 0)
                  {
                      UITipsWindow.Instance.ShowDialog("没有下一页数据", () =>
                      {
@@ -70,7 +70,7 @@ public class UIMainAllLevelWindow : HWindowBase
                      currentPage--;
                      return;
                  }
-                 foreach (var v in xds)
+                 foreach (var v in levels)
                  {
                      uilist.AddItem<UIMineUploadItem>().SetLevelInfo(v);
                      uilist.GetItem(uilist.GetLength() - 1).GetComponent<UIAllLevelItem>().SetLevel(new UserLevel { levelName = v.levelName, levelUser = v.userName, levelURL = v.levelUrl, levelVo = v });
