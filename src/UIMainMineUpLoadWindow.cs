@@ -17,7 +17,7 @@ public class UIMainMineUpLoadWindow : HWindowBase
             {
                 return;
             }
-            (HWindowManager.Instance.GetWindow("Canvas_Tip") as UITipsWindow).Shut();
+            HWindowManager.Instance.GetWindow("Canvas_Tip").Shut();
             MessageData messageData = new MessageData(bytes);
             List<GameLevel> list = new List<GameLevel>();
             messageData.Pakcet2Object(list);
@@ -26,7 +26,7 @@ public class UIMainMineUpLoadWindow : HWindowBase
         {
             (HWindowManager.Instance.GetWindow("Canvas_Tip") as UITipsWindow).ShowDialog(error, () =>
             {
-                (HWindowManager.Instance.GetWindow("Canvas_Tip") as UITipsWindow).Shut();
+                HWindowManager.Instance.GetWindow("Canvas_Tip").Shut();
             });
         }, () =>
         {
