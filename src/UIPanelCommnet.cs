@@ -39,8 +39,8 @@ public class UIPanelCommnet : UIPanelExtension
         textRewardPool.text = uploadItemData.levelDetail.jackpot + "";
         textLevelPassNum.text = uploadItemData.levelDetail.playLevelNum + "次";
         textTitle.text = uploadItemData.userLevel.levelName;
-        float allG = uploadItemData.levelDetail.tread + uploadItemData.levelDetail.praise;
-        float percentage = allG == 0 ? 0 : uploadItemData.levelDetail.praise / allG;
+        float votes = uploadItemData.levelDetail.tread + uploadItemData.levelDetail.praise;
+        float percentage = votes == 0 ? 0 : uploadItemData.levelDetail.praise / votes;
         float number = CalPercentage(percentage);
         reward.SetActive(false);
         if (uploadItemData.levelDetail.state == 0)
