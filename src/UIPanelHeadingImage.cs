@@ -5,18 +5,18 @@ public class UIPanelHeadingImage : UIPanel
 {
     [SerializeField]
     private Button headButton;
-    private int num;
+    private int clickCount;
     public void UserClicksButton()
     {
-        if (num == 0)
+        if (clickCount == 0)
         {
             OnDisplay();
-            num++;
+            clickCount++;
         }
         else
         {
             OnShut();
-            num = 0;
+            clickCount = 0;
         }
     }
 }
