@@ -31,10 +31,10 @@ public class UIPanelSetting : UIPanelExtension
    public override void OnPanelDisplay()
    {
         base.OnPanelDisplay();
-        var str = ChartManager.Instance.GetSetingValue("setatuosave");
-        isAutoSave = bool.Parse(str);
-        UnityEngine.Debug.LogError("初始化设置" + str);
-        if (str == true.ToString())
+        var autoSave = ChartManager.Instance.GetSetingValue("setatuosave");
+        isAutoSave = bool.Parse(autoSave);
+        UnityEngine.Debug.LogError("初始化设置" + autoSave);
+        if (autoSave == true.ToString())
         {
             buttonAutoSave.transform.Find("Image").GetComponent<UnityEngine.RectTransform>().anchoredPosition3D = new UnityEngine.Vector3(-83.2f, 0, 0);
         }
