@@ -32,17 +32,17 @@ public class UIMainSceneWindow : HWindowBase
     {
 
     }
-    public void OnLoadLevel(string url, UserLevel glevel)
+    public void OnLoadLevel(string url, UserLevel level)
     {
         Debug.Log(url);
-        BerryNetObj.Instance.HttpGetBytes(url, (b2) =>
+        BerryNetObj.Instance.HttpGetBytes(url, (bytes) =>
         {
             GameCenter.Instance.GameStatus = GameStatus.Gaming;
-            HttpUtils.PacketBytes2Object(b2, GameCenter.Instance.mEditSceneInfo);
+            HttpUtils.PacketBytes2Object(bytes, GameCenter.Instance.mEditSceneInfo);
             GameCenter.Instance.LoadSceneAsync("EditScene");
-        }, (e2) =>
+        }, (e) =>
         {
-            UITipsWindow.Instance.ShowDialog(e2, true);
+            UITipsWindow.Instance.ShowDialog(e, true);
         });
     }
     protected override void OnWindowEnable()
