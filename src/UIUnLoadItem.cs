@@ -36,9 +36,9 @@ public class UIUnLoadItem : MonoBehaviour
         //读取上传图片信息
         byte[] pngBytes=ChartManager.Instance.ReadScene(sceneMaplist.mapID).GetExtraSceneData(1).bytes.ToArray();
         //根据图片数据加载图片
-        Texture2D t = new Texture2D(75, 50, TextureFormat.RGB24, false);
-        t.LoadImage(pngBytes);
-        imageCapture.texture = t;
+        Texture2D texture = new Texture2D(75, 50, TextureFormat.RGB24, false);
+        texture.LoadImage(pngBytes);
+        imageCapture.texture = texture;
     }
 
     //编辑关卡
