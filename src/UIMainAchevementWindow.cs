@@ -30,14 +30,14 @@ public class UIMainAchevementWindow : HWindowBase
     /// <summary>
     /// 将已领取的置底
     /// </summary>
-    /// <param name="schID"></param>
-    public void ChangeStatus(int schID)
+    /// <param name="achId"></param>
+    public void ChangeStatus(int achId)
     {
-        var na=nList.Find(v1 => {
-            return v1.achId == schID;
+        var achievement=nList.Find(v1 => {
+            return v1.achId == achId;
         });
-        if(na!=null)
-            na.state = 1;
+        if(achievement!=null)
+            achievement.state = 1;
     }
     /// <summary>
     /// 排序成就显示在UI上和点击领取后相应成就上显示领取状态
