@@ -53,8 +53,8 @@ public class UIPanelMysubscribe : UIPanelExtension
                             UITipsWindow.Instance.ShowDialog("提交失败！", true);
                         }
                         
-                      }, (d) => {
-                          UITipsWindow.Instance.ShowDialog(d, true);
+                      }, (e) => {
+                          UITipsWindow.Instance.ShowDialog(e, true);
                       }, () => {
                           MessageData msgBody = new MessageData();
                           msgBody.AddInt(UserInfoManager.userinfo.id);
