@@ -30,14 +30,14 @@ public class UIMainAchevementWindow : HWindowBase
     /// <summary>
     /// 将已领取的置底
     /// </summary>
-    /// <param name="schID"></param>
-    public void ChangeStatus(int schID)
+    /// <param name="achId"></param>
+    public void ChangeStatus(int achId)
     {
-        var na=nList.Find(v1 => {
-            return v1.achId == schID;
+        var achievement=nList.Find(v1 => {
+            return v1.achId == achId;
         });
-        if(na!=null)
-            na.state = 1;
+        if(achievement!=null)
+            achievement.state = 1;
     }
     /// <summary>
     /// 排序成就显示在UI上和点击领取后相应成就上显示领取状态
@@ -51,39 +51,39 @@ public class UIMainAchevementWindow : HWindowBase
     private void Sort(List<NetAchevement> netList)
     {
         listView.ClearItems();
-        foreach (var b in netList)
+        foreach (var achievement in netList)
         {
-            AchievementInfo a = ChartManager.Instance.GetAchievementById(b.achId + "");
-            if (b.plan >= a.condition)
+            AchievementInfo info = ChartManager.Instance.GetAchievementById(achievement.achId + "");
+            if (achievement.plan >= info.condition)
             {
-                if (b.state == 0)
-                    Add(a, b);
+                if (achievement.state == 0)
+                    Add(info, achievement);
             }
         }
-        foreach (var b in netList)
+        foreach (var achievement in netList)
         {
-            AchievementInfo a = ChartManager.Instance.GetAchievementById(b.achId + "");
-            if (b.plan >= a.condition)
+            AchievementInfo info = ChartManager.Instance.GetAchievementById(achievement.achId + "");
+            if (achievement.plan >= info.condition)
             {
                 continue;
             }
             else
             {
-                if (b.state == 0)
-                    Add(a, b);
+                if (achievement.state == 0)
+                    Add(info, achievement);
             }
         }
-        foreach (var b in netList)
+        foreach (var achievement in netList)
         {
-            AchievementInfo a = ChartManager.Instance.GetAchievementById(b.achId + "");
-            if (b.plan >= a.condition && b.state == 0)
+            AchievementInfo info = ChartManager.Instance.GetAchievementById(achievement.achId + "");
+            if (achievement.plan >= info.condition && achievement.state == 0)
             {
                 continue;
             }
             else
             {
-                if (b.state == 1)
-                    Add(a, b);
+                if (achievement.state == 1)
+                    Add(info, achievement);
             }
         }
     }
