@@ -42,9 +42,9 @@ public class XPictureFrameItem : MonoBehaviour
 		{
 			if (MessageData.CreateMessage(b).GetInt() == 0)
 			{
-				string a = XUserInfoManager.XUserInfo.head.Split(',')[0] + "," + XUtilitys.ItemTablesSprite(pictureFrameItem.id);
+				string head = XUserInfoManager.XUserInfo.head.Split(',')[0] + "," + XUtilitys.ItemTablesSprite(pictureFrameItem.id);
 				UITipsWindow.Instance.ShowDialog("修改成功！", true);
-				XUserInfoManager.XUserInfo.head = a;
+				XUserInfoManager.XUserInfo.head = head;
 				HWindowManager.Instance.RefirshActiveWindow();
 			}
 			else
@@ -60,11 +60,11 @@ public class XPictureFrameItem : MonoBehaviour
 
 		}, () =>
 		{
-			string a = XUserInfoManager.XUserInfo.head.Split(',')[0] + "," + XUtilitys.ItemTablesSprite(pictureFrameItem.id);
+			string head = XUserInfoManager.XUserInfo.head.Split(',')[0] + "," + XUtilitys.ItemTablesSprite(pictureFrameItem.id);
 			MessageData messageData = new MessageData();
 			messageData.AddInt(XUserInfoManager.XUserInfo.id);
 			messageData.AddString(XUserInfoManager.XUserInfo.username);
-			messageData.AddString(a);
+			messageData.AddString(head);
 			messageData.AddString(XUserInfoManager.XUserInfo.playSynopais);
 			return messageData;
 		});
