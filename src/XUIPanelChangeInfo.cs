@@ -91,11 +91,11 @@ public class XUIPanelChangeInfo : UIPanelExtension
             {
                 url = stritems[1];
             }
-            string ss = toggleGroup.GetSelectIndex() + "," + url;
+            string head = toggleGroup.GetSelectIndex() + "," + url;
             MessageData data = new MessageData();
             data.AddInt(XUserInfoManager.XUserInfo.id);
             data.AddString(inputField.text);
-            data.AddString(ss);
+            data.AddString(head);
             data.AddString(InputFieldIntroduction.text);
             return data;
         });
