@@ -21,10 +21,10 @@ public class XUIPanelLogin : UIPanelExtension
             UITipsWindow.Instance.ShowDialogLoading("loading...");
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("login_synchronization"), (b) =>
             {
-                XUserInfoData objs = new XUserInfoData();
+                XUserInfoData xUserInfoData = new XUserInfoData();
                 MessageData messageData = MessageData.CreateMessage(b);
-                messageData.Pakcet2Object(objs);
-                XUserInfoManager.XUserInfo = objs;
+                messageData.Pakcet2Object(xUserInfoData);
+                XUserInfoManager.XUserInfo = xUserInfoData;
 
                 UITipsWindow.Instance.Shut();
                 GameCenter.Instance.LoadSceneAsync("Main");
@@ -64,10 +64,10 @@ public class XUIPanelLogin : UIPanelExtension
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("register"), (b) =>
         {
             Debug.Log("注册成功");
-            XUserInfoData objs = new XUserInfoData();
+            XUserInfoData xUserInfoData = new XUserInfoData();
             MessageData messageData = MessageData.CreateMessage(b);
-            messageData.Pakcet2Object(objs);
-            XUserInfoManager.XUserInfo = objs;
+            messageData.Pakcet2Object(xUserInfoData);
+            XUserInfoManager.XUserInfo = xUserInfoData;
 
             UITipsWindow.Instance.Shut();
             GameCenter.Instance.LoadSceneAsync("Main");
