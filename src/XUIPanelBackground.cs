@@ -90,7 +90,6 @@ public class XUIPanelBackground: UIPanelExtension
         string avat = XUserInfoManager.avatars[LuaUtils.StringToInt(avatar[0])];
         textName.text = XUserInfoManager.XUserInfo.username;
         this.avatar.sprite = AssetManager.Instance.LoadSprite(avat, "Texture/2019/UI/" + avat);
-        int num = XUserInfoManager.XUserInfo.officialNum;
     }
     /// <summary>
     /// 跳转玩家信息
