@@ -282,8 +282,7 @@ public class XUIPanelMail : UIPanelExtension
 
 		}, () =>
 		{
-			object messageData = XUserInfoManager.XUserInfo.id;
-			return messageData;
+			return XUserInfoManager.XUserInfo.id;
 		});
 	}
 
