@@ -36,7 +36,7 @@ public class XUILoadItem: MonoBehaviour
     private UIListView uIListView; //List
     private RectTransform rectTransformContent; //ListView最下面的content
     private int numberItem;//item数量
-    private float num;//高度差
+    private float contentOffset;//高度差
     public UnityEngine.UI.Image imagePlayer;
     public UnityEngine.UI.Image imageBG;
     public Sprite spriteOne;
@@ -78,9 +78,9 @@ public class XUILoadItem: MonoBehaviour
     /// <summary>
     /// 填装
     /// </summary>
-    public void setInfo(XUserLevelVo levelinfo, UIListView uIListView, int num)
+    public void setInfo(XUserLevelVo levelinfo, UIListView uIListView, int position)
     {
-        numberItem = num;
+        numberItem = position;
         this.uIListView = uIListView;
         xUserLevel = levelinfo;
         imageBG.sprite = spriteOne;
@@ -153,14 +153,14 @@ public class XUILoadItem: MonoBehaviour
             #region 设置新的坐标
             for (int i = 0; i < numberItem - 1; i++)
             {
-                num += uIListView.GetItem(i).GetComponent<RectTransform>().rect.height;
+                contentOffset += uIListView.GetItem(i).GetComponent<RectTransform>().rect.height;
 
             }
-            num += (numberItem - 1) * 40;
+            contentOffset += (numberItem - 1) * 40;
             Debug.Log("有多少个预制体：" + numberItem);
-            rectTransformContent.anchoredPosition = new Vector2(0, num);
-            Debug.Log("开始展开：" + num);
-            num = 0;
+            rectTransformContent.anchoredPosition = new Vector2(0, contentOffset);
+            Debug.Log("开始展开：" + contentOffset);
+            contentOffset = 0;
             #endregion
             rtExtend.sizeDelta = new Vector2(1120, 550);
             goExtend.SetActive(true);
