@@ -55,8 +55,8 @@ public class XUIPictureFrame : UIPanelExtension
         base.OnPanelDisplay();
        
         // 头像转换
-        string[] type = XUserInfoManager.XUserInfo.head.Split(',');
-        imageUserHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(type[0])], "Texture/2019/UI/" + avatars[int.Parse(type[0])]);
+        string[] head = XUserInfoManager.XUserInfo.head.Split(',');
+        imageUserHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(head[0])], "Texture/2019/UI/" + avatars[int.Parse(head[0])]);
 
         if (!Regex.IsMatch(XUserInfoManager.XUserInfo.head, ","))
         {
@@ -65,10 +65,10 @@ public class XUIPictureFrame : UIPanelExtension
 		}
         else
         {
-            imagePictureFrame.sprite = XResourcesUtils.ResourcesImage(type[1]);
+            imagePictureFrame.sprite = XResourcesUtils.ResourcesImage(head[1]);
             for(int i= 0;i < pictureFrameItems.Count;i++)
             {
-                if(pictureFrameItems[i].ItemPicture == type[1])
+                if(pictureFrameItems[i].ItemPicture == head[1])
                 {
                     uITextName.text = pictureFrameItems[i].ItemName;
                 }
