@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class XUIPanelLevelDetails : UIPanelExtension
 {
-    String[] str;
+    String[] labels;
     public GameObject tagSelection;
     public UIToggleRoot uIToggleRootDifficulty;
     public UIToggleRoot uIToggleRootType;
@@ -115,10 +115,10 @@ public class XUIPanelLevelDetails : UIPanelExtension
         uITextLike.text = "" + xLevelDetailsVo.levelPraiseNum;
         uITextPlay.text = "" + xLevelDetailsVo.levelChanllengeNum;
         //此关卡标签
-        str = xLevelDetailsVo.levelLabel.Split(',');
+        labels = xLevelDetailsVo.levelLabel.Split(',');
         //对应服务器给的类型的数字输出其对应的字符串
-        uITextLabelOne.text = XLabelUtils.LabelType(str[0]);
-        uITextLabelTwo.text = XLabelUtils.LabelType(str[1]);
+        uITextLabelOne.text = XLabelUtils.LabelType(labels[0]);
+        uITextLabelTwo.text = XLabelUtils.LabelType(labels[1]);
               
         if (xLevelDetailsVo.uid != XUserInfoManager.XUserInfo.id)
         {
@@ -501,8 +501,8 @@ public class XUIPanelLevelDetails : UIPanelExtension
     void ButtonAddTagsListener()
     {
         tagSelection.SetActive(true);
-        uIToggleRootDifficulty.SetToggleIndex(int.Parse(str[0]) - 1001);
-        uIToggleRootType.SetToggleIndex(int.Parse(str[1]) - 1004);
+        uIToggleRootDifficulty.SetToggleIndex(int.Parse(labels[0]) - 1001);
+        uIToggleRootType.SetToggleIndex(int.Parse(labels[1]) - 1004);
     }
     string LabelsNumber()
     {
@@ -519,12 +519,12 @@ public class XUIPanelLevelDetails : UIPanelExtension
             ClassifySwitch(index);
         });
     }
-    void ClassifySwitch(int num)
+    void ClassifySwitch(int index)
     {
         goIntroduce.SetActive(false);
         goEvaluate.SetActive(false);
         goRecord.SetActive(false);
-        switch (num)
+        switch (index)
         {
             case 0:
                 goIntroduce.SetActive(true);
