@@ -174,9 +174,9 @@ public class XUIPanelUserInfomation : UIPanelExtension
         }
         else
         {
-            double num;
-            num = Math.Round((double)xUserInfoData.levelPassed / (double)xUserInfoData.chanllangeNUm, 2) * 100;
-            uIText_Probability.text = num + "%";
+            double passRate;
+            passRate = Math.Round((double)xUserInfoData.levelPassed / xUserInfoData.chanllangeNUm, 2) * 100;
+            uIText_Probability.text = passRate + "%";
         }
     }
 
@@ -205,12 +205,12 @@ public class XUIPanelUserInfomation : UIPanelExtension
         uIText_Introduction.text = XUserInfoManager.XUserInfo.playSynopais;
     }
 
-    private void TitleBarNumber(int num)
+    private void TitleBarNumber(int index)
     {
         goData.SetActive(false);
         goLevel.SetActive(false);
-        Debug.Log(num);
-        switch (num)
+        Debug.Log(index);
+        switch (index)
         {
             //玩家资料
             case 0:
