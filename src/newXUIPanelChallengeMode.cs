@@ -5,13 +5,13 @@ using UnityEngine.UI;
 public class newXUIPanelChallengeMode : UIPanelExtension
 {
     public UIListView uIListView_Recommend;
-    int num = 0;
+    int page = 0;
 
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            num++;
+            page++;
             RequestRecommendLevelData();
         }   
     }
@@ -71,7 +71,7 @@ public class newXUIPanelChallengeMode : UIPanelExtension
         {
             var messageData = new MessageData();
             messageData.AddInt(XUserInfoManager.XUserInfo.id);
-            messageData.AddInt(num);
+            messageData.AddInt(page);
             return messageData;
         });
     }
