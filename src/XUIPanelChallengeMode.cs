@@ -256,8 +256,8 @@ public class XUIPanelChallengeMode : UIPanelExtension
     /// <summary>
     /// 获取第几页推荐关卡
     /// </summary>
-    /// <param name="num"></param>
-    private void RecommendedLevels(int num)
+    /// <param name="page"></param>
+    private void RecommendedLevels(int page)
     {
 
         //查看推荐关卡
@@ -288,19 +288,19 @@ public class XUIPanelChallengeMode : UIPanelExtension
         {
             MessageData messageData = new MessageData();
             messageData.AddInt(XUserInfoManager.XUserInfo.id);
-            messageData.AddInt(num);
+            messageData.AddInt(page);
             return messageData;
         });
     }
     /// <summary>
     /// 获取排行关卡
     /// </summary>
-    /// <param name="str"></param>
-    private void ShareListLevels(string str)
+    /// <param name="requestName"></param>
+    private void ShareListLevels(string requestName)
     {
         //查看收藏点赞关卡
         UITipsWindow.Instance.ShowDialogLoading("loading...");
-        BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(str), (by) =>
+        BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(requestName), (by) =>
         {
             uIListView_Share.ClearItems();
             Debug.Log("收藏关卡:"+MessageData.CreateMessage(by).GetInt());
@@ -336,12 +336,12 @@ public class XUIPanelChallengeMode : UIPanelExtension
     /// <summary>
     /// 获取第几页最热或最近关卡
     /// </summary>
-    /// <param name="num"></param>
-    private void HotListLevels(string str,int num)
+    /// <param name="page"></param>
+    private void HotListLevels(string requestName,int page)
     {
         //查看热门关卡
         UITipsWindow.Instance.ShowDialogLoading("loading...");
-        BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(str), (by) =>
+        BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL(requestName), (by) =>
         {
             List<XUserLevelVo> iistLevelVo = new List<XUserLevelVo>();
             Debug.Log(MessageData.CreateMessage(by).GetInt());
@@ -375,15 +375,15 @@ public class XUIPanelChallengeMode : UIPanelExtension
         }, () => {
             MessageData messageData = new MessageData();
             messageData.AddInt(XUserInfoManager.XUserInfo.id);
-            messageData.AddInt(num);
+            messageData.AddInt(page);
             return messageData;
         });
     }
     /// <summary>
     /// 获取关注关卡
     /// </summary>
-    /// <param name="num"></param>
-    private void AttentionListLevels(int num)
+    /// <param name="page"></param>
+    private void AttentionListLevels(int page)
     {
         // 查看关注关卡
         UITipsWindow.Instance.ShowDialogLoading("loading...");
@@ -405,17 +405,17 @@ public class XUIPanelChallengeMode : UIPanelExtension
             MessageData.CreateMessage(by).Pakcet2Object(iistLevelVo);
             for (int i = 0; i < iistLevelVo.Count; i++)
             {
-                uIListView_Attention.AddItem<XUILoadItem>().setInfo(iistLevelVo[i], uIListView_Attention, ((num-1) * 10) + (i + 1));
+                uIListView_Attention.AddItem<XUILoadItem>().setInfo(iistLevelVo[i], uIListView_Attention, ((page-1) * 10) + (i + 1));
             }
             StartCoroutine(HTimer.FrameNext(() =>
             {
-                if(num==1)
+                if(page==1)
                 {
                     uIListView_Attention.MoveTo(uIListView_Attention.GetLength());
                 }
                 else
                 {
-                    uIListView_Attention.MoveTo(uIListView_Attention.GetLength() - 10 * (num - 1));
+                    uIListView_Attention.MoveTo(uIListView_Attention.GetLength() - 10 * (page - 1));
                 }
                 UITipsWindow.Instance.Shut();
             }));
@@ -425,7 +425,7 @@ public class XUIPanelChallengeMode : UIPanelExtension
         }, () => {
             MessageData messageData = new MessageData();
             messageData.AddInt(XUserInfoManager.XUserInfo.id);
-            messageData.AddInt(num);
+            messageData.AddInt(page);
             return messageData;
         });
     }
