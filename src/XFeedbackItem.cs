@@ -16,14 +16,14 @@ public class XFeedbackItem : MonoBehaviour
     /// <summary>
     /// 用户反馈
     /// </summary>
-    /// <param name="str"></param>
-    public void SteInfo(string str)
+    /// <param name="content"></param>
+    public void SteInfo(string content)
     {
-        iTextContent.text = str;
+        iTextContent.text = content;
         iTextUserName.text = XUserInfoManager.XUserInfo.username;
-        string[] text = XUserInfoManager.XUserInfo.head.Split(',');
-        imageFrame.sprite = XResourcesUtils.ResourcesImage(text.Length > 1 ? text[1] : "");
-        imageHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(text[0])], "Texture/2019/UI/" + avatars[int.Parse(text[0])]);
+        string[] head = XUserInfoManager.XUserInfo.head.Split(',');
+        imageFrame.sprite = XResourcesUtils.ResourcesImage(head.Length > 1 ? head[1] : "");
+        imageHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(head[0])], "Texture/2019/UI/" + avatars[int.Parse(head[0])]);
         iTextTime.text = "";
     }
     /// <summary>
@@ -44,9 +44,9 @@ public class XFeedbackItem : MonoBehaviour
     {
         iTextContent.text = xFeedback.playerText;
         iTextUserName.text = XUserInfoManager.XUserInfo.username;
-        string[] text = XUserInfoManager.XUserInfo.head.Split(',');
-        imageFrame.sprite = XResourcesUtils.ResourcesImage(text.Length > 1 ? text[1] : "");
-        imageHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(text[0])], "Texture/2019/UI/" + avatars[int.Parse(text[0])]);
+        string[] head = XUserInfoManager.XUserInfo.head.Split(',');
+        imageFrame.sprite = XResourcesUtils.ResourcesImage(head.Length > 1 ? head[1] : "");
+        imageHead.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(head[0])], "Texture/2019/UI/" + avatars[int.Parse(head[0])]);
         iTextTime.text = xFeedback.createTime;
     }
 }
