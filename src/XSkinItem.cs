@@ -35,19 +35,19 @@ public class XSkinItem : MonoBehaviour
         {
             XUIPanelUserCabin.Instance.playerSkin = "hat/bucket-hat-orange,clothes/raincoat-orange,accessories/necklet-and-bell," + ChartManager.Instance.GetSetingValue("Role");
         }
-        string[] str = XUIPanelUserCabin.Instance.playerSkin.Split(',');
+        string[] parts = XUIPanelUserCabin.Instance.playerSkin.Split(',');
         switch (xSkinTables.type)
         {
             case 1:
-                XUIPanelUserCabin.Instance.playerSkin = xSkinTables.path + "," + str[1] + "," + str[2] + "," + ChartManager.Instance.GetSetingValue("Role");
+                XUIPanelUserCabin.Instance.playerSkin = xSkinTables.path + "," + parts[1] + "," + parts[2] + "," + ChartManager.Instance.GetSetingValue("Role");
                 XUIPanelUserCabin.Instance.ReloadingSkin();
                 break;
             case 2:
-                XUIPanelUserCabin.Instance.playerSkin = str[0] + "," + xSkinTables.path + "," + str[2] + "," + ChartManager.Instance.GetSetingValue("Role");
+                XUIPanelUserCabin.Instance.playerSkin = parts[0] + "," + xSkinTables.path + "," + parts[2] + "," + ChartManager.Instance.GetSetingValue("Role");
                 XUIPanelUserCabin.Instance.ReloadingSkin();
                 break;
             case 3:
-                XUIPanelUserCabin.Instance.playerSkin = str[0] + "," + str[1] + "," + xSkinTables.path + "," + ChartManager.Instance.GetSetingValue("Role");
+                XUIPanelUserCabin.Instance.playerSkin = parts[0] + "," + parts[1] + "," + xSkinTables.path + "," + ChartManager.Instance.GetSetingValue("Role");
                 XUIPanelUserCabin.Instance.ReloadingSkin();
                 break;
         }
