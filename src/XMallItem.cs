@@ -30,9 +30,9 @@ public class XMallItem : MonoBehaviour
     }
 
 
-    public void AlreadyReceived(int num)
+    public void AlreadyReceived(int isRead)
     {
-        switch (num)
+        switch (isRead)
         {
             case 0:
                 imageMall.sprite = Resources.Load<Sprite>("Texture/Mall/ui-youjiantubiao1");
