@@ -56,7 +56,7 @@ public class XMallItem : MonoBehaviour
 
                 HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelMallOpen>().BasePanel.Display(xLevelEmail);
 
-                HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelMallOpen>().DeleteItem(uIListView, this);
+                HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelMallOpen>().SetMailItem(uIListView, this);
             }
             else
             {

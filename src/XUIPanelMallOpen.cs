@@ -108,7 +108,7 @@ public class XUIPanelMallOpen : UIPanelExtension
 	/// </summary>
 	/// <param name="uIListView"></param>
 	/// <param name="xMallItem"></param>
-	public void DeleteItem(UIListView uIListView,XMallItem xMallItem)
+	public void SetMailItem(UIListView uIListView,XMallItem xMallItem)
 	{
 		this.uIListView = uIListView;
 		this.xMallItem = xMallItem;
