@@ -17,7 +17,7 @@ public class XShopItem : MonoBehaviour
     private Button buttonBuy;
     [SerializeField]
     private Text uITextBuy;
-    private ShopTables itemTables;
+    private ShopTables shopTables;
 
 
 
@@ -32,14 +32,14 @@ public class XShopItem : MonoBehaviour
     private void ButtonBuyListener()
     {
         XUIPanelShop.Instance.OpenButtonListener(0);
-        XUIPanelShop.Instance.DataAssignment(itemTables);
+        XUIPanelShop.Instance.DataAssignment(shopTables);
     }
 
 
-    public void SetInfo(ShopTables itemTables, List<XShopItemID> xShopItemID)
+    public void SetInfo(ShopTables shopTables, List<XShopItemID> xShopItemID)
     {
-        this.itemTables = itemTables;
-        XShopItemID shopItemID = xShopItemID.Find((XShopItemID v) => { return v.id == itemTables.id; });
+        this.shopTables = shopTables;
+        XShopItemID shopItemID = xShopItemID.Find((XShopItemID v) => { return v.id == shopTables.id; });
         if (shopItemID != null)
         {
             buttonBuy.interactable = false;
@@ -52,16 +52,16 @@ public class XShopItem : MonoBehaviour
             uITextBuy.text = "购买";
 
         }
-        if (itemTables.Number == 1)
+        if (shopTables.Number == 1)
         {
             uITextNumber.text = "";
         }
         else
         {
-            uITextNumber.text = itemTables.Number + ""; 
+            uITextNumber.text = shopTables.Number + ""; 
         }
 
-        imageItem.sprite = XResourcesUtils.ResourcesImage(itemTables.ItemPicture);
-        uITextMoney.text = itemTables.ItemPrice + "";
+        imageItem.sprite = XResourcesUtils.ResourcesImage(shopTables.ItemPicture);
+        uITextMoney.text = shopTables.ItemPrice + "";
     }
 }
