@@ -14,7 +14,7 @@ public class XUIPanelShop : UIPanelExtension
 	[SerializeField] UIToggleRoot uIToggleRootShop;
 	[SerializeField] UIListView uIListViewShop;
 
-	List<ShopTables> itemTables = new List<ShopTables>();
+	List<ShopTables> allShopTables = new List<ShopTables>();
 
 	[SerializeField] GameObject goBuyItem;
 	[SerializeField] Button buttonRetrunOne;
@@ -49,7 +49,7 @@ public class XUIPanelShop : UIPanelExtension
 		base.OnPanelCreate();
 		Instance = this;
 
-		itemTables = TableFileReader.Instance.LoadToBean<ShopTables>(null);
+		allShopTables = TableFileReader.Instance.LoadToBean<ShopTables>(null);
 
 		buttonRetrunOne.onClick.AddListener(()=> { CancelButtonListener(0); });
 		buttonCancelOne.onClick.AddListener(() => { CancelButtonListener(0); });
@@ -133,12 +133,12 @@ public class XUIPanelShop : UIPanelExtension
 		}
 	}
 
-	void DataRequest(int num)
+	void DataRequest(int itemType)
 	{
 		uIListViewShop.ClearItems();
 
 		List<ShopTables> shopTables = new List<ShopTables>();
-		shopTables = itemTables.FindAll(v => v.ItemType == num);
+		shopTables = allShopTables.FindAll(v => v.ItemType == itemType);
 
 		for(int i = 0;i < shopTables.Count;i++)
 		{
@@ -146,9 +146,9 @@ public class XUIPanelShop : UIPanelExtension
 		}
 	}
 
-	void CancelButtonListener(int num)
+	void CancelButtonListener(int index)
 	{
-		switch (num)
+		switch (index)
 		{
 			case 0:
 				goBuyItem.SetActive(false);
@@ -159,11 +159,11 @@ public class XUIPanelShop : UIPanelExtension
 		}
 	}
 
-	public void OpenButtonListener(int num)
+	public void OpenButtonListener(int index)
 	{
 		goBuyItem.SetActive(false);
-		Debug.Log(num);
-		if (num == 0)
+		Debug.Log(index);
+		if (index == 0)
 		{
 			goBuyItem.SetActive(true);
 			Debug.Log("来了");
@@ -173,10 +173,10 @@ public class XUIPanelShop : UIPanelExtension
 	/// <summary>
 	/// 数据赋值
 	/// </summary>
-	/// <param name="itemTables"></param>
-	public void DataAssignment(ShopTables itemTables)
+	/// <param name="shopTables"></param>
+	public void DataAssignment(ShopTables shopTables)
 	{
-		item = itemTables;
+		item = shopTables;
 		image.sprite = XResourcesUtils.ResourcesImage(item.ItemPicture);
 		uITextItemName.text = item.ItemName;
 		uITextMoney.text = " X " + item.ItemPrice;
