@@ -123,7 +123,7 @@ public class XActivityItem : MonoBehaviour
 	/// 设置信息
 	/// </summary>
 	/// <param name="activityTables">每日签到</param>
-	public void SetInfoSevenDays(ActivityTable activityTables,int num,System.Collections.Generic.List<ItemTables> itemTables)
+	public void SetInfoSevenDays(ActivityTable activityTables,int signedDays,System.Collections.Generic.List<ItemTables> itemTables)
 	{
 		for (int i = 0; i < itemTables.Count; i++)
 		{
@@ -149,7 +149,7 @@ public class XActivityItem : MonoBehaviour
 	/// </summary>
 	/// <param name="activityTables">每日成就</param>
 	/// <param name="id">ID</param>
-	public void SetInfoEveryday(ActivityTable activityTables, int id,int num, XEveryDayTaskVo xEveryDayTaskVo, System.Collections.Generic.List<ItemTables> itemTables)
+	public void SetInfoEveryday(ActivityTable activityTables, int id,int state, XEveryDayTaskVo xEveryDayTaskVo, System.Collections.Generic.List<ItemTables> itemTables)
 	{
        
 		this.activityTables = activityTables;
@@ -165,13 +165,13 @@ public class XActivityItem : MonoBehaviour
 		buttonAward.gameObject.SetActive(true);
 
 		ID = id;
-		Debug.Log(num);
-		if (num == 1)
+		Debug.Log(state);
+		if (state == 1)
 		{
 			textButtonAward.text = "领取";
 			buttonAward.interactable = true;
 		}
-		else if (num == 2)
+		else if (state == 2)
 		{
 			textButtonAward.text = "已领取";
 			buttonAward.interactable = false;
@@ -239,7 +239,7 @@ public class XActivityItem : MonoBehaviour
 	/// <summary>
 	/// 累计任务
 	/// </summary>
-	public void SetInfoAccumulative(ActivityTable activityTables, int id, int num, XEveryDayTaskVo xEveryDayTaskVo, System.Collections.Generic.List<ItemTables> itemTables)
+	public void SetInfoAccumulative(ActivityTable activityTables, int id, int state, XEveryDayTaskVo xEveryDayTaskVo, System.Collections.Generic.List<ItemTables> itemTables)
 	{
 		buttonGetAward.gameObject.SetActive(false);
 		buttonAward.gameObject.SetActive(true);
@@ -254,12 +254,12 @@ public class XActivityItem : MonoBehaviour
 		ID = id;
 		
 		this.activityTables = activityTables;
-		if (num == 1)
+		if (state == 1)
 		{
 			textButtonAward.text = "领取";
 			buttonAward.interactable = true;
 		}
-		else if (num == 2)
+		else if (state == 2)
 		{
 			textButtonAward.text = "已领取";
 			buttonAward.interactable = false;
