@@ -86,10 +86,10 @@ public class XUIPanelActivity : UIPanelExtension
             ActivityNumber(index);
         });
     }
-    private void ActivityNumber(int num)
+    private void ActivityNumber(int index)
     {
         uITextSign.gameObject.SetActive(false);
-        switch (num)
+        switch (index)
         {
             case 0:
                 //7日
@@ -138,8 +138,8 @@ public class XUIPanelActivity : UIPanelExtension
 
             for (int i = 0; i < taskList.Count; i++)
             {
-                XLabelVo space1 = xCurPlayVo.list.Find(v => v.labelId == taskList[i].id);
-                if (space1 != null)
+                XLabelVo label = xCurPlayVo.list.Find(v => v.labelId == taskList[i].id);
+                if (label != null)
                 {
                     for (int j = 0; j < xCurPlayVo.list.Count; j++)
                     {
@@ -182,8 +182,8 @@ public class XUIPanelActivity : UIPanelExtension
             uIListViewActivity.ClearItems();
             for (int i = 0; i < taskList.Count; i++)
             {
-                XLabelVo space1 = xCurPlayVo.list.Find(v => v.labelId == taskList[i].id);
-                if (space1 != null)
+                XLabelVo label = xCurPlayVo.list.Find(v => v.labelId == taskList[i].id);
+                if (label != null)
                 {
                     for (int j = 0; j < xCurPlayVo.list.Count; j++)
                     {
