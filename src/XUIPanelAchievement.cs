@@ -105,8 +105,8 @@ public class XUIPanelAchievement : UIPanelExtension
 
              for (int i = 0; i < achievementTables.Count; i++)
              {
-                 XLabelVo space1 = xAchievementUserVo.list.Find(v => v.labelId == achievementTables[i].id);
-                 if (space1 != null)
+                 XLabelVo label = xAchievementUserVo.list.Find(v => v.labelId == achievementTables[i].id);
+                 if (label != null)
                  {
                      for (int j = 0; j < xAchievementUserVo.list.Count; j++)
                      {
