@@ -22,7 +22,7 @@ public class XRankingItem : MonoBehaviour {
     {
         buttonAward.onClick.AddListener(delegate { ButtonAward(); });
     }
-    public void SetInfo(XLevelRankingVo xLevelRankingVo,int num)
+    public void SetInfo(XLevelRankingVo xLevelRankingVo,int rankingType)
     {
         imageRanking.gameObject.SetActive(true);
         if (xLevelRankingVo.uid == XUserInfoManager.XUserInfo.id)
@@ -33,7 +33,7 @@ public class XRankingItem : MonoBehaviour {
         {
             buttonAward.gameObject.SetActive(false);
         }
-        switch (num)
+        switch (rankingType)
         {
             case 0:
                 image.gameObject.SetActive(true);
@@ -101,15 +101,15 @@ public class XRankingItem : MonoBehaviour {
     /// 用户自己
     /// </summary>
     /// <param name="xLevelRankingVo"></param>
-    /// <param name="num"></param>
-    public void SetInfoUser(XLevelRankingVo xLevelRankingVo,int num)
+    /// <param name="rankingType"></param>
+    public void SetInfoUser(XLevelRankingVo xLevelRankingVo,int rankingType)
     {
         Debug.Log(xLevelRankingVo.index);
         RankingImage(xLevelRankingVo.index);
         PictureFrameImage();
         uITextUserName.text = XUserInfoManager.XUserInfo.username ?? "";
         uITextLikeNumber.text = "" + xLevelRankingVo.rankingNum;
-        switch (num)
+        switch (rankingType)
         {
             case 0:
                 image.gameObject.SetActive(true);
@@ -198,10 +198,10 @@ public class XRankingItem : MonoBehaviour {
 
         buttonAward.interactable = false;
     }
-    private void RankingImage(int num)
+    private void RankingImage(int rank)
     {
         imageRanking.gameObject.SetActive(true);
-        switch (num)
+        switch (rank)
         {
             case 1:
                 imageRanking.sprite = Resources.Load<Sprite>("Texture/Ranking/ui-Ranking1");
@@ -213,7 +213,7 @@ public class XRankingItem : MonoBehaviour {
                 imageRanking.sprite = Resources.Load<Sprite>("Texture/Ranking/ui-Ranking3");
                 break;
         }
-        if (num > 3)
+        if (rank > 3)
         {
             imageRanking.gameObject.SetActive(false);
         }
