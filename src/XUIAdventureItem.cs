@@ -15,8 +15,8 @@ public class XUIAdventureItem : MonoBehaviour {
     void Start() {
         buttonEnterLevel.onClick.AddListener(ButtonEnterLevelListener);
     }
-    public void SetInfo(int num, AdventureTables adventureTables) {
-        numberLocation = num;
+    public void SetInfo(int position, AdventureTables adventureTables) {
+        numberLocation = position;
         this.adventureTables = adventureTables;
         textLevelName.text = adventureTables.name;
         buttonEnterLevel.interactable = false;
