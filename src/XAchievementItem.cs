@@ -32,12 +32,12 @@ public class XAchievementItem : MonoBehaviour
     /// <summary>
     /// 记录传入数据
     /// </summary>
-    public void SetInfo(XAchievementUserVo xauv, AchievementTables at, int numID, int labelNumber)
+    public void SetInfo(XAchievementUserVo xAchievementUserVo, AchievementTables achievementTables, int achievementId, int labelNum)
     {
-        AchievementID = numID;
-        AchievementNum = labelNumber;
-        xAchievementUserVo = xauv;
-        achievementTables = at;
+        AchievementID = achievementId;
+        AchievementNum = labelNum;
+        this.xAchievementUserVo = xAchievementUserVo;
+        this.achievementTables = achievementTables;
         uITextName.text = achievementTables.name;
         uITextNumber.text = achievementTables.rewardNum+"";
         imageAward.sprite = XResourcesUtils.ResourcesImage(XUtilitys.ItemTablesSprite(achievementTables.rewardGoods));
@@ -151,7 +151,7 @@ public class XAchievementItem : MonoBehaviour
     {
         ReceiveAward(AchievementID);
     }
-    public void ReceiveAward(int number)
+    public void ReceiveAward(int achievementId)
     {
         UITipsWindow.Instance.ShowDialogLoading("loading...");
 
@@ -181,7 +181,7 @@ public class XAchievementItem : MonoBehaviour
         {
             MessageData messageData = new MessageData();
             messageData.AddInt(XUserInfoManager.XUserInfo.id);//玩家ID
-            messageData.AddInt(number);//成就ID
+            messageData.AddInt(achievementId);//成就ID
             return messageData;
 
         });
