@@ -66,7 +66,7 @@ public class XAchievementItem : MonoBehaviour
                 else
                 {
                     uITextSlider.text = xAchievementUserVo.oNum + "/" + achievementTables.requirement;
-                    double dNum = Math.Round((double)xAchievementUserVo.oNum / (double)achievementTables.requirement, 3);
+                    double dNum = Math.Round((double)xAchievementUserVo.oNum / achievementTables.requirement, 3);
                     slider.value = (float)dNum;
                 }
                 break;
@@ -80,7 +80,7 @@ public class XAchievementItem : MonoBehaviour
                 else
                 {
                     uITextSlider.text = xAchievementUserVo.cNum + "/" + achievementTables.requirement;
-                    double dNum = Math.Round((double)xAchievementUserVo.cNum / (double)achievementTables.requirement, 3);
+                    double dNum = Math.Round((double)xAchievementUserVo.cNum / achievementTables.requirement, 3);
                     slider.value = (float)dNum;
                 }
                 break;
@@ -94,7 +94,7 @@ public class XAchievementItem : MonoBehaviour
                 else
                 {
                     uITextSlider.text = xAchievementUserVo.uNum + "/" + achievementTables.requirement;
-                    double dNum = Math.Round((double)xAchievementUserVo.uNum / (double)achievementTables.requirement, 3);
+                    double dNum = Math.Round((double)xAchievementUserVo.uNum / achievementTables.requirement, 3);
                     slider.value = (float)dNum;
                 }
                 break;
@@ -108,7 +108,7 @@ public class XAchievementItem : MonoBehaviour
                 else
                 {
                     uITextSlider.text = xAchievementUserVo.gpNum + "/" + achievementTables.requirement;
-                    double dNum = Math.Round((double)xAchievementUserVo.gpNum / (double)achievementTables.requirement, 3);
+                    double dNum = Math.Round((double)xAchievementUserVo.gpNum / achievementTables.requirement, 3);
                     slider.value = (float)dNum;
                 }
                 break;
@@ -122,7 +122,7 @@ public class XAchievementItem : MonoBehaviour
                 else
                 {
                     uITextSlider.text = xAchievementUserVo.pNum + "/" + achievementTables.requirement;
-                    double dNum = Math.Round((double)xAchievementUserVo.pNum / (double)achievementTables.requirement, 3);
+                    double dNum = Math.Round((double)xAchievementUserVo.pNum / achievementTables.requirement, 3);
                     slider.value = (float)dNum;
                 }
                 break;
@@ -136,7 +136,7 @@ public class XAchievementItem : MonoBehaviour
                 else
                 {
                     uITextSlider.text = xAchievementUserVo.coNum + "/" + achievementTables.requirement;
-                    double dNum = Math.Round((double)xAchievementUserVo.coNum / (double)achievementTables.requirement, 3);
+                    double dNum = Math.Round((double)xAchievementUserVo.coNum / achievementTables.requirement, 3);
                     slider.value = (float)dNum;
                 }
                 break;

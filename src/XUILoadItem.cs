@@ -194,7 +194,7 @@ public class XUILoadItem: MonoBehaviour
                     }
                     uITextExtendTime.text = GameUtils.IntToTiemrStr(xLevelSynopsisVo.lpv.playTime);
                     uITextExtendUserName.text = xLevelSynopsisVo.lpv.username;
-                    double passed = Math.Round(((double)xLevelSynopsisVo.passedNum / (double)xLevelSynopsisVo.ChallageNum), 2) * 100;
+                    double passed = Math.Round(((double)xLevelSynopsisVo.passedNum / xLevelSynopsisVo.ChallageNum), 2) * 100;
                     uITextExtendPass.text = passed + "%";
                     uITextExtendLeveID.text = xLevelSynopsisVo.lid + "";
                     uITextExtendMoney.text = xLevelSynopsisVo.money + "";

@@ -123,7 +123,7 @@ public class XUIPanelAchievement : UIPanelExtension
 
              uITextPointNum.text = xAchievementUserVo.pointNum + "/" + xAchievementUserVo.allPointNum;
 
-             double proportion = Math.Round(((double)xAchievementUserVo.pointNum / (double)xAchievementUserVo.allPointNum), 3);
+             double proportion = Math.Round(((double)xAchievementUserVo.pointNum / xAchievementUserVo.allPointNum), 3);
              sliderAward.value = (float)proportion;
              UITipsWindow.Instance.Shut();
          },
