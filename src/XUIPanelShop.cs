@@ -137,8 +137,7 @@ public class XUIPanelShop : UIPanelExtension
 	{
 		uIListViewShop.ClearItems();
 
-		List<ShopTables> shopTables = new List<ShopTables>();
-		shopTables = allShopTables.FindAll(v => v.ItemType == itemType);
+		List<ShopTables> shopTables = allShopTables.FindAll(v => v.ItemType == itemType);
 
 		for(int i = 0;i < shopTables.Count;i++)
 		{
