@@ -132,22 +132,22 @@ public class XUIPanelActivity : UIPanelExtension
         UITipsWindow.Instance.ShowDialogLoading("loading...");
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_every_day_task_info"), (b) =>
         {
-            XEveryDayTaskVo xCurPlayVo = new XEveryDayTaskVo();
-            MessageData.CreateMessage(b).Pakcet2Object(xCurPlayVo);
+            XEveryDayTaskVo xEveryDayTaskVo = new XEveryDayTaskVo();
+            MessageData.CreateMessage(b).Pakcet2Object(xEveryDayTaskVo);
             uIListViewActivity.ClearItems();
 
             for (int i = 0; i < taskList.Count; i++)
             {
-                XLabelVo label = xCurPlayVo.list.Find(v => v.labelId == taskList[i].id);
+                XLabelVo label = xEveryDayTaskVo.list.Find(v => v.labelId == taskList[i].id);
                 if (label != null)
                 {
-                    for (int j = 0; j < xCurPlayVo.list.Count; j++)
+                    for (int j = 0; j < xEveryDayTaskVo.list.Count; j++)
                     {
-                        if (taskList[i].id == xCurPlayVo.list[j].labelId)
+                        if (taskList[i].id == xEveryDayTaskVo.list[j].labelId)
                         {
-                            int numberID = xCurPlayVo.list[j].labelId;
-                            int numberLabelNum = xCurPlayVo.list[j].labelNum;
-                            uIListViewActivity.AddItem<XActivityItem>(-1, false).SetInfoEveryday(taskList[i], numberID, numberLabelNum, xCurPlayVo, itemTables);
+                            int numberID = xEveryDayTaskVo.list[j].labelId;
+                            int numberLabelNum = xEveryDayTaskVo.list[j].labelNum;
+                            uIListViewActivity.AddItem<XActivityItem>(-1, false).SetInfoEveryday(taskList[i], numberID, numberLabelNum, xEveryDayTaskVo, itemTables);
                         }
                     }
                 }
@@ -177,21 +177,21 @@ public class XUIPanelActivity : UIPanelExtension
         UITipsWindow.Instance.ShowDialogLoading("loading...");
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_every_day_task_info"), (b) =>
         {
-            XEveryDayTaskVo xCurPlayVo = new XEveryDayTaskVo();
-            MessageData.CreateMessage(b).Pakcet2Object(xCurPlayVo);
+            XEveryDayTaskVo xEveryDayTaskVo = new XEveryDayTaskVo();
+            MessageData.CreateMessage(b).Pakcet2Object(xEveryDayTaskVo);
             uIListViewActivity.ClearItems();
             for (int i = 0; i < taskList.Count; i++)
             {
-                XLabelVo label = xCurPlayVo.list.Find(v => v.labelId == taskList[i].id);
+                XLabelVo label = xEveryDayTaskVo.list.Find(v => v.labelId == taskList[i].id);
                 if (label != null)
                 {
-                    for (int j = 0; j < xCurPlayVo.list.Count; j++)
+                    for (int j = 0; j < xEveryDayTaskVo.list.Count; j++)
                     {
-                        if (taskList[i].id == xCurPlayVo.list[j].labelId)
+                        if (taskList[i].id == xEveryDayTaskVo.list[j].labelId)
                         {
-                            int numberID = xCurPlayVo.list[j].labelId;
-                            int numberLabelNum = xCurPlayVo.list[j].labelNum;
-                            uIListViewActivity.AddItem<XActivityItem>(-1, false).SetInfoAccumulative(taskList[i], numberID, numberLabelNum, xCurPlayVo, itemTables);
+                            int numberID = xEveryDayTaskVo.list[j].labelId;
+                            int numberLabelNum = xEveryDayTaskVo.list[j].labelNum;
+                            uIListViewActivity.AddItem<XActivityItem>(-1, false).SetInfoAccumulative(taskList[i], numberID, numberLabelNum, xEveryDayTaskVo, itemTables);
                         }
                     }
                 }
