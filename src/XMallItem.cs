@@ -30,9 +30,9 @@ public class XMallItem : MonoBehaviour
     }
 
 
-    public void AlreadyReceived(int num)
+    public void AlreadyReceived(int isRead)
     {
-        switch (num)
+        switch (isRead)
         {
             case 0:
                 imageMall.sprite = Resources.Load<Sprite>("Texture/Mall/ui-youjiantubiao1");
@@ -56,7 +56,7 @@ public class XMallItem : MonoBehaviour
 
                 HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelMallOpen>().BasePanel.Display(xLevelEmail);
 
-                HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelMallOpen>().DeleteItem(uIListView, this);
+                HWindowManager.Instance.GetWindow("Canvas_newMain").GetChildPanelExtension<XUIPanelMallOpen>().SetMailItem(uIListView, this);
             }
             else
             {

@@ -105,8 +105,8 @@ public class XUIPanelAchievement : UIPanelExtension
 
              for (int i = 0; i < achievementTables.Count; i++)
              {
-                 XLabelVo space1 = xAchievementUserVo.list.Find(v => v.labelId == achievementTables[i].id);
-                 if (space1 != null)
+                 XLabelVo label = xAchievementUserVo.list.Find(v => v.labelId == achievementTables[i].id);
+                 if (label != null)
                  {
                      for (int j = 0; j < xAchievementUserVo.list.Count; j++)
                      {
@@ -123,7 +123,7 @@ public class XUIPanelAchievement : UIPanelExtension
 
              uITextPointNum.text = xAchievementUserVo.pointNum + "/" + xAchievementUserVo.allPointNum;
 
-             double proportion = Math.Round(((double)xAchievementUserVo.pointNum / (double)xAchievementUserVo.allPointNum), 3);
+             double proportion = Math.Round(((double)xAchievementUserVo.pointNum / xAchievementUserVo.allPointNum), 3);
              sliderAward.value = (float)proportion;
              UITipsWindow.Instance.Shut();
          },
