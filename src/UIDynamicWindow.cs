@@ -40,14 +40,14 @@ public class UIDynamicWindow : HWindowBase {
         uidynamicBases.Clear();
         currentItems.Clear();
     }
-    public void ShowDynamicWindow(List<SceneItemBase> item) {
+    public void ShowDynamicWindow(List<SceneItemBase> items) {
         Display();
         ClearWindow();
-        if (item == null || item.Count == 0) {
+        if (items == null || items.Count == 0) {
             Shut();
             return;
         }
-        string key = item[0].ID;
+        string key = items[0].ID;
         List<SceneItemMeta> metas = itemMetas.FindAll((v1) => v1.item_id == key);
         for (int i = 0; i < metas.Count; i++)
         {
@@ -59,8 +59,8 @@ public class UIDynamicWindow : HWindowBase {
         RectTransform rect = root.GetComponent<RectTransform>();
         rect.sizeDelta = new Vector2(rect.sizeDelta.x, size * rows);
 
-        SceneItemBase[] tmp = new SceneItemBase[item.Count];
-        item.CopyTo(tmp);
+        SceneItemBase[] tmp = new SceneItemBase[items.Count];
+        items.CopyTo(tmp);
         currentItems = tmp.ToList<SceneItemBase>();
         List<MetaValue> mvalues = currentItems[0].sceneItemInfos.metas;
         if (mvalues != null)
