@@ -1295,13 +1295,13 @@ public class EditMesh : MonoBehaviour {
     }
 
     public int GetItemCount (string id) {
-        int num = 0;
+        int count = 0;
         var list = currentSceneInfo.Values.ToList().FindAll((v1) =>{return v1.ID == id;});
         
         if (list != null) {
-            num = list.Count;
+            count = list.Count;
         }
-        return num;
+        return count;
     }
 
     public List<SceneItemBase> FindAsSameItem2ID (string id) {
