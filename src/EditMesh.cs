@@ -788,9 +788,7 @@ public class EditMesh : MonoBehaviour {
             if (id != "endpoint" && id != "Point" && id != "") {
                 GameObject gb =
                     Instantiate (
-                        (
-                            AssetManager.Instance.LoadGameObject (id) as GameObject
-                        )
+                        AssetManager.Instance.LoadGameObject (id)
                     );
                 SceneItemBase sceneItem = gb.GetComponent<SceneItemBase> ();
                 sceneItem.HoldOn ();
@@ -839,9 +837,7 @@ public class EditMesh : MonoBehaviour {
             if(!finds.Contains(list[i])){
                 list[i].number = ++ count;
 
-                SceneItemBase e = list[i];
-                e.number = list[i].number;
-                finds.Add(e);
+                finds.Add(list[i]);
             }
         }
     }
@@ -1290,7 +1286,6 @@ public class EditMesh : MonoBehaviour {
             key.y = (((int) ((pos.y - y) + 1)) / y);
             key.y = key.y * y;
         }
-        string s = key.x + "" + key.y;
         return key;
     }
 
