@@ -988,11 +988,11 @@ public class EditMesh : MonoBehaviour {
         }
     }
 
-    public void EnlargeMesh (Position2 direction, SpriteButton sbutton = null) {
+    public void EnlargeMesh (Position2 startPos, SpriteButton sbutton = null) {
 
         if (sbutton == null) {
             sbutton =
-                allSpriteButtons[direction.x + "" + direction.y];
+                allSpriteButtons[startPos.x + "" + startPos.y];
         }
 
         sbutton.Hide ();
@@ -1014,10 +1014,10 @@ public class EditMesh : MonoBehaviour {
                 break;
         }
 
-        addMesh (direction);
+        addMesh (startPos);
 
-        HideButtonDirection (direction, td);
-        InitBorderWall (direction);
+        HideButtonDirection (startPos, td);
+        InitBorderWall (startPos);
     }
 
     //add Mesh
