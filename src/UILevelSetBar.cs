@@ -50,23 +50,23 @@ public class UILevelSetBar : MonoBehaviour
             return;
         }
         List<MetaValue> metaValues = new List<MetaValue>();
-        MetaValue metaValue = new MetaValue("set_LevelName", levelText.text);
-        metaValues.Add(metaValue);
+        MetaValue levelName = new MetaValue("set_LevelName", levelText.text);
+        metaValues.Add(levelName);
 
-        MetaValue metaValue4 = new MetaValue("set_describe", levelDescribeText.text);
-        metaValues.Add(metaValue4);
+        MetaValue describe = new MetaValue("set_describe", levelDescribeText.text);
+        metaValues.Add(describe);
 
-        MetaValue metaValue3 = new MetaValue("set_levelDifficulty", uIToggleRootDifficulty.GetSelectIndex() + "");
-        metaValues.Add(metaValue3);
+        MetaValue levelDifficulty = new MetaValue("set_levelDifficulty", uIToggleRootDifficulty.GetSelectIndex() + "");
+        metaValues.Add(levelDifficulty);
 
-        MetaValue metaValue30 = new MetaValue("set_levelType", uIToggleRootType.GetSelectIndex() + "");
-        metaValues.Add(metaValue30);
+        MetaValue levelType = new MetaValue("set_levelType", uIToggleRootType.GetSelectIndex() + "");
+        metaValues.Add(levelType);
 
-        MetaValue metaValue2 = new MetaValue("set_jiangchi", passCondition1Toggle.GetSelectIndex() + "");
-        metaValues.Add(metaValue2);
+        MetaValue jiangchiSet = new MetaValue("set_jiangchi", passCondition1Toggle.GetSelectIndex() + "");
+        metaValues.Add(jiangchiSet);
 
-        MetaValue metaValue1 = new MetaValue("set_zhuti", passCondition2Toggle.GetSelectIndex() + "");
-        metaValues.Add(metaValue1);
+        MetaValue zhutiSet = new MetaValue("set_zhuti", passCondition2Toggle.GetSelectIndex() + "");
+        metaValues.Add(zhutiSet);
 
         UIEditController.Instance.editMesh.SetSetInfo(metaValues);
 
