@@ -22,14 +22,14 @@ public class UIEditBar : UIPanel {
         toggleRoot = GetComponentInChildren<UIToggleRoot>();
         toggleRoot.SetToggleSelect((index) => {
             list.ClearItems();
-            List<SceneItemChart> chart2 = charts.FindAll((v1) => {
+            List<SceneItemChart> typeCharts = charts.FindAll((v1) => {
                 return v1.type == current;
             });
-            List<SceneItemChart> chart3 = chart2.FindAll((v1) => {
+            List<SceneItemChart> subTypeCharts = typeCharts.FindAll((v1) => {
                 return v1.subType == index;
             });
-            for(int i = 0; i < chart3.Count; i ++) {
-                AddItem(chart3[i]);
+            for(int i = 0; i < subTypeCharts.Count; i ++) {
+                AddItem(subTypeCharts[i]);
             }
         });
         toggleRoot.Init();
@@ -93,22 +93,22 @@ public class UIEditBar : UIPanel {
         list.ClearItems();
 
         Display();
-        List<SceneItemChart> chart2 = charts.FindAll((v1) => {
+        List<SceneItemChart> typeCharts = charts.FindAll((v1) => {
             return v1.type == intType;
         });
-        List<SceneItemChart> chart3 = chart2.FindAll((v1) => {
+        List<SceneItemChart> subTypeCharts = typeCharts.FindAll((v1) => {
             return v1.subType == 1;
         });
 
-        if (chart3.Count > 0) {
+        if (subTypeCharts.Count > 0) {
             ShowSubType();
             toggleRoot.SelectToggle(0);
             Debug.LogError(intType);
         }
         else {
             HideSubType();
-            for (int i = 0; i < chart2.Count; i++) {
-                AddItem(chart2[i]);
+            for (int i = 0; i < typeCharts.Count; i++) {
+                AddItem(typeCharts[i]);
             }
         }
 
@@ -129,22 +129,22 @@ public class UIEditBar : UIPanel {
         if (editButtonListener != null) {
             editButtonListener.OnUISceneItemClick(sceneItem);
             sceneItem.GetComponent<Image>().color = selectColor;
-            List < GameObject > list2 = list.Tolist();
-            foreach (GameObject g in list2) {
-                UISceneItem sceneItem2 = g.GetComponent<UISceneItem>();
-                if (sceneItem != sceneItem2) {
-                    sceneItem2.GetComponent<Image>().color = disableColor;
-                    sceneItem2.isClick = false;
+            List < GameObject > items = list.Tolist();
+            foreach (GameObject g in items) {
+                UISceneItem otherItem = g.GetComponent<UISceneItem>();
+                if (sceneItem != otherItem) {
+                    otherItem.GetComponent<Image>().color = disableColor;
+                    otherItem.isClick = false;
                 }
             }
         }
     }
     public void ClearSelectStatus() {
-        List<GameObject> list2 = list.Tolist();
-        foreach (GameObject g in list2) {
-            UISceneItem sceneItem2 = g.GetComponent<UISceneItem>();
-            sceneItem2.GetComponent<Image>().color = disableColor;
-            sceneItem2.isClick = false;
+        List<GameObject> items = list.Tolist();
+        foreach (GameObject g in items) {
+            UISceneItem sceneItem = g.GetComponent<UISceneItem>();
+            sceneItem.GetComponent<Image>().color = disableColor;
+            sceneItem.isClick = false;
         }
     }
 
