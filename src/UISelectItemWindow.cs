@@ -60,13 +60,13 @@ public class UISelectItemWindow : HWindowBase
     }
 
     //增加按钮
-    public Button AddButton(GameObject obj)
+    public Button AddButton(GameObject button)
     {
-        obj.transform.SetParent(buttonRoot);
-        RectTransform rect = obj.GetComponent<RectTransform>();
+        button.transform.SetParent(buttonRoot);
+        RectTransform rect = button.GetComponent<RectTransform>();
         rect.localScale = Vector3.one;
         rect.localPosition = Vector3.zero;
-        return obj.GetComponent<Button>();
+        return button.GetComponent<Button>();
     }
 
     //移除事件
@@ -86,25 +86,25 @@ public class UISelectItemWindow : HWindowBase
         SceneItemBase currentItem = currentItems.Count > 0 ? currentItems[0] : null;
         if (currentItem != null)
         {
-            int tempOffsetX = 1;
+            int rightOffset = 1;
             while (true)
             {
-                SceneItemBase item = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x + tempOffsetX + "-" + currentItem.mScenePos.y);
+                SceneItemBase item = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x + rightOffset + "-" + currentItem.mScenePos.y);
                 if (item != null && currentItems[0].ID == item.ID)
                 {
                     currentItems.Add(item);
-                    tempOffsetX++;
+                    rightOffset++;
                 }
                 else
                 {
-                    int tempOffsetZ = 1;
+                    int leftOffset = 1;
                     while (true)
                     {
-                        SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x - tempOffsetZ + "-" + currentItem.mScenePos.y);
+                        SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x - leftOffset + "-" + currentItem.mScenePos.y);
                         if (item2 != null && currentItems[0].ID == item2.ID)
                         {
                             currentItems.Add(item2);
-                            tempOffsetZ++;
+                            leftOffset++;
                         }
                         else
                         {
@@ -123,26 +123,26 @@ public class UISelectItemWindow : HWindowBase
         SceneItemBase currentItem = currentItems.Count > 0 ? currentItems[0] : null;
         if (currentItem != null)
         {
-            int tempOffsetZ = 1;
+            int upOffset = 1;
             while (true)
             {
-                SceneItemBase item = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x  + "-" + (currentItem.mScenePos.y + tempOffsetZ));
+                SceneItemBase item = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x  + "-" + (currentItem.mScenePos.y + upOffset));
                 if (item != null && currentItems[0].ID == item.ID)
                 {
                     currentItems.Add(item);
-                    tempOffsetZ++;
+                    upOffset++;
                 }
                 else
                 {
               
-                    int tempOffsetZ4 = 1;
+                    int downOffset = 1;
                     while (true)
                     {
-                        SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x + "-" + (currentItem.mScenePos.y - tempOffsetZ4));
+                        SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(currentItem.mScenePos.x + "-" + (currentItem.mScenePos.y - downOffset));
                         if (item2 != null && currentItems[0].ID == item2.ID)
                         {
                             currentItems.Add(item2);
-                            tempOffsetZ4++;
+                            downOffset++;
                         }
                         else
                         {
