@@ -57,9 +57,9 @@ public class UIDynamicSlider : UIDynamicBase
     }
     public override string GetSelectValue()
     {
-        int tempX = Mathf.CeilToInt(count * scrollbar.value);
-        int A = tempX > 0 ? tempX - 1 : tempX;
-        return Values[A].ToString();
+        int position = Mathf.CeilToInt(count * scrollbar.value);
+        int index = position > 0 ? position - 1 : position;
+        return Values[index].ToString();
     }
     public override void SetValue(string value)
     {
