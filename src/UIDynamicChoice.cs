@@ -7,7 +7,7 @@ public class UIDynamicChoice : UIDynamicBase
 
   List<float> values = new List<float>();
   List<string> Keys = new List<string>();
-  private int count = 0;
+  private int index = 0;
   public Text textTittle;
   public HUIButton leftButton;
   public HUIButton rightButton;
@@ -28,7 +28,7 @@ public class UIDynamicChoice : UIDynamicBase
 
   public override string GetSelectValue()
   {
-    return values[count].ToString();
+    return values[index].ToString();
 
   }
   public override string GetTag()
@@ -37,22 +37,22 @@ public class UIDynamicChoice : UIDynamicBase
   }
   public override void SetValue(string value)
   {
-    count = values.IndexOf(float.Parse(value));
-    textInfo.text = Keys[count];
+    index = values.IndexOf(float.Parse(value));
+    textInfo.text = Keys[index];
   }
   void Start()
   {
     leftButton.AddOnDownListener(() =>
     {
-        count--;
-        count = (count < 0) ? values.Count - 1 : count;
-        textInfo.text = Keys[count];
+        index--;
+        index = (index < 0) ? values.Count - 1 : index;
+        textInfo.text = Keys[index];
     });
     rightButton.AddOnDownListener(() =>
     {
-        count++;
-        count = (count >= values.Count) ? 0 : count;
-        textInfo.text = Keys[count];
+        index++;
+        index = (index >= values.Count) ? 0 : index;
+        textInfo.text = Keys[index];
     });
   }
 
