@@ -8,12 +8,12 @@ public class UIPanelToolbar : UIPanelExtension
     [SerializeField]
     private UIToggleRoot uiToggleRoot;
 
-    public static UIPanelToolbar interest;
+    public static UIPanelToolbar Instance;
 
     public int indexNumber;
     public void Awake()
     {
-        interest = this;
+        Instance = this;
     }
 
     /// <summary>
