@@ -278,10 +278,10 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
         if (currentSceneItem.OnDragCreate())
             for (var i = 0; i < editMesh.eidtMeshItemListeners.Count; i++)
                 editMesh.eidtMeshItemListeners[i].OnDragCreate(currentSceneItem);
-        var tmp = Instantiate(Resources.Load(currentSceneItem.ID) as GameObject).GetComponent<SceneItemBase>();
-        tmp.SceneItemInfo = currentSceneItem.SceneItemInfo;
-        tmp.SetPos(currentSceneItem.transform.position);
-        currentSceneItem = tmp;
+        var nextItem = Instantiate(Resources.Load(currentSceneItem.ID) as GameObject).GetComponent<SceneItemBase>();
+        nextItem.SceneItemInfo = currentSceneItem.SceneItemInfo;
+        nextItem.SetPos(currentSceneItem.transform.position);
+        currentSceneItem = nextItem;
         lastItemPos = item.index;
     }
 
@@ -371,23 +371,23 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
 
     private bool EditSceneItem(MeshItem item)
     {
-        var s = editMesh.GetSceneItem(item.sceneItemKey, false);
-        if (s != null)
+        var sceneItem = editMesh.GetSceneItem(item.sceneItemKey, false);
+        if (sceneItem != null)
         {
             //一旦选中一个可以进入编辑的sceneItem之后要清空childSceneItem
-            if (s.type != SceneItemTriggerType.Base)
+            if (sceneItem.type != SceneItemTriggerType.Base)
             {
                 CancleSelectItem();
                 if (isSelectStatus)
                 {
-                    if (!childSceneItemBase.Contains(s)) childSceneItemBase.Add(s);
-                    editMesh.ResetMeshItem(s, MeshItemStatus.Free, true);
+                    if (!childSceneItemBase.Contains(sceneItem)) childSceneItemBase.Add(sceneItem);
+                    editMesh.ResetMeshItem(sceneItem, MeshItemStatus.Free, true);
                 }
 
-                UIEditController.Instance.DisplayEditItemWindow(s);
+                UIEditController.Instance.DisplayEditItemWindow(sceneItem);
             }
 
-            currentSceneItem = s;
+            currentSceneItem = sceneItem;
 
             item.SetSelectColor();
             lastItemPos = item.index;
@@ -397,7 +397,7 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
 
         childSceneItemBase.Clear();
         lastItemPos = Vector2.left * 10000;
-        UIEditController.Instance.CloseEditItemWindow(s);
+        UIEditController.Instance.CloseEditItemWindow(sceneItem);
         return false;
     }
 
@@ -484,7 +484,7 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
     /// </summary>
     public void RotateSceneItem(SceneItemBase item, bool isRotate = true)
     {
-        List<Vector2> tmp = new List<Vector2>();
+        List<Vector2> rotatedPos = new List<Vector2>();
         //检查
         foreach (Vector2 v in item.mChildBlockPos)
         {
@@ -493,12 +493,12 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
             if ((m != null && m.sceneItemKey == "") || (m != null && m.sceneItemKey != "" && m.sceneItemKey == item.mScenePos.x + "-" + item.mScenePos.y))
             {
                 Debug.Log(m.sceneItemKey);
-                tmp.Add(rotateV);
+                rotatedPos.Add(rotateV);
             }
             else
             {
                 Debug.Log("旋转失败");
-                tmp.Clear();
+                rotatedPos.Clear();
                 return;
             }
         }
@@ -512,7 +512,7 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
                 m.status = MeshItemStatus.Free;
             }
         }
-        foreach (Vector2 v in tmp)
+        foreach (Vector2 v in rotatedPos)
         {
             MeshItem m = EditMesh.Instance.FindMeshItem(v + item.mScenePos);
             if (m != null)
@@ -527,7 +527,7 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
             item.gameObject.transform.Rotate(Vector3.back, 90f);
             item.OnRotate();
         }
-        item.mChildBlockPos = tmp.ToArray();
+        item.mChildBlockPos = rotatedPos.ToArray();
     }
 
     private bool CheckIsRectangle(Vector2[] points)
