@@ -325,15 +325,14 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
     /// </summary>
     private void ClearMeshItemKey(SceneItemBase sItem)
     {
-        var s = "";
         var meshItem = editMesh.FindMeshItem(sItem.mScenePos);
         if (meshItem != null)
-            meshItem.sceneItemKey = s;
+            meshItem.sceneItemKey = "";
         for (var i = 0; i < sItem.mChildBlockPos.Length; i++)
         {
             var item = editMesh.FindMeshItem(sItem.mChildBlockPos[i] + sItem.mScenePos);
             if (item != null)
-                item.sceneItemKey = s;
+                item.sceneItemKey = "";
         }
     }
 
