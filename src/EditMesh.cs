@@ -1068,31 +1068,31 @@ public class EditMesh : MonoBehaviour {
             var dX = GetMeshHorizonRange ();
             if (dX.y - dX.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (-1, 0) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
-                obj.transform.Rotate (Vector3.back, 180);
-                obj.transform.SetParent (meshRoot.transform);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
+                buttonObject.transform.Rotate (Vector3.back, 180);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Left, spriteComponent);
+                    DirectionType.Left, spriteButton);
 
             } else {
                 if (meshIndex.x > dX.x) {
                     var next = startPos + new Position2 (-1, 0) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
-                    obj.transform.Rotate (Vector3.back, 180);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
+                    buttonObject.transform.Rotate (Vector3.back, 180);
 
-                    obj.transform.SetParent (meshRoot.transform);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Left, spriteComponent);
+                        DirectionType.Left, spriteButton);
                 }
             }
         }
@@ -1102,28 +1102,28 @@ public class EditMesh : MonoBehaviour {
             var dX = GetMeshHorizonRange ();
             if (dX.y - dX.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (1, 0) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
-                obj.transform.SetParent (meshRoot.transform);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Right, spriteComponent);
+                    DirectionType.Right, spriteButton);
 
             } else {
                 if (meshIndex.x < dX.y) {
                     var next = startPos + new Position2 (1, 0) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
-                    obj.transform.SetParent (meshRoot.transform);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Right, spriteComponent);
+                        DirectionType.Right, spriteButton);
                 }
             }
         }
@@ -1133,30 +1133,30 @@ public class EditMesh : MonoBehaviour {
             var dY = GetMeshVerticalRange ();
             if (dY.y - dY.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (0, 1) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
-                obj.transform.Rotate (Vector3.back, 270);
-                obj.transform.SetParent (meshRoot.transform);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
+                buttonObject.transform.Rotate (Vector3.back, 270);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Up, spriteComponent);
+                    DirectionType.Up, spriteButton);
 
             } else {
                 if (meshIndex.y < dY.y) {
                     var next = startPos + new Position2 (0, 1) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
-                    obj.transform.Rotate (Vector3.back, 270);
-                    obj.transform.SetParent (meshRoot.transform);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
+                    buttonObject.transform.Rotate (Vector3.back, 270);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Up, spriteComponent);
+                        DirectionType.Up, spriteButton);
                 }
             }
         }
@@ -1166,30 +1166,30 @@ public class EditMesh : MonoBehaviour {
             var dY = GetMeshVerticalRange ();
             if (dY.y - dY.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (0, -1) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
-                obj.transform.Rotate (Vector3.back, 90);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
+                buttonObject.transform.Rotate (Vector3.back, 90);
 
-                obj.transform.SetParent (meshRoot.transform);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Down, spriteComponent);
+                    DirectionType.Down, spriteButton);
             } else {
                 if (meshIndex.y > dY.x) {
                     var next = startPos + new Position2 (0, -1) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
-                    obj.transform.Rotate (Vector3.back, 90);
-                    obj.transform.SetParent (meshRoot.transform);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
+                    buttonObject.transform.Rotate (Vector3.back, 90);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Down, spriteComponent);
+                        DirectionType.Down, spriteButton);
                 }
             }
         }
