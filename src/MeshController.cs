@@ -136,17 +136,17 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
         if (status == EditStatus.Change)
             if (currentSceneItem != null && currentSceneItem.mScenePos != item.index)
                 status = EditStatus.Drag;
-        MeshItem item3 = null;
+        MeshItem centerItem = null;
         if (currentSceneItem.mChildBlockPos.Length == 0)
         {
-            item3 = item;
+            centerItem = item;
         }
         else
         {
-            item3 = editMesh.GetMeshItemInPos(item.index + (currentSceneItem.mScenePos - lastItemPos));
+            centerItem = editMesh.GetMeshItemInPos(item.index + (currentSceneItem.mScenePos - lastItemPos));
         }
 
-        item3.Status = item.Status;
+        centerItem.Status = item.Status;
         if (currentSceneItem.mChildBlockPos.Length != 0)
             for (var i = 0; currentSceneItem != null && i < currentSceneItem.mChildBlockPos.Length; i++)
             {
