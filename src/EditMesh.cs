@@ -997,26 +997,26 @@ public class EditMesh : MonoBehaviour {
 
         sbutton.Hide ();
 
-        DirectionType td = DirectionType.Down;
+        DirectionType oppositeDirection = DirectionType.Down;
 
         switch (sbutton.direction) {
             case DirectionType.Down:
-                td = DirectionType.Up;
+                oppositeDirection = DirectionType.Up;
                 break;
             case DirectionType.Up:
-                td = DirectionType.Down;
+                oppositeDirection = DirectionType.Down;
                 break;
             case DirectionType.Left:
-                td = DirectionType.Right;
+                oppositeDirection = DirectionType.Right;
                 break;
             case DirectionType.Right:
-                td = DirectionType.Left;
+                oppositeDirection = DirectionType.Left;
                 break;
         }
 
         addMesh (startPos);
 
-        HideButtonDirection (startPos, td);
+        HideButtonDirection (startPos, oppositeDirection);
         InitBorderWall (startPos);
     }
 
