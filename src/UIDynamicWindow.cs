@@ -149,18 +149,18 @@ public class UIDynamicWindow : HWindowBase {
         }
         else if (meta.meta_key.Contains("choice"))
         {
-            UIDynamicChoice dynamic = GameObject.Instantiate(Resources.Load("UI/DynamicChoice") as GameObject).GetComponent<UIDynamicChoice>();
-            dynamic.transform.SetParent(root);
-            RectTransform rect = dynamic.GetComponent<RectTransform>();
+            UIDynamicChoice dynamicChoice = GameObject.Instantiate(Resources.Load("UI/DynamicChoice") as GameObject).GetComponent<UIDynamicChoice>();
+            dynamicChoice.transform.SetParent(root);
+            RectTransform rect = dynamicChoice.GetComponent<RectTransform>();
             rect.localPosition = Vector3.zero;
             rect.localScale = Vector3.one;
             List<MetaValue> values = TableFileReader.Instance.GetCurrentAnalystd().Convert2List(typeof(List<MetaValue>), meta.meta_value) as List<MetaValue>;
             for (int i = 0; i < values.Count; i++) {
-                dynamic.PutValue(values[i].tag, float.Parse(values[i].value));
+                dynamicChoice.PutValue(values[i].tag, float.Parse(values[i].value));
             }
-            dynamic.SetTag(meta.meta_value2);
-            dynamic.itemTag = meta.meta_key;
-            uidynamicBases.Add(dynamic);
+            dynamicChoice.SetTag(meta.meta_value2);
+            dynamicChoice.itemTag = meta.meta_key;
+            uidynamicBases.Add(dynamicChoice);
         }
         else if (meta.meta_key.Contains("scrollbar")) {
             UIDynamicScrollbar uds = GameObject.Instantiate(Resources.Load("UI/DynamicScrollBar") as GameObject).GetComponent<UIDynamicScrollbar>();
