@@ -788,9 +788,7 @@ public class EditMesh : MonoBehaviour {
             if (id != "endpoint" && id != "Point" && id != "") {
                 GameObject gb =
                     Instantiate (
-                        (
-                            AssetManager.Instance.LoadGameObject (id) as GameObject
-                        )
+                        AssetManager.Instance.LoadGameObject (id)
                     );
                 SceneItemBase sceneItem = gb.GetComponent<SceneItemBase> ();
                 sceneItem.HoldOn ();
@@ -839,9 +837,7 @@ public class EditMesh : MonoBehaviour {
             if(!finds.Contains(list[i])){
                 list[i].number = ++ count;
 
-                SceneItemBase e = list[i];
-                e.number = list[i].number;
-                finds.Add(e);
+                finds.Add(list[i]);
             }
         }
     }
@@ -992,36 +988,36 @@ public class EditMesh : MonoBehaviour {
         }
     }
 
-    public void EnlargeMesh (Position2 direction, SpriteButton sbutton = null) {
+    public void EnlargeMesh (Position2 startPos, SpriteButton sbutton = null) {
 
         if (sbutton == null) {
             sbutton =
-                allSpriteButtons[direction.x + "" + direction.y];
+                allSpriteButtons[startPos.x + "" + startPos.y];
         }
 
         sbutton.Hide ();
 
-        DirectionType td = DirectionType.Down;
+        DirectionType oppositeDirection = DirectionType.Down;
 
         switch (sbutton.direction) {
             case DirectionType.Down:
-                td = DirectionType.Up;
+                oppositeDirection = DirectionType.Up;
                 break;
             case DirectionType.Up:
-                td = DirectionType.Down;
+                oppositeDirection = DirectionType.Down;
                 break;
             case DirectionType.Left:
-                td = DirectionType.Right;
+                oppositeDirection = DirectionType.Right;
                 break;
             case DirectionType.Right:
-                td = DirectionType.Left;
+                oppositeDirection = DirectionType.Left;
                 break;
         }
 
-        addMesh (direction);
+        addMesh (startPos);
 
-        HideButtonDirection (direction, td);
-        InitBorderWall (direction);
+        HideButtonDirection (startPos, oppositeDirection);
+        InitBorderWall (startPos);
     }
 
     //add Mesh
@@ -1072,31 +1068,31 @@ public class EditMesh : MonoBehaviour {
             var dX = GetMeshHorizonRange ();
             if (dX.y - dX.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (-1, 0) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
-                obj.transform.Rotate (Vector3.back, 180);
-                obj.transform.SetParent (meshRoot.transform);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
+                buttonObject.transform.Rotate (Vector3.back, 180);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Left, spriteComponent);
+                    DirectionType.Left, spriteButton);
 
             } else {
                 if (meshIndex.x > dX.x) {
                     var next = startPos + new Position2 (-1, 0) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
-                    obj.transform.Rotate (Vector3.back, 180);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x - 1, startPos.y + y / 2, -1);
+                    buttonObject.transform.Rotate (Vector3.back, 180);
 
-                    obj.transform.SetParent (meshRoot.transform);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Left, spriteComponent);
+                        DirectionType.Left, spriteButton);
                 }
             }
         }
@@ -1106,28 +1102,28 @@ public class EditMesh : MonoBehaviour {
             var dX = GetMeshHorizonRange ();
             if (dX.y - dX.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (1, 0) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
-                obj.transform.SetParent (meshRoot.transform);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Right, spriteComponent);
+                    DirectionType.Right, spriteButton);
 
             } else {
                 if (meshIndex.x < dX.y) {
                     var next = startPos + new Position2 (1, 0) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
-                    obj.transform.SetParent (meshRoot.transform);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x + x, startPos.y + y / 2, -1);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Right, spriteComponent);
+                        DirectionType.Right, spriteButton);
                 }
             }
         }
@@ -1137,30 +1133,30 @@ public class EditMesh : MonoBehaviour {
             var dY = GetMeshVerticalRange ();
             if (dY.y - dY.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (0, 1) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
-                obj.transform.Rotate (Vector3.back, 270);
-                obj.transform.SetParent (meshRoot.transform);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
+                buttonObject.transform.Rotate (Vector3.back, 270);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Up, spriteComponent);
+                    DirectionType.Up, spriteButton);
 
             } else {
                 if (meshIndex.y < dY.y) {
                     var next = startPos + new Position2 (0, 1) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
-                    obj.transform.Rotate (Vector3.back, 270);
-                    obj.transform.SetParent (meshRoot.transform);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y + y, -1);
+                    buttonObject.transform.Rotate (Vector3.back, 270);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Up, spriteComponent);
+                        DirectionType.Up, spriteButton);
                 }
             }
         }
@@ -1170,30 +1166,30 @@ public class EditMesh : MonoBehaviour {
             var dY = GetMeshVerticalRange ();
             if (dY.y - dY.x < screenSclae - 1 || enlargeType == EditEnlargeType.Free) { //如果当前的范围内屏幕已找到最大,或者装弹
                 var next = startPos + new Position2 (0, -1) * new Position2 (x, y);
-                var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                var spriteComponent = obj.GetComponent<SpriteButton> ();
-                spriteComponent.SetNextPos (next);
-                obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
-                obj.transform.Rotate (Vector3.back, 90);
+                var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                spriteButton.SetNextPos (next);
+                buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
+                buttonObject.transform.Rotate (Vector3.back, 90);
 
-                obj.transform.SetParent (meshRoot.transform);
+                buttonObject.transform.SetParent (meshRoot.transform);
 
                 AddButtonDirection (
                     startPos.x + "" + startPos.y,
-                    DirectionType.Down, spriteComponent);
+                    DirectionType.Down, spriteButton);
             } else {
                 if (meshIndex.y > dY.x) {
                     var next = startPos + new Position2 (0, -1) * new Position2 (x, y);
-                    var obj = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
-                    var spriteComponent = obj.GetComponent<SpriteButton> ();
-                    spriteComponent.SetNextPos (next);
-                    obj.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
-                    obj.transform.Rotate (Vector3.back, 90);
-                    obj.transform.SetParent (meshRoot.transform);
+                    var buttonObject = GameObject.Instantiate (Resources.Load ("EnlargeButton") as GameObject);
+                    var spriteButton = buttonObject.GetComponent<SpriteButton> ();
+                    spriteButton.SetNextPos (next);
+                    buttonObject.transform.position = new Vector3 (startPos.x + x / 2, startPos.y - 1, -1);
+                    buttonObject.transform.Rotate (Vector3.back, 90);
+                    buttonObject.transform.SetParent (meshRoot.transform);
 
                     AddButtonDirection (
                         startPos.x + "" + startPos.y,
-                        DirectionType.Down, spriteComponent);
+                        DirectionType.Down, spriteButton);
                 }
             }
         }
@@ -1290,18 +1286,17 @@ public class EditMesh : MonoBehaviour {
             key.y = (((int) ((pos.y - y) + 1)) / y);
             key.y = key.y * y;
         }
-        string s = key.x + "" + key.y;
         return key;
     }
 
     public int GetItemCount (string id) {
-        int num = 0;
+        int count = 0;
         var list = currentSceneInfo.Values.ToList().FindAll((v1) =>{return v1.ID == id;});
         
         if (list != null) {
-            num = list.Count;
+            count = list.Count;
         }
-        return num;
+        return count;
     }
 
     public List<SceneItemBase> FindAsSameItem2ID (string id) {

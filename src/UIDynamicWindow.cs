@@ -40,14 +40,14 @@ public class UIDynamicWindow : HWindowBase {
         uidynamicBases.Clear();
         currentItems.Clear();
     }
-    public void ShowDynamicWindow(List<SceneItemBase> item) {
+    public void ShowDynamicWindow(List<SceneItemBase> items) {
         Display();
         ClearWindow();
-        if (item == null || item.Count == 0) {
+        if (items == null || items.Count == 0) {
             Shut();
             return;
         }
-        string key = item[0].ID;
+        string key = items[0].ID;
         List<SceneItemMeta> metas = itemMetas.FindAll((v1) => v1.item_id == key);
         for (int i = 0; i < metas.Count; i++)
         {
@@ -59,8 +59,8 @@ public class UIDynamicWindow : HWindowBase {
         RectTransform rect = root.GetComponent<RectTransform>();
         rect.sizeDelta = new Vector2(rect.sizeDelta.x, size * rows);
 
-        SceneItemBase[] tmp = new SceneItemBase[item.Count];
-        item.CopyTo(tmp);
+        SceneItemBase[] tmp = new SceneItemBase[items.Count];
+        items.CopyTo(tmp);
         currentItems = tmp.ToList<SceneItemBase>();
         List<MetaValue> mvalues = currentItems[0].sceneItemInfos.metas;
         if (mvalues != null)
@@ -149,18 +149,18 @@ public class UIDynamicWindow : HWindowBase {
         }
         else if (meta.meta_key.Contains("choice"))
         {
-            UIDynamicChoice dynamic = GameObject.Instantiate(Resources.Load("UI/DynamicChoice") as GameObject).GetComponent<UIDynamicChoice>();
-            dynamic.transform.SetParent(root);
-            RectTransform rect = dynamic.GetComponent<RectTransform>();
+            UIDynamicChoice dynamicChoice = GameObject.Instantiate(Resources.Load("UI/DynamicChoice") as GameObject).GetComponent<UIDynamicChoice>();
+            dynamicChoice.transform.SetParent(root);
+            RectTransform rect = dynamicChoice.GetComponent<RectTransform>();
             rect.localPosition = Vector3.zero;
             rect.localScale = Vector3.one;
             List<MetaValue> values = TableFileReader.Instance.GetCurrentAnalystd().Convert2List(typeof(List<MetaValue>), meta.meta_value) as List<MetaValue>;
             for (int i = 0; i < values.Count; i++) {
-                dynamic.PutValue(values[i].tag, float.Parse(values[i].value));
+                dynamicChoice.PutValue(values[i].tag, float.Parse(values[i].value));
             }
-            dynamic.SetTag(meta.meta_value2);
-            dynamic.itemTag = meta.meta_key;
-            uidynamicBases.Add(dynamic);
+            dynamicChoice.SetTag(meta.meta_value2);
+            dynamicChoice.itemTag = meta.meta_key;
+            uidynamicBases.Add(dynamicChoice);
         }
         else if (meta.meta_key.Contains("scrollbar")) {
             UIDynamicScrollbar uds = GameObject.Instantiate(Resources.Load("UI/DynamicScrollBar") as GameObject).GetComponent<UIDynamicScrollbar>();
