@@ -141,7 +141,7 @@ public class UIAnimation : MonoBehaviour
 
     private void ExecuteCoroutine(int mode)
     {
-        float delta = Time.time;
+        float startTime = Time.time;
         if (delayTime > 0)
             Resume(mode);
         StartCoroutine(HTimer.Timing(delayTime, () =>
@@ -149,7 +149,7 @@ public class UIAnimation : MonoBehaviour
             StartCoroutine(HTimer.InTimingPa(time, (t) =>
             {
                 if (onPlayEvent != null)
-                    onPlayEvent(t, delta);
+                    onPlayEvent(t, startTime);
             }, () =>
             {
                 if (onPlayEnd != null)
@@ -170,7 +170,7 @@ public class UIAnimation : MonoBehaviour
             else
             {
                 targetRect.anchoredPosition3D = originPos;
-                onPlayEvent = (t, delta) =>
+                onPlayEvent = (t, startTime) =>
                 {
                     if (!isCurve)
                         targetRect.anchoredPosition3D = Vector2.Lerp(originPos, finalPos, t / time);
@@ -201,7 +201,7 @@ public class UIAnimation : MonoBehaviour
                 else
                 {
                     targetRect.anchoredPosition3D = finalPos;
-                    onPlayEvent = (t, delta) =>
+                    onPlayEvent = (t, startTime) =>
                     {
                         if (!isCurve)
                             targetRect.anchoredPosition3D = Vector2.Lerp(finalPos, originPos, t / time);
@@ -231,7 +231,7 @@ public class UIAnimation : MonoBehaviour
             else
             {
                 targetRect.localScale = originSize;
-                onPlayEvent = (t, delta) =>
+                onPlayEvent = (t, startTime) =>
                 {
                     if (!isCurve)
                         targetRect.localScale = Vector2.Lerp(originSize, finalSize, t / time);
@@ -261,7 +261,7 @@ public class UIAnimation : MonoBehaviour
                 }
                 else
                 {
-                    onPlayEvent = (t, delta) =>
+                    onPlayEvent = (t, startTime) =>
                     {
                         if (!isCurve)
                             targetRect.localScale = Vector2.Lerp(finalSize, originSize, t / time);
@@ -296,7 +296,7 @@ public class UIAnimation : MonoBehaviour
             }
             else
             {
-                onPlayEvent = (t, delta) =>
+                onPlayEvent = (t, startTime) =>
                 {
                     if (!isCurve)
                         canvasGroup.alpha = Mathf.Lerp(targetAplha, 1, t / time);
@@ -321,7 +321,7 @@ public class UIAnimation : MonoBehaviour
             }
             else
             {
-                onPlayEvent = (t, delta) =>
+                onPlayEvent = (t, startTime) =>
                 {
                     if (!isCurve)
                         canvasGroup.alpha = Mathf.Lerp(1, targetAplha, t / time);
