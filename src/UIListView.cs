@@ -139,11 +139,11 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
     {
         if (direction == ArrayDirection.Vertical)
         {
-            scrollRect.verticalNormalizedPosition = (float)index / (float)items.Count;
+            scrollRect.verticalNormalizedPosition = (float)index / items.Count;
         }
         else
         {
-            scrollRect.horizontalNormalizedPosition = (float)index / (float)items.Count;
+            scrollRect.horizontalNormalizedPosition = (float)index / items.Count;
         }
     }
 
@@ -185,7 +185,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
         }
         else
         {
-            goItem = Instantiate(listItem) as GameObject;
+            goItem = Instantiate(listItem);
             t = goItem.GetComponent<T>();
         }
         if (t is OnScrollChangeListener)
@@ -243,7 +243,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
         }
         else
         {
-            item = Instantiate(listItem) as GameObject;
+            item = Instantiate(listItem);
         }
         if (item.layer != LayerMask.NameToLayer("UI"))
         {
@@ -343,7 +343,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
             if (contentRect.sizeDelta.y < (rectLenth * (cellSize.y + grid.spacing.y)))
             {
                 contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, rectLenth * (cellSize.y + grid.spacing.y));
-                contentRect.anchoredPosition += (float)sort * new Vector2(0, cellSize.y);
+                contentRect.anchoredPosition += sort * new Vector2(0, cellSize.y);
             }
         }
         else
@@ -355,7 +355,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
             if (contentRect.sizeDelta.y < (rectLenth * (cellSize.y + vlGroup.spacing)))
             {
                 contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, rectLenth * (cellSize.y + vlGroup.spacing));
-                contentRect.anchoredPosition += (float)sort * new Vector2(0, cellSize.y);
+                contentRect.anchoredPosition += sort * new Vector2(0, cellSize.y);
             }
         }
     }
@@ -370,7 +370,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
             if (contentRect.sizeDelta.y < contentHeight)
             {
                 contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, contentHeight);
-                contentRect.anchoredPosition += (float)sort * new Vector2(0, height + vlGroup.spacing);
+                contentRect.anchoredPosition += sort * new Vector2(0, height + vlGroup.spacing);
             }
         }
     }
@@ -391,7 +391,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
                 if (contentRect.sizeDelta.y < contentHeight)
                 {
                     contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, contentHeight);
-                    contentRect.anchoredPosition += (float)sort * new Vector2(0, itemHeight);//itemHeight已含间距
+                    contentRect.anchoredPosition += sort * new Vector2(0, itemHeight);//itemHeight已含间距
                 }
             }
         }
@@ -409,7 +409,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
     public void AlignHorizontal(float width, int sort = -1)
     {
         contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x + width, contentRect.sizeDelta.y);
-        contentRect.anchoredPosition += (float)sort * new Vector2(width, 0);
+        contentRect.anchoredPosition += sort * new Vector2(width, 0);
     }
 
     void HorizontalArray(int sort)
@@ -423,7 +423,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
             if (contentRect.sizeDelta.x < (rectLenth * (cellSize.x + grid.spacing.x)))
             {
                 contentRect.sizeDelta = new Vector2(rectLenth * (cellSize.x + grid.spacing.x), contentRect.sizeDelta.y);
-                contentRect.anchoredPosition += (float)sort * new Vector2(cellSize.x, 0);
+                contentRect.anchoredPosition += sort * new Vector2(cellSize.x, 0);
             }
         }
         else
@@ -435,7 +435,7 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
             if (contentRect.sizeDelta.x < (rectLenth * (cellSize.x + vlGroup.spacing)))
             {
                 contentRect.sizeDelta = new Vector2(rectLenth * (cellSize.x + vlGroup.spacing), contentRect.sizeDelta.y);
-                contentRect.anchoredPosition += (float)sort * new Vector2(cellSize.x, 0);
+                contentRect.anchoredPosition += sort * new Vector2(cellSize.x, 0);
             }
         }
     }
