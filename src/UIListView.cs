@@ -428,13 +428,13 @@ public class UIListView : MonoBehaviour, IDragHandler ,IEndDragHandler,IBeginDra
         }
         else
         {
-            HorizontalLayoutGroup vlGroup = contentRect.GetComponent<HorizontalLayoutGroup>();
+            HorizontalLayoutGroup hlGroup = contentRect.GetComponent<HorizontalLayoutGroup>();
             Vector2 cellSize = listItem.GetComponent<RectTransform>().sizeDelta;
             //for padding
             int rectLenth = 1 + (items.Count - 1) / (ArrayCount);
-            if (contentRect.sizeDelta.x < (rectLenth * (cellSize.x + vlGroup.spacing)))
+            if (contentRect.sizeDelta.x < (rectLenth * (cellSize.x + hlGroup.spacing)))
             {
-                contentRect.sizeDelta = new Vector2(rectLenth * (cellSize.x + vlGroup.spacing), contentRect.sizeDelta.y);
+                contentRect.sizeDelta = new Vector2(rectLenth * (cellSize.x + hlGroup.spacing), contentRect.sizeDelta.y);
                 contentRect.anchoredPosition += sort * new Vector2(cellSize.x, 0);
             }
         }
