@@ -29,8 +29,8 @@ public class UIPanel : HUIWidget
         base.Start();
 
         //init
-        HWindowBase windows = GetComponentInParent<HWindowBase>();
-        windowParent = windows;
+        HWindowBase window = GetComponentInParent<HWindowBase>();
+        windowParent = window;
         panelExtension = GetComponent<UIPanelExtension>();
 
         if (panelExtension != null)
@@ -40,7 +40,7 @@ public class UIPanel : HUIWidget
         }
 
         OnCreate();
-        windows.AddPanel(name, this);
+        window.AddPanel(name, this);
 
         InitDisplay();
 
@@ -57,9 +57,9 @@ public class UIPanel : HUIWidget
         List<UIAnimation> animations = GetComponentsInChildren<UIAnimation>().ToList();
 
         //throw not independence animations
-        animationPlayer.InitAnimations(animations.FindAll((v1) =>
+        animationPlayer.InitAnimations(animations.FindAll((animation) =>
         {
-            return !v1.independence;
+            return !animation.independence;
         }));
 
         return animationPlayer;
