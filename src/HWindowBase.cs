@@ -247,8 +247,7 @@ public class HWindowBase : MonoBehaviour, IUISubject, IWindow
     [System.Obsolete("推荐使用GetChildPanelExtension")]
     public T GetChildPanel<T>()
     {
-        System.Type type = typeof(T);
-        return (T)((System.Object)childPanel[type.Name]);
+        return (T)(object)childPanel[typeof(T).Name];
     }
     /// <summary>
     /// 获取子项,利用扩展解决申明对象
@@ -257,7 +256,7 @@ public class HWindowBase : MonoBehaviour, IUISubject, IWindow
     /// <returns></returns>
     public T GetChildPanelExtension<T>()
     {
-        return childPanel.Values.ToList().Find(v1 => v1.GetComponent<T>() != null).GetComponent<T>();
+        return childPanel.Values.ToList().Find(panel => panel.GetComponent<T>() != null).GetComponent<T>();
     }
 
     protected virtual void Awake()
