@@ -55,9 +55,9 @@ public class HUIToggle : Toggle
     {
         base.OnDeselect(eventData);
     }
-    public void SetClickEvent(Action<HUIToggle> onSelect)
+    public void SetClickEvent(Action<HUIToggle> onClick)
     {
-        this.onToggleClick = onSelect;
+        this.onToggleClick = onClick;
     }
     public void SetSelectEvent(Action<HUIToggle> onSelect)
     {
