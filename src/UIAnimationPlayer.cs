@@ -39,15 +39,15 @@ public class UIAnimationPlayer
 
     private float GetFullTimeLength(int index)
     {
-        float f = 0;
+        float length = 0;
         if (animations[index].playMode == UIAnimation.PlayMode.PingPong)
         {
-            f = animations[index].time * 2;
+            length = animations[index].time * 2;
         }
         else
         {
-            f = animations[index].time;
+            length = animations[index].time;
         }
-        return f;
+        return length;
     }
 }
