@@ -14,15 +14,15 @@ public static class Program
     {
         // The game-server stand-in, keeping what it is sent beside the game's saved data, on the loopback port of the last
         // start when it is free (the level addresses the game keeps name it), else on a free one.
-        string state = Path.Combine(Application.persistentDataPath, "GameServer.json");
+        string stateFile = Path.Combine(Application.persistentDataPath, "GameServer.json");
         GameServer server;
         try
         {
-            server = new GameServer(new Uri(PlayerPrefs.GetString(HttpUrls.ServerSetting, "http://127.0.0.1:0/")).Port, null, state);
+            server = new GameServer(new Uri(PlayerPrefs.GetString(HttpUrls.ServerSetting, "http://127.0.0.1:0/")).Port, null, stateFile);
         }
         catch (HttpListenerException)
         {
-            server = new GameServer(0, null, state);
+            server = new GameServer(0, null, stateFile);
         }
         PlayerPrefs.SetString(HttpUrls.ServerSetting, server.Url);
         SceneTable.Register();
