@@ -167,7 +167,7 @@ namespace UnityEngine
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(m => m.Name == name && !m.IsGenericMethodDefinition)
                     .OrderBy(m => m.GetParameters().Length == argCount ? 0 : 1)
-                    .FirstOrDefault(m => m.GetParameters().Length <= argCount || m.GetParameters().Length == argCount);
+                    .FirstOrDefault(m => m.GetParameters().Length <= argCount);
             }
             methods[key] = found;
             return found;
