@@ -193,8 +193,7 @@ public class BrickItem : SceneItemBase
             {
                 return;
             }
-            Vector3 a = CameraController.Instacne.character.transform.position;
-            Vector2 position = a;
+            Vector2 position = CameraController.Instacne.character.transform.position;
             SceneItemBase nearSceneItemBase = EditMesh.Instance.GetSceneItemOne(new Vector2(Mathf.Round(position.x), Mathf.Round(position.y)));
 
             if (nearSceneItemBase == null || nearSceneItemBase.ID != ID)
@@ -252,7 +251,7 @@ public class BrickItem : SceneItemBase
         {
             if (cacheNear[i] != null && !cacheHidePos.Contains(cacheNear[i].mScenePos) && cacheNear[i].ID == ID)
             {
-                BrickItem brickItem = (cacheNear[i] as BrickItem);
+                BrickItem brickItem = cacheNear[i] as BrickItem;
                 brickItem.hideTag = hideTag;
                 if (brickItem.BrickItemType == BrickItemType.Hide && !brickItem.isHideState)
                 {

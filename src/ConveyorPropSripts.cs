@@ -114,7 +114,7 @@ public class ConveyorPropSripts : ReceiverItemBase
     {
         direction = num;
         Debug.Log(direction);
-        hSkeletonAnimation.FlipX = direction == 1 ? true : false;
+        hSkeletonAnimation.FlipX = direction == 1;
     }
     public override void HoldOff()
     {

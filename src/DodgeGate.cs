@@ -84,7 +84,7 @@ public class DodgeGate : TwinItem
         MeshItem meshItem = UIEditController.Instance.editMesh.FindMeshItem(twinPos);
         if (meshItem != null && meshItem.status == MeshItemStatus.Free)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(AssetManager.Instance.LoadGameObject("1002"));
+            GameObject go = GameObject.Instantiate(AssetManager.Instance.LoadGameObject("1002"));
             TwinItem twinItem = go.GetComponent<TwinItem>();
             twinItem.number = number;
             this.otherTwinItem = twinItem;

@@ -9,7 +9,7 @@ public class DodgeGateDoorOne : DodgeGate
         MeshItem meshItem = UIEditController.Instance.editMesh.FindMeshItem(twinPos);
         if (meshItem != null && meshItem.status == MeshItemStatus.Free)
         {
-            GameObject go = (GameObject)GameObject.Instantiate(Resources.Load("1020") as GameObject);
+            GameObject go = GameObject.Instantiate(Resources.Load("1020") as GameObject);
             TwinItem twinItem = go.GetComponent<TwinItem>();
             twinItem.number = number;
             this.otherTwinItem = twinItem;

@@ -140,7 +140,7 @@ public class PortalItem : TwinItem
             number = c;
             otherTwinItem = twinItem;
             twinItem.otherTwinItem = this;
-            sceneItemBase.SetPos((Vector2) originPos);
+            sceneItemBase.SetPos(originPos);
             sceneItemBase.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(ID);
             UIEditController.Instance.editMesh.PutSceneItem(sceneItemBase);
             PutItemMeta(metaKey, originPos.x + "-" + originPos.y);
@@ -155,8 +155,7 @@ public class PortalItem : TwinItem
 
     public override int UpdateCount()
     {
-        int c = (base.UpdateCount() - 1) / 2 + 1;
-        number = c;
-        return c;
+        number = (base.UpdateCount() - 1) / 2 + 1;
+        return number;
     }
 }

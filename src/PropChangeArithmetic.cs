@@ -85,8 +85,7 @@ public class PropChangeArithmetic : SceneItemBase
                 {
                     if (one.ID == ID)
                     {
-                        var x1 = one as PropChangeArithmetic;
-                        x1.PropsTraverse();
+                        (one as PropChangeArithmetic).PropsTraverse();
                        
                     }
 
@@ -302,7 +301,7 @@ public class PropChangeArithmetic : SceneItemBase
                 {
                     if (one.ID == ID)
                     {
-                        var up = (one).GetComponent<PropChangeArithmetic>();
+                        var up = one.GetComponent<PropChangeArithmetic>();
                         if (up.verticalGrassPieceColorType == VerticalGrassPieceType.None || up.verticalGrassPieceColorType == VerticalGrassPieceType.DownmostStump)
                         {
                             switch (up.grassPieceColorType)

@@ -76,8 +76,7 @@ public class TwinItem : SceneItemBase
 
     public virtual int UpdateCount()
     {
-        int num = UIEditController.Instance.editMesh.GetItemCount(ID);
-        number = num;
-        return num;
+        number = UIEditController.Instance.editMesh.GetItemCount(ID);
+        return number;
     }
 }

@@ -213,7 +213,7 @@ public class WhirligigProp : ReceiverItemBase
         centralPoint = AssetManager.Instance.LoadGameObject("CentralPoint", "CentralPoint");
         for (int i = 0; i < plankCount; i++)
         {
-            GameObject instantiate = (GameObject)Instantiate(centralPoint);
+            GameObject instantiate = Instantiate(centralPoint);
             instantiate.transform.SetParent(root);
             instantiate.transform.localPosition = Vector3.up * cordSize;
             Transform plankTransform1 = instantiate.transform.GetComponent<LuaUIItem>().GetItem("1").transform;
@@ -311,7 +311,7 @@ public class WhirligigProp : ReceiverItemBase
 
         for (int i = 0; i < gameObjectsProp.Count; i++)
         {
-            Destroy((gameObjectsProp[i]));
+            Destroy(gameObjectsProp[i]);
         }
         gameObjectsProp.Clear();
         lineRenderer.Clear();
