@@ -135,8 +135,8 @@ public class BalanceBeamItem : SceneItemBase
     public override void HoldOn()
     {
         base.HoldOn();
-        balanceBoardLeft.transform.localPosition = new Vector3(-1.5f, -0.9f);
-        balanceBoardRight.transform.localPosition = new Vector3(1.5f, -0.9f);
+        balanceBoardLeft.transform.localPosition = leftPos;
+        balanceBoardRight.transform.localPosition = rightPos;
     }
 
     public override void OnCreate()

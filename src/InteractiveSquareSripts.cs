@@ -40,7 +40,7 @@ public class InteractiveSquareSripts : ReceiverItemBase
         base.SwitchOFF();
         selfcollider.enabled = true;
         transform.GetComponentInChildren<Collider2D>().enabled = true;
-        transform.GetComponentInChildren<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+        transform.GetComponentInChildren<SpriteRenderer>().color = Color.white;
         selfcollider.gameObject.layer = 8;
         transform.GetChild(0).gameObject.layer = 8;
     }
