@@ -184,7 +184,7 @@ public class BrickItem : SceneItemBase
         }
 
     }
-    private void PlayerExit(GameObject gameObject)
+    private void PlayerExit(GameObject player)
     {
         if (this.BrickItemType == BrickItemType.Hide)//角色离开
         {
@@ -361,18 +361,18 @@ public class BrickItem : SceneItemBase
     public override void DestroyItem()
     {
         base.DestroyItem();
-        SceneItemBase top = EditMesh.Instance.GetSceneItemOne(mScenePos + Vector2.down);
-        if (top != null && top.ID == ID)
+        SceneItemBase down = EditMesh.Instance.GetSceneItemOne(mScenePos + Vector2.down);
+        if (down != null && down.ID == ID)
         {
-            (top as BrickItem).SetSpriteById("0");
+            (down as BrickItem).SetSpriteById("0");
         }
     }
     private void OnLeavelMesh(Vector2 lastPos)
     {
-        SceneItemBase top = EditMesh.Instance.GetSceneItemOne(lastPos + Vector2.down);
-        if (top != null && SceneEditController.status != EditStatus.Edit && top.ID == ID)
+        SceneItemBase down = EditMesh.Instance.GetSceneItemOne(lastPos + Vector2.down);
+        if (down != null && SceneEditController.status != EditStatus.Edit && down.ID == ID)
         {
-            (top as BrickItem).SetSpriteById("0");
+            (down as BrickItem).SetSpriteById("0");
         }
     }
 }

@@ -413,13 +413,13 @@ public class DesertBrickArithmentic : SceneItemBase
     #region 设定图层
     public void PropHierarchy()
     {
-        float numA = -mScenePos.x;
-        float numB = mScenePos.y;
-        float numC = numA + numB - 200f;
+        float x = -mScenePos.x;
+        float y = mScenePos.y;
+        float order = x + y - 200f;
 
         if (spriteRenderer != null)
         {
-            spriteRenderer.sortingOrder = int.Parse(numC.ToString());
+            spriteRenderer.sortingOrder = int.Parse(order.ToString());
         }
     }
     #endregion
@@ -838,13 +838,13 @@ public class GrassPieceArithmetic : SceneItemBase
     #region 设定图层
     public void PropHierarchy()
     {
-        float numA = -mScenePos.x;
-        float numB = mScenePos.y;
-        float numC = numA + numB - 200f;
+        float x = -mScenePos.x;
+        float y = mScenePos.y;
+        float order = x + y - 200f;
 
         if (spriteRenderer != null)
         {
-            spriteRenderer.sortingOrder = int.Parse(numC.ToString());
+            spriteRenderer.sortingOrder = int.Parse(order.ToString());
         }
     }
     #endregion

@@ -179,17 +179,17 @@ public class PropChangeArithmetic : SceneItemBase
     /// </summary>
     public void GrassPieceORVerticalGrassPiece(Vector2 vector)
     {
-        var x = EditMesh.Instance.GetSceneItemOne(mScenePos + vector).GetComponent<PropChangeArithmetic>().verticalGrassPieceColorType;
+        var type = EditMesh.Instance.GetSceneItemOne(mScenePos + vector).GetComponent<PropChangeArithmetic>().verticalGrassPieceColorType;
 
-        if (x != VerticalGrassPieceType.None)
+        if (type != VerticalGrassPieceType.None)
         {
-            if (x == VerticalGrassPieceType.DownmostStump)
+            if (type == VerticalGrassPieceType.DownmostStump)
             {
                 if (vector == Vector2.down)
                 {
                     spriteRenderer.sprite = spriteInit;
                     grassPieceColorType = GrassPieceColorType.Init;
-                    x = VerticalGrassPieceType.None;
+                    type = VerticalGrassPieceType.None;
                     return;
                 }
             }
@@ -383,11 +383,11 @@ public class PropChangeArithmetic : SceneItemBase
     {
         float x = -mScenePos.x;
         float y = mScenePos.y;
-        float position = (x + y) - 200;
+        float order = (x + y) - 200;
 
             if (spriteRenderer != null)
             {
-                spriteRenderer.sortingOrder = int.Parse(position.ToString());           
+                spriteRenderer.sortingOrder = int.Parse(order.ToString());           
             }
         
       
