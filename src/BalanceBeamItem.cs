@@ -47,7 +47,7 @@ public class BalanceBeamItem : SceneItemBase
         });
     }
 
-    private void CollisonEvent(GameObject g, int number, Transform tre)
+    private void CollisonEvent(GameObject g, int number, Transform board)
     {
         if (g.GetComponent<Rigidbody2D>() != null)
         {
@@ -56,11 +56,11 @@ public class BalanceBeamItem : SceneItemBase
                 case 0:
                     if(g.layer == 12)
                     {
-                        g.transform.SetParent(tre);
+                        g.transform.SetParent(board);
                     }
                     else if (g.layer == 11)
                     {
-                        g.transform.SetParent(tre);
+                        g.transform.SetParent(board);
                     }
                     break;
                 case 1:

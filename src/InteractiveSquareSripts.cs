@@ -28,10 +28,10 @@ public class InteractiveSquareSripts : ReceiverItemBase
     protected override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        MetaValue c = values.Find(v => v.tag == "toggle_transparency");
-        if (c != null)
+        MetaValue transparency = values.Find(v => v.tag == "toggle_transparency");
+        if (transparency != null)
         {
-            transparencyNumber = float.Parse(c.value);
+            transparencyNumber = float.Parse(transparency.value);
             Debug.Log("透明度为：" + transparencyNumber);
         }
     }

@@ -103,12 +103,12 @@ public class MaoQiuItem : SceneItemBase
       ball= AssetManager.Instance.LoadGameObject("Maoqiu", "Maoqiu");
         for (int i = 0; i < mqCount; i++)
         {
-            GameObject gameObject = Instantiate(ball);
-            gameObject.transform.SetParent(root);
-            gameObject.transform.localPosition = Vector3.left * 2;
-            gameObject.transform.localRotation = Quaternion.identity;
-            gameObject.transform.RotateAround(transform.localPosition, Vector3.back, 360 / mqCount * (i + 1));
-            gameObject.GetComponent<SceneItemCollider>()
+            GameObject go = Instantiate(ball);
+            go.transform.SetParent(root);
+            go.transform.localPosition = Vector3.left * 2;
+            go.transform.localRotation = Quaternion.identity;
+            go.transform.RotateAround(transform.localPosition, Vector3.back, 360 / mqCount * (i + 1));
+            go.GetComponent<SceneItemCollider>()
                 .SetCollisonEnterEvent(g =>
                 {
                     if (g.CompareTag("Player"))
@@ -116,8 +116,8 @@ public class MaoQiuItem : SceneItemBase
                         g.GetComponent<CharacterBase>().PlayerDead();
                     }
                 });
-            originPos.Add(gameObject.transform.localPosition);
-            gameObjects.Add(gameObject);
+            originPos.Add(go.transform.localPosition);
+            gameObjects.Add(go);
         }
     }
     public override bool OnDragCreate()

@@ -132,12 +132,12 @@ public class PortalItem : TwinItem
         {
             var selectSceneItems =
                 UIEditController.Instance.editMesh.GetAllSceneItem().FindAll(v1 => v1.ID == ID);
-            int c = selectSceneItems == null ? 1 : selectSceneItems.Count / 2 + 1;
-            GameObject gameObject = GameObject.Instantiate(Resources.Load(ID) as GameObject);
-            SceneItemBase sceneItemBase = gameObject.GetComponent<SceneItemBase>();
+            int count = selectSceneItems == null ? 1 : selectSceneItems.Count / 2 + 1;
+            GameObject go = GameObject.Instantiate(Resources.Load(ID) as GameObject);
+            SceneItemBase sceneItemBase = go.GetComponent<SceneItemBase>();
             TwinItem twinItem = sceneItemBase as TwinItem;
-            twinItem.number = c;
-            number = c;
+            twinItem.number = count;
+            number = count;
             otherTwinItem = twinItem;
             twinItem.otherTwinItem = this;
             sceneItemBase.SetPos(originPos);

@@ -25,13 +25,13 @@ public class SceneItemTower : SceneItemBase
         if (ldireciton == -1)
         {
             // 当前节点是否是箱子，阻挡物或者可撞的阻挡物
-            SceneItemBase item_type2 = EditMesh.Instance.GetSceneItemOne(Vector2.left + mScenePos);
-            if (item_type2 != null)
+            SceneItemBase nextItem = EditMesh.Instance.GetSceneItemOne(Vector2.left + mScenePos);
+            if (nextItem != null)
             {
-                Rigidbody2D rb2d = item_type2.GetComponent<Rigidbody2D>();
+                Rigidbody2D rb2d = nextItem.GetComponent<Rigidbody2D>();
                 if (rb2d == null)
                 {
-                    Collider2D col2d = item_type2.GetComponent<Collider2D>();
+                    Collider2D col2d = nextItem.GetComponent<Collider2D>();
                     if (col2d != null && !col2d.isTrigger)
                     {
                         return;
@@ -41,13 +41,13 @@ public class SceneItemTower : SceneItemBase
         }
         else if (ldireciton == 1)
         {
-            SceneItemBase item_type2 = EditMesh.Instance.GetSceneItemOne(Vector2.right + mScenePos);
-            if (item_type2 != null)
+            SceneItemBase nextItem = EditMesh.Instance.GetSceneItemOne(Vector2.right + mScenePos);
+            if (nextItem != null)
             {
-                Rigidbody2D rb2d = item_type2.GetComponent<Rigidbody2D>();
+                Rigidbody2D rb2d = nextItem.GetComponent<Rigidbody2D>();
                 if (rb2d == null)
                 {
-                    Collider2D col2d = item_type2.GetComponent<Collider2D>();
+                    Collider2D col2d = nextItem.GetComponent<Collider2D>();
                     if (col2d != null && !col2d.isTrigger)
                     {
                         return;
@@ -86,7 +86,7 @@ public class SceneItemTower : SceneItemBase
         {
             return v.tag == "toggle_direction";
         });
-        MetaValue toggle_count = values.Find((v) =>
+        MetaValue slider_count = values.Find((v) =>
         {
             return v.tag == "slider_count";
         });
@@ -96,9 +96,9 @@ public class SceneItemTower : SceneItemBase
             launchDirection = int.Parse(toggle_direction.value);
         }
 
-        if (toggle_count != null)
+        if (slider_count != null)
         {
-            interval = int.Parse(toggle_count.value);
+            interval = int.Parse(slider_count.value);
         }
     }
 

@@ -88,16 +88,16 @@ public class WaterItem : SceneItemBase
     protected override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        var iv = values.Find(v => v.tag == "slider_interval");
-        if (iv != null)
+        var intervalValue = values.Find(v => v.tag == "slider_interval");
+        if (intervalValue != null)
         {
-            interval = float.Parse(iv.value);
+            interval = float.Parse(intervalValue.value);
         }
 
-        var hieg = values.Find(v => v.tag == "slider_height");
-        if (hieg != null)
+        var heightValue = values.Find(v => v.tag == "slider_height");
+        if (heightValue != null)
         {
-            height = float.Parse(hieg.value);
+            height = float.Parse(heightValue.value);
         }
         InitParameter();
     }
@@ -114,15 +114,15 @@ public class WaterItem : SceneItemBase
 
     private void Update()
     {
-        var result = Physics2D.Raycast(transform.position, Vector2.up, height, 256);
-        if (result.point == Vector2.zero)
+        var hit = Physics2D.Raycast(transform.position, Vector2.up, height, 256);
+        if (hit.point == Vector2.zero)
         {
             water.transform.localScale = new Vector3(1, height * 0.49f);
         }
         else
         {
-            if (result.rigidbody == null)
-                water.transform.localScale = new Vector3(1, Vector2.Distance(transform.position, result.point) * 0.49f);
+            if (hit.rigidbody == null)
+                water.transform.localScale = new Vector3(1, Vector2.Distance(transform.position, hit.point) * 0.49f);
         }
     }
 }

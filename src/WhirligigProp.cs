@@ -213,29 +213,29 @@ public class WhirligigProp : ReceiverItemBase
         centralPoint = AssetManager.Instance.LoadGameObject("CentralPoint", "CentralPoint");
         for (int i = 0; i < plankCount; i++)
         {
-            GameObject instantiate = Instantiate(centralPoint);
-            instantiate.transform.SetParent(root);
-            instantiate.transform.localPosition = Vector3.up * cordSize;
-            Transform plankTransform1 = instantiate.transform.GetComponent<LuaUIItem>().GetItem("1").transform;
-            plankTransform1.localScale = plankSize;
+            GameObject prop = Instantiate(centralPoint);
+            prop.transform.SetParent(root);
+            prop.transform.localPosition = Vector3.up * cordSize;
+            Transform plank = prop.transform.GetComponent<LuaUIItem>().GetItem("1").transform;
+            plank.localScale = plankSize;
 
 
-            plankTransform.Add(plankTransform1);
-            lineRenderer.Add(plankTransform1.GetComponent<LineRenderer>());
-            instantiate.transform.RotateAround(transform.localPosition, Vector3.back, 360 / plankCount * (i + 1));
+            plankTransform.Add(plank);
+            lineRenderer.Add(plank.GetComponent<LineRenderer>());
+            prop.transform.RotateAround(transform.localPosition, Vector3.back, 360 / plankCount * (i + 1));
 
-            SpinningMethod(plankTransform1.GetComponent<SceneItemCollider>(), plankTransform1.GetChild(1).GetComponent<SceneItemCollider>(), plankTransform1.GetChild(2).GetComponent<SceneItemCollider>());
+            SpinningMethod(plank.GetComponent<SceneItemCollider>(), plank.GetChild(1).GetComponent<SceneItemCollider>(), plank.GetChild(2).GetComponent<SceneItemCollider>());
             lineRenderer[i].SetPosition(0, centralPointTransform.position);
             lineRenderer[i].SetPosition(1, plankTransform[i].position);
             if (plankCount == 3)
             {
-                plankTransform1.parent.rotation = Quaternion.Euler(0, 0, instantiate.transform.rotation.z / 2f);
+                plank.parent.rotation = Quaternion.Euler(0, 0, prop.transform.rotation.z / 2f);
             }
             if (plankCount == 4)
             {
-                plankTransform1.parent.rotation = Quaternion.Euler(0, 0, -instantiate.transform.rotation.z);
+                plank.parent.rotation = Quaternion.Euler(0, 0, -prop.transform.rotation.z);
             }
-            gameObjectsProp.Add(instantiate);
+            gameObjectsProp.Add(prop);
         }
     }
     /// <summary>
