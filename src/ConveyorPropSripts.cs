@@ -100,19 +100,19 @@ public class ConveyorPropSripts : ReceiverItemBase
     /// <summary>
     /// 速度
     /// </summary>
-    /// <param name="num"></param>
-    private void KinematicVelocity(float num)
+    /// <param name="velocity"></param>
+    private void KinematicVelocity(float velocity)
     {
-        speed = num;
-        hSkeletonAnimation.GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = num/3;
+        speed = velocity;
+        hSkeletonAnimation.GetComponent<Spine.Unity.SkeletonAnimation>().timeScale = velocity/3;
     }
     /// <summary>
     /// 方向
     /// </summary>
-    /// <param name="num"></param>
-    private void MovingDirection(int num)
+    /// <param name="movingDirection"></param>
+    private void MovingDirection(int movingDirection)
     {
-        direction = num;
+        direction = movingDirection;
         Debug.Log(direction);
         hSkeletonAnimation.FlipX = direction == 1;
     }

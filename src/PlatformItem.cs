@@ -121,10 +121,10 @@ public class PlatformItem : SceneItemBase
         }
     }
 
-    Vector2 GetDirection(float fl)
+    Vector2 GetDirection(float index)
     {
         Vector2 value = Vector2.left;
-        switch ((int) fl)
+        switch ((int) index)
         {
             case 0:
                 value = Vector2.up;

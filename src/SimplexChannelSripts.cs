@@ -141,11 +141,11 @@ dictionary.TryAdd(a.gameObject, a.layer);
     /// <summary>
     /// 方向选择函数
     /// </summary>
-    /// <param name="num">角度</param>
-    private void StopDirection(int num)
+    /// <param name="direction">角度</param>
+    private void StopDirection(int direction)
     {
-        directionNumber = num;
-            switch (num)
+        directionNumber = direction;
+            switch (direction)
         {
             case 0:
                 imageIcon.localEulerAngles = new Vector3(0, 0, 0);

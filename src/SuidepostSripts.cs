@@ -30,11 +30,11 @@ public class SuidepostSripts : SceneItemBase
     /// <summary>
     /// 旋转角度方法
     /// </summary>
-    /// <param name="num">角度</param>
-    private void RotationAngle(float  num)
+    /// <param name="angle">角度</param>
+    private void RotationAngle(float  angle)
     {
-        rotationAngle = num;
-        suidepostTransform.localEulerAngles = new Vector3(0,0,-num);
+        rotationAngle = angle;
+        suidepostTransform.localEulerAngles = new Vector3(0,0,-angle);
     }
 
     /// <summary>

@@ -251,11 +251,11 @@ public class WhirligigProp : ReceiverItemBase
     /// <summary>
     /// 绳子的长度
     /// </summary>
-    /// <param name="num">绳子的长度的序号</param>
-    public void CordSize(int num)
+    /// <param name="size">绳子的长度的序号</param>
+    public void CordSize(int size)
     {
 
-        cordSize = num;
+        cordSize = size;
 
         ClearProp();
         CreateProp();
@@ -264,17 +264,17 @@ public class WhirligigProp : ReceiverItemBase
     /// <summary>
     /// 风车技能的板块大小
     /// </summary>
-    /// <param name="num">板块大小的序号</param>
-    public void PlankSize(int num)
+    /// <param name="index">板块大小的序号</param>
+    public void PlankSize(int index)
     {
 
         for (int i = 0; i < plankCount; i++)
         {
-            if (num == 0)
+            if (index == 0)
             {
                 plankSize = Vector3.one;
             }
-            if (num == 1)
+            if (index == 1)
             {
                 plankSize = new Vector3(2, 1, 1);
             }
