@@ -18,7 +18,7 @@ public class SceneItemCorpseFlower : SceneItemBase,IBombListener
     public HSkeletonAnimation skeletonAnimation;
     CorpseFlowerState corpseFlowerState;
     
-    public CorpseFlowerState CorpseFlowerState1
+    public CorpseFlowerState State
     {
         get
         {
@@ -53,19 +53,19 @@ public class SceneItemCorpseFlower : SceneItemBase,IBombListener
         attackCollider.SetTriggerEnterEvent((g)=> {
             if (g.CompareTag("Player"))
             {
-                if (CorpseFlowerState1 == CorpseFlowerState.Idle ||
-                   CorpseFlowerState1 == CorpseFlowerState.Attack)
+                if (State == CorpseFlowerState.Idle ||
+                   State == CorpseFlowerState.Attack)
                 {
                   
                     g.GetComponent<CharacterBase>().PlayerDead();
                 }
                 Vector2 velocity = CharacterManager.Instance.currentPlayer.mHContoller.Velocity;
              
-                if (CorpseFlowerState1 == CorpseFlowerState.Muddle
+                if (State == CorpseFlowerState.Muddle
                       && velocity.y < 0
                       && velocity.y < velocity.x)
                 {
-                    CorpseFlowerState1 = CorpseFlowerState.Trample1;
+                    State = CorpseFlowerState.Trample1;
                 }
             }
         });
@@ -73,12 +73,12 @@ public class SceneItemCorpseFlower : SceneItemBase,IBombListener
         outlookCollider.SetTriggerStayEvent((g) => {
             if (g.CompareTag("Player"))
             {
-                if (CorpseFlowerState1 == CorpseFlowerState.Idle)
+                if (State == CorpseFlowerState.Idle)
                 {
                     if (g.GetComponent<HCharacterController>().isCrtl)
                     {
-                        CorpseFlowerState1 = CorpseFlowerState.Attack;
-                        StartCoroutine(HTimer.Timing(1.0f, () => { CorpseFlowerState1 = CorpseFlowerState.Idle; }));
+                        State = CorpseFlowerState.Attack;
+                        StartCoroutine(HTimer.Timing(1.0f, () => { State = CorpseFlowerState.Idle; }));
                     }
 
                 }
@@ -92,7 +92,7 @@ public class SceneItemCorpseFlower : SceneItemBase,IBombListener
     public override void HoldOff()
     {
         base.HoldOff();
-        CorpseFlowerState1 = CorpseFlowerState.Idle;
+        State = CorpseFlowerState.Idle;
     }
 
     public override void HoldOn()
@@ -134,17 +134,17 @@ public class SceneItemCorpseFlower : SceneItemBase,IBombListener
     public void OnBombTrigger()
     {
         StopAllCoroutines();
-        CorpseFlowerState1 = CorpseFlowerState.Muddle;
+        State = CorpseFlowerState.Muddle;
         StartCoroutine(HTimer.Timing(2.5f, () => 
         {
-            if (CorpseFlowerState1 == CorpseFlowerState.Trample1)
+            if (State == CorpseFlowerState.Trample1)
             {
-                CorpseFlowerState1 = CorpseFlowerState.Trample2;
+                State = CorpseFlowerState.Trample2;
             }
             StartCoroutine(HTimer.Timing(0.5f, () =>
             {
                 attackCollider.HideCollider();
-                CorpseFlowerState1 = CorpseFlowerState.Idle;
+                State = CorpseFlowerState.Idle;
             }));
         }));
     }

@@ -264,7 +264,7 @@ namespace Game.Tests
             Engine.Wait(1.2f);
             host.Run("click Canvas_Control/btn_skill");
             Assert.False(stone.gameObject.activeSelf, "the girl's bomb breaks the stone");
-            Assert.Equal(SceneItemCorpseFlower.CorpseFlowerState.Muddle, ((SceneItemCorpseFlower)flower).CorpseFlowerState1);
+            Assert.Equal(SceneItemCorpseFlower.CorpseFlowerState.Muddle, ((SceneItemCorpseFlower)flower).State);
             bool Open(SceneItemBase b) => b.GetComponent<Collider2D>().isTrigger && b.gameObject.layer == 0;
             Assert.True(box.position.y < 0.5f && chain.All(Open), "the box set off the chain bomb under it, and that its neighbours " + box.position);
             Engine.Wait(4f);
