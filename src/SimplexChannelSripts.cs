@@ -7,7 +7,7 @@ public class SimplexChannelSripts : SceneItemBase
     private SceneItemCollider simplexChannelTrigger;
     private SceneItemCollider simplexChannelCollison;
     private Collider2D       colliders;
-private Dictionary<GameObject,int> dictionary = new Dictionary<GameObject, int>();
+private Dictionary<GameObject,int> originalLayers = new Dictionary<GameObject, int>();
     private Dictionary<GameObject, int> simplexChannelDictionary = new Dictionary<GameObject, int>();
 
     private int directionNumber;
@@ -63,7 +63,7 @@ private Dictionary<GameObject,int> dictionary = new Dictionary<GameObject, int>(
                         }
                         else
                         {
-dictionary.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer=10;
 
@@ -76,7 +76,7 @@ dictionary.TryAdd(a.gameObject, a.layer);
                         }
                         else
                         {
-dictionary.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
 
@@ -89,7 +89,7 @@ dictionary.TryAdd(a.gameObject, a.layer);
                         }
                         else
                         {
-dictionary.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
                         }
@@ -101,7 +101,7 @@ dictionary.TryAdd(a.gameObject, a.layer);
                         }
                         else
                         {
-dictionary.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a.gameObject, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
                         }
@@ -117,10 +117,10 @@ dictionary.TryAdd(a.gameObject, a.layer);
     {
         simplexChannelTrigger.SetTriggerExitEvent((a) =>
         {
-            if (dictionary.ContainsKey(a))
+            if (originalLayers.ContainsKey(a))
             {
-                 a.layer=dictionary[a];
-                dictionary.Remove(a);
+                 a.layer=originalLayers[a];
+                originalLayers.Remove(a);
             }
         });
     }

@@ -20,7 +20,7 @@ public class WhirligigProp : ReceiverItemBase
 
     public Transform root;
 
-    private Dictionary<GameObject, int> dictionary = new Dictionary<GameObject, int>();
+    private Dictionary<GameObject, int> originalLayers = new Dictionary<GameObject, int>();
 
     private float whirligigPropSpeed = 30;
 
@@ -92,7 +92,7 @@ public class WhirligigProp : ReceiverItemBase
                 }
                 else if (a.transform.position.y < itemCollider.transform.position.y)
                 {
-                    dictionary.Add(a.gameObject, a.layer);
+                    originalLayers.Add(a.gameObject, a.layer);
                     a.layer = 13;
                 }
                 }
@@ -114,7 +114,7 @@ public class WhirligigProp : ReceiverItemBase
                 }
                 else if (a.transform.position.y < itemCollider.transform.position.y)
                 {
-                    dictionary.Add(a.gameObject, a.layer);
+                    originalLayers.Add(a.gameObject, a.layer);
                     a.layer = 13;
                 }
                 }
@@ -135,11 +135,11 @@ public class WhirligigProp : ReceiverItemBase
             if (b.GetComponent<Rigidbody2D>() != null)
             {
                 b.transform.SetParent(null);
-                if (dictionary.ContainsKey(b))
+                if (originalLayers.ContainsKey(b))
                 {
-                    b.layer = dictionary[b];
+                    b.layer = originalLayers[b];
 
-                    dictionary.Remove(b);
+                    originalLayers.Remove(b);
                 }
                 if (itemCollider.transform.parent.childCount == 1)
                 {
