@@ -17,7 +17,7 @@ public class ReceiverItemBase : SceneItemBase, IItemReceiverListener
         set { receiveStatus = value; }
     }
 
-    public void ReceiveMessage(int ReceiveID, bool value)
+    public void ReceiveMessage(int receiveID, bool value)
     {
         Switch(value);
     }

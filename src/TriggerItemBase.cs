@@ -26,9 +26,9 @@ public class TriggerItemBase : SceneItemBase, IItemTriggerListener
     {
         base.UpdateParameter(values);
 
-        var tridID = values.Find(v => v.tag == "select_triggerid");
-        if (tridID != null)
-            TriggerID = int.Parse(tridID.value);
+        var tridValue = values.Find(v => v.tag == "select_triggerid");
+        if (tridValue != null)
+            TriggerID = int.Parse(tridValue.value);
     }
 
     public override void OnCreateEndAll()
