@@ -49,7 +49,7 @@ public class DisappearPlatformItem : SceneItemBase
             m_collider[i].SetActive(false);
         }
         if (!effect.activeSelf)
-        effect.gameObject.SetActive(true);
+        effect.SetActive(true);
        
         AudioManager.Instance.PlayAudioClip(audioClip, mScenePos);
     }
@@ -62,7 +62,7 @@ public class DisappearPlatformItem : SceneItemBase
             m_collider[i].SetActive(true);
         }
         if (effect.activeSelf)
-            effect.gameObject.SetActive(false);
+            effect.SetActive(false);
     }
 
     protected override void UpdateParameter(List<MetaValue> values)

@@ -63,7 +63,7 @@ private Dictionary<GameObject,int> originalLayers = new Dictionary<GameObject, i
                         }
                         else
                         {
-originalLayers.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer=10;
 
@@ -76,7 +76,7 @@ originalLayers.TryAdd(a.gameObject, a.layer);
                         }
                         else
                         {
-originalLayers.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
 
@@ -89,7 +89,7 @@ originalLayers.TryAdd(a.gameObject, a.layer);
                         }
                         else
                         {
-originalLayers.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
                         }
@@ -101,7 +101,7 @@ originalLayers.TryAdd(a.gameObject, a.layer);
                         }
                         else
                         {
-originalLayers.TryAdd(a.gameObject, a.layer);
+originalLayers.TryAdd(a, a.layer);
                             a.layer = 13;
                             simplexChannelCollison.gameObject.layer = 10;
                         }

@@ -92,7 +92,7 @@ public class WhirligigProp : ReceiverItemBase
                 }
                 else if (a.transform.position.y < itemCollider.transform.position.y)
                 {
-                    originalLayers.Add(a.gameObject, a.layer);
+                    originalLayers.Add(a, a.layer);
                     a.layer = 13;
                 }
                 }
@@ -114,7 +114,7 @@ public class WhirligigProp : ReceiverItemBase
                 }
                 else if (a.transform.position.y < itemCollider.transform.position.y)
                 {
-                    originalLayers.Add(a.gameObject, a.layer);
+                    originalLayers.Add(a, a.layer);
                     a.layer = 13;
                 }
                 }
