@@ -15,8 +15,8 @@ public class BrishBallItem : SceneItemBase,IPlayerLifeCycleListener
     {
         base.Init();
         audioClip = AssetManager.Instance.LoadAudioClip(SceneItemInfo.audioPath);
-        string rolein = ChartManager.Instance.GetSetingValue("Role");
-        roleIndex = int.Parse(rolein == "" ? "0" : rolein);
+        string roleSetting = ChartManager.Instance.GetSetingValue("Role");
+        roleIndex = int.Parse(roleSetting == "" ? "0" : roleSetting);
         sprites = rotateRoot.GetComponentsInChildren<SpriteRenderer>();
         CharacterManager.Instance.SetPlayerLifeCycleListner(this);
     }
