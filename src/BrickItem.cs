@@ -184,7 +184,7 @@ public class BrickItem : SceneItemBase
         }
 
     }
-    private void PlayerExit(GameObject gameObject)
+    private void PlayerExit(GameObject player)
     {
         if (this.BrickItemType == BrickItemType.Hide)//角色离开
         {
@@ -193,8 +193,7 @@ public class BrickItem : SceneItemBase
             {
                 return;
             }
-            Vector3 a = CameraController.Instacne.character.transform.position;
-            Vector2 position = a;
+            Vector2 position = CameraController.Instacne.character.transform.position;
             SceneItemBase nearSceneItemBase = EditMesh.Instance.GetSceneItemOne(new Vector2(Mathf.Round(position.x), Mathf.Round(position.y)));
 
             if (nearSceneItemBase == null || nearSceneItemBase.ID != ID)
@@ -252,7 +251,7 @@ public class BrickItem : SceneItemBase
         {
             if (cacheNear[i] != null && !cacheHidePos.Contains(cacheNear[i].mScenePos) && cacheNear[i].ID == ID)
             {
-                BrickItem brickItem = (cacheNear[i] as BrickItem);
+                BrickItem brickItem = cacheNear[i] as BrickItem;
                 brickItem.hideTag = hideTag;
                 if (brickItem.BrickItemType == BrickItemType.Hide && !brickItem.isHideState)
                 {
@@ -362,18 +361,18 @@ public class BrickItem : SceneItemBase
     public override void DestroyItem()
     {
         base.DestroyItem();
-        SceneItemBase top = EditMesh.Instance.GetSceneItemOne(mScenePos + Vector2.down);
-        if (top != null && top.ID == ID)
+        SceneItemBase down = EditMesh.Instance.GetSceneItemOne(mScenePos + Vector2.down);
+        if (down != null && down.ID == ID)
         {
-            (top as BrickItem).SetSpriteById("0");
+            (down as BrickItem).SetSpriteById("0");
         }
     }
     private void OnLeavelMesh(Vector2 lastPos)
     {
-        SceneItemBase top = EditMesh.Instance.GetSceneItemOne(lastPos + Vector2.down);
-        if (top != null && SceneEditController.status != EditStatus.Edit && top.ID == ID)
+        SceneItemBase down = EditMesh.Instance.GetSceneItemOne(lastPos + Vector2.down);
+        if (down != null && SceneEditController.status != EditStatus.Edit && down.ID == ID)
         {
-            (top as BrickItem).SetSpriteById("0");
+            (down as BrickItem).SetSpriteById("0");
         }
     }
 }

@@ -28,10 +28,10 @@ public class InteractiveSquareSripts : ReceiverItemBase
     protected override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        MetaValue c = values.Find(v => v.tag == "toggle_transparency");
-        if (c != null)
+        MetaValue transparency = values.Find(v => v.tag == "toggle_transparency");
+        if (transparency != null)
         {
-            transparencyNumber = float.Parse(c.value);
+            transparencyNumber = float.Parse(transparency.value);
             Debug.Log("透明度为：" + transparencyNumber);
         }
     }
@@ -40,7 +40,7 @@ public class InteractiveSquareSripts : ReceiverItemBase
         base.SwitchOFF();
         selfcollider.enabled = true;
         transform.GetComponentInChildren<Collider2D>().enabled = true;
-        transform.GetComponentInChildren<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+        transform.GetComponentInChildren<SpriteRenderer>().color = Color.white;
         selfcollider.gameObject.layer = 8;
         transform.GetChild(0).gameObject.layer = 8;
     }

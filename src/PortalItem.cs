@@ -132,15 +132,15 @@ public class PortalItem : TwinItem
         {
             var selectSceneItems =
                 UIEditController.Instance.editMesh.GetAllSceneItem().FindAll(v1 => v1.ID == ID);
-            int c = selectSceneItems == null ? 1 : selectSceneItems.Count / 2 + 1;
-            GameObject gameObject = GameObject.Instantiate(Resources.Load(ID) as GameObject);
-            SceneItemBase sceneItemBase = gameObject.GetComponent<SceneItemBase>();
+            int count = selectSceneItems == null ? 1 : selectSceneItems.Count / 2 + 1;
+            GameObject go = GameObject.Instantiate(Resources.Load(ID) as GameObject);
+            SceneItemBase sceneItemBase = go.GetComponent<SceneItemBase>();
             TwinItem twinItem = sceneItemBase as TwinItem;
-            twinItem.number = c;
-            number = c;
+            twinItem.number = count;
+            number = count;
             otherTwinItem = twinItem;
             twinItem.otherTwinItem = this;
-            sceneItemBase.SetPos((Vector2) originPos);
+            sceneItemBase.SetPos(originPos);
             sceneItemBase.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(ID);
             UIEditController.Instance.editMesh.PutSceneItem(sceneItemBase);
             PutItemMeta(metaKey, originPos.x + "-" + originPos.y);
@@ -155,8 +155,7 @@ public class PortalItem : TwinItem
 
     public override int UpdateCount()
     {
-        int c = (base.UpdateCount() - 1) / 2 + 1;
-        number = c;
-        return c;
+        number = (base.UpdateCount() - 1) / 2 + 1;
+        return number;
     }
 }

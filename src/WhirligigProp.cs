@@ -20,7 +20,7 @@ public class WhirligigProp : ReceiverItemBase
 
     public Transform root;
 
-    private Dictionary<GameObject, int> dictionary = new Dictionary<GameObject, int>();
+    private Dictionary<GameObject, int> originalLayers = new Dictionary<GameObject, int>();
 
     private float whirligigPropSpeed = 30;
 
@@ -92,7 +92,7 @@ public class WhirligigProp : ReceiverItemBase
                 }
                 else if (a.transform.position.y < itemCollider.transform.position.y)
                 {
-                    dictionary.Add(a.gameObject, a.layer);
+                    originalLayers.Add(a, a.layer);
                     a.layer = 13;
                 }
                 }
@@ -114,7 +114,7 @@ public class WhirligigProp : ReceiverItemBase
                 }
                 else if (a.transform.position.y < itemCollider.transform.position.y)
                 {
-                    dictionary.Add(a.gameObject, a.layer);
+                    originalLayers.Add(a, a.layer);
                     a.layer = 13;
                 }
                 }
@@ -135,11 +135,11 @@ public class WhirligigProp : ReceiverItemBase
             if (b.GetComponent<Rigidbody2D>() != null)
             {
                 b.transform.SetParent(null);
-                if (dictionary.ContainsKey(b))
+                if (originalLayers.ContainsKey(b))
                 {
-                    b.layer = dictionary[b];
+                    b.layer = originalLayers[b];
 
-                    dictionary.Remove(b);
+                    originalLayers.Remove(b);
                 }
                 if (itemCollider.transform.parent.childCount == 1)
                 {
@@ -213,29 +213,29 @@ public class WhirligigProp : ReceiverItemBase
         centralPoint = AssetManager.Instance.LoadGameObject("CentralPoint", "CentralPoint");
         for (int i = 0; i < plankCount; i++)
         {
-            GameObject instantiate = (GameObject)Instantiate(centralPoint);
-            instantiate.transform.SetParent(root);
-            instantiate.transform.localPosition = Vector3.up * cordSize;
-            Transform plankTransform1 = instantiate.transform.GetComponent<LuaUIItem>().GetItem("1").transform;
-            plankTransform1.localScale = plankSize;
+            GameObject prop = Instantiate(centralPoint);
+            prop.transform.SetParent(root);
+            prop.transform.localPosition = Vector3.up * cordSize;
+            Transform plank = prop.transform.GetComponent<LuaUIItem>().GetItem("1").transform;
+            plank.localScale = plankSize;
 
 
-            plankTransform.Add(plankTransform1);
-            lineRenderer.Add(plankTransform1.GetComponent<LineRenderer>());
-            instantiate.transform.RotateAround(transform.localPosition, Vector3.back, 360 / plankCount * (i + 1));
+            plankTransform.Add(plank);
+            lineRenderer.Add(plank.GetComponent<LineRenderer>());
+            prop.transform.RotateAround(transform.localPosition, Vector3.back, 360 / plankCount * (i + 1));
 
-            SpinningMethod(plankTransform1.GetComponent<SceneItemCollider>(), plankTransform1.GetChild(1).GetComponent<SceneItemCollider>(), plankTransform1.GetChild(2).GetComponent<SceneItemCollider>());
+            SpinningMethod(plank.GetComponent<SceneItemCollider>(), plank.GetChild(1).GetComponent<SceneItemCollider>(), plank.GetChild(2).GetComponent<SceneItemCollider>());
             lineRenderer[i].SetPosition(0, centralPointTransform.position);
             lineRenderer[i].SetPosition(1, plankTransform[i].position);
             if (plankCount == 3)
             {
-                plankTransform1.parent.rotation = Quaternion.Euler(0, 0, instantiate.transform.rotation.z / 2f);
+                plank.parent.rotation = Quaternion.Euler(0, 0, prop.transform.rotation.z / 2f);
             }
             if (plankCount == 4)
             {
-                plankTransform1.parent.rotation = Quaternion.Euler(0, 0, -instantiate.transform.rotation.z);
+                plank.parent.rotation = Quaternion.Euler(0, 0, -prop.transform.rotation.z);
             }
-            gameObjectsProp.Add(instantiate);
+            gameObjectsProp.Add(prop);
         }
     }
     /// <summary>
@@ -251,11 +251,11 @@ public class WhirligigProp : ReceiverItemBase
     /// <summary>
     /// 绳子的长度
     /// </summary>
-    /// <param name="num">绳子的长度的序号</param>
-    public void CordSize(int num)
+    /// <param name="size">绳子的长度的序号</param>
+    public void CordSize(int size)
     {
 
-        cordSize = num;
+        cordSize = size;
 
         ClearProp();
         CreateProp();
@@ -264,17 +264,17 @@ public class WhirligigProp : ReceiverItemBase
     /// <summary>
     /// 风车技能的板块大小
     /// </summary>
-    /// <param name="num">板块大小的序号</param>
-    public void PlankSize(int num)
+    /// <param name="index">板块大小的序号</param>
+    public void PlankSize(int index)
     {
 
         for (int i = 0; i < plankCount; i++)
         {
-            if (num == 0)
+            if (index == 0)
             {
                 plankSize = Vector3.one;
             }
-            if (num == 1)
+            if (index == 1)
             {
                 plankSize = new Vector3(2, 1, 1);
             }
@@ -311,7 +311,7 @@ public class WhirligigProp : ReceiverItemBase
 
         for (int i = 0; i < gameObjectsProp.Count; i++)
         {
-            Destroy((gameObjectsProp[i]));
+            Destroy(gameObjectsProp[i]);
         }
         gameObjectsProp.Clear();
         lineRenderer.Clear();
